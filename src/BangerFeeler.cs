@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class BangerFeeler : AISenseScript {
+
+	/// <summary>
+	/// Runs every physics step while touching: hados and human players are attacked, other CPU bugs
+	/// and loose non-barrier objects turn it around.
+	/// </summary>
+	void OnTriggerStay2D (Collider2D col) {
+		if(col.GetComponent<HadoScript>()) {
+			MyAttack(col);
+		} if (!col.transform.root.GetComponent<SteadyBeetCon>() && !Physics2D.OverlapCircle(transform.root.position, 0.5f, 84279296) && !col.transform.root.gameObject.GetComponent<HadoScript>() && col.gameObject.layer != 26) {
+			myBrain.Turning();
+		} else if (col.transform.root.GetComponent<SteadyBeetCon>()) {
+			if(!col.transform.root.GetComponent<SteadyBeetCon>().cpuEnemy) {
+				MyAttack(col);
+			}
+			else if(col.transform.root.GetComponent<SteadyBeetCon>().cpuEnemy){
+				myBrain.Turning();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Chooses evenly between horn slam and throw, gated by stance 0 and the cooldown.
+	/// </summary>
+	public override void MyAttack(Collider2D col) {
+		if(myBrain.myScript.currentStance == 0 && !attackCooling) {
+			if(myBrain.myScript.currentStance == 0 && !attackCooling) {
+				int hadoDecider = UnityEngine.Random.Range(0, 2);
+				if(hadoDecider == 1) {
+					StartCoroutine(myBrain.MySlam());
+				}
+				else if(hadoDecider == 0) {
+					StartCoroutine(myBrain.MyThrow());
+				}
+				StartCoroutine(AttackCooler());
+			}
+		}
+	}
+
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class ContactLanderScript : MonoBehaviour
+{
+    private SteadyBeetCon bossScript;
+
+    void Awake()
+    {
+        bossScript = transform.root.gameObject.GetComponent<SteadyBeetCon>();
+    }
+
+    /// <summary>
+    /// Lands on layers 14, 19, 17 or 13 except tutorial targets, so hitting a target does not count
+    /// as landing.
+    /// </summary>
+    void OnCollisionEnter2D(Collision2D col)
+    {
+        if (col.gameObject.layer == 14 || col.gameObject.layer == 19 || col.gameObject.layer == 17 || col.gameObject.layer == 13)
+        {
+            if (!col.gameObject.GetComponent<TutTargetScript>())
+            {
+                bossScript.Landing(bossScript.GetComponent<Rigidbody2D>().velocity.y);
+            }
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using Rewired;
+using UnityEngine;
+
+public class EncounterSpawnerScript : MonoBehaviour
+{
+    private void Awake()
+    {
+        // The sprite is only an editor marker and is cleared at runtime.
+        base.GetComponent<SpriteRenderer>().sprite = null;
+        this.motherScript = base.transform.root.GetComponent<EncounterTriggerScript>();
+    }
+
+    public void SpawnMySpawn()
+    {
+        Transform transform = UnityEngine.Object.Instantiate<Transform>(this.mySpawn, base.transform.position, Quaternion.identity);
+        // Tags the spawn so the encounter can track how many are alive.
+        transform.gameObject.AddComponent<EncounterActorScript>();
+        transform.gameObject.GetComponent<EncounterActorScript>().motherScript = this.motherScript;
+        if (!this.faceLeft)
+        {
+            // Prefabs face left by default; AboutFace flips them.
+            transform.GetComponent<SteadyBeetCon>().AboutFace();
+        }
+    }
+
+    public bool faceLeft = true;
+
+    private EncounterTriggerScript motherScript;
+
+    public Transform mySpawn;
+
+    public int myWave;
+}

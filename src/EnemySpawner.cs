@@ -1,0 +1,99 @@
+using System;
+using Rewired;
+using UnityEngine;
+
+/// <summary>
+/// Waits until an InstantDeathBarrier has crossed its square and then left it, then spawns once and
+/// destroys itself.
+/// </summary>
+public class EnemySpawner : MonoBehaviour
+{
+    private void Start()
+    {
+        // Square of side checkSize centred on the spawner; for example, checkSize 4 puts corners 2
+        // units out on each axis.
+        float num = this.checkSize / 2f;
+        this.cornerNW = new Vector2(base.transform.position.x - num, base.transform.position.y + num);
+        this.cornerNE = new Vector2(base.transform.position.x + num, base.transform.position.y + num);
+        this.cornerSW = new Vector2(base.transform.position.x - num, base.transform.position.y - num);
+        this.cornerSE = new Vector2(base.transform.position.x + num, base.transform.position.y - num);
+        // First check after 1 second, then every 0.25 seconds.
+        base.InvokeRepeating("FindWall", 1f, 0.25f);
+        base.GetComponent<SpriteRenderer>().sprite = null;
+    }
+
+    private void FindWall()
+    {
+        // The two diagonals cover the square; mask 67108864 checks layer 26 only.
+        RaycastHit2D raycastHit2D = Physics2D.Linecast(this.cornerNW, this.cornerSE, 67108864);
+        RaycastHit2D raycastHit2D2 = Physics2D.Linecast(this.cornerSW, this.cornerNE, 67108864);
+        if (raycastHit2D.collider != null)
+        {
+            this.CheckCollision(raycastHit2D.collider.transform);
+        }
+        else if (raycastHit2D2.collider != null)
+        {
+            this.CheckCollision(raycastHit2D2.collider.transform);
+        }
+    }
+
+    private void CheckCollision(Transform form)
+    {
+        if (form.GetComponent<InstantDeathBarrierScript>() != null)
+        {
+            base.CancelInvoke("FindWall");
+            // From here it polls faster until both diagonals are clear.
+            base.InvokeRepeating("LoseWall", 0.05f, 0.05f);
+        }
+    }
+
+    private void LoseWall()
+    {
+        RaycastHit2D raycastHit2D = Physics2D.Linecast(this.cornerNW, this.cornerSE, 67108864);
+        RaycastHit2D raycastHit2D2 = Physics2D.Linecast(this.cornerSW, this.cornerNE, 67108864);
+        // Spawns only when neither diagonal hits, that is, once the barrier has fully passed.
+        if (raycastHit2D.collider == null && raycastHit2D2.collider == null)
+        {
+            this.SpawnCharge();
+            base.CancelInvoke("LoseWall");
+        }
+    }
+
+    private void SpawnCharge()
+    {
+        Transform transform = UnityEngine.Object.Instantiate<Transform>(this.beetToSpawn, base.transform.position, Quaternion.identity);
+        if (!this.faceLeft)
+        {
+            transform.GetComponent<SteadyBeetCon>().AboutFace();
+        }
+        if (this.moveCameraOnDeath)
+        {
+            // The camera move is attached to the spawned enemy, so it runs when that enemy is
+            // destroyed.
+            transform.gameObject.AddComponent<KillMeCameraMover>();
+            transform.GetComponent<KillMeCameraMover>().newCameraPosition = this.deathNewCameraPosition;
+            transform.GetComponent<KillMeCameraMover>().cameraMoveTime = this.deathCameraMoveTime;
+        }
+        UnityEngine.Object.Destroy(base.gameObject);
+    }
+
+    public bool faceLeft = true;
+
+    public Transform beetToSpawn;
+
+    public float checkSize;
+
+    private Vector2 cornerNW;
+
+    private Vector2 cornerNE;
+
+    private Vector2 cornerSW;
+
+    private Vector2 cornerSE;
+
+    public bool moveCameraOnDeath;
+
+    public Vector3 deathNewCameraPosition;
+
+    public float deathCameraMoveTime;
+}

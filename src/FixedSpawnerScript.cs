@@ -1,0 +1,32 @@
+using UnityEngine;
+using System.Collections;
+
+public class FixedSpawnerScript : MonoBehaviour {
+
+    public int playerNumber;
+    public bool faceRight = true;
+
+    public Tile myTile;
+
+
+    // Use this for initialization
+    void Awake () {
+        // The spawner is hidden at runtime.
+        GetComponent<SpriteRenderer>().enabled = false;
+        // Indexed by playerNumber, so a later spawner with the same number replaces an earlier
+        // one.
+        SkullptorScript.theSkullptor.fixedSpawn[playerNumber] = transform;
+        StartCoroutine(AssignTile());
+    }
+	
+    IEnumerator AssignTile () {
+        while (!SkullptorScript.theSkullptor.levelStarted) {
+            yield return null;
+        }
+
+        ColliderMapScript a = SkullptorScript.theSkullptor.levelManager.levelMap;
+
+        // Uses the same centred, truncating index as the tile tracker, once the level has started.
+        myTile = a.tileMap[(int)transform.position.x + a.mapWidth / 2, (int)transform.position.y + a.mapHeight / 2];
+    }
+}

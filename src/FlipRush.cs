@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Flips away from fighters that come in running, swimming or rolling.
+/// </summary>
+public class FlipRush : FlipReflex {
+
+    private void OnTriggerEnter2D(Collider2D col)
+    {
+        SteadyBeetCon targetComponent = col.transform.root.GetComponent<SteadyBeetCon>();
+        if (targetComponent != null)
+        {
+            if (targetComponent.currentStance == SteadyBeetCon.STANCE_RUNNING || targetComponent.currentStance == SteadyBeetCon.STANCE_SWIMMING || targetComponent.currentStance == SteadyBeetCon.STANCE_ROLLING)
+            {
+                RfFlip();
+            }
+        }
+    }
+}

@@ -1,0 +1,203 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Turns one Rewired player's input into SteadyBeetCon actions, and also handles pause, idle reset
+/// and falling back to a bot.
+/// </summary>
+public class PlayerInputScript : MonoBehaviour
+{
+	SteadyBeetCon mainScript; // my script attached
+	Rewired.Player myPlayer; // my rewire'n
+	bool quickturnCooling;
+
+	void Awake () 
+	{
+		mainScript = GetComponent <SteadyBeetCon> (); // To fuel this script, it will require this.
+
+		// With player number 0, myPlayer stays null, and Update reads from it.
+		if (mainScript.playerNumber > 0) // So as long as you have a player number, you can be used:
+		{
+			myPlayer = Rewired.ReInput.players.GetPlayer(mainScript.playerNumber - 1);
+		}
+	}
+
+	void Start()
+	{
+		if (SkullptorScript.theSkullptor.matchType != 1 && SkullptorScript.theSkullptor.matchType != 8) 
+		{
+			if (SkullptorScript.theSkullptor.pHuman[mainScript.playerNumber - 1] == true) 
+			{
+				SkullptorScript.theSkullptor.BeginIdleCount(mainScript.playerNumber - 1); // start up idle checking
+			} 
+			else // not controlled
+			{
+				mainScript.SwitchToBot();
+			}
+		}
+	}
+
+	void Update()
+	{
+		if (!SkullptorScript.theSkullptor.gamePaused && !SkullptorScript.theSkullptor.gameFroze) 
+		{
+			mainScript.bodyHorzInput = myPlayer.GetAxis (13);
+			mainScript.bodyVertInput = myPlayer.GetAxis (14);
+			mainScript.hornAxisInput = myPlayer.GetAxis (7);
+
+
+			// The horn axis works as a button past ±0.5, so the stick and the buttons act the same
+			// way.
+			if (myPlayer.GetButton (5) || myPlayer.GetAxis (7) >= 0.5f) 
+			{
+				mainScript.hornUpButtonHeld = true;
+			} 
+			else 
+			{
+				mainScript.hornUpButtonHeld = false;
+			}
+
+
+			if (myPlayer.GetButton (6) || myPlayer.GetAxis (7) <= -0.5f) 
+			{
+				mainScript.hornDownButtonHeld = true;
+			} 
+			else 
+			{
+				mainScript.hornDownButtonHeld = false;
+			}
+
+
+
+			if (myPlayer.GetAxis (7) >= 0.5f) 
+			{
+				// A new coroutine starts every frame the stick is held past the threshold.
+				StartCoroutine (mainScript.HornStickUp ()); // this is for button mashing detection
+			} 
+			else if (myPlayer.GetAxis (7) <= -0.5f) 
+			{
+				StartCoroutine (mainScript.HornStickDown ());
+			}
+
+			if (myPlayer.GetButton (5)) 
+			{
+				mainScript.HornUpPress ();
+			}
+
+
+			if (myPlayer.GetButton(6)) 
+			{
+				mainScript.HornDownPress ();
+			}
+
+
+			if (myPlayer.GetButtonDown (8)) 
+			{
+				mainScript.WingTrigger ();
+			}
+
+			if (myPlayer.GetButton (8))
+			{
+				mainScript.wingHeld = true;
+			} 
+			else 
+			{
+				mainScript.wingHeld = false;
+			}
+
+
+			if (myPlayer.GetButtonDown (11)) 
+			{
+				mainScript.StopFlight ();
+			}
+
+			if (Mathf.Abs (myPlayer.GetAxis (15)) > 0.5f) 
+			{
+				mainScript.CancelAttack (); // Recently Canceled or Currently holding
+				mainScript.cancelStickActive = true;
+			} 
+			else 
+			{
+				mainScript.cancelStickActive = false; // you're not actively holding the cancelstick anymore.
+			}
+
+			if (myPlayer.GetButtonDown (10)) 
+			{
+				mainScript.CancelAttack ();
+			}
+
+
+			// The 0.05 s cooldown drops repeated quickturn presses made within that window.
+			if (myPlayer.GetButtonDown (12) && quickturnCooling == false) 
+			{
+				StartCoroutine (QuickturnCooler ()); // make you unable to spam uturns
+				mainScript.AboutFace ();
+			}
+
+			if (myPlayer.GetButtonUp (12)) 
+			{
+				mainScript.facingLockedByButton = false; // unlock direction if either method is called.
+			}
+
+
+			if (myPlayer.GetButtonUp (5)) // Horn A-Button Release
+			{
+				mainScript.ReleaseHornUp ();
+			}
+
+
+			if (myPlayer.GetButtonUp (6)) // Horn B-Button Release
+			{
+				mainScript.ReleaseHornDown ();
+			}
+
+			if (myPlayer.GetButtonDown(9)) // pause button
+			{
+				// Pausing is blocked in the scenes listed here.
+				if (SceneManager.GetActiveScene ().buildIndex != 2 
+					&& SceneManager.GetActiveScene ().buildIndex != 7 
+					&& SceneManager.GetActiveScene ().buildIndex != 35 
+                    && SceneManager.GetActiveScene().buildIndex != 12
+                    && SceneManager.GetActiveScene().buildIndex != 113
+                    && SceneManager.GetActiveScene().buildIndex != 112
+                    && SceneManager.GetActiveScene().buildIndex != 111
+                    && SceneManager.GetActiveScene().buildIndex != 110
+                    && SceneManager.GetActiveScene().buildIndex != 109
+                    && SceneManager.GetActiveScene().buildIndex != 108
+                    && SceneManager.GetActiveScene().buildIndex != 218
+                    && SceneManager.GetActiveScene().buildIndex != 216
+                    && SceneManager.GetActiveScene().buildIndex != 217
+                    && SceneManager.GetActiveScene().buildIndex != 5
+                    && SceneManager.GetActiveScene().buildIndex != 13
+                    && SceneManager.GetActiveScene().buildIndex != 33) // no pausing when flipping back or just selecting players or at the credits-ville
+				{
+					StartCoroutine(SkullptorScript.theSkullptor.PauseGame(myPlayer, mainScript.playerNumber));
+				}
+			}
+			
+
+			if (SkullptorScript.theSkullptor.partyMode == true && myPlayer.GetAnyButtonDown()) // if partying.. click a button.
+			{
+				SkullptorScript.theSkullptor.ResetIdleTimeout(mainScript.playerNumber);
+			}
+		} 
+		else
+		{
+			// While paused or frozen, a player with no joystick and no keyboard is handed to a
+			// bot, but only once, because the check looks for BeetBotScript.
+			if (myPlayer.controllers.joystickCount < 1 && myPlayer.controllers.Keyboard == null && GetComponent <BeetBotScript> () == null) 
+			{
+				mainScript.SwitchToBot();
+			}
+		}
+	}
+
+	IEnumerator QuickturnCooler() // for production of the quickturn sound effect
+	{
+		quickturnCooling = true;
+		yield return new WaitForSeconds (0.05f);
+		quickturnCooling = false;
+	}
+}
