@@ -1134,7 +1134,8 @@ public class SteadyBeetCon : MonoBehaviour
     /// </summary>
     public void Flip(int power, bool frontFlip, bool hopForward, float forceMod)
     {
-        if (amDead)
+        // A beetle out of control (hit, thrown) has no flip of its own.
+        if (amDead || !inControl)
         {
             return;
         }
@@ -1352,6 +1353,11 @@ public class SteadyBeetCon : MonoBehaviour
         {
             currentStance = feetOnGround ? STANCE_STANDING : STANCE_AIRBORNE;
             myBody.velocity *= DASH_END_KEEP;
+            // A rush or rocket that ends in the air leaves the wings open; the plunge dives with them shut.
+            if (!feetOnGround && dashStance != STANCE_PLUNGE)
+            {
+                Fly(false);
+            }
         }
     }
 

@@ -4,9 +4,7 @@
 // on the first seven stages, and on the last the world's boss, the roach (the fighter that clearing the ghostlands
 // unlocks). The frenzy level has an enemy spawn point that sends in flipsters, and a reviver spawner.
 //
-// The builders' enemies are the beetle prefab (Level.Beetle) with their own control added by the builder. Only
-// enemies whose builders keep the prefab's gravity are placed: the stand-in has no collision response, and the
-// builders that set gravityScale 5 (banger, boomer, ladybug, ...) would fall through the ground.
+// The builders' enemies are the beetle prefab (Level.Beetle) with their own control added by the builder.
 using System;
 using UnityEngine;
 using StandIn;
@@ -21,11 +19,10 @@ public static class Challenge
         SkullptorScript.SCENE_ARENA_GHOSTLANDS_7, SkullptorScript.SCENE_ARENA_GHOSTLANDS_8,
     };
 
-    // Where the enemies come in: near the right end of the ground (beetles stand at -4.25), facing the players' side.
-    // The frenzy spawn point stands in the row above the ground's (it checks the tile under it for ground); what it
-    // sends in stays there (no gravity here), its feet just on the ground.
-    public static readonly Vector3 EnemyAt = new Vector3(10f, -4.25f, 0f);
-    public static readonly Vector3 SpawnPointAt = new Vector3(10f, -4f, 0f);
+    // Where the enemies come in: near the right end of the ground, where a beetle stands, facing the players' side.
+    // The frenzy spawn point stands there too, in the row above the ground's (it checks the tile under it for ground).
+    public static readonly Vector3 EnemyAt = new Vector3(10f, Level.StandY, 0f);
+    public static readonly Vector3 SpawnPointAt = EnemyAt;
 
     // Places scene if it is one of the challenge levels above; false otherwise.
     public static bool Place(int scene)
@@ -58,7 +55,7 @@ public static class Challenge
             spawner.flipsterBuilder = Builder<FlipsterBuilder>(FlipsterFeeler());
             Object.Instantiate(point, SpawnPointAt, Quaternion.identity);
             Object.Instantiate(Engine.NewAsset("Reviver Spawner", typeof(EnduranceReviverSpawnerScript), typeof(SpriteRenderer)),
-                new Vector3(0f, -4.25f, 0f), Quaternion.identity);
+                new Vector3(0f, Level.StandY, 0f), Quaternion.identity);
             return true;
         }
         return false;
@@ -101,7 +98,7 @@ public static class Challenge
             return flipsterFeeler;
         GameObject feeler = Engine.NewAsset("Flipster Feeler", typeof(FlipsterFeeler));
         feeler.layer = SkullptorScript.LAYER_FEELER;
-        GameObject iso = Sense("Flipster Iso Feeler", feeler, SkullptorScript.LAYER_FEELER, 0.45f, typeof(FlipsterIsoFeeler));
+        GameObject iso = Sense("Flipster Iso Feeler", feeler, SkullptorScript.LAYER_FEELER, 0.25f, typeof(FlipsterIsoFeeler));
         iso.GetComponent<FlipsterIsoFeeler>().mainFeel = feeler.GetComponent<FlipsterFeeler>();
         Sense("Flipster Danger Zone", feeler, SkullptorScript.LAYER_FEELER, 0.8f, typeof(FlipsterDangerzoneScript));
         flipsterFeeler = feeler;

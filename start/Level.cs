@@ -1,10 +1,6 @@
 // The arena levels, as far as the project's scripts need them: every versus level (SkullptorScript's SCENE_MP_* build
 // indices, the ones AddMPLevels lists) gets the same plain level, and the champion scenes (SCENE_CHAMP_*) get that
 // level with the winner screen. Also the beetle prefab (SkullptorScript.blankPlayer) with the parts its scripts use.
-//
-// The engine stand-in has no collision response, so nothing stands on the ground: the beetle's body has no gravity
-// (gravityScale 0) and some drag (linear drag 2), and keeps the height it spawned at, its feet over the ground. A
-// thrown beetle drifts until the drag stops it or it reaches the death barriers at the arena's edges.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -18,7 +14,8 @@ public static class Level
     public const float GroundY = -5f;
     public const int GroundHalfWidth = 12;
     static readonly float[] SpawnX = { -6f, 6f, -2f, 2f };
-    const float SpawnY = -4f;
+    // Where a beetle comes to rest: its body (0.6 high) on the tiles' ground collider, whose top is 0.25 over GroundY.
+    public const float StandY = GroundY + 0.25f + 0.3f;
 
     // Build indices of SkullptorScript's constants whose names start with prefix (but for those named in except).
     static HashSet<int> Indices(string prefix, params string[] except)
@@ -80,7 +77,7 @@ public static class Level
         }
         for (int p = 0; p < 4; p++)
         {
-            Vector3 at = new Vector3(SpawnX[p], SpawnY, 0f);
+            Vector3 at = new Vector3(SpawnX[p], StandY, 0f);
             bool right = SpawnX[p] < 0f;
             global::Scenes.Put<StationaryPlayerSpawnerScript>("SpawnPoint", s => { s.playerNumber = p + 1; s.faceRight = right; }, typeof(SpriteRenderer)).transform.position = at;
             global::Scenes.Put<FixedSpawnerScript>("FixedSpawn" + (p + 1), s => { s.playerNumber = p; s.faceRight = right; }, typeof(SpriteRenderer)).transform.position = at;
@@ -114,17 +111,23 @@ public static class Level
             return beetle;
         GameObject b = Part("Beetle", null, false, SkullptorScript.LAYER_BUG, typeof(SpriteRenderer), typeof(Rigidbody2D),
             typeof(SteadyBeetCon), typeof(BSanim), typeof(PlayerInputScript), typeof(MapLocatonUpdaterScript));
-        Rigidbody2D body = b.GetComponent<Rigidbody2D>();
-        body.gravityScale = 0f;
-        body.drag = 2f;
+        // Gravity as the builders give their walking enemies.
+        b.GetComponent<Rigidbody2D>().gravityScale = 5f;
         // The body's collider is a child's: the reflexes the enemy builders add to the root (BarrierReflex) mark
-        // colliders that the horn's strikes pass over, and the body must still be struck.
-        Part("Body", b, true, SkullptorScript.LAYER_BUG, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>().size = new Vector2(1f, 0.6f);
+        // colliders that the horn's strikes pass over, and the body must still be struck. It carries the parts that
+        // land the beetle, ram with it and kill it on a hard impact.
+        Part("Body", b, true, SkullptorScript.LAYER_BUG, typeof(BoxCollider2D), typeof(BugFeetCollider), typeof(ContactLanderScript),
+            typeof(BugspeedCollider), typeof(ImpactDeathChecker)).GetComponent<BoxCollider2D>().size = new Vector2(1f, 0.6f);
+        // The burning aura (it registers itself with the beetle, which shows it while burning), the firefly's light
+        // and the sweat of cooling wings.
+        Trigger(Part("Fire Aura", b, true, SkullptorScript.LAYER_BUG, typeof(FireAuraScript)), 0.8f);
+        Part("Firefly Light", b, true, SkullptorScript.LAYER_BUG, typeof(FFlyLightManagerScript), typeof(SpriteRenderer));
         MapLocatonUpdaterScript locator = b.GetComponent<MapLocatonUpdaterScript>();
         locator.amBeetle = true;
         locator.amPlayer = true;
 
         SteadyBeetCon con = b.GetComponent<SteadyBeetCon>();
+        Part("Sweat", b, true, SkullptorScript.LAYER_BUG, typeof(SweatScript), typeof(SpriteRenderer)).GetComponent<SweatScript>().myBeet = con;
         con.myAura = Part("Aura", b, true, SkullptorScript.LAYER_BUG, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
         con.slamForm = Form("Slam Form", b, typeof(SlamEnergyScript));
         con.launchForm = Form("Launch Form", b, typeof(LaunchEnergyScript));
@@ -147,9 +150,12 @@ public static class Level
         GameObject clash = Part("Clash Flash", null, true, 0, typeof(CounterEnergyScript), typeof(Animator), typeof(SpriteRenderer));
         clash.GetComponent<CounterEnergyScript>().myLifespan = 0.5f;
         con.clashFlash = clash;
+        // The fireball: small enough that, thrown straight ahead by a standing beetle, it leaves clear of the ground;
+        // its halo, no bigger (the ball hears its halo's touches too), pushes corpses and clears the atmosphere's bits.
         GameObject hado = Trigger(Part("Hado Ball", null, true, SkullptorScript.LAYER_BUGSPLOSION, typeof(HadoScript), typeof(Rigidbody2D),
-            typeof(Animator), typeof(SpriteRenderer)), 0.5f);
+            typeof(Animator), typeof(SpriteRenderer)), 0.25f);
         hado.GetComponent<Rigidbody2D>().gravityScale = 0f;
+        Trigger(Part("Hado Halo", hado, true, SkullptorScript.LAYER_BUGSPLOSION, typeof(HadoHaloScript)), 0.25f);
         HadoScript hadoScript = hado.GetComponent<HadoScript>();
         hadoScript.hitflash = flash;
         hadoScript.bigSplosion = Burst("Hado Big Blast");
@@ -159,14 +165,15 @@ public static class Level
         return b;
     }
 
-    // One of the horn's energy forms: an inactive child hitbox on the energy layer. The stand-in's transforms do not
-    // mirror children with the parent's scale, so the box sits on the body and reaches out to both sides.
+    // One of the horn's energy forms: an inactive child hitbox on the energy layer, reaching 1.5 ahead of the body's
+    // middle (the beetle's facing mirrors it).
     static GameObject Form(string name, GameObject owner, Type script)
     {
         GameObject form = Part(name, owner, false, SkullptorScript.LAYER_BUGSPLOSION, script, typeof(Animator), typeof(SpriteRenderer), typeof(BoxCollider2D));
+        form.transform.position = new Vector3(0.75f, 0f, 0f);
         BoxCollider2D box = form.GetComponent<BoxCollider2D>();
         box.isTrigger = true;
-        box.size = new Vector2(2.5f, 1.5f);
+        box.size = new Vector2(1.5f, 1.5f);
         return form;
     }
 

@@ -18,8 +18,8 @@ public static class Tutorial
 
     // Where the sensei and the practice enemies (the rules, counter, deflect and final lessons) come in: on the
     // ground row, away from player 1's spawn at x = -6.
-    static readonly Vector3 SenseiAt = new Vector3(4f, -4f, 0f);
-    static readonly Vector3[] EnemiesAt = { new Vector3(0f, -4f, 0f), new Vector3(8f, -4f, 0f) };
+    static readonly Vector3 SenseiAt = new Vector3(4f, Level.StandY, 0f);
+    static readonly Vector3[] EnemiesAt = { new Vector3(0f, Level.StandY, 0f), new Vector3(8f, Level.StandY, 0f) };
 
     // The lesson text's rows, as its lines are written: five of seventeen letters.
     const int TextRows = 5;

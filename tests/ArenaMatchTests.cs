@@ -104,11 +104,66 @@ public class ArenaMatchTests
         Assert.Equal(0.95f, p2.healthPercent, 3);
         Assert.Same(p1, p2.lastAttacker);
         Assert.False(p2.inControl);
-        Engine.Run(5); // the hit stop, then the throw along the slam: the way player 1 faces, and down
-        Assert.Equal(SteadyBeetCon.STANCE_KNOCKED, p2.currentStance);
+        Engine.Run(5); // the hit stop, then the throw along the slam: the way player 1 faces, and down into the ground
         Assert.Equal(p1.theOrienter, Math.Sign(p2.myBody.velocity.x));
-        Assert.True(p2.myBody.velocity.y < -1f);
+        Assert.Equal(Level.StandY, p2.transform.position.y, 2);
         Assert.True(Engine.RunUntil(() => p2.inControl, 120));
+        SetupDrive.NoException(log);
+    }
+
+    [Fact]
+    public void AFlapLiftsTheBeetleAndWithTheWingsShutItFallsBackAndLands()
+    {
+        List<string> log = ArenaDrive.StartMatch();
+        SteadyBeetCon p1 = SkullptorScript.theSkullptor.pBrain[0];
+        SetupDrive.Press(SkullptorScript.ACTION_FIGHT_WING);
+        Engine.Run(30);
+        Assert.True(p1.isFlying && !p1.feetOnGround && p1.transform.position.y > Level.StandY + 0.4f);
+        float spent = p1.wingEnergy;
+
+        SetupDrive.Press(SkullptorScript.ACTION_FIGHT_CANCELFLIGHT);
+        Assert.True(Engine.RunUntil(() => p1.feetOnGround && p1.currentStance == SteadyBeetCon.STANCE_STANDING, 120));
+        Engine.Run(30);
+        Assert.Equal(Level.StandY, p1.transform.position.y, 2);
+        Assert.True(p1.wingEnergy > spent);
+        SetupDrive.NoException(log);
+    }
+
+    [Fact]
+    public void AStrikeHitsTheBeetleAheadAndNotTheOneBehind()
+    {
+        List<string> log = ArenaDrive.StartMatch(3, 3);
+        SkullptorScript skull = SkullptorScript.theSkullptor;
+        SteadyBeetCon p1 = skull.pBrain[0], ahead = skull.pBrain[1], behind = skull.pBrain[2];
+        Vector3 at = p1.transform.position;
+        ahead.transform.position = at + new Vector3(p1.theOrienter, 0f, 0f);
+        behind.transform.position = at - new Vector3(p1.theOrienter, 0f, 0f);
+        Engine.Run(5);
+
+        SetupDrive.Press(SkullptorScript.ACTION_FIGHT_HORNUP);
+        Engine.Run(10);
+        Assert.Equal(0.95f, ahead.healthPercent, 3);
+        Assert.Equal(1f, behind.healthPercent);
+        SetupDrive.NoException(log);
+    }
+
+    [Fact]
+    public void ABeetleOutOfHealthStruckHardIntoTheGroundDiesOfTheImpactForItsAttacker()
+    {
+        List<string> log = ArenaDrive.StartMatch();
+        SkullptorScript skull = SkullptorScript.theSkullptor;
+        SteadyBeetCon p1 = skull.pBrain[0], p2 = skull.pBrain[1];
+        p2.currentDamage = 1f;
+        p2.UpdateHealthAmount(false, false);
+        Assert.True(p2.squishable);
+        p2.transform.position += new Vector3(0f, 3f, 0f);
+        Engine.Run(2);
+
+        // A charged strike straight down: the body meets the ground over its deadly speed.
+        p2.ApplyAttack(0, 1, 1f, 0f, Vector2.down, p1, true);
+        Assert.True(Engine.RunUntil(() => p2 == null, 120));
+        Assert.Equal(1, skull.statImpactDeaths);
+        Assert.Equal(1, skull.matchScore[1]);
         SetupDrive.NoException(log);
     }
 

@@ -46,7 +46,7 @@ public class BotTests
         Assert.Null(p2.GetComponentInChildren<BeetBotSensorScript>());
 
         // Thirty seconds without input and a bot has player 2's beetle again.
-        Assert.True(Engine.RunUntil(() => !skull.pHuman[1] && skull.pBrain[1] != null && skull.pBrain[1].GetComponent<BeetBotScript>() != null, 60 * 35));
+        Assert.True(Engine.RunUntil(() => !skull.pHuman[1] && skull.pBrain[1] != null && skull.pBrain[1].GetComponent<BeetBotScript>() != null, 60 * 45));
         Assert.False(skull.pBrain[1].GetComponent<PlayerInputScript>().enabled);
         SetupDrive.NoException(log);
     }

@@ -51,22 +51,28 @@ static class ChallengeDrive
     }
 
     // Player 1 charges a horn-down strike so that the ultra is ready (1.2-1.4 s) as the enemy comes into reach (walking
-    // in, or player 1 walking up to it), and lets go: the enemy is launched into the death barrier.
+    // in, or player 1 walking up to it), and lets go: the enemy is launched into the death barrier. An enemy that comes
+    // in too fast for a full charge is met backing off, facing it, while the charge runs.
     public static void UltraAt(SteadyBeetCon p1, SteadyBeetCon enemy, bool walk)
     {
         Func<float> dist = () => Mathf.Abs(enemy.transform.position.x - p1.transform.position.x);
+        float toward = enemy.transform.position.x > p1.transform.position.x ? 1f : -1f;
         if (walk)
-            RewiredHost.SetAxis(0, SkullptorScript.ACTION_FIGHT_BODYHORZ, enemy.transform.position.x > p1.transform.position.x ? 1f : -1f);
+            RewiredHost.SetAxis(0, SkullptorScript.ACTION_FIGHT_BODYHORZ, toward);
         float start = dist();
-        Assert.True(Engine.RunUntil(() => start - dist() > 1f, 600));
-        // The closing speed: the walker's (an enemy walked up to turns to and fro where it stands).
-        Transform mover = walk ? p1.transform : enemy.transform;
-        float from = mover.position.x;
+        Assert.True(Engine.RunUntil(() => start - dist() > 3f, 600));
+        float from = dist();
         Engine.Run(10);
-        float speed = Mathf.Abs(mover.position.x - from) / 10f;
+        float speed = (from - dist()) / 10f;
         Assert.True(Engine.RunUntil(() => dist() - 1.6f <= speed * 81f, 900));
         RewiredHost.Press(0, SkullptorScript.ACTION_FIGHT_HORNDOWN);
-        Assert.True(Engine.RunUntil(() => dist() < 1.7f, 90));
+        int charged = 0;
+        Assert.True(Engine.RunUntil(() =>
+        {
+            if (!walk)
+                RewiredHost.SetAxis(0, SkullptorScript.ACTION_FIGHT_BODYHORZ, (dist() - 1.6f) / speed < 78 - charged++ ? -toward : 0f);
+            return dist() < 1.7f;
+        }, 90));
         RewiredHost.SetAxis(0, SkullptorScript.ACTION_FIGHT_BODYHORZ, 0f);
         Assert.Equal(2, p1.attackChargeLevel);
         RewiredHost.Release(0, SkullptorScript.ACTION_FIGHT_HORNDOWN);

@@ -54,16 +54,17 @@ public class HazardTests
     }
 
     [Fact]
-    public void UltrasBreakTheDeepForestGroundTileUnderTheBeetleOutOfTheTileMap()
+    public void UltrasBreakTheDeepForestGroundTileAheadOfTheBeetleOutOfTheTileMap()
     {
         List<string> log = ArenaDrive.StartMatch();
         SkullptorScript skull = SkullptorScript.theSkullptor;
         NextLevelIn(SkullptorScript.WORLD_DEEPFOREST);
         Engine.Run(2);
 
-        // The tile under player 1 in the level's tile map (cells 0..39 for -20..19; the ground row y -5 is row 15).
+        // The tile just ahead of player 1, where its strikes reach, in the level's tile map (cells 0..39 for -20..19;
+        // the ground row y -5 is row 15).
         SteadyBeetCon p1 = skull.pBrain[0];
-        int x = (int)Math.Round(p1.transform.position.x);
+        int x = (int)Math.Round(p1.transform.position.x) + p1.theOrienter;
         ColliderMapScript map = skull.levelManager.levelMap;
         Tile cell = map.tileMap[x + 20, 15];
         TerrainScript tile = cell.myObject.GetComponent<TerrainScript>();
@@ -82,7 +83,7 @@ public class HazardTests
         }
         Assert.True(tile == null && strikes > 1);
 
-        // The cell is void and the ground strip is rebuilt in two around the gap: no floor under the beetle.
+        // The cell is void and the ground strip is rebuilt in two around the gap.
         Assert.Null(cell.myObject);
         Assert.Equal(Tile.TTYPE_VOID, cell.tileType);
         int ground = 1 << SkullptorScript.LAYER_GROUND;
@@ -90,7 +91,6 @@ public class HazardTests
         Assert.NotEmpty(Physics2D.OverlapPointAll(new Vector2(x - 2, Level.GroundY + 0.1f), ground));
         Assert.NotEmpty(Physics2D.OverlapPointAll(new Vector2(x + 2, Level.GroundY + 0.1f), ground));
         Assert.NotSame(map.tileMap[x + 19, 15].groundCollider, map.tileMap[x + 21, 15].groundCollider);
-        Assert.False(p1.feetOnGround);
         SetupDrive.NoException(log);
     }
 }

@@ -126,6 +126,8 @@ namespace UnityEngine
 
         // Force added since the last physics step; applied (and cleared) by the next one.
         internal Vector2 pendingForce;
+        // The velocity of the last step before it met anything: what its collisions report.
+        internal Vector2 impactVelocity;
 
         public Vector2 position
         {

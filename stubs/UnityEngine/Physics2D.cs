@@ -2,10 +2,12 @@
 // - Queries (Overlap*, Linecast*, Raycast*) look at the enabled colliders of live, active objects whose layer is in
 //   the mask, triggers included (Unity's default). A cast that starts inside a collider hits it at its start.
 //   Cast results are sorted by distance.
-// - StepWorld runs once per fixed step: it moves every Rigidbody2D (gravity, forces, drag) and then sends the
-//   trigger and collision messages for overlapping pairs. There is no collision response: bodies pass through.
-//   As in Unity, a pair needs a Rigidbody2D on one side; a collision (neither is a trigger) needs a non-kinematic
-//   one; colliders moving with the same body never pair; all layers collide with all layers.
+// - StepWorld runs once per fixed step: it moves every Rigidbody2D (gravity, forces, drag), pushes each dynamic
+//   body's solid colliders out of the solid colliders that move with no dynamic body (ground, walls, blocks), the
+//   shortest way, dropping its velocity into them, and then sends the trigger and collision messages for
+//   overlapping pairs (a collision's relativeVelocity is the one from before the push). Dynamic bodies pass
+//   through each other. As in Unity, a pair needs a Rigidbody2D on one side; a collision (neither is a trigger)
+//   needs a non-kinematic one; colliders moving with the same body never pair; all layers collide with all layers.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -124,6 +126,7 @@ namespace UnityEngine
 
         internal static void StepWorld(float dt)
         {
+            List<Collider2D> solid = SolidColliders();
             foreach (Rigidbody2D body in new List<Rigidbody2D>(StandIn.Engine.Live<Rigidbody2D>()))
             {
                 if (!body.isKinematic)
@@ -134,7 +137,21 @@ namespace UnityEngine
                     body.velocity = v * (1f / (1f + dt * body.drag));
                 }
                 body.pendingForce = Vector2.zero;
-                body.position = body.position + body.velocity * dt;
+                body.impactVelocity = body.velocity;
+                if (body.isKinematic)
+                {
+                    body.position = body.position + body.velocity * dt;
+                    continue;
+                }
+                // A dynamic body moves in short hops, each pushed out of the solid colliders, so that a fast one
+                // does not pass through the ground.
+                List<Collider2D> own = OwnSolidColliders(body);
+                int hops = Math.Max(1, (int)Math.Ceiling((body.velocity * dt).magnitude / MaxHop));
+                for (int i = 0; i < hops; i++)
+                {
+                    body.position = body.position + body.velocity * (dt / hops);
+                    if (own.Count > 0) PushOut(body, own, solid);
+                }
             }
 
             // Which pairs touch now.
@@ -179,6 +196,55 @@ namespace UnityEngine
             }
         }
 
+        // The longest move of a dynamic body between two push-outs: under half the ground's thickness.
+        const float MaxHop = 0.1f;
+
+        // The colliders that stop dynamic bodies: solid (not triggers) and moving with no dynamic body.
+        static List<Collider2D> SolidColliders()
+        {
+            var found = new List<Collider2D>();
+            foreach (Collider2D c in StandIn.Engine.Live<Collider2D>())
+                if (c.enabled && !c.isTrigger && !IsDynamic(c.attachedRigidbody)) found.Add(c);
+            return found;
+        }
+
+        static List<Collider2D> OwnSolidColliders(Rigidbody2D body)
+        {
+            var found = new List<Collider2D>();
+            foreach (Collider2D c in StandIn.Engine.Live<Collider2D>())
+                if (c.enabled && !c.isTrigger && ReferenceEquals(c.attachedRigidbody, body)) found.Add(c);
+            return found;
+        }
+
+        // Moves the body out of each solid collider its own ones sink into, the shortest way, and drops its velocity
+        // into that surface; a few rounds settle a corner between two surfaces.
+        static void PushOut(Rigidbody2D body, List<Collider2D> own, List<Collider2D> solid)
+        {
+            for (int round = 0; round < 4 && PushOnce(body, own, solid); round++) { }
+        }
+
+        // Pushes the body out of the first solid collider it sinks into; false when it sinks into none.
+        static bool PushOnce(Rigidbody2D body, List<Collider2D> own, List<Collider2D> solid)
+        {
+            foreach (Collider2D mine in own)
+                foreach (Collider2D wall in solid)
+                {
+                    if (!Alive(wall) || !Alive(mine)) continue;
+                    foreach (Shape2D a in mine.WorldShapes())
+                        foreach (Shape2D b in wall.WorldShapes())
+                        {
+                            Vector2 push;
+                            if (!a.Penetration(b, out push)) continue;
+                            body.position = body.position + push;
+                            Vector2 n = push.normalized;
+                            float into = body.velocity.x * n.x + body.velocity.y * n.y;
+                            if (into < 0f) body.velocity = body.velocity - n * into;
+                            return true;
+                        }
+                }
+            return false;
+        }
+
         static bool IsDynamic(Rigidbody2D body) { return body != null && !body.isKinematic; }
 
         static bool Touch(List<Shape2D> a, List<Shape2D> b)
@@ -207,8 +273,8 @@ namespace UnityEngine
         {
             Rigidbody2D selfBody = Alive(self) ? self.attachedRigidbody : null;
             Rigidbody2D otherBody = Alive(other) ? other.attachedRigidbody : null;
-            Vector2 selfVelocity = selfBody != null ? selfBody.velocity : Vector2.zero;
-            Vector2 otherVelocity = otherBody != null ? otherBody.velocity : Vector2.zero;
+            Vector2 selfVelocity = selfBody != null ? selfBody.impactVelocity : Vector2.zero;
+            Vector2 otherVelocity = otherBody != null ? otherBody.impactVelocity : Vector2.zero;
             return new Collision2D(other, otherBody, selfVelocity - otherVelocity, new[] { new ContactPoint2D(point) });
         }
 
@@ -264,13 +330,8 @@ namespace UnityEngine
         // The product of the local scales up the parent chain (the stand-in has no rotation).
         internal static Vector2 LossyScale(Transform t)
         {
-            float sx = 1f, sy = 1f;
-            for (Transform p = t; p != null; p = p.parent)
-            {
-                sx *= p.localScale.x;
-                sy *= p.localScale.y;
-            }
-            return new Vector2(sx, sy);
+            Vector3 s = t.LossyScale;
+            return new Vector2(s.x, s.y);
         }
 
         // An unordered pair of colliders, compared by identity.

@@ -1,6 +1,7 @@
 // Stand-in for Unity's 2D physics, internal part: the world-space shape of a collider (a circle or a polygon) and the
-// overlap and segment tests Physics2D needs. As in Box2D, shapes that only touch count as overlapping.
+// overlap, segment and push-out tests Physics2D needs. As in Box2D, shapes that only touch count as overlapping.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -87,6 +88,80 @@ namespace UnityEngine
                     if (SegmentHit(points[j], points[i], other.points[l], other.points[k], out t)) return true;
                 }
             return false;
+        }
+
+        // The shortest move that takes this shape out of other (both convex: circles, boxes, the tile map's
+        // quads), found over the separating axes; false when they only touch or do not meet.
+        internal bool Penetration(Shape2D other, out Vector2 push)
+        {
+            push = Vector2.zero;
+            if (!BoxesTouch(other.min, other.max)) return false;
+            var axes = new List<Vector2>();
+            AddAxes(axes, other);
+            other.AddAxes(axes, this);
+            if (axes.Count == 0)
+            {
+                // Two circles: along the line through their centers (straight up when they share one).
+                Vector2 d = center - other.center;
+                axes.Add(d.sqrMagnitude > Eps * Eps ? d.normalized : new Vector2(0f, 1f));
+            }
+            float best = float.MaxValue;
+            foreach (Vector2 axis in axes)
+            {
+                float minA, maxA, minB, maxB;
+                Project(axis, out minA, out maxA);
+                other.Project(axis, out minB, out maxB);
+                float forward = maxB - minA, back = maxA - minB;
+                if (forward <= Eps || back <= Eps) return false;
+                if (forward < best)
+                {
+                    best = forward;
+                    push = axis * forward;
+                }
+                if (back < best)
+                {
+                    best = back;
+                    push = axis * -back;
+                }
+            }
+            return true;
+        }
+
+        // A polygon's edge normals; a circle's axis toward the other shape's nearest corner.
+        void AddAxes(List<Vector2> axes, Shape2D other)
+        {
+            if (!isCircle)
+            {
+                for (int i = 0, j = points.Length - 1; i < points.Length; j = i++)
+                {
+                    Vector2 edge = points[i] - points[j];
+                    if (edge.sqrMagnitude > Eps * Eps) axes.Add(new Vector2(-edge.y, edge.x).normalized);
+                }
+                return;
+            }
+            if (other.isCircle) return;
+            Vector2 nearest = other.points[0];
+            foreach (Vector2 p in other.points)
+                if ((p - center).sqrMagnitude < (nearest - center).sqrMagnitude) nearest = p;
+            if ((nearest - center).sqrMagnitude > Eps * Eps) axes.Add((nearest - center).normalized);
+        }
+
+        void Project(Vector2 axis, out float lo, out float hi)
+        {
+            if (isCircle)
+            {
+                float c = Dot(center, axis);
+                lo = c - radius;
+                hi = c + radius;
+                return;
+            }
+            lo = hi = Dot(points[0], axis);
+            foreach (Vector2 p in points)
+            {
+                float d = Dot(p, axis);
+                lo = Math.Min(lo, d);
+                hi = Math.Max(hi, d);
+            }
         }
 
         // Where the segment a->b first meets the shape, as a fraction of its length (0 when a is inside).

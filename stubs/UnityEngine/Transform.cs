@@ -1,6 +1,6 @@
 // Stand-in for Unity's Transform: a position kept relative to the parent (world position = parent's
-// world position + local position; scale and rotation do not compose), localScale, and the
-// parent/root/children hierarchy.
+// world position + local position times the parent's world scale, so a parent's negative scale mirrors
+// its children, as in Unity; there is no rotation), localScale, and the parent/root/children hierarchy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,12 +20,35 @@ namespace UnityEngine
             {
                 Vector3 p = localPositionValue;
                 for (Transform t = parentTransform; (object)t != null; t = t.parentTransform)
-                    p = p + t.localPositionValue;
+                    p = Scale(p, t.localScaleValue) + t.localPositionValue;
                 return p;
             }
             set
             {
-                localPositionValue = (object)parentTransform == null ? value : value - parentTransform.position;
+                if ((object)parentTransform == null)
+                {
+                    localPositionValue = value;
+                    return;
+                }
+                // A parent scaled to nothing along an axis leaves that axis of the offset unscaled.
+                Vector3 offset = value - parentTransform.position, scale = parentTransform.LossyScale;
+                localPositionValue = new Vector3(Unscale(offset.x, scale.x), Unscale(offset.y, scale.y), Unscale(offset.z, scale.z));
+            }
+        }
+
+        static float Unscale(float offset, float scale) { return Math.Abs(scale) < 1e-6f ? offset : offset / scale; }
+
+        static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+
+        // The product of the local scales up the parent chain.
+        internal Vector3 LossyScale
+        {
+            get
+            {
+                Vector3 s = localScaleValue;
+                for (Transform t = parentTransform; (object)t != null; t = t.parentTransform)
+                    s = Scale(s, t.localScaleValue);
+                return s;
             }
         }
 
