@@ -81,7 +81,10 @@ public class ArenaMatchTests
         // One KO is the kill cap: the winner's point, the score board, then the jungle's champion scene.
         Assert.True(Engine.RunUntil(() => SetupDrive.Scene() == SkullptorScript.SCENE_MP_SCORE, 600));
         Assert.Equal(1, skull.playerScore[1]);
-        Assert.True(Engine.RunUntil(() => SetupDrive.Scene() == SkullptorScript.SCENE_CHAMP_PAINFOREST, 600));
+        // A pad press after the board's first half second skips its 4.5 s wait.
+        Engine.Run(40);
+        SetupDrive.Press(SkullptorScript.ACTION_MENU_CONFIRM);
+        Assert.True(Engine.RunUntil(() => SetupDrive.Scene() == SkullptorScript.SCENE_CHAMP_PAINFOREST, 120));
         Assert.True(skull.pWinner[0] && skull.champScreen);
 
         // The winner's press opens the end options: rematch, world, rules, fighters, quit.

@@ -1,6 +1,5 @@
 // The debug speed menu: typed on the keyboard from anywhere, it loads any versus level with all four players.
 using System.Collections.Generic;
-using UnityEngine;
 using StandIn;
 using Xunit;
 
@@ -11,14 +10,14 @@ public class DebugSpeedTests
     public void TypingDebugspeedOpensTheMenuThatLoadsTheChosenLevelWithFourPlayers()
     {
         List<string> log = SetupDrive.BootToMenu();
-        foreach (KeyCode key in new[] { KeyCode.D, KeyCode.E, KeyCode.B, KeyCode.U, KeyCode.G, KeyCode.S, KeyCode.P, KeyCode.E, KeyCode.E, KeyCode.D })
+        var typing = new List<string>();
+        foreach (char key in "DEBUGSPEED")
         {
-            Engine.SetKey(key, true);
-            Engine.Step();
-            Engine.SetKey(key, false);
-            Engine.Step();
+            typing.Add("1 key " + key + " press");
+            typing.Add("1 key " + key + " release");
         }
-        Assert.True(Engine.RunUntil(() => SetupDrive.Scene() == SkullptorScript.SCENE_DEBUGSPEED, 300));
+        SetupDrive.Feed(typing.ToArray());
+        Assert.Equal(SkullptorScript.SCENE_DEBUGSPEED, SetupDrive.Scene());
 
         // One world on (the Deepwood), its first level.
         SetupDrive.Feed("20 0 2 1", "3 0 2 0");

@@ -68,10 +68,10 @@ public class SaveDataTests
             SkullptorScript.theSkullptor.SaveData();
             Assert.Equal(File.ReadAllBytes(Path.Combine(data, "bugInfo.dat")), File.ReadAllBytes(Path.Combine(cloud, "BugFile")));
 
-            SteamHost.RaiseOverlay(true);
+            Program.Feed(new StringReader("0 overlay open"));
             Assert.Equal(0f, Time.timeScale);
             Assert.True(SkullptorScript.theSkullptor.gameFroze);
-            SteamHost.RaiseOverlay(false);
+            Program.Feed(new StringReader("0 overlay close"));
             Assert.Equal(1f, Time.timeScale);
             Assert.False(SkullptorScript.theSkullptor.gameFroze);
             Assert.DoesNotContain(log, l => l.Contains("Exception"));

@@ -24,6 +24,7 @@ namespace Rewired
         {
             Reset();
             StandIn.Engine.FrameStarting += Advance;
+            StandIn.Engine.ControllerButtonDown = ReInput.controllers.GetAnyButtonDown;
         }
 
         internal static void Reset()

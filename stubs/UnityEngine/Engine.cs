@@ -59,6 +59,10 @@ namespace StandIn
             Input.SetKeyInternal(key, down);
         }
 
+        // Whether a controller button went down this frame, answered by the Rewired stand-in: Input.anyKeyDown
+        // counts it, as Unity counts joystick buttons.
+        public static Func<bool> ControllerButtonDown;
+
         public static void Seed(int seed)
         {
             UnityEngine.Random.SeedInternal(seed);

@@ -1,5 +1,6 @@
 // Stand-in for Unity's Input: keyboard state fed by the host (StandIn.Engine.SetKey). A key reads as "down" from
-// the moment it is pressed until the end of the frame that follows, and as held until it is released.
+// the moment it is pressed until the end of the frame that follows, and as held until it is released. anyKeyDown
+// also counts a controller button pressed this frame (StandIn.Engine.ControllerButtonDown).
 using System;
 using System.Collections.Generic;
 
@@ -15,7 +16,14 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return pressedThisFrame.Contains(key); }
-        public static bool anyKeyDown { get { return pressedThisFrame.Count > 0; } }
+        public static bool anyKeyDown
+        {
+            get
+            {
+                Func<bool> button = StandIn.Engine.ControllerButtonDown;
+                return pressedThisFrame.Count > 0 || (button != null && button());
+            }
+        }
         public static string[] GetJoystickNames() { return joystickNames.ToArray(); }
 
         internal static void SetKeyInternal(KeyCode key, bool down)
