@@ -65,6 +65,9 @@ public static class Scenes
         ["OptionMenuScript.resoConfirmer"] = [typeof(Animator)],
         ["OptionMenuScript.clearDataConfirmer"] = [typeof(Animator)],
         ["ChallengeWorldConfigScript.scoreTab"] = [typeof(UISliderScript)],
+        ["WorldGridScript.leftPanels"] = [typeof(Animator), typeof(WorldGridPanelUpdaterScript)],
+        ["WorldGridScript.middlePanels"] = [typeof(Animator), typeof(WorldGridPanelUpdaterScript)],
+        ["WorldGridScript.rightPanels"] = [typeof(Animator), typeof(WorldGridPanelUpdaterScript)],
         ["HighscoreTabScript.myTitle"] = [],
         ["TutorialMenuScript.lessonPanels"] = [typeof(Animator)],
         ["TutorialScript.senseiSpawnpoint"] = [typeof(SpriteRenderer)],
@@ -110,6 +113,15 @@ public static class Scenes
         ["SkullptorScript.beetBotSensor"] = Props.Sensor(),
         ["SkullptorScript.powerup"] = Props.Pickup(),
         ["TimeBombScript.splosion"] = Props.Splosion(),
+    };
+
+    // Inspector values that differ between the placeholders of an array, set on each by its index: the world select's
+    // panels (columns left to right, rows top to bottom) each show the world that WorldGridScript's grid puts there.
+    static readonly Dictionary<string, Action<Component, int>> Each = new Dictionary<string, Action<Component, int>>
+    {
+        ["WorldGridScript.leftPanels"] = (panel, i) => panel.GetComponent<WorldGridPanelUpdaterScript>().myWorld = new[] { 1, 3, 8 }[i],
+        ["WorldGridScript.middlePanels"] = (panel, i) => panel.GetComponent<WorldGridPanelUpdaterScript>().myWorld = new[] { 2, 9, 7 }[i],
+        ["WorldGridScript.rightPanels"] = (panel, i) => panel.GetComponent<WorldGridPanelUpdaterScript>().myWorld = new[] { 4, 5, 6 }[i],
     };
 
     // Lengths of arrays that the code indexes into (SONG_* runs to 20, the clock has three digits, the options
@@ -195,6 +207,7 @@ public static class Scenes
                     CharacterGridScript row = Put<CharacterGridScript>("CharacterRow" + p, g => g.playerNum = p, typeof(UISliderScript));
                     for (int k = 0; k < row.panelScripts.Length; k++)
                         row.panelScripts[k].charIndex = RowOrder[k];
+                    Put<PlayerSelectPressAScript>("PressA" + (p + 1), a => a.playerNumber = p + 1, typeof(Animator));
                 }
                 break;
             case SkullptorScript.SCENE_CONFIG_MULTIPLAYER_2:
@@ -210,6 +223,7 @@ public static class Scenes
                     CharacterGridScript row = Put<CharacterGridScript>("CharacterRow" + p, g => g.playerNum = p, typeof(UISliderScript));
                     for (int k = 0; k < row.panelScripts.Length; k++)
                         row.panelScripts[k].charIndex = RowOrder[k];
+                    Put<PlayerSelectPressAScript>("PressA" + (p + 1), a => a.playerNumber = p + 1, typeof(Animator));
                 }
                 break;
             case SkullptorScript.SCENE_CONFIG_CHALLENGE_2:
@@ -301,6 +315,10 @@ public static class Scenes
                     Array a = Array.CreateInstance(t.GetElementType(), n);
                     for (int i = 0; i < n && (IsReference(t.GetElementType()) || IsAsset(t.GetElementType())); i++)
                         a.SetValue(Blank(c, key, t.GetElementType(), depth), i);
+                    Action<Component, int> each;
+                    if (Each.TryGetValue(key, out each))
+                        for (int i = 0; i < n; i++)
+                            each((Component)a.GetValue(i), i);
                     f.SetValue(c, a);
                 }
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && !t.GetGenericArguments()[0].IsArray

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine.SceneManagement;
 using StandIn;
 using Xunit;
@@ -48,13 +49,18 @@ static class SetupDrive
         Assert.Equal(SkullptorScript.SCENE_CONFIG_MULTIPLAYER_1, Scene());
     }
 
-    // From the main menu through the player select, the rules and the world select into a jungle level, past the
-    // control list and the countdown: player 1 against a bot.
-    public static void MenuToMatch()
+    // From the main menu through the player select and the rules to the world select: player 1 against a bot.
+    public static void MenuToWorldSelect()
     {
         MenuToPlayerSelect();
         Feed("0 0 Jump press", "2 0 Jump release", "30 0 Jump press", "2 0 Jump release");
         Feed("30 0 Jump press", "2 0 Jump release");
+    }
+
+    // From there into a jungle level, past the control list and the countdown.
+    public static void MenuToMatch()
+    {
+        MenuToWorldSelect();
         Press(SkullptorScript.ACTION_MENU_CONFIRM);
         ThroughCountdown();
     }
@@ -78,6 +84,15 @@ static class SetupDrive
         RewiredHost.Press(player, action);
         Engine.Run(frames);
         RewiredHost.Release(player, action);
+    }
+
+    // A bool that the code last set on the animator of c's object (Unity's GetBool; the stand-in keeps them private).
+    public static bool AnimBool(UnityEngine.Component c, string name)
+    {
+        var bools = (Dictionary<string, bool>)typeof(UnityEngine.Animator).GetField("bools", BindingFlags.NonPublic | BindingFlags.Instance)
+            .GetValue(c.GetComponent<UnityEngine.Animator>());
+        bool value;
+        return bools.TryGetValue(name, out value) && value;
     }
 
     public static void NoException(List<string> log)
@@ -132,6 +147,12 @@ public class VersusSetupTests
 
         // Player 1 takes the first fighter; player 2 joins on the second, steps back onto the first and tries it.
         SetupDrive.Feed("0 0 Jump press", "2 0 Jump release", "0 1 Jump press", "2 1 Jump release");
+        // Each slot's "press A" prompt follows its player joining.
+        var prompts = new Dictionary<int, bool>();
+        foreach (UnityEngine.GameObject go in Engine.AllObjects)
+            if (go.GetComponent<PlayerSelectPressAScript>() != null)
+                prompts[go.GetComponent<PlayerSelectPressAScript>().playerNumber] = SetupDrive.AnimBool(go.transform, "Pressed");
+        Assert.Equal(new Dictionary<int, bool> { [1] = true, [2] = true, [3] = false, [4] = false }, prompts);
         SetupDrive.Feed("0 1 1 -1", "3 1 1 0", "30 1 Jump press", "2 1 Jump release");
         Assert.Equal(0, menu.charTakenBy[0]);
         Assert.False(menu.playerChosen[1]);
@@ -139,6 +160,24 @@ public class VersusSetupTests
 
         SetupDrive.Feed("0 0 Jump press", "2 0 Jump release");
         Assert.Equal(SkullptorScript.SCENE_CONFIG_MULTIPLAYER_1, SetupDrive.Scene());
+        SetupDrive.NoException(log);
+    }
+
+    [Fact]
+    public void TheWorldSelectShowsTheWorldsAFreshSaveHasNotOpenedAsLocked()
+    {
+        List<string> log = SetupDrive.BootToMenu();
+        SetupDrive.MenuToWorldSelect();
+        Engine.Run(30);
+        Assert.Equal(SkullptorScript.SCENE_CONFIG_MULTIPLAYER_3, SetupDrive.Scene());
+
+        // A fresh save opens the jungle to the desert (1-5); the factory, maw, sky and slate (6-9) are locked.
+        var locked = new SortedDictionary<float, bool>();
+        foreach (UnityEngine.GameObject go in Engine.AllObjects)
+            if (go.GetComponent<WorldGridPanelUpdaterScript>() != null)
+                locked[go.GetComponent<WorldGridPanelUpdaterScript>().myWorld] = SetupDrive.AnimBool(go.transform, "Locked");
+        Assert.Equal(new SortedDictionary<float, bool> { [1] = false, [2] = false, [3] = false, [4] = false, [5] = false,
+                                                         [6] = true, [7] = true, [8] = true, [9] = true }, locked);
         SetupDrive.NoException(log);
     }
 }
