@@ -269,6 +269,7 @@ public class ChallengeWorldConfigScript : MonoBehaviour {
 				}
 			} else {
 				SkullptorScript.theSkullptor.PlaySound (SkullptorScript.theSkullptor.sfxCantDash);
+				selectionMade = false;
 			}
 		}
 	}
