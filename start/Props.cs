@@ -1,6 +1,6 @@
 // Prefabs and level props for the bots, powerups and hazards: the bot's sensor and the powerup pickup (SkullptorScript
-// instantiates both), the force bomb's blast, and the props of the factory world's versus levels: an acid faucet, with
-// its drop and splash, and a powerup spawner that puts out a pickup as the level starts.
+// instantiates both), the force bomb's blast and the frenzy's bomb rain's, and the props of the factory world's versus
+// levels: an acid faucet, with its drop and splash, and a powerup spawner that puts out a pickup as the level starts.
 using UnityEngine;
 using StandIn;
 
@@ -51,6 +51,16 @@ public static class Props
         blast.myOrient = 1;
         blast.blastDrection = Vector2.up;
         splosion = b;
+        return b;
+    }
+
+    // TimeBombScript.envSplosionSmall and envSplosionBig: the blasts of the bombs that rain on a frenzy level's players
+    // once its clock or crystal runs out (the big one in ultra mode), level explosions that throw everything in them
+    // away from their middle.
+    public static GameObject EnvSplosion(string name, int forceGrade)
+    {
+        GameObject b = Trigger(Asset(name, SkullptorScript.LAYER_BUGSPLOSION, typeof(EnviroExplosionScript), typeof(SpriteRenderer)), 1.5f);
+        b.GetComponent<EnviroExplosionScript>().forceGrade = forceGrade;
         return b;
     }
 

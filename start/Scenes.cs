@@ -116,6 +116,8 @@ public static class Scenes
         ["SkullptorScript.beetBotSensor"] = Props.Sensor(),
         ["SkullptorScript.powerup"] = Props.Pickup(),
         ["TimeBombScript.splosion"] = Props.Splosion(),
+        ["TimeBombScript.envSplosionSmall"] = Props.EnvSplosion("Apoc Small Blast", 1),
+        ["TimeBombScript.envSplosionBig"] = Props.EnvSplosion("Apoc Big Blast", 2),
     };
 
     // Inspector values that differ between the placeholders of an array, set on each by its index: the world select's

@@ -1,19 +1,20 @@
-// Challenge modes from the main menu: player select (scene 13), mode and difficulty (105), world select (33), the
-// arena's stage select (106) and a stage cleared of its enemy (its time kept, the world's fighter unlocked), and the
-// frenzy level (its kills kept as the record when the team falls).
+// Challenge modes from the main menu: player select (scene 13), mode and difficulty (105), world select (33) with a
+// locked world refused, the arena's stage select (106), a stage cleared of its enemy (its time kept, the next stage
+// loaded) and the world's boss stage won (the world's fighter unlocked), and the frenzy level (its kinds of enemy sent
+// in, its bomb rain once the crystal runs out, its kills kept as the record when the team falls).
 using System;
 using System.Collections.Generic;
 using StandIn;
 using UnityEngine;
 using Xunit;
 
-// Boot and menus into the ghostlands' challenge levels, for the challenge and enemy tests.
+// Boot and menus into a world's challenge levels, for the challenge and enemy tests.
 static class ChallengeDrive
 {
-    // Boots to the main menu, takes single player (one down from party), player 1 picks the fighter under the cursor,
-    // picks the arena (or, one push of the stick across, the frenzy) at normal difficulty and the ghostlands in the
-    // world select (one push left from the jungle).
-    public static List<string> ToGhostlands(bool frenzy)
+    // Boots to the main menu, takes single player (one down from party), player 1 picks the fighter under the cursor
+    // and the arena (or, one push of the stick across, the frenzy) at normal difficulty: the world select, on the
+    // jungle.
+    public static List<string> ToWorldSelect(bool frenzy)
     {
         List<string> log = SetupDrive.BootToMenu();
         Engine.Seed(1); // the enemies' choices (Random) the same whatever ran before
@@ -26,17 +27,24 @@ static class ChallengeDrive
         SetupDrive.Feed("60 0 Jump press", "2 0 Jump release");
         Assert.Equal(SkullptorScript.SCENE_CONFIG_CHALLENGE_3, SetupDrive.Scene());
         RewiredHost.ConnectJoystick("pad 1");
-        SetupDrive.Feed("60 0 1 -1", "3 0 1 0", "20 0 Jump press", "2 0 Jump release");
-        Assert.Equal(SkullptorScript.WORLD_GHOSTLANDS, SkullptorScript.theSkullptor.currWorld);
         return log;
     }
 
-    // From the stage select: to the last stage (one push down wraps round) or the first, and in.
-    public static void EnterStage(bool last)
+    // From the world select, the cursor moved by the given input lines (one push left from the jungle is the
+    // ghostlands): into world.
+    public static void EnterWorld(int world, params string[] moves)
+    {
+        SetupDrive.Feed(moves);
+        SetupDrive.Feed("60 0 Jump press", "2 0 Jump release");
+        Assert.Equal(world, SkullptorScript.theSkullptor.currWorld);
+    }
+
+    // From the stage select, the cursor moved by the given input lines (one push up is the next stage, one push down
+    // wraps round to the last): in.
+    public static void EnterStage(params string[] moves)
     {
         Assert.Equal(SkullptorScript.SCENE_ARENA_LEVEL_SELECT, SetupDrive.Scene());
-        if (last)
-            SetupDrive.Feed("60 0 1 -1", "3 0 1 0");
+        SetupDrive.Feed(moves);
         SetupDrive.Feed("40 0 Jump press", "2 0 Jump release");
     }
 
@@ -52,7 +60,8 @@ static class ChallengeDrive
 
     // Player 1 charges a horn-down strike so that the ultra is ready (1.2-1.4 s) as the enemy comes into reach (walking
     // in, or player 1 walking up to it), and lets go: the enemy is launched into the death barrier. An enemy that comes
-    // in too fast for a full charge is met backing off, facing it, while the charge runs.
+    // in too fast for a full charge is met backing off, facing it, while the charge runs; one that stops short of that,
+    // poised to strike, is struck once the ultra is ready.
     public static void UltraAt(SteadyBeetCon p1, SteadyBeetCon enemy, bool walk)
     {
         Func<float> dist = () => Mathf.Abs(enemy.transform.position.x - p1.transform.position.x);
@@ -71,7 +80,7 @@ static class ChallengeDrive
         {
             if (!walk)
                 RewiredHost.SetAxis(0, SkullptorScript.ACTION_FIGHT_BODYHORZ, (dist() - 1.6f) / speed < 78 - charged++ ? -toward : 0f);
-            return dist() < 1.7f;
+            return dist() < 1.7f || (p1.attackChargeLevel == 2 && dist() < 1.9f);
         }, 90));
         RewiredHost.SetAxis(0, SkullptorScript.ACTION_FIGHT_BODYHORZ, 0f);
         Assert.Equal(2, p1.attackChargeLevel);
@@ -92,69 +101,103 @@ static class ChallengeDrive
 public class ChallengeTests
 {
     [Fact]
-    public void ArenaStageClearedOfItsEnemyKeepsTheTimeAndUnlocksTheWorldsFighter()
+    public void JungleStageClearedOfItsEnemyKeepsTheTimeAndLoadsTheNext()
     {
-        List<string> log = ChallengeDrive.ToGhostlands(false);
+        List<string> log = ChallengeDrive.ToWorldSelect(false);
+        ChallengeDrive.EnterWorld(SkullptorScript.WORLD_JUNGLE);
         SkullptorScript skull = SkullptorScript.theSkullptor;
-        Assert.Equal(SkullptorScript.MATCHTYPE_ARENA, skull.matchType);
-        // The other seven ghostlands stages were cleared before, alone.
-        for (int stage = 1; stage < 8; stage++)
-            skull.arenaTimesNormal[SkullptorScript.WORLD_GHOSTLANDS][0][stage][0] = 50f;
-        ChallengeDrive.EnterStage(false);
-        Assert.Equal(SkullptorScript.SCENE_ARENA_GHOSTLANDS_1, SetupDrive.Scene());
+        ChallengeDrive.EnterStage("60 0 1 1", "3 0 1 0");
+        Assert.Equal(SkullptorScript.SCENE_ARENA_JUNGLE_2, SetupDrive.Scene());
         ChallengeDrive.StartLevel();
 
         SteadyBeetCon enemy = Assert.Single(skull.levelManager.allEnemies);
-        Assert.NotNull(enemy.GetComponent<FlipsterControl>());
-        Assert.Equal(1, skull.enemyAmount);
+        Assert.NotNull(enemy.GetComponent<FlapperControl>());
         ChallengeDrive.UltraAt(skull.pBrain[0], enemy, false);
-        Assert.Equal(0, skull.enemyAmount);
 
-        // Cleared: the time goes in first, the stage's tab shows it, the world is cleared and its fighter announced.
-        Assert.True(Engine.RunUntil(() => skull.ulScreenUp, 120));
-        float time = skull.arenaTimesNormal[SkullptorScript.WORLD_GHOSTLANDS][0][0][0];
-        Assert.InRange(time, 1f, 20f);
-        Assert.Equal(skull.challengeTeam, skull.arenaPlayersNormal[SkullptorScript.WORLD_GHOSTLANDS][0][0][0]);
-        Assert.True(skull.arenaClears[SkullptorScript.WORLD_GHOSTLANDS]);
-        Assert.True(skull.charUnlocks[8]);
-        Engine.Run(5);
-        Assert.Equal(UnlockPopupScript.UL_ROACH, skull.unlockNotificator.GetComponent<UnlockPopupScript>().unlockKey);
-        // A button closes the announcement; the progress pause follows.
+        // Cleared: the time goes in, and the progress pause's first choice is the next stage, with its own enemy.
+        Assert.True(Engine.RunUntil(() => skull.gamePaused, 300));
+        Assert.InRange(skull.arenaTimesNormal[SkullptorScript.WORLD_JUNGLE][0][1][0], 1f, 20f);
         Engine.Run(100);
         SetupDrive.Press(SkullptorScript.ACTION_MENU_CONFIRM);
-        Assert.True(Engine.RunUntil(() => skull.gamePaused, 120));
-        Assert.True(skull.highscoreTabActive);
+        Assert.True(Engine.RunUntil(() => SetupDrive.Scene() == SkullptorScript.SCENE_ARENA_JUNGLE_3 && skull.levelStarted, 600));
+        Assert.NotNull(Assert.Single(skull.levelManager.allEnemies).GetComponent<BoomerControl>());
         SetupDrive.NoException(log);
-
-        SkullptorScript saved = ChallengeDrive.Reload();
-        Assert.Equal(time, saved.arenaTimesNormal[SkullptorScript.WORLD_GHOSTLANDS][0][0][0]);
-        Assert.True(saved.charUnlocks[8]);
     }
 
     [Fact]
-    public void FrenzyCountsTheKillsAndKeepsThemWhenTheTeamFalls()
+    public void JungleBossStageWonUnlocksTheLadybug()
     {
-        List<string> log = ChallengeDrive.ToGhostlands(true);
+        List<string> log = ChallengeDrive.ToWorldSelect(false);
+        ChallengeDrive.EnterWorld(SkullptorScript.WORLD_JUNGLE);
         SkullptorScript skull = SkullptorScript.theSkullptor;
-        Assert.Equal(SkullptorScript.MATCHTYPE_FRENZY, skull.matchType);
-        Assert.Equal(SkullptorScript.SCENE_ENDURANCE_GHOSTLANDS, SetupDrive.Scene());
+        // The other seven jungle stages were cleared before, alone.
+        for (int stage = 0; stage < 7; stage++)
+            skull.arenaTimesNormal[SkullptorScript.WORLD_JUNGLE][0][stage][0] = 50f;
+        ChallengeDrive.EnterStage("60 0 1 -1", "3 0 1 0");
+        Assert.Equal(SkullptorScript.SCENE_ARENA_JUNGLE_8, SetupDrive.Scene());
+        ChallengeDrive.StartLevel();
+
+        SteadyBeetCon ladybug = Assert.Single(skull.levelManager.allEnemies);
+        Assert.True(ladybug.cpuBoss && ladybug.character == 5 && ladybug.GetComponent<BoomerControl>().ladybugMode);
+        // Worn down to no health (until then a launch only shakes the throw-resistant ladybug), it falls to an ultra.
+        ladybug.currentDamage = 1f;
+        ladybug.UpdateHealthAmount(false, false);
+        ChallengeDrive.UltraAt(skull.pBrain[0], ladybug, false);
+
+        // The jungle is cleared and the ladybug, the fighter it gives, announced.
+        Assert.True(Engine.RunUntil(() => skull.ulScreenUp, 120));
+        Assert.True(skull.arenaClears[SkullptorScript.WORLD_JUNGLE] && skull.charUnlocks[5]);
+        Engine.Run(5);
+        Assert.Equal(UnlockPopupScript.UL_LADYBUG, skull.unlockNotificator.GetComponent<UnlockPopupScript>().unlockKey);
+        SetupDrive.NoException(log);
+        Assert.True(ChallengeDrive.Reload().charUnlocks[5]);
+    }
+
+    [Fact]
+    public void FrenzySendsInKindsOfEnemyAndItsBombRainEndsTheRunWithTheKillsKept()
+    {
+        List<string> log = ChallengeDrive.ToWorldSelect(true);
+        Engine.Seed(1); // the spawn point's picks from here: a banger, then a hunter
+        ChallengeDrive.EnterWorld(SkullptorScript.WORLD_JUNGLE);
+        SkullptorScript skull = SkullptorScript.theSkullptor;
+        Assert.Equal(SkullptorScript.SCENE_ENDURANCE_JUNGLE, SetupDrive.Scene());
         ChallengeDrive.StartLevel();
 
         // The spawn point sends in an enemy through its builder; player 1 knocks it out.
+        var kinds = new HashSet<string>();
         Assert.True(Engine.RunUntil(() => skull.levelManager.allEnemies.Count > 0, 600));
         SteadyBeetCon enemy = skull.levelManager.allEnemies[0];
+        kinds.Add(enemy.name);
         ChallengeDrive.UltraAt(skull.pBrain[0], enemy, true);
         Assert.Equal(1, skull.matchScore[1]);
 
-        // Player 1 flies off the top of the arena: the team is down, the kills are the record.
-        SetupDrive.Press(SkullptorScript.ACTION_FIGHT_WING);
-        RewiredHost.SetAxis(0, SkullptorScript.ACTION_FIGHT_BODYVERT, 1f);
-        Assert.True(Engine.RunUntil(() => skull.livingPlayers == 0, 900));
-        RewiredHost.SetAxis(0, SkullptorScript.ACTION_FIGHT_BODYVERT, 0f);
-        Assert.True(Engine.RunUntil(() => skull.gamePaused, 300));
-        Assert.Equal(1, skull.levelManager.finalEnduranceScore);
-        Assert.Equal(1, skull.enduranceKillsNormal[SkullptorScript.WORLD_GHOSTLANDS][0][0]);
+        // Another kind comes in; the crystal, left alone, runs out and bombs rain on the team until it falls; the kills
+        // are the record.
+        Assert.True(Engine.RunUntil(() =>
+        {
+            foreach (SteadyBeetCon e in skull.levelManager.allEnemies)
+                if (e != null)
+                    kinds.Add(e.name);
+            return skull.gamePaused;
+        }, 60 * 40));
+        Assert.True(kinds.Count > 1);
+        Assert.True(skull.levelManager.apocTriggered);
+        Assert.Equal(1, skull.enduranceKillsNormal[SkullptorScript.WORLD_JUNGLE][0][0]);
         SetupDrive.NoException(log);
-        Assert.Equal(1, ChallengeDrive.Reload().enduranceKillsNormal[SkullptorScript.WORLD_GHOSTLANDS][0][0]);
+        Assert.Equal(1, ChallengeDrive.Reload().enduranceKillsNormal[SkullptorScript.WORLD_JUNGLE][0][0]);
+    }
+
+    [Fact]
+    public void LockedWorldIsRefusedAndTheWorldSelectStillAnswers()
+    {
+        List<string> log = ChallengeDrive.ToWorldSelect(false);
+        // One push up from the jungle wraps round to the sky, locked on a fresh save: confirming it stays here.
+        Assert.False(SkullptorScript.theSkullptor.worldUnlocks[SkullptorScript.WORLD_SKY]);
+        SetupDrive.Feed("60 0 2 1", "3 0 2 0", "20 0 Jump press", "2 0 Jump release");
+        Assert.Equal(SkullptorScript.SCENE_CONFIG_CHALLENGE_3, SetupDrive.Scene());
+        // The cursor still moves, back down to the jungle, which is entered.
+        ChallengeDrive.EnterWorld(SkullptorScript.WORLD_JUNGLE, "60 0 2 -1", "3 0 2 0");
+        Assert.Equal(SkullptorScript.SCENE_ARENA_LEVEL_SELECT, SetupDrive.Scene());
+        SetupDrive.NoException(log);
     }
 }

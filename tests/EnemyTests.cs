@@ -1,7 +1,7 @@
 // Enemies and bosses from the start: the ghostlands' last arena stage, reached through the challenge menus, where the
 // roach's builder makes the beetle prefab into the world's boss and starts its no-toxin test: the roach fights, and
-// beaten with no player poisoned it earns the achievement. (A flipster, the stages' enemy, is fought and knocked out
-// in ChallengeTests.)
+// beaten with no player poisoned it earns the achievement. (A flapper, a banger and the ladybug boss are fought and
+// knocked out in ChallengeTests.)
 using System.Collections.Generic;
 using StandIn;
 using Xunit;
@@ -11,8 +11,9 @@ public class EnemyTests
 {
     static SteadyBeetCon ToRoach(out List<string> log)
     {
-        log = ChallengeDrive.ToGhostlands(false);
-        ChallengeDrive.EnterStage(true);
+        log = ChallengeDrive.ToWorldSelect(false);
+        ChallengeDrive.EnterWorld(SkullptorScript.WORLD_GHOSTLANDS, "60 0 1 -1", "3 0 1 0");
+        ChallengeDrive.EnterStage("60 0 1 -1", "3 0 1 0");
         Assert.Equal(SkullptorScript.SCENE_ARENA_GHOSTLANDS_8, SetupDrive.Scene());
         ChallengeDrive.StartLevel();
         SkullptorScript skull = SkullptorScript.theSkullptor;
