@@ -29,15 +29,15 @@ public static class Level
 
     public static readonly HashSet<int> Versus = Indices("SCENE_MP_", "SCENE_MP_SCORE");
     public static readonly HashSet<int> Champion = Indices("SCENE_CHAMP_");
-    // The deep forest's versus levels: their ground breaks under strikes (each tile's own hit points).
-    public static readonly HashSet<int> Breakable = Indices("SCENE_MP_DEEPFOREST_");
 
-    // Places scene if it is a versus level, the score board or a champion scene; false otherwise.
+    // Places scene if it is a versus level, the score board or a champion scene; false otherwise. A versus level
+    // has its world's ground, props and ambience (Worlds).
     public static bool Place(int scene)
     {
         if (Versus.Contains(scene))
         {
-            Arena(true, Breakable.Contains(scene));
+            Arena(true, x => Worlds.Ground(scene, x));
+            Worlds.Place(scene);
             return true;
         }
         if (scene == SkullptorScript.SCENE_MP_SCORE)
@@ -60,10 +60,10 @@ public static class Level
     }
 
     // The objects every arena level carries: the camera, the in-game frame with its four health bars, the ground
-    // tiles (indestructible unless breakable), the spawn points (free ones for versus, one fixed one per player for
-    // the other modes), the death barriers, and last the level manager with its tile map, which builds the ground
-    // colliders and spawns the players.
-    public static void Arena(bool multiplayer, bool breakable = false)
+    // tiles (ground places the one at x, else a grey indestructible one), the spawn points (free ones for versus, one
+    // fixed one per player for the other modes), the death barriers, and last the level manager with its tile map,
+    // which builds the ground colliders and spawns the players.
+    public static void Arena(bool multiplayer, Action<int> ground = null)
     {
         global::Scenes.Put<MovingCameraScript>("Main Camera", typeof(Camera));
         global::Scenes.Put<FrameScript>("Frame", f => f.multiplayerMode = multiplayer);
@@ -71,9 +71,10 @@ public static class Level
             global::Scenes.Put<HealthBarScript>("HealthBar" + p, h => h.myPlayerNumber = p, typeof(SpriteRenderer)).ubScoreCounter.myPlayerNum = p;
         for (int x = -GroundHalfWidth; x <= GroundHalfWidth; x++)
         {
-            TerrainScript tile = global::Scenes.Put<TerrainScript>("Branch", t => { t.branchType = Tile.TTYPE_HORZ; t.curTheme = TerrainScript.TTHEME_GREY; t.indestructable = !breakable; },
-                typeof(TRanim), typeof(SpriteRenderer));
-            tile.transform.position = new Vector3(x, GroundY, 0f);
+            if (ground != null)
+                ground(x);
+            else
+                Branch(new Vector2(x, GroundY), Tile.TTYPE_HORZ, TerrainScript.TTHEME_GREY, false);
         }
         for (int p = 0; p < 4; p++)
         {
@@ -87,6 +88,22 @@ public static class Level
         Barrier("Top Barrier", new Vector2(0f, 22f), new Vector2(60f, 14f), b => b.topBarrier = true);
         Barrier("Bottom Barrier", new Vector2(0f, -23f), new Vector2(60f, 14f), b => b.bottomBarrier = true);
         global::Scenes.Put<LevelSetupScript>("Level", l => l.multiplayerLevel = multiplayer, typeof(ColliderMapScript), typeof(PartyJoinScript));
+    }
+
+    // A ground tile at at: a branch of the given type (Tile.TTYPE_*) and theme, indestructible unless breakable; set
+    // gives it the rest of its inspector values before it wakes.
+    public static TerrainScript Branch(Vector2 at, int type, int theme, bool breakable, Action<TerrainScript> set = null)
+    {
+        TerrainScript tile = global::Scenes.Put<TerrainScript>("Branch", t =>
+        {
+            t.branchType = type;
+            t.curTheme = theme;
+            t.indestructable = !breakable;
+            if (set != null)
+                set(t);
+        }, typeof(TRanim), typeof(SpriteRenderer));
+        tile.transform.position = new Vector3(at.x, at.y, 0f);
+        return tile;
     }
 
     // A death barrier: a solid box of the given size on the arena-bounds layer, reaching well past the edge, so
@@ -185,8 +202,8 @@ public static class Level
     }
 
     // A detonating hado ball's blast: an explosion of the level's kind (EnviroExplosionScript), which credits its hits
-    // to the ball's last hitter.
-    static GameObject Burst(string name)
+    // to the ball's last hitter; the levels' bursting props have the same kind.
+    public static GameObject Burst(string name)
     {
         return Trigger(Part(name, null, true, SkullptorScript.LAYER_BUGSPLOSION, typeof(EnviroExplosionScript), typeof(SpriteRenderer)), 1.5f);
     }

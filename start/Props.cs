@@ -1,16 +1,11 @@
-// Prefabs and level props for the bots, powerups and hazards: the bot's sensor and the powerup pickup (SkullptorScript
-// instantiates both), the force bomb's blast, and the props of the factory world's versus levels: an acid faucet, with
-// its drop and splash, and a powerup spawner that puts out a pickup as the level starts.
+// Prefabs for the bots and powerups: the bot's sensor and the powerup pickup (SkullptorScript instantiates both), and
+// the force bomb's blast. The worlds' level props are in Worlds.
 using UnityEngine;
 using StandIn;
 
 public static class Props
 {
-    // Where the faucet hangs: over the ground's left end, away from the spawn points (x -6 to 6).
-    public static readonly Vector3 FaucetAt = new Vector3(-10f, 2f, 0f);
-    public static readonly Vector3 PowerupAt = new Vector3(10f, -4.25f, 0f);
-
-    static GameObject sensor, pickup, drop, splosion;
+    static GameObject sensor, pickup, splosion;
 
     // SkullptorScript.beetBotSensor: a child of the bot's beetle, on the feeler layer, whose trigger meets the arena
     // bounds (BoundAvoid looks 1.5 units out) and falling acid.
@@ -52,28 +47,6 @@ public static class Props
         blast.blastDrection = Vector2.up;
         splosion = b;
         return b;
-    }
-
-    // The factory world's versus levels get an acid faucet and a powerup spawner at the ends of the ground.
-    public static void Place(int scene)
-    {
-        if (scene != SkullptorScript.SCENE_MP_FACTORY_01 && (scene < SkullptorScript.SCENE_MP_FACTORY_02 || scene > SkullptorScript.SCENE_MP_FACTORY_10))
-            return;
-        global::Scenes.Put<AcidFaucetScript>("Acid Faucet", f => { f.fallingAcid = Drop(); f.transform.position = FaucetAt; }, typeof(Animator));
-        global::Scenes.Put<PowerupSpawnerScript>("Powerup Spawner", s => { s.spawnAtStart = true; s.transform.position = PowerupAt; }, typeof(SpriteRenderer));
-    }
-
-    // AcidFaucetScript.fallingAcid: a drop on the non-solid hazard layer, moved by its script (a kinematic body, so
-    // that it meets the ground too), bursting into a splash.
-    static GameObject Drop()
-    {
-        if (drop != null)
-            return drop;
-        GameObject d = Trigger(Asset("Falling Acid", SkullptorScript.LAYER_NONSOLID_HAZARD, typeof(FallingAcidScript), typeof(Rigidbody2D), typeof(SpriteRenderer)), 0.2f);
-        d.GetComponent<Rigidbody2D>().isKinematic = true;
-        d.GetComponent<FallingAcidScript>().acidSplash = Asset("Acid Splash", 0, typeof(AcidSplashScript), typeof(SpriteRenderer));
-        drop = d;
-        return d;
     }
 
     static GameObject Asset(string name, int layer, params System.Type[] components)

@@ -56,6 +56,14 @@ public static class Scenes
         ["TerrainScript.fragmentCorpse"] = [typeof(SpriteRenderer)],
         ["LevelSetupScript.levelNamer"] = [typeof(DynamicTextScript), typeof(SpriteRenderer)],
         ["LevelSetupScript.timeBomb"] = [typeof(TimeBombScript), typeof(SpriteRenderer)],
+        ["LevelSetupScript.bat"] = [typeof(MindlessMoverScript)],
+        ["LevelSetupScript.maWorms"] = [typeof(MindlessMoverScript)],
+        ["LevelSetupScript.farLightning"] = [typeof(LightningScript)],
+        ["LevelSetupScript.nearLightning"] = [typeof(LightningScript)],
+        ["MachineNubberScript.rightNub"] = [typeof(Animator)],
+        ["MachineNubberScript.leftNub"] = [typeof(Animator)],
+        ["MachineNubberScript.upNub"] = [typeof(Animator)],
+        ["MachineNubberScript.downNub"] = [typeof(Animator)],
         ["HealthBarScript.healthAnim"] = [typeof(SpriteRenderer)],
         ["HealthBarScript.joinRend"] = [typeof(Animator)],
         ["HealthBarScript.ubScoreCounter"] = [],
@@ -85,9 +93,15 @@ public static class Scenes
          "TerrainScript.splinter"];
 
     // GameObject-typed fields that point at objects of the scene (children of their owner), not at prefabs.
-    static readonly HashSet<string> Children = ["ScoreObjectManager.emblems"];
+    static readonly HashSet<string> Children =
+    [
+        "ScoreObjectManager.emblems", "SandScript.sandNubBottomRight", "SandScript.sandNubBottomLeft", "SandScript.sandNubTopRight",
+        "SandScript.sandNubTopLeft", "CloudTerrainScript.cloudNubNE", "CloudTerrainScript.cloudNubNW", "CloudTerrainScript.cloudNubSE",
+        "CloudTerrainScript.cloudNubSW", "ConstellationScript.myHalo",
+    ];
 
-    // Fields that the code sets itself: left empty in the scene.
+    // Fields that the code sets itself, and a star's partners, which the start sets where a level has them: left
+    // empty in the scene.
     static readonly HashSet<string> SetByCode =
     [
         "SkullptorScript.activeRewiredObject", "SkullptorScript.activeWinBanner", "SkullptorScript.animer",
@@ -95,7 +109,10 @@ public static class Scenes
         "SkullptorScript.currentFrameGUI",
         "LevelSetupScript.levelMap", "LevelSetupScript.currLoadingScreen", "HealthBarScript.bossScript",
         "TerrainScript.myAnimator", "TerrainScript.attThorns", "TerrainScript.attMushroom", "TerrainScript.attAcidPipe",
-        "TRanim.childTerAnim",
+        "TRanim.childTerAnim", "MapLocatonUpdaterScript.theMap", "ThrowableScript.thrower", "ThrowableScript.myLocation",
+        "MushroomScript.lastHitter", "GnarledThornScript.lastHitter", "RunestoneScript.myBeetle", "JellyAcidScript.causer",
+        "WindScript.windArea", "ThornScript.myForm", "DirtBlockScript.myAnim", "RoadScript.myAnimator",
+        "ConstellationScript.northStar", "ConstellationScript.eastStar",
     ];
 
     // Fields that point at another object of the scene: the owner's own component of that type, else the one
@@ -181,11 +198,19 @@ public static class Scenes
         ["ArenaLevelSelectScript.titles"] = 10,
         ["ArenaLevelSelectScript.panels"] = 8,
         ["ArenaLevelSelectScript.scoreTabs"] = 8,
+        ["ThrowableScript.myColors"] = 3,
+        ["MushroomScript.myColors"] = 3,
+        ["MushroomScript.sporeColors"] = 3,
+        ["GnarledThornScript.myColors"] = 3,
+        ["SandScript.myColors"] = 3,
+        ["RoadScript.myColors"] = 3,
+        ["DirtBlockScript.myColors"] = 3,
+        ["DestructableSurfaceScript.myColors"] = 3,
+        ["MovingBlockScript.myColors"] = 3,
     };
 
     public static void Place(int scene)
     {
-        Props.Place(scene);
         if (Level.Place(scene) || Tutorial.Place(scene))
             return;
         if (Challenge.Place(scene))
@@ -271,15 +296,22 @@ public static class Scenes
     // one script), before its references are filled.
     public static T Put<T>(string name, Action<T> set, params Type[] others) where T : MonoBehaviour
     {
+        GameObject live = Object.Instantiate(Prefab(name, set, others).gameObject);
+        live.name = name;
+        return live.GetComponent<T>();
+    }
+
+    // A prefab (an asset that the code instantiates) carrying script T and the other given components, its
+    // inspector values given by set and its references filled as Put fills them.
+    public static T Prefab<T>(string name, Action<T> set, params Type[] others) where T : MonoBehaviour
+    {
         var types = new List<Type> { typeof(T) };
         types.AddRange(others);
         GameObject asset = Engine.NewAsset(name, types.ToArray());
         if (set != null)
             set(asset.GetComponent<T>());
         FillAll(asset, 0);
-        GameObject live = Object.Instantiate(asset);
-        live.name = name;
-        return live.GetComponent<T>();
+        return asset.GetComponent<T>();
     }
 
     static void FillAll(GameObject go, int depth)
