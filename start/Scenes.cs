@@ -145,8 +145,8 @@ public static class Scenes
     };
 
     // Lengths of arrays that the code indexes into (SONG_* runs to 20, the clock has three digits, the options
-    // eight rows, six with sliders of up to eight choices, the versus rules nine rows with up to eleven choices);
-    // else empty. An array the script sizes itself but leaves empty gets its elements too.
+    // eight rows, six with sliders of up to eight choices, the versus rules nine rows with up to eleven choices, a
+    // breaking prop's palette, which its bits and fragments take, three colours); else empty. An array the script sizes itself but leaves empty gets its elements too.
     static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
     {
         ["SkullptorScript.song"] = 21,
