@@ -410,12 +410,31 @@ public class SteadyBeetCon : MonoBehaviour
 
     /// <summary>
     /// Turns the beetle around at once, whatever it is doing; the stick cannot turn it back until
-    /// it is let go or pushed the new way.
+    /// it is let go or pushed the new way. Turned in a dash, it leaves an afterimage behind.
     /// </summary>
     public void AboutFace()
     {
+        if (currentStance == STANCE_RUSH || currentStance == STANCE_ROCKET || currentStance == STANCE_PLUNGE)
+        {
+            Whiplash();
+        }
         Turn();
         facingLockedByButton = true;
+    }
+
+    /// <summary>
+    /// The afterimage attack: the beetle's image goes on along the dash for its lifespan, lightly
+    /// striking any other beetle it passes.
+    /// </summary>
+    void Whiplash()
+    {
+        SkullptorScript skull = SkullptorScript.theSkullptor;
+        GameObject image = Instantiate(skull.afterImage, transform.position, Quaternion.identity);
+        image.GetComponent<Rigidbody2D>().velocity = myBody.velocity;
+        WhiplashScript whip = image.GetComponent<WhiplashScript>();
+        whip.creator = this;
+        whip.StartCoroutine("Lifespan");
+        skull.PlaySound(skull.sfxWhiplash);
     }
 
     void UpdateStance()

@@ -1,5 +1,5 @@
 // Prefabs and level props for the bots, powerups and hazards: the bot's sensor and the powerup pickup (SkullptorScript
-// instantiates both), the force bomb's blast, and the props of the factory world's versus levels: an acid faucet, with
+// instantiates both), the afterimage a beetle leaves by turning in a dash, the force bomb's blast, and the props of the factory world's versus levels: an acid faucet, with
 // its drop and splash, and a powerup spawner that puts out a pickup as the level starts.
 using UnityEngine;
 using StandIn;
@@ -10,7 +10,7 @@ public static class Props
     public static readonly Vector3 FaucetAt = new Vector3(-10f, 2f, 0f);
     public static readonly Vector3 PowerupAt = new Vector3(10f, -4.25f, 0f);
 
-    static GameObject sensor, pickup, drop, splosion;
+    static GameObject sensor, pickup, afterimage, drop, splosion;
 
     // SkullptorScript.beetBotSensor: a child of the bot's beetle, on the feeler layer, whose trigger meets the arena
     // bounds (BoundAvoid looks 1.5 units out) and falling acid.
@@ -37,6 +37,18 @@ public static class Props
         p.GetComponent<WaftScript>().enabled = false;
         pickup = p;
         return p;
+    }
+
+    // SkullptorScript.afterImage: a beetle's image on the energy layer, going on at the dash's speed without gravity and
+    // striking the beetles it passes.
+    public static GameObject Afterimage()
+    {
+        if (afterimage != null)
+            return afterimage;
+        GameObject a = Trigger(Asset("Afterimage", SkullptorScript.LAYER_BUGSPLOSION, typeof(WhiplashScript), typeof(Rigidbody2D), typeof(SpriteRenderer)), 0.5f);
+        a.GetComponent<Rigidbody2D>().gravityScale = 0f;
+        afterimage = a;
+        return a;
     }
 
     // TimeBombScript.splosion: the force bomb's blast, a strong explosion that throws everything in it upward.

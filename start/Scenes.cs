@@ -115,6 +115,7 @@ public static class Scenes
         ["TutorialScript.beetleObject"] = Level.Beetle(),
         ["SkullptorScript.beetBotSensor"] = Props.Sensor(),
         ["SkullptorScript.powerup"] = Props.Pickup(),
+        ["SkullptorScript.afterImage"] = Props.Afterimage(),
         ["TimeBombScript.splosion"] = Props.Splosion(),
     };
 

@@ -115,6 +115,31 @@ public class ArenaMatchTests
     }
 
     [Fact]
+    public void AQuickturnInADashLeavesAnAfterimageThatStrikesTheOtherBeetleAndFades()
+    {
+        List<string> log = ArenaDrive.StartMatch();
+        SteadyBeetCon p1 = SkullptorScript.theSkullptor.pBrain[0], p2 = SkullptorScript.theSkullptor.pBrain[1];
+        p2.transform.position = p1.transform.position + new Vector3(4f * p1.theOrienter, 0f, 0f);
+        Engine.Run(5);
+        SetupDrive.Press(SkullptorScript.ACTION_FIGHT_QUICKTURN); // standing: it only turns
+        Assert.Null(SetupDrive.Find<WhiplashScript>());
+        Engine.Run(10);
+
+        // A rush toward player 2, turned at once: the beetle goes back, its afterimage on into player 2.
+        RewiredHost.SetAxis(0, SkullptorScript.ACTION_FIGHT_BODYHORZ, Math.Sign(p2.transform.position.x - p1.transform.position.x));
+        SetupDrive.Press(SkullptorScript.ACTION_FIGHT_WING);
+        RewiredHost.SetAxis(0, SkullptorScript.ACTION_FIGHT_BODYHORZ, 0f);
+        SetupDrive.Press(SkullptorScript.ACTION_FIGHT_QUICKTURN);
+        WhiplashScript image = SetupDrive.Find<WhiplashScript>();
+        Assert.Same(p1, image.creator);
+        Assert.True(Engine.RunUntil(() => p2.healthPercent < 1f, 30));
+        Assert.Same(p1, p2.lastAttacker);
+        Engine.RunSeconds(0.5f);
+        Assert.True(image == null);
+        SetupDrive.NoException(log);
+    }
+
+    [Fact]
     public void AFlapLiftsTheBeetleAndWithTheWingsShutItFallsBackAndLands()
     {
         List<string> log = ArenaDrive.StartMatch();
