@@ -2275,7 +2275,8 @@ public class SteadyBeetCon : MonoBehaviour
     }
 
     /// <summary>
-    /// The killer scores a point where kills count (and a tutorial objective), and gets health back.
+    /// The killer scores a point where kills count (and in the rules lesson, its objective), and gets
+    /// health back.
     /// </summary>
     void CreditKill(SteadyBeetCon killer)
     {
@@ -2286,7 +2287,7 @@ public class SteadyBeetCon : MonoBehaviour
             {
                 skull.UpdateMatchScore(killer.playerNumber, 1);
             }
-            else if (skull.matchType == SkullptorScript.MATCHTYPE_TUTORIAL && skull.tutManager != null)
+            else if (skull.matchType == SkullptorScript.MATCHTYPE_TUTORIAL && skull.tutManager != null && skull.tutManager.currentTut == TutorialScript.TUT_RULES)
             {
                 skull.UpdateMatchScore(killer.playerNumber, 1);
                 skull.tutManager.KOPoint(killer.playerNumber);

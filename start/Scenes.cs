@@ -77,6 +77,9 @@ public static class Scenes
         ["TutorialScript.enemySpawnpoints"] = [typeof(SpriteRenderer)],
         ["TutorialScript.enemyFeeler"] = [typeof(TutEnemyFeeler)],
         ["TutorialScript.danceMec"] = [typeof(Animator)],
+        ["TutTargetScript.danceMachine"] = [typeof(Animator)],
+        ["TutTargetScript.chargeParticle"] = [typeof(ChargePartScript), typeof(Rigidbody2D)],
+        ["TutTargetScript.ultraClearSpload"] = [typeof(SpriteRenderer)],
     };
 
     // Component-typed fields that hold prefabs (the code Instantiate()s them); GameObject-typed fields always do.
@@ -142,6 +145,7 @@ public static class Scenes
         ["TutorialMenuScript.fourthRow"] = 4,
         ["TutorialScript.enemySpawnpoints"] = 2,
         ["TutorialScript.enemyFacing"] = 2,
+        ["TutTargetScript.burstObject"] = 4,
         ["MovingCameraScript.digits"] = 3,
         ["HealthBarScript.scoreHeads"] = 10,
         ["TerrainScript.myColors"] = 3,
