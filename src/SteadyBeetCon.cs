@@ -410,12 +410,31 @@ public class SteadyBeetCon : MonoBehaviour
 
     /// <summary>
     /// Turns the beetle around at once, whatever it is doing; the stick cannot turn it back until
-    /// it is let go or pushed the new way.
+    /// it is let go or pushed the new way. Turned in a dash, it leaves an afterimage behind.
     /// </summary>
     public void AboutFace()
     {
+        if (currentStance == STANCE_RUSH || currentStance == STANCE_ROCKET || currentStance == STANCE_PLUNGE)
+        {
+            Whiplash();
+        }
         Turn();
         facingLockedByButton = true;
+    }
+
+    /// <summary>
+    /// The afterimage attack: the beetle's image goes on along the dash for its lifespan, lightly
+    /// striking any other beetle it passes.
+    /// </summary>
+    void Whiplash()
+    {
+        SkullptorScript skull = SkullptorScript.theSkullptor;
+        GameObject image = Instantiate(skull.afterImage, transform.position, Quaternion.identity);
+        image.GetComponent<Rigidbody2D>().velocity = myBody.velocity;
+        WhiplashScript whip = image.GetComponent<WhiplashScript>();
+        whip.creator = this;
+        whip.StartCoroutine("Lifespan");
+        skull.PlaySound(skull.sfxWhiplash);
     }
 
     void UpdateStance()
@@ -2256,7 +2275,8 @@ public class SteadyBeetCon : MonoBehaviour
     }
 
     /// <summary>
-    /// The killer scores a point where kills count (and a tutorial objective), and gets health back.
+    /// The killer scores a point where kills count (and in the rules lesson, its objective), and gets
+    /// health back.
     /// </summary>
     void CreditKill(SteadyBeetCon killer)
     {
@@ -2267,7 +2287,7 @@ public class SteadyBeetCon : MonoBehaviour
             {
                 skull.UpdateMatchScore(killer.playerNumber, 1);
             }
-            else if (skull.matchType == SkullptorScript.MATCHTYPE_TUTORIAL && skull.tutManager != null)
+            else if (skull.matchType == SkullptorScript.MATCHTYPE_TUTORIAL && skull.tutManager != null && skull.tutManager.currentTut == TutorialScript.TUT_RULES)
             {
                 skull.UpdateMatchScore(killer.playerNumber, 1);
                 skull.tutManager.KOPoint(killer.playerNumber);

@@ -1,11 +1,12 @@
 // Prefabs for the bots and powerups: the bot's sensor and the powerup pickup (SkullptorScript instantiates both), the
-// force bomb's blast and the frenzy's bomb rain's. The worlds' level props are in Worlds.
+// afterimage a beetle leaves by turning in a dash, the force bomb's blast and the frenzy's bomb rain's. The worlds'
+// level props are in Worlds.
 using UnityEngine;
 using StandIn;
 
 public static class Props
 {
-    static GameObject sensor, pickup, splosion;
+    static GameObject sensor, pickup, afterimage, splosion;
 
     // SkullptorScript.beetBotSensor: a child of the bot's beetle, on the feeler layer, whose trigger meets the arena
     // bounds (BoundAvoid looks 1.5 units out) and falling acid.
@@ -32,6 +33,18 @@ public static class Props
         p.GetComponent<WaftScript>().enabled = false;
         pickup = p;
         return p;
+    }
+
+    // SkullptorScript.afterImage: a beetle's image on the energy layer, going on at the dash's speed without gravity and
+    // striking the beetles it passes.
+    public static GameObject Afterimage()
+    {
+        if (afterimage != null)
+            return afterimage;
+        GameObject a = Trigger(Asset("Afterimage", SkullptorScript.LAYER_BUGSPLOSION, typeof(WhiplashScript), typeof(Rigidbody2D), typeof(SpriteRenderer)), 0.5f);
+        a.GetComponent<Rigidbody2D>().gravityScale = 0f;
+        afterimage = a;
+        return a;
     }
 
     // TimeBombScript.splosion: the force bomb's blast, a strong explosion that throws everything in it upward.

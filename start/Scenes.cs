@@ -85,6 +85,9 @@ public static class Scenes
         ["TutorialScript.enemySpawnpoints"] = [typeof(SpriteRenderer)],
         ["TutorialScript.enemyFeeler"] = [typeof(TutEnemyFeeler)],
         ["TutorialScript.danceMec"] = [typeof(Animator)],
+        ["TutTargetScript.danceMachine"] = [typeof(Animator)],
+        ["TutTargetScript.chargeParticle"] = [typeof(ChargePartScript), typeof(Rigidbody2D)],
+        ["TutTargetScript.ultraClearSpload"] = [typeof(SpriteRenderer)],
     };
 
     // Component-typed fields that hold prefabs (the code Instantiate()s them); GameObject-typed fields always do.
@@ -132,6 +135,7 @@ public static class Scenes
         ["TutorialScript.beetleObject"] = Level.Beetle(),
         ["SkullptorScript.beetBotSensor"] = Props.Sensor(),
         ["SkullptorScript.powerup"] = Props.Pickup(),
+        ["SkullptorScript.afterImage"] = Props.Afterimage(),
         ["TimeBombScript.splosion"] = Props.Splosion(),
         ["TimeBombScript.envSplosionSmall"] = Props.EnvSplosion("Apoc Small Blast", 1),
         ["TimeBombScript.envSplosionBig"] = Props.EnvSplosion("Apoc Big Blast", 2),
@@ -160,6 +164,7 @@ public static class Scenes
         ["TutorialMenuScript.fourthRow"] = 4,
         ["TutorialScript.enemySpawnpoints"] = 2,
         ["TutorialScript.enemyFacing"] = 2,
+        ["TutTargetScript.burstObject"] = 4,
         ["MovingCameraScript.digits"] = 3,
         ["HealthBarScript.scoreHeads"] = 10,
         ["TerrainScript.myColors"] = 3,
