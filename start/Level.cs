@@ -78,7 +78,8 @@ public static class Level
         }
         for (int p = 0; p < 4; p++)
         {
-            Vector3 at = new Vector3(SpawnX[p], StandY, 0f);
+            // SpawnBeetle puts the beetle a quarter unit under its spawn point: there it stands.
+            Vector3 at = new Vector3(SpawnX[p], StandY + 0.25f, 0f);
             bool right = SpawnX[p] < 0f;
             global::Scenes.Put<StationaryPlayerSpawnerScript>("SpawnPoint", s => { s.playerNumber = p + 1; s.faceRight = right; }, typeof(SpriteRenderer)).transform.position = at;
             global::Scenes.Put<FixedSpawnerScript>("FixedSpawn" + (p + 1), s => { s.playerNumber = p; s.faceRight = right; }, typeof(SpriteRenderer)).transform.position = at;
