@@ -138,7 +138,7 @@ public static class Level
             typeof(BugspeedCollider), typeof(ImpactDeathChecker)).GetComponent<BoxCollider2D>().size = new Vector2(1f, 0.6f);
         // The burning aura (it registers itself with the beetle, which shows it while burning), the firefly's light
         // and the sweat of cooling wings.
-        Trigger(Part("Fire Aura", b, true, SkullptorScript.LAYER_BUG, typeof(FireAuraScript)), 0.8f);
+        Props.Trigger(Part("Fire Aura", b, true, SkullptorScript.LAYER_BUG, typeof(FireAuraScript)), 0.8f);
         Part("Firefly Light", b, true, SkullptorScript.LAYER_BUG, typeof(FFlyLightManagerScript), typeof(SpriteRenderer));
         MapLocatonUpdaterScript locator = b.GetComponent<MapLocatonUpdaterScript>();
         locator.amBeetle = true;
@@ -151,10 +151,10 @@ public static class Level
         con.launchForm = Form("Launch Form", b, typeof(LaunchEnergyScript));
         con.cometForm = Form("Comet Form", b, typeof(CometEnergyScript));
         con.hookForm = Form("Hook Form", b, typeof(HookEnergyScript));
-        con.frontFlipper = Trigger(Part("Front Flipper", b, false, SkullptorScript.LAYER_BUG, typeof(FlippaScrip)), 1.2f);
+        con.frontFlipper = Props.Trigger(Part("Front Flipper", b, false, SkullptorScript.LAYER_BUG, typeof(FlippaScrip)), 1.2f);
         con.frontFlipper.GetComponent<FlippaScrip>().isBackflip = false;
-        con.backFlipper = Trigger(Part("Back Flipper", b, false, SkullptorScript.LAYER_BUG, typeof(FlippaScrip)), 1.2f);
-        con.haRush = Trigger(Part("Hado Rush Field", b, true, SkullptorScript.LAYER_BUGSPLOSION, typeof(HadoRushFieldScript), typeof(SpriteRenderer)), 1.2f);
+        con.backFlipper = Props.Trigger(Part("Back Flipper", b, false, SkullptorScript.LAYER_BUG, typeof(FlippaScrip)), 1.2f);
+        con.haRush = Props.Trigger(Part("Hado Rush Field", b, true, SkullptorScript.LAYER_BUGSPLOSION, typeof(HadoRushFieldScript), typeof(SpriteRenderer)), 1.2f);
         con.sfxHornTwang = new AudioClip { name = "sfxHornTwang" };
         con.sfxFootstep = new AudioClip { name = "sfxFootstep" };
         con.sfxWingHum = new AudioClip { name = "sfxWingHum" };
@@ -170,10 +170,10 @@ public static class Level
         con.clashFlash = clash;
         // The fireball: small enough that, thrown straight ahead by a standing beetle, it leaves clear of the ground;
         // its halo, no bigger (the ball hears its halo's touches too), pushes corpses and clears the atmosphere's bits.
-        GameObject hado = Trigger(Part("Hado Ball", null, true, SkullptorScript.LAYER_BUGSPLOSION, typeof(HadoScript), typeof(Rigidbody2D),
+        GameObject hado = Props.Trigger(Part("Hado Ball", null, true, SkullptorScript.LAYER_BUGSPLOSION, typeof(HadoScript), typeof(Rigidbody2D),
             typeof(Animator), typeof(SpriteRenderer)), 0.25f);
         hado.GetComponent<Rigidbody2D>().gravityScale = 0f;
-        Trigger(Part("Hado Halo", hado, true, SkullptorScript.LAYER_BUGSPLOSION, typeof(HadoHaloScript)), 0.25f);
+        Props.Trigger(Part("Hado Halo", hado, true, SkullptorScript.LAYER_BUGSPLOSION, typeof(HadoHaloScript)), 0.25f);
         HadoScript hadoScript = hado.GetComponent<HadoScript>();
         hadoScript.hitflash = flash;
         hadoScript.bigSplosion = Burst("Hado Big Blast");
@@ -197,7 +197,7 @@ public static class Level
 
     static GameObject Blast(string name)
     {
-        GameObject blast = Trigger(Part(name, null, true, SkullptorScript.LAYER_BUGSPLOSION, typeof(ExplosionScript), typeof(Animator), typeof(SpriteRenderer)), 1.5f);
+        GameObject blast = Props.Trigger(Part(name, null, true, SkullptorScript.LAYER_BUGSPLOSION, typeof(ExplosionScript), typeof(Animator), typeof(SpriteRenderer)), 1.5f);
         blast.GetComponent<ExplosionScript>().myLifespan = 0.5f;
         return blast;
     }
@@ -206,15 +206,7 @@ public static class Level
     // to the ball's last hitter; the levels' bursting props have the same kind.
     public static GameObject Burst(string name)
     {
-        return Trigger(Part(name, null, true, SkullptorScript.LAYER_BUGSPLOSION, typeof(EnviroExplosionScript), typeof(SpriteRenderer)), 1.5f);
-    }
-
-    static GameObject Trigger(GameObject go, float radius)
-    {
-        CircleCollider2D circle = go.AddComponent<CircleCollider2D>();
-        circle.isTrigger = true;
-        circle.radius = radius;
-        return go;
+        return Props.Trigger(Part(name, null, true, SkullptorScript.LAYER_BUGSPLOSION, typeof(EnviroExplosionScript), typeof(SpriteRenderer)), 1.5f);
     }
 
     static GameObject Part(string name, GameObject parent, bool active, int layer, params Type[] components)

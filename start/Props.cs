@@ -72,14 +72,16 @@ public static class Props
         return b;
     }
 
-    static GameObject Asset(string name, int layer, params System.Type[] components)
+    // A prefab carrying the given components, on layer.
+    public static GameObject Asset(string name, int layer, params System.Type[] components)
     {
         GameObject go = Engine.NewAsset(name, components);
         go.layer = layer;
         return go;
     }
 
-    static GameObject Trigger(GameObject go, float radius)
+    // go with a trigger circle of the given radius.
+    public static GameObject Trigger(GameObject go, float radius)
     {
         CircleCollider2D circle = go.AddComponent<CircleCollider2D>();
         circle.isTrigger = true;

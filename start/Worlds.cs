@@ -97,7 +97,7 @@ public static class Worlds
             tile.runeDamage = RuneDamage();
         }
         else if (tile.curTheme == TerrainScript.TTHEME_MACHINE)
-            Asset("Widget", 0, typeof(WidgetScript), typeof(Animator)).transform.parent = tile.transform;
+            Props.Asset("Widget", 0, typeof(WidgetScript), typeof(Animator)).transform.parent = tile.transform;
         else if (tile.curTheme == TerrainScript.TTHEME_CHEMWIRE)
         {
             tile.horzWire = tile.branchType == Tile.TTYPE_HORZ;
@@ -125,7 +125,7 @@ public static class Worlds
     // A runestone's radius: a trigger that binds the stone to the first beetle inside it.
     static GameObject RuneRadius()
     {
-        return Once("Runestone Radius", () => Trigger(Asset("Runestone Radius", 0, typeof(RunestoneRadiusScript)), 1.5f));
+        return Once("Runestone Radius", () => Props.Trigger(Props.Asset("Runestone Radius", 0, typeof(RunestoneRadiusScript)), 1.5f));
     }
 
     // A desert tile's damage overlay: woken by the tile once it is its child, it follows the tile's hit points
@@ -134,7 +134,7 @@ public static class Worlds
     {
         return Once("Rune Damage", () =>
         {
-            GameObject overlay = Asset("Rune Damage", 0, typeof(TRanim), typeof(AlphaPulseScript), typeof(SpriteRenderer));
+            GameObject overlay = Props.Asset("Rune Damage", 0, typeof(TRanim), typeof(AlphaPulseScript), typeof(SpriteRenderer));
             overlay.GetComponent<TRanim>().ovrideTheme = TRanim.OVRIDE_RUNEDAMAGE;
             overlay.SetActive(false);
             return overlay;
@@ -146,7 +146,7 @@ public static class Worlds
     // The jungle: a thorn on "Barb", a leaf cluster hiding fruit or thorns and a fruit on "Harvest"; falling petals.
     static void Jungle(int scene)
     {
-        Scenes.Put<FallingPetalGenScript>("Petal Generator", g => { g.petalClass = Asset("Petal", 0).transform; g.transform.position = new Vector3(0f, 12f, 0f); },
+        Scenes.Put<FallingPetalGenScript>("Petal Generator", g => { g.petalClass = Props.Asset("Petal", 0).transform; g.transform.position = new Vector3(0f, 12f, 0f); },
             typeof(SpriteRenderer));
         if (scene == Named("Barb"))
             Object.Instantiate(Thorn(true), new Vector3(ThornX, Level.GroundY, 0f), Quaternion.identity);
@@ -161,8 +161,8 @@ public static class Worlds
                 l.fruit = Fruit();
                 l.thornHorz = Thorn(true);
                 l.thornVert = Thorn(false);
-                l.scatteredSelf = Asset("Leafsplode", 0, typeof(LeafsploadScript), typeof(Animator));
-                l.rupee = Trigger(Asset("Rupee", 0, typeof(RupeeScript)), 0.5f);
+                l.scatteredSelf = Props.Asset("Leafsplode", 0, typeof(LeafsploadScript), typeof(Animator));
+                l.rupee = Props.Trigger(Props.Asset("Rupee", 0, typeof(RupeeScript)), 0.5f);
                 TriggerBox(l, 2f, 1.5f);
             }, typeof(Animator));
             Object.Instantiate(Fruit(), FruitAt, Quaternion.identity);
@@ -178,13 +178,13 @@ public static class Worlds
     {
         return Once(horz ? "Thorns" : "Wall Thorns", () =>
         {
-            GameObject shrap = Trigger(Asset("Thorn Shrap", 0, typeof(ThornShrapScript), typeof(Animator), typeof(Rigidbody2D)), 0.2f);
+            GameObject shrap = Props.Trigger(Props.Asset("Thorn Shrap", 0, typeof(ThornShrapScript), typeof(Animator), typeof(Rigidbody2D)), 0.2f);
             shrap.GetComponent<CircleCollider2D>().isTrigger = false;
             shrap.SetActive(false);
             ThornScript thorn = Scenes.Prefab<ThornScript>("Thorn", t => { t.horz = horz; t.shrap = shrap.transform; TriggerBox(t, horz ? 1f : 0.5f, horz ? 0.5f : 1f); },
                 typeof(Animator));
             thorn.gameObject.layer = SkullptorScript.LAYER_NONSOLID_HAZARD;
-            GameObject root = Asset(horz ? "Thorns" : "Wall Thorns", 0);
+            GameObject root = Props.Asset(horz ? "Thorns" : "Wall Thorns", 0);
             thorn.transform.parent = root.transform;
             thorn.transform.position = horz ? new Vector3(0f, 0.4f, 0f) : new Vector3(0.4f, 0f, 0f);
             return root;
@@ -236,8 +236,8 @@ public static class Worlds
                 c.deathShard = Bits();
                 c.lilSplosion = Level.Burst("Car Blast");
                 c.bigSplosion = Level.Burst("Truck Blast");
-                c.carCorpse = Asset("Car Corpse", 0, typeof(CorpseScriptSimple), typeof(Animator), typeof(Rigidbody2D));
-                c.truckCorpse = Asset("Truck Corpse", 0, typeof(CorpseScriptSimple), typeof(Animator), typeof(Rigidbody2D));
+                c.carCorpse = Props.Asset("Car Corpse", 0, typeof(CorpseScriptSimple), typeof(Animator), typeof(Rigidbody2D));
+                c.truckCorpse = Props.Asset("Truck Corpse", 0, typeof(CorpseScriptSimple), typeof(Animator), typeof(Rigidbody2D));
             }, typeof(Rigidbody2D), typeof(Animator), typeof(SpriteRenderer), typeof(MapLocatonUpdaterScript)));
             Object.Instantiate(car, On(0.5f), Quaternion.identity);
             // The road needs dirt below it and on both sides, or it crumbles.
@@ -246,7 +246,7 @@ public static class Worlds
                 {
                     d.transform.position = at;
                     d.chunk = Bits();
-                    d.dirtFragments = Asset("Dirt Fragments", 0, typeof(SpriteRenderer));
+                    d.dirtFragments = Props.Asset("Dirt Fragments", 0, typeof(SpriteRenderer));
                     Block(d);
                 }, typeof(Animator), typeof(SpriteRenderer));
             Scenes.Put<RoadScript>("Road", r => { r.transform.position = new Vector3(0f, -7f, 0f); Road(r); }, typeof(Animator), typeof(SpriteRenderer));
@@ -258,7 +258,7 @@ public static class Worlds
             {
                 h.transform.position = new Vector3(PoolX + 0.5f, Level.GroundY, 0f);
                 h.acidDrop = Drop();
-                h.nub = Asset("Nub", 0, typeof(Animator));
+                h.nub = Props.Asset("Nub", 0, typeof(Animator));
                 Solid(h, 2f, 0.5f, SkullptorScript.LAYER_HAZARD);
             }, typeof(MapLocatonUpdaterScript), typeof(Animator));
             AcidPoolScript pool = Scenes.Put<AcidPoolScript>("Acid Pool", p => { p.transform.position = holder.transform.position + new Vector3(0f, 0.5f, 0f); TriggerBox(p, 2f, 0.5f); });
@@ -275,7 +275,7 @@ public static class Worlds
     static void Road(RoadScript road)
     {
         road.chunk = Bits();
-        road.roadFrags = Asset("Road Fragments", 0, typeof(SpriteRenderer));
+        road.roadFrags = Props.Asset("Road Fragments", 0, typeof(SpriteRenderer));
         if (!road.isLedge)
             road.roadLedgeObject = Once("Road Ledge", () => Scenes.Prefab<RoadScript>("Road Ledge", r => { r.isLedge = true; Road(r); }, typeof(Animator),
                 typeof(SpriteRenderer)).gameObject);
@@ -320,7 +320,7 @@ public static class Worlds
             {
                 w.transform.position = WindAt;
                 w.windDirection = Vector2.right;
-                w.woMine = Asset("Windicator", 0, typeof(WindicatorScript), typeof(Animator), typeof(SpriteRenderer));
+                w.woMine = Props.Asset("Windicator", 0, typeof(WindicatorScript), typeof(Animator), typeof(SpriteRenderer));
                 TriggerBox(w, 25f, 6f);
             });
         if (scene == Named("Temple"))
@@ -328,7 +328,7 @@ public static class Worlds
             {
                 b.transform.position = On(0.5f);
                 b.runestoneRadius = RuneRadius();
-                b.runeDamage = Asset("Block Damage", 0, typeof(Animator), typeof(SpriteRenderer));
+                b.runeDamage = Props.Asset("Block Damage", 0, typeof(Animator), typeof(SpriteRenderer));
                 b.splinter = Bits();
                 b.splosion = Level.Burst("Block Blast");
                 Block(b);
@@ -356,11 +356,11 @@ public static class Worlds
                 g.spark = Spark();
                 Scenes.Prefab<MachineNubberScript>("Machine Nubs", null).transform.parent = g.transform;
             }, typeof(FactoryMachineHealthScript));
-            Machine<HealerScript>("Healer", new Vector2(HealerX, Level.GroundY), h => h.healingCloud = Asset("Healing Cloud", 0, typeof(HealingCloudScript)));
+            Machine<HealerScript>("Healer", new Vector2(HealerX, Level.GroundY), h => h.healingCloud = Props.Asset("Healing Cloud", 0, typeof(HealingCloudScript)));
             Machine<LaserProjectorScript>("Laser Projector", new Vector2(LaserX, Level.GroundY), l =>
             {
                 l.lasUp = true;
-                l.myLaserObject = TriggerBox(Asset("Laser Light", SkullptorScript.LAYER_NONSOLID_HAZARD, typeof(LaserLightScript)).transform, 1f, 1f);
+                l.myLaserObject = TriggerBox(Props.Asset("Laser Light", SkullptorScript.LAYER_NONSOLID_HAZARD, typeof(LaserLightScript)).transform, 1f, 1f);
             }, typeof(Animator), typeof(FactoryMachineHealthScript));
             Machine<LauncherScript>("Launcher", new Vector2(GeneratorX, -8f), l => l.launchDown = true, typeof(Animator));
         }
@@ -397,7 +397,7 @@ public static class Worlds
     // A spark: it walks the wire from tile to tile, shocking what its trigger touches.
     static GameObject Spark()
     {
-        return Once("Spark", () => Trigger(Asset("Spark", SkullptorScript.LAYER_NONSOLID_HAZARD, typeof(SparkScript), typeof(MapLocatonUpdaterScript),
+        return Once("Spark", () => Props.Trigger(Props.Asset("Spark", SkullptorScript.LAYER_NONSOLID_HAZARD, typeof(SparkScript), typeof(MapLocatonUpdaterScript),
             typeof(Animator)), 0.5f));
     }
 
@@ -406,7 +406,7 @@ public static class Worlds
     {
         return Once("Jelly", () =>
         {
-            GameObject jelly = Asset("Jelly", SkullptorScript.LAYER_HAZARD, typeof(JellyAcidScript), typeof(Rigidbody2D), typeof(Animator), typeof(BoxCollider2D));
+            GameObject jelly = Props.Asset("Jelly", SkullptorScript.LAYER_HAZARD, typeof(JellyAcidScript), typeof(Rigidbody2D), typeof(Animator), typeof(BoxCollider2D));
             jelly.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
             jelly.GetComponent<JellyAcidScript>().acidSplash = Splash();
             return jelly;
@@ -419,7 +419,7 @@ public static class Worlds
     {
         return Once("Falling Acid", () =>
         {
-            GameObject d = Trigger(Asset("Falling Acid", SkullptorScript.LAYER_NONSOLID_HAZARD, typeof(FallingAcidScript), typeof(Rigidbody2D), typeof(SpriteRenderer)), 0.2f);
+            GameObject d = Props.Trigger(Props.Asset("Falling Acid", SkullptorScript.LAYER_NONSOLID_HAZARD, typeof(FallingAcidScript), typeof(Rigidbody2D), typeof(SpriteRenderer)), 0.2f);
             d.GetComponent<Rigidbody2D>().isKinematic = true;
             d.GetComponent<FallingAcidScript>().acidSplash = Splash();
             return d;
@@ -428,14 +428,14 @@ public static class Worlds
 
     static GameObject Splash()
     {
-        return Once("Acid Splash", () => Asset("Acid Splash", 0, typeof(AcidSplashScript), typeof(SpriteRenderer)));
+        return Once("Acid Splash", () => Props.Asset("Acid Splash", 0, typeof(AcidSplashScript), typeof(SpriteRenderer)));
     }
 
     // The maw: a tooth on "Tooth Cake"; the maw's shadow and worms, and meat clouds drifting over.
     static void Maw(int scene)
     {
         Scenes.Put<ShadowStarterScript>("Shadow Starter");
-        Clouds(Asset("Meat Cloud", 0, typeof(MeatcloudScript), typeof(Animator), typeof(MindlessMoverScript)));
+        Clouds(Props.Asset("Meat Cloud", 0, typeof(MeatcloudScript), typeof(Animator), typeof(MindlessMoverScript)));
         if (scene == Named("Tooth Cake"))
             Scenes.Put<ToothScript>("Tooth", t => { t.transform.position = On(0.5f); Throwable(t); }, typeof(Rigidbody2D), typeof(Animator));
     }
@@ -444,7 +444,7 @@ public static class Worlds
     // stars, the east one under a blocker).
     static void Sky(int scene)
     {
-        Clouds(Asset("Cloud", 0, typeof(MindlessMoverScript)));
+        Clouds(Props.Asset("Cloud", 0, typeof(MindlessMoverScript)));
         ConstellationScript north = Star(new Vector2(-8f, 12f), null, null);
         ConstellationScript east = Star(new Vector2(-4f, 8f), null, null);
         Star(new Vector2(-8f, 8f), north, east);
@@ -503,7 +503,7 @@ public static class Worlds
     // Coloured bits that a breaking prop throws: they fly and change colour.
     static Transform Bits()
     {
-        return Once("Bits", () => Asset("Bits", 0, typeof(SpriteRenderer), typeof(BitsDancerScript), typeof(Rigidbody2D))).transform;
+        return Once("Bits", () => Props.Asset("Bits", 0, typeof(SpriteRenderer), typeof(BitsDancerScript), typeof(Rigidbody2D))).transform;
     }
 
     // A throwable prop on the hazard layer: a solid one-tile box, and a sprite if it has a renderer (its code measures it).
@@ -525,7 +525,7 @@ public static class Worlds
     static void Floating(Component c, float r)
     {
         c.GetComponent<Rigidbody2D>().isKinematic = true;
-        Trigger(c.gameObject, r);
+        Props.Trigger(c.gameObject, r);
         c.gameObject.layer = SkullptorScript.LAYER_NONSOLID_HAZARD;
     }
 
@@ -545,24 +545,9 @@ public static class Worlds
         return c.gameObject;
     }
 
-    static GameObject Trigger(GameObject go, float radius)
-    {
-        CircleCollider2D circle = go.AddComponent<CircleCollider2D>();
-        circle.isTrigger = true;
-        circle.radius = radius;
-        return go;
-    }
-
     // A sprite (one tile's size) for a renderer whose code measures it.
     static void Sized(Component c)
     {
         c.GetComponent<SpriteRenderer>().sprite = new Sprite();
-    }
-
-    static GameObject Asset(string name, int layer, params Type[] components)
-    {
-        GameObject go = Engine.NewAsset(name, components);
-        go.layer = layer;
-        return go;
     }
 }
