@@ -70,8 +70,8 @@ public static class Tutorial
     // each player.
     static readonly int[] Points = [1, 4, 4, 13, 8, 5, 8, 3, 1, 3, 6, 6, 3, 4, 6, 1];
 
-    // One target of a lesson: where it is from the player's spawn (x ahead of it, y up), and the move its check asks
-    // for: requiredDirection (x ahead), requireStrong, requireTurbo.
+    // One target of a lesson: where it is from where the player stands at its spawn (x ahead, y up), and the move its
+    // check asks for: requiredDirection (x ahead), requireStrong, requireTurbo.
     struct Target
     {
         public Vector2 at, move;
@@ -149,7 +149,7 @@ public static class Tutorial
         for (int k = 0; k < Points[lesson - 1]; k++)
         {
             Target t = Lay(lesson, k);
-            Vector3 at = spawn.transform.position + new Vector3(t.at.x * ahead, t.at.y, 0f);
+            Vector3 at = new Vector3(spawn.transform.position.x + t.at.x * ahead, Level.StandY + t.at.y, 0f);
             global::Scenes.Put<TutTargetScript>("Target", target =>
             {
                 target.playerNumber = player;
