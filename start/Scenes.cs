@@ -18,6 +18,8 @@ public static class Scenes
         ["UISliderScript.mySelector"] = [],
         ["UnlockPopupScript.unlockedReadout"] = [],
         ["UnlockPopupScript.unlockedImage"] = [typeof(SpriteRenderer)],
+        // The Rewired object that SkullptorScript instantiates: its beacon hands its InputManager to SkullptorScript.
+        ["SkullptorScript.rewiredObject"] = [typeof(RewiredBeaconScript)],
         ["SkullptorScript.theOneMenuSky"] = [typeof(SpriteRenderer), typeof(Animator), typeof(MainMenuSkyScript)],
         ["SkullptorScript.nearCloud"] = [typeof(SpriteRenderer), typeof(DriftScript)],
         ["SkullptorScript.farCloud"] = [typeof(SpriteRenderer), typeof(DriftScript)],
