@@ -238,14 +238,7 @@ public static class Scenes
                 Put<MainMenuScript>("MainMenu");
                 break;
             case SkullptorScript.SCENE_CONFIG_MULTIPLAYER_1:
-                Put<CharacterSelectMenuManagerScript>("CharacterSelect", typeof(MultiplayerPlayerSelectMenuScript));
-                for (int p = 0; p < 4; p++)
-                {
-                    CharacterGridScript row = Put<CharacterGridScript>("CharacterRow" + p, g => g.playerNum = p, typeof(UISliderScript));
-                    for (int k = 0; k < row.panelScripts.Length; k++)
-                        row.panelScripts[k].charIndex = RowOrder[k];
-                    Put<PlayerSelectPressAScript>("PressA" + (p + 1), a => a.playerNumber = p + 1, typeof(Animator));
-                }
+                PlayerSelect(typeof(MultiplayerPlayerSelectMenuScript));
                 break;
             case SkullptorScript.SCENE_CONFIG_MULTIPLAYER_2:
                 Put<MultiplayerOptionsSelectScript>("MultiplayerOptions");
@@ -254,14 +247,7 @@ public static class Scenes
                 Put<MultiplayerWorldSelectScript>("WorldSelect", typeof(WorldGridScript));
                 break;
             case SkullptorScript.SCENE_CONFIG_CHALLENGE_1:
-                Put<CharacterSelectMenuManagerScript>("CharacterSelect", typeof(ChallengePlayerSelectMenuScript));
-                for (int p = 0; p < 4; p++)
-                {
-                    CharacterGridScript row = Put<CharacterGridScript>("CharacterRow" + p, g => g.playerNum = p, typeof(UISliderScript));
-                    for (int k = 0; k < row.panelScripts.Length; k++)
-                        row.panelScripts[k].charIndex = RowOrder[k];
-                    Put<PlayerSelectPressAScript>("PressA" + (p + 1), a => a.playerNumber = p + 1, typeof(Animator));
-                }
+                PlayerSelect(typeof(ChallengePlayerSelectMenuScript));
                 break;
             case SkullptorScript.SCENE_CONFIG_CHALLENGE_2:
                 Put<ChallengeConfigScript>("ChallengeConfig");
@@ -290,6 +276,20 @@ public static class Scenes
                 Put<MovingCameraScript>("Main Camera", typeof(Camera));
                 Put<CreditsManagerScript>("CreditsManager");
                 break;
+        }
+    }
+
+    // A player select: the menu manager with the mode's own menu script, and for each player slot its row of
+    // characters and its join prompt.
+    static void PlayerSelect(Type menu)
+    {
+        Put<CharacterSelectMenuManagerScript>("CharacterSelect", menu);
+        for (int p = 0; p < 4; p++)
+        {
+            CharacterGridScript row = Put<CharacterGridScript>("CharacterRow" + p, g => g.playerNum = p, typeof(UISliderScript));
+            for (int k = 0; k < row.panelScripts.Length; k++)
+                row.panelScripts[k].charIndex = RowOrder[k];
+            Put<PlayerSelectPressAScript>("PressA" + (p + 1), a => a.playerNumber = p + 1, typeof(Animator));
         }
     }
 
