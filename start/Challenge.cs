@@ -2,8 +2,9 @@
 // (SCENE_ARENA_<world>_1..8, reached from the arena stage select) and its frenzy level (SCENE_ENDURANCE_<world>,
 // reached from the challenge world select). Each is the plain arena level of Level.Arena with its enemies: the eight
 // regular kinds dealt in turn over the first seven stages (the first stage gets the first and the last kind), and on
-// the last stage the world's boss. The frenzy level has an enemy spawn point that sends in every kind, a reviver
-// spawner, and the frenzy crystal with the spots where the next ones come.
+// the last stage the world's boss; the flying ones come in over the ground. The frenzy level has two enemy spawn
+// points, one on the ground for the walkers and one in the air for the flyers, a reviver spawner, and the frenzy
+// crystal with the spots where the next ones come.
 //
 // The builders' enemies are the beetle prefab (Level.Beetle) with their own control added by the builder.
 using System;
@@ -17,11 +18,22 @@ public static class Challenge
     // The worlds by number (SkullptorScript.WORLD_JUNGLE to WORLD_SLATE), as their scenes' constants name them.
     static readonly string[] Worlds = { null, "JUNGLE", "DEEPWOOD", "URBAN", "GHOSTLANDS", "DESERT", "FACTORY", "MAW", "SKY", "SLATE" };
 
-    // Where the enemies come in: near the right end of the ground, where a beetle stands, facing the players' side (a
-    // second enemy of a stage behind the first, at the ground's end). The frenzy spawn point stands there too, in the
-    // row above the ground's (it checks the tile under it for ground), so that its walkers walk in to the players.
+    // Where the walkers come in: near the right end of the ground, where a beetle stands, facing the players' side (a
+    // second enemy of a stage behind the first, at the ground's end). The frenzy's ground spawn point stands there too,
+    // in the row above the ground's (it checks the tile under it for ground), so that its walkers walk in to the players.
     public static readonly Vector3 EnemyAt = new Vector3(10f, Level.StandY, 0f);
     public static readonly Vector3 SpawnPointAt = EnemyAt;
+    // The flyers hold the height they come in at, sinking up to a unit under it before they climb, and strike from the
+    // air only with their feet off the ground: they come in three units over the walkers, clear of the ground at the
+    // low end of that range and well under the arena's top. The frenzy's air spawn point stands there too: with no
+    // ground under it, it sends in only the flyers (EnduranceSpawnpointScript drops the walkers' codes).
+    public static readonly Vector3 AirAt = EnemyAt + new Vector3(0f, 3f, 0f);
+    // The builders whose enemies fly: the flapper's, roamer's, dragon's and hunter's, and the bosses' built on those
+    // controls (the gem on the flapper's, the scarab and the skeleton on the roamer's, the firefly on the dragon's, the
+    // mechabeet and the sensei on the hunter's).
+    static readonly Type[] Flyers = { typeof(FlapperBuilder), typeof(RoamerBuilder), typeof(DragonBuilder), typeof(HunterBuilder),
+        typeof(GemBuilder), typeof(ScarabBuilder), typeof(SkeletonBuilder), typeof(FireflyBuilder), typeof(MechabeetBuilder),
+        typeof(ArenaSenseiBuilder) };
     // The frenzy crystal and the spots of the next ones: over the middle of the ground, above the walkers' feelers.
     public static readonly Vector3 CrystalAt = new Vector3(0f, Level.StandY + 1.5f, 0f);
     static readonly float[] CrystalSpotsX = { -4f, 4f };
@@ -52,7 +64,7 @@ public static class Challenge
                 {
                     level.nextLevel = Scene("SCENE_ARENA_" + Worlds[world] + "_" + (stage + 1));
                     for (int kind = stage - 1, i = 0; kind < Kinds; kind += 7, i++)
-                        Object.Instantiate(Kind(kind), EnemyAt + new Vector3(2f * i, 0f, 0f), Quaternion.identity);
+                        Object.Instantiate(Kind(kind), In(Kind(kind)) + new Vector3(2f * i, 0f, 0f), Quaternion.identity);
                 }
                 else
                 {
@@ -67,7 +79,7 @@ public static class Challenge
                         sensei.senseiHealthBar = new GameObject("Sensei Health Bar");
                         sensei.senseiHealthBar.SetActive(false);
                     }
-                    Object.Instantiate(boss, EnemyAt, Quaternion.identity);
+                    Object.Instantiate(boss, In(boss), Quaternion.identity);
                 }
                 return true;
             }
@@ -75,7 +87,13 @@ public static class Challenge
         return false;
     }
 
-    // The frenzy level: the spawn point with every kind on (the code's defaults), the reviver spawner, the first
+    // Where the enemy of a builder comes in: in the air if it flies, else on the ground.
+    static Vector3 In(GameObject builder)
+    {
+        return Array.IndexOf(Flyers, builder.GetComponent<BeetleBuilder>().GetType()) >= 0 ? AirAt : EnemyAt;
+    }
+
+    // The frenzy level: the two spawn points (the ground one with the flyers off), the reviver spawner, the first
     // crystal (only a cleared crystal calls in the next, so the first stands in the level from the start) and the spots
     // for the next ones (LevelSetupScript.CallCrystal picks among them).
     static void Frenzy()
@@ -91,6 +109,8 @@ public static class Challenge
         spawner.dragonBuilder = Kind(5);
         spawner.blasterBuilder = Kind(6);
         spawner.hunterBuilder = Kind(7);
+        Object.Instantiate(point, AirAt, Quaternion.identity);
+        spawner.flappers = spawner.roamers = spawner.dragons = spawner.hunters = false;
         Object.Instantiate(point, SpawnPointAt, Quaternion.identity);
         Object.Instantiate(Engine.NewAsset("Reviver Spawner", typeof(EnduranceReviverSpawnerScript), typeof(SpriteRenderer)),
             new Vector3(0f, Level.StandY, 0f), Quaternion.identity);
@@ -173,10 +193,13 @@ public static class Challenge
                     Builder<SkeletonMinionBuilder>(Feeler(typeof(HunterFeeler), false, typeof(HunterDangerZoneScript)));
                 break;
             case SkullptorScript.WORLD_FACTORY:
-                // The mechabeet's rockets: what the code instantiates, with nothing the code gets from them.
+                // The mechabeet's rockets, one flying each way.
                 boss = Builder<MechabeetBuilder>(Feeler(typeof(HunterFeeler), false, typeof(HunterDangerZoneScript)));
                 MechabeetBuilder mecha = boss.GetComponent<MechabeetBuilder>();
-                mecha.leftRocket = mecha.rightRocket = mecha.upRocket = mecha.downRocket = Engine.NewAsset("Rocket");
+                mecha.leftRocket = Props.Rocket(Vector2.left);
+                mecha.rightRocket = Props.Rocket(Vector2.right);
+                mecha.upRocket = Props.Rocket(Vector2.up);
+                mecha.downRocket = Props.Rocket(Vector2.down);
                 break;
             default:
                 // The sensei summons the regular kinds in turn.

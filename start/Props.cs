@@ -1,6 +1,7 @@
 // Prefabs for the bots and powerups: the bot's sensor and the powerup pickup (SkullptorScript instantiates both), the
-// afterimage a beetle leaves by turning in a dash, the force bomb's blast and the frenzy's bomb rain's. The worlds'
-// level props are in Worlds.
+// afterimage a beetle leaves by turning in a dash, the force bomb's blast and the frenzy's bomb rain's, and the
+// rockets of the mechabeet and of the factory's launcher. The worlds' level props are in Worlds.
+using System.Collections.Generic;
 using UnityEngine;
 using StandIn;
 
@@ -70,6 +71,31 @@ public static class Props
         GameObject b = Trigger(Asset(name, SkullptorScript.LAYER_BUGSPLOSION, typeof(EnviroExplosionScript), typeof(SpriteRenderer)), 1.5f);
         b.GetComponent<EnviroExplosionScript>().forceGrade = forceGrade;
         return b;
+    }
+
+    static readonly Dictionary<Vector2, GameObject> rockets = new Dictionary<Vector2, GameObject>();
+
+    // HunterControl's rockets and LauncherScript.rocketObject: a launcher rocket (HadoScript.launcherRocket, which the
+    // code sets no velocity on) on the energy layer, carried away along direction by a fixed step each physics step;
+    // it bursts, as a blaster's ball does, on what its trigger meets, the beetles and the ground among them, into a
+    // level's blast.
+    public static GameObject Rocket(Vector2 direction)
+    {
+        GameObject r;
+        if (rockets.TryGetValue(direction, out r))
+            return r;
+        r = Trigger(Asset("Rocket", SkullptorScript.LAYER_BUGSPLOSION, typeof(HadoScript), typeof(MindlessMoverScript), typeof(Rigidbody2D),
+            typeof(SpriteRenderer)), 0.25f);
+        r.GetComponent<Rigidbody2D>().gravityScale = 0f;
+        HadoScript rocket = r.GetComponent<HadoScript>();
+        rocket.launcherRocket = true;
+        rocket.blasterGrade = HadoScript.BLASTER_GRADE_NORMAL;
+        rocket.bigSplosion = Level.Burst("Rocket Blast");
+        MindlessMoverScript mover = r.GetComponent<MindlessMoverScript>();
+        mover.xSpeed = direction.x * 0.15f;
+        mover.ySpeed = direction.y * 0.15f;
+        rockets[direction] = r;
+        return r;
     }
 
     // A prefab carrying the given components, on layer.

@@ -339,20 +339,19 @@ public static class Worlds
     public static readonly Vector3 WindAt = new Vector3(0f, Level.GroundY + 3f, 0f);
 
     // The factory: in every level an acid faucet over the ground's left end and a powerup spawner at its right end. On
-    // "Tempest" a generator in the ground row sends sparks along the chemical wire on both sides and down (under the
-    // ground) into the machines they charge: a healer, a laser projector and a launcher. A jelly pump over "Hydra", a
-    // background cluster on "Orchid" (in this world clusters never scatter).
+    // "Tempest" a generator in the ground row sends sparks along the chemical wire on both sides into the machines they
+    // charge, a healer and a laser projector, and charges the launcher standing on it, which fires its rockets left
+    // over the ground, where the beetles stand. A jelly pump over "Hydra", a background cluster on "Orchid" (in this
+    // world clusters never scatter).
     static void Factory(int scene)
     {
         Scenes.Put<AcidFaucetScript>("Acid Faucet", f => { f.fallingAcid = Drop(); f.transform.position = FaucetAt; }, typeof(Animator));
         Scenes.Put<PowerupSpawnerScript>("Powerup Spawner", s => { s.spawnAtStart = true; s.transform.position = PowerupAt; }, typeof(SpriteRenderer));
         if (scene == Named("Tempest"))
         {
-            for (int y = -6; y >= -7; y--)
-                Level.Branch(new Vector2(GeneratorX, y), Tile.TTYPE_VERT, TerrainScript.TTHEME_CHEMWIRE, false, Dress);
             Machine<GeneratorScript>("Generator", new Vector2(GeneratorX, Level.GroundY), g =>
             {
-                g.genLeft = g.genRight = g.genDown = true;
+                g.genLeft = g.genRight = g.genUp = true;
                 g.spark = Spark();
                 Scenes.Prefab<MachineNubberScript>("Machine Nubs", null).transform.parent = g.transform;
             }, typeof(FactoryMachineHealthScript));
@@ -362,7 +361,13 @@ public static class Worlds
                 l.lasUp = true;
                 l.myLaserObject = TriggerBox(Props.Asset("Laser Light", SkullptorScript.LAYER_NONSOLID_HAZARD, typeof(LaserLightScript)).transform, 1f, 1f);
             }, typeof(Animator), typeof(FactoryMachineHealthScript));
-            Machine<LauncherScript>("Launcher", new Vector2(GeneratorX, -8f), l => l.launchDown = true, typeof(Animator));
+            // The launcher fills the cell over the generator (the one its locator reads) down to the ground.
+            Machine<LauncherScript>("Launcher", LauncherAt, l =>
+            {
+                l.launchLeft = true;
+                l.rocketObject = Props.Rocket(Vector2.left);
+                l.GetComponent<BoxCollider2D>().size = new Vector2(1f, 1.5f);
+            }, typeof(Animator));
         }
         if (scene == Named("Hydra"))
             Scenes.Put<JellyPumpScript>("Jelly Pump", j =>
@@ -380,6 +385,7 @@ public static class Worlds
     public static readonly Vector3 PowerupAt = new Vector3(10f, -4.25f, 0f);
     // The wire on "Tempest": the healer, the generator and the laser projector stand in the ground row.
     public const int HealerX = 4, GeneratorX = 9, LaserX = 12;
+    public static readonly Vector2 LauncherAt = new Vector2(GeneratorX, Level.GroundY + 1f);
 
     // A machine of the factory in the tile map's cell at: a block flush with the ground's top, which its locator puts
     // in that cell, where the sparks that reach it charge it.

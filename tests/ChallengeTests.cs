@@ -1,7 +1,8 @@
 // Challenge modes from the main menu: player select (scene 13), mode and difficulty (105), world select (33) with a
 // locked world refused, the arena's stage select (106), a stage cleared of its enemy (its time kept, the next stage
-// loaded) and the world's boss stage won (the world's fighter unlocked), and the frenzy level (its kinds of enemy sent
-// in, its bomb rain once the crystal runs out, its kills kept as the record when the team falls).
+// loaded, its flyer come in over the ground), a flapper striking an idle player from the air, the world's boss stage
+// won (the world's fighter unlocked), and the frenzy level (a walker sent in on the ground and a flyer in the air, its
+// bomb rain once the crystal runs out, its kills kept as the record when the team falls).
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -106,21 +107,41 @@ public class ChallengeTests
         List<string> log = ChallengeDrive.ToWorldSelect(false);
         ChallengeDrive.EnterWorld(SkullptorScript.WORLD_JUNGLE);
         SkullptorScript skull = SkullptorScript.theSkullptor;
+        ChallengeDrive.EnterStage("60 0 1 1", "3 0 1 0", "20 0 1 1", "3 0 1 0", "20 0 1 1", "3 0 1 0", "20 0 1 1", "3 0 1 0");
+        Assert.Equal(SkullptorScript.SCENE_ARENA_JUNGLE_5, SetupDrive.Scene());
+        ChallengeDrive.StartLevel();
+
+        SteadyBeetCon enemy = Assert.Single(skull.levelManager.allEnemies);
+        Assert.NotNull(enemy.GetComponent<FlipsterControl>());
+        ChallengeDrive.UltraAt(skull.pBrain[0], enemy, false);
+
+        // Cleared: the time goes in, and the progress pause's first choice is the next stage, with its own enemy, a
+        // flyer come in over the ground.
+        Assert.True(Engine.RunUntil(() => skull.gamePaused, 300));
+        Assert.InRange(skull.arenaTimesNormal[SkullptorScript.WORLD_JUNGLE][0][4][0], 1f, 20f);
+        Engine.Run(100);
+        SetupDrive.Press(SkullptorScript.ACTION_MENU_CONFIRM);
+        Assert.True(Engine.RunUntil(() => SetupDrive.Scene() == SkullptorScript.SCENE_ARENA_JUNGLE_6 && skull.levelStarted, 600));
+        Assert.NotNull(Assert.Single(skull.levelManager.allEnemies).GetComponent<DragonControl>());
+        SetupDrive.NoException(log);
+    }
+
+    [Fact]
+    public void AFlapperComesInFlyingAndStrikesAnIdlePlayerFromTheAir()
+    {
+        List<string> log = ChallengeDrive.ToWorldSelect(false);
+        ChallengeDrive.EnterWorld(SkullptorScript.WORLD_JUNGLE);
+        SkullptorScript skull = SkullptorScript.theSkullptor;
         ChallengeDrive.EnterStage("60 0 1 1", "3 0 1 0");
         Assert.Equal(SkullptorScript.SCENE_ARENA_JUNGLE_2, SetupDrive.Scene());
         ChallengeDrive.StartLevel();
 
-        SteadyBeetCon enemy = Assert.Single(skull.levelManager.allEnemies);
-        Assert.NotNull(enemy.GetComponent<FlapperControl>());
-        ChallengeDrive.UltraAt(skull.pBrain[0], enemy, false);
-
-        // Cleared: the time goes in, and the progress pause's first choice is the next stage, with its own enemy.
-        Assert.True(Engine.RunUntil(() => skull.gamePaused, 300));
-        Assert.InRange(skull.arenaTimesNormal[SkullptorScript.WORLD_JUNGLE][0][1][0], 1f, 20f);
-        Engine.Run(100);
-        SetupDrive.Press(SkullptorScript.ACTION_MENU_CONFIRM);
-        Assert.True(Engine.RunUntil(() => SetupDrive.Scene() == SkullptorScript.SCENE_ARENA_JUNGLE_3 && skull.levelStarted, 600));
-        Assert.NotNull(Assert.Single(skull.levelManager.allEnemies).GetComponent<BoomerControl>());
+        SteadyBeetCon flapper = Assert.Single(skull.levelManager.allEnemies);
+        Assert.NotNull(flapper.GetComponent<FlapperControl>());
+        SteadyBeetCon p1 = skull.pBrain[0];
+        Assert.True(Engine.RunUntil(() => p1.lastAttacker == flapper, 60 * 15));
+        Assert.True(p1.healthPercent < 1f);
+        Assert.True(flapper.isFlying);
         SetupDrive.NoException(log);
     }
 
@@ -153,34 +174,39 @@ public class ChallengeTests
         Assert.True(ChallengeDrive.Reload().charUnlocks[5]);
     }
 
+    // The kinds of enemy that come in flying: their controls.
+    static bool Flies(SteadyBeetCon enemy)
+    {
+        return enemy.GetComponent<FlapperControl>() != null || enemy.GetComponent<RoamerControl>() != null
+            || enemy.GetComponent<DragonControl>() != null || enemy.GetComponent<HunterControl>() != null;
+    }
+
     [Fact]
     public void FrenzySendsInKindsOfEnemyAndItsBombRainEndsTheRunWithTheKillsKept()
     {
         List<string> log = ChallengeDrive.ToWorldSelect(true);
-        Engine.Seed(1); // the spawn point's picks from here: a banger, then a hunter
+        Engine.Seed(1); // the spawn points' picks from here
         ChallengeDrive.EnterWorld(SkullptorScript.WORLD_JUNGLE);
         SkullptorScript skull = SkullptorScript.theSkullptor;
         Assert.Equal(SkullptorScript.SCENE_ENDURANCE_JUNGLE, SetupDrive.Scene());
         ChallengeDrive.StartLevel();
 
-        // The spawn point sends in an enemy through its builder; player 1 knocks it out.
-        var kinds = new HashSet<string>();
-        Assert.True(Engine.RunUntil(() => skull.levelManager.allEnemies.Count > 0, 600));
-        SteadyBeetCon enemy = skull.levelManager.allEnemies[0];
-        kinds.Add(enemy.name);
+        // Each spawn point sends in an enemy through its builder, a walker on the ground and a flyer in the air; player
+        // 1 knocks the walker out.
+        var points = new List<EnduranceSpawnpointScript>();
+        foreach (GameObject go in Engine.AllObjects)
+            if (go.GetComponent<EnduranceSpawnpointScript>() != null)
+                points.Add(go.GetComponent<EnduranceSpawnpointScript>());
+        points.Sort((a, b) => a.transform.position.y.CompareTo(b.transform.position.y));
+        Assert.True(Engine.RunUntil(() => points[0].currentSpawns.Count > 0 && points[1].currentSpawns.Count > 0, 600));
+        SteadyBeetCon enemy = points[0].currentSpawns[0].GetComponent<SteadyBeetCon>(), flyer = points[1].currentSpawns[0].GetComponent<SteadyBeetCon>();
+        Assert.False(Flies(enemy));
+        Assert.True(Flies(flyer));
         ChallengeDrive.UltraAt(skull.pBrain[0], enemy, true);
         Assert.Equal(1, skull.matchScore[1]);
 
-        // Another kind comes in; the crystal, left alone, runs out and bombs rain on the team until it falls; the kills
-        // are the record.
-        Assert.True(Engine.RunUntil(() =>
-        {
-            foreach (SteadyBeetCon e in skull.levelManager.allEnemies)
-                if (e != null)
-                    kinds.Add(e.name);
-            return skull.gamePaused;
-        }, 60 * 40));
-        Assert.True(kinds.Count > 1);
+        // The crystal, left alone, runs out and bombs rain on the team until it falls; the kills are the record.
+        Assert.True(Engine.RunUntil(() => skull.gamePaused, 60 * 40));
         Assert.True(skull.levelManager.apocTriggered);
         Assert.Equal(1, skull.enduranceKillsNormal[SkullptorScript.WORLD_JUNGLE][0][0]);
         SetupDrive.NoException(log);

@@ -1,6 +1,7 @@
 // Hazards: the acid faucet over a factory level drips on a beetle; the acid burns it a while and runs out. Terrain: a
 // deep forest level's ground tile breaks under a beetle's strikes and leaves the tile map. The worlds' props: a thorn
-// pokes, a falling fruit hits, a spark walks the wire, the wind blows, a mushroom bounces; the ghostlands' lightning.
+// pokes, a falling fruit hits, a spark walks the wire, a launcher's rocket bursts, the wind blows, a mushroom bounces;
+// the ghostlands' lightning.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -145,6 +146,25 @@ public class HazardTests
         int shock = (int)SteadyBeetCon.STATUSSES.shock;
         Assert.True(Engine.RunUntil(() => p1.statusActive[shock], 60 * 12));
         Assert.NotNull(SetupDrive.Find<SparkScript>());
+        SetupDrive.NoException(log);
+    }
+
+    [Fact]
+    public void TheLauncherOnTempestFiresARocketThatBurstsOnTheBeetleInItsWay()
+    {
+        List<string> log = ArenaDrive.StartMatch();
+        NextLevelIn(SkullptorScript.WORLD_FACTORY, "Tempest");
+        // The players stand left of the launcher; the nearer is in the rocket's way.
+        SteadyBeetCon p1 = SkullptorScript.theSkullptor.pBrain[0], p2 = SkullptorScript.theSkullptor.pBrain[1];
+        SteadyBeetCon near = p1.transform.position.x > p2.transform.position.x ? p1 : p2;
+        Assert.True(near.transform.position.x < Worlds.LauncherAt.x);
+
+        // Charged by the generator under it, the launcher fires a rocket left over the ground; it bursts on that player.
+        HadoScript rocket = null;
+        Assert.True(Engine.RunUntil(() => (rocket = SetupDrive.Find<HadoScript>()) != null, 60 * 10));
+        Assert.True(rocket.launcherRocket);
+        Assert.True(Engine.RunUntil(() => near.currentDamage > 0f, 180));
+        Assert.True(rocket == null);
         SetupDrive.NoException(log);
     }
 
