@@ -23,10 +23,12 @@ public static class Challenge
     // in the row above the ground's (it checks the tile under it for ground), so that its walkers walk in to the players.
     public static readonly Vector3 EnemyAt = new Vector3(10f, Level.StandY, 0f);
     public static readonly Vector3 SpawnPointAt = EnemyAt;
-    // The flyers hold the height they come in at, sinking up to a unit under it before they climb, and strike from the
-    // air only with their feet off the ground: they come in three units over the walkers, clear of the ground at the
-    // low end of that range and well under the arena's top. The frenzy's air spawn point stands there too: with no
-    // ground under it, it sends in only the flyers (EnduranceSpawnpointScript drops the walkers' codes).
+    // The flappers and dragons hold the height they come in at, sinking up to a unit under it before they climb, and
+    // strike from the air only with their feet off the ground: the flyers come in three units over the walkers, clear
+    // of the ground at the low end of that range and well under the arena's top. (The hunters' and roamers' controls
+    // open the wings only once their feet have left the ground after they start; they land first.) The frenzy's air
+    // spawn point stands there too: with no ground under it, it sends in only the flyers (EnduranceSpawnpointScript
+    // drops the walkers' codes).
     public static readonly Vector3 AirAt = EnemyAt + new Vector3(0f, 3f, 0f);
     // The builders whose enemies fly: the flapper's, roamer's, dragon's and hunter's, and the bosses' built on those
     // controls (the gem on the flapper's, the scarab and the skeleton on the roamer's, the firefly on the dragon's, the
