@@ -73,29 +73,37 @@ public static class Props
         return b;
     }
 
-    static readonly Dictionary<Vector2, GameObject> rockets = new Dictionary<Vector2, GameObject>();
-
     // HunterControl's rockets and LauncherScript.rocketObject: a launcher rocket (HadoScript.launcherRocket, which the
     // code sets no velocity on) on the energy layer, carried away along direction by a fixed step each physics step;
     // it bursts, as a blaster's ball does, on what its trigger meets, the beetles and the ground among them, into a
     // level's blast.
     public static GameObject Rocket(Vector2 direction)
     {
-        GameObject r;
-        if (rockets.TryGetValue(direction, out r))
+        return Once("Rocket " + direction, () =>
+        {
+            GameObject r = Trigger(Asset("Rocket", SkullptorScript.LAYER_BUGSPLOSION, typeof(HadoScript), typeof(MindlessMoverScript),
+                typeof(Rigidbody2D), typeof(SpriteRenderer)), 0.25f);
+            r.GetComponent<Rigidbody2D>().gravityScale = 0f;
+            HadoScript rocket = r.GetComponent<HadoScript>();
+            rocket.launcherRocket = true;
+            rocket.blasterGrade = HadoScript.BLASTER_GRADE_NORMAL;
+            rocket.bigSplosion = Level.Burst("Rocket Blast");
+            MindlessMoverScript mover = r.GetComponent<MindlessMoverScript>();
+            mover.xSpeed = direction.x * 0.15f;
+            mover.ySpeed = direction.y * 0.15f;
             return r;
-        r = Trigger(Asset("Rocket", SkullptorScript.LAYER_BUGSPLOSION, typeof(HadoScript), typeof(MindlessMoverScript), typeof(Rigidbody2D),
-            typeof(SpriteRenderer)), 0.25f);
-        r.GetComponent<Rigidbody2D>().gravityScale = 0f;
-        HadoScript rocket = r.GetComponent<HadoScript>();
-        rocket.launcherRocket = true;
-        rocket.blasterGrade = HadoScript.BLASTER_GRADE_NORMAL;
-        rocket.bigSplosion = Level.Burst("Rocket Blast");
-        MindlessMoverScript mover = r.GetComponent<MindlessMoverScript>();
-        mover.xSpeed = direction.x * 0.15f;
-        mover.ySpeed = direction.y * 0.15f;
-        rockets[direction] = r;
-        return r;
+        });
+    }
+
+    static readonly Dictionary<string, GameObject> made = new Dictionary<string, GameObject>();
+
+    // A prefab built once: the asset that build makes, kept under name.
+    public static GameObject Once(string name, System.Func<GameObject> build)
+    {
+        GameObject asset;
+        if (!made.TryGetValue(name, out asset))
+            made[name] = asset = build();
+        return asset;
     }
 
     // A prefab carrying the given components, on layer.

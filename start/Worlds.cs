@@ -105,34 +105,23 @@ public static class Worlds
         }
     }
 
-    static readonly Dictionary<string, GameObject> made = new Dictionary<string, GameObject>();
-
-    // A prefab built once: the asset that build makes, kept under name.
-    static GameObject Once(string name, Func<GameObject> build)
-    {
-        GameObject asset;
-        if (!made.TryGetValue(name, out asset))
-            made[name] = asset = build();
-        return asset;
-    }
-
     // Fluff (FlufScript) that goes when the tile at offset from it is damaged.
     static GameObject Fluf(string name, Vector3 offset)
     {
-        return Once(name, () => Scenes.Prefab<FlufScript>(name, f => f.terrainCenterOffset = offset, typeof(Animator)).gameObject);
+        return Props.Once(name, () => Scenes.Prefab<FlufScript>(name, f => f.terrainCenterOffset = offset, typeof(Animator)).gameObject);
     }
 
     // A runestone's radius: a trigger that binds the stone to the first beetle inside it.
     static GameObject RuneRadius()
     {
-        return Once("Runestone Radius", () => Props.Trigger(Props.Asset("Runestone Radius", 0, typeof(RunestoneRadiusScript)), 1.5f));
+        return Props.Once("Runestone Radius", () => Props.Trigger(Props.Asset("Runestone Radius", 0, typeof(RunestoneRadiusScript)), 1.5f));
     }
 
     // A desert tile's damage overlay: woken by the tile once it is its child, it follows the tile's hit points
     // (TRanim's rune damage override) and pulses.
     static GameObject RuneDamage()
     {
-        return Once("Rune Damage", () =>
+        return Props.Once("Rune Damage", () =>
         {
             GameObject overlay = Props.Asset("Rune Damage", 0, typeof(TRanim), typeof(AlphaPulseScript), typeof(SpriteRenderer));
             overlay.GetComponent<TRanim>().ovrideTheme = TRanim.OVRIDE_RUNEDAMAGE;
@@ -176,7 +165,7 @@ public static class Worlds
     // a trigger on the branch's top (or side), with its shrapnel: solid bits, woken once they have the thorn's layer.
     static GameObject Thorn(bool horz)
     {
-        return Once(horz ? "Thorns" : "Wall Thorns", () =>
+        return Props.Once(horz ? "Thorns" : "Wall Thorns", () =>
         {
             GameObject shrap = Props.Trigger(Props.Asset("Thorn Shrap", 0, typeof(ThornShrapScript), typeof(Animator), typeof(Rigidbody2D)), 0.2f);
             shrap.GetComponent<CircleCollider2D>().isTrigger = false;
@@ -194,7 +183,7 @@ public static class Worlds
     // A fruit: a throwable that falls onto what is below it.
     static GameObject Fruit()
     {
-        return Once("Fruit", () => Throwable(Scenes.Prefab<FruitScript>("Fruit", f => f.deathShard = Bits(), typeof(Rigidbody2D), typeof(SpriteRenderer),
+        return Props.Once("Fruit", () => Throwable(Scenes.Prefab<FruitScript>("Fruit", f => f.deathShard = Bits(), typeof(Rigidbody2D), typeof(SpriteRenderer),
             typeof(MapLocatonUpdaterScript))).gameObject);
     }
 
@@ -277,7 +266,7 @@ public static class Worlds
         road.chunk = Bits();
         road.roadFrags = Props.Asset("Road Fragments", 0, typeof(SpriteRenderer));
         if (!road.isLedge)
-            road.roadLedgeObject = Once("Road Ledge", () => Scenes.Prefab<RoadScript>("Road Ledge", r => { r.isLedge = true; Road(r); }, typeof(Animator),
+            road.roadLedgeObject = Props.Once("Road Ledge", () => Scenes.Prefab<RoadScript>("Road Ledge", r => { r.isLedge = true; Road(r); }, typeof(Animator),
                 typeof(SpriteRenderer)).gameObject);
         Block(road);
     }
@@ -403,14 +392,14 @@ public static class Worlds
     // A spark: it walks the wire from tile to tile, shocking what its trigger touches.
     static GameObject Spark()
     {
-        return Once("Spark", () => Props.Trigger(Props.Asset("Spark", SkullptorScript.LAYER_NONSOLID_HAZARD, typeof(SparkScript), typeof(MapLocatonUpdaterScript),
+        return Props.Once("Spark", () => Props.Trigger(Props.Asset("Spark", SkullptorScript.LAYER_NONSOLID_HAZARD, typeof(SparkScript), typeof(MapLocatonUpdaterScript),
             typeof(Animator)), 0.5f));
     }
 
     // A hopping jelly that bursts into acid on a beetle.
     static GameObject Jelly()
     {
-        return Once("Jelly", () =>
+        return Props.Once("Jelly", () =>
         {
             GameObject jelly = Props.Asset("Jelly", SkullptorScript.LAYER_HAZARD, typeof(JellyAcidScript), typeof(Rigidbody2D), typeof(Animator), typeof(BoxCollider2D));
             jelly.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
@@ -423,7 +412,7 @@ public static class Worlds
     // script (a kinematic body, so that it meets the ground too), bursting into a splash.
     static GameObject Drop()
     {
-        return Once("Falling Acid", () =>
+        return Props.Once("Falling Acid", () =>
         {
             GameObject d = Props.Trigger(Props.Asset("Falling Acid", SkullptorScript.LAYER_NONSOLID_HAZARD, typeof(FallingAcidScript), typeof(Rigidbody2D), typeof(SpriteRenderer)), 0.2f);
             d.GetComponent<Rigidbody2D>().isKinematic = true;
@@ -434,7 +423,7 @@ public static class Worlds
 
     static GameObject Splash()
     {
-        return Once("Acid Splash", () => Props.Asset("Acid Splash", 0, typeof(AcidSplashScript), typeof(SpriteRenderer)));
+        return Props.Once("Acid Splash", () => Props.Asset("Acid Splash", 0, typeof(AcidSplashScript), typeof(SpriteRenderer)));
     }
 
     // The maw: a tooth on "Tooth Cake"; the maw's shadow and worms, and meat clouds drifting over.
@@ -477,7 +466,7 @@ public static class Worlds
     // A balloon: a throwable that bounces what touches it.
     static GameObject Balloon()
     {
-        return Once("Balloon", () =>
+        return Props.Once("Balloon", () =>
         {
             BalloonScript balloon = Scenes.Prefab<BalloonScript>("Balloon", b => b.deathShard = Bits(), typeof(Rigidbody2D), typeof(Animator), typeof(SpriteRenderer),
                 typeof(MapLocatonUpdaterScript));
@@ -509,7 +498,7 @@ public static class Worlds
     // Coloured bits that a breaking prop throws: they fly and change colour.
     static Transform Bits()
     {
-        return Once("Bits", () => Props.Asset("Bits", 0, typeof(SpriteRenderer), typeof(BitsDancerScript), typeof(Rigidbody2D))).transform;
+        return Props.Once("Bits", () => Props.Asset("Bits", 0, typeof(SpriteRenderer), typeof(BitsDancerScript), typeof(Rigidbody2D))).transform;
     }
 
     // A throwable prop on the hazard layer: a solid one-tile box, and a sprite if it has a renderer (its code measures it).
