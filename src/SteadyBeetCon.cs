@@ -184,6 +184,9 @@ public class SteadyBeetCon : MonoBehaviour
     // playerSpeed is a push; one point of it is a tenth of a unit per second of top walking speed.
     const float SPEED_SCALE = 0.1f;
     const float FLIGHT_SPEED_MOD = 1.5f;
+    // The wings lift every beetle alike: in flight it climbs and dives at the speed a beetle of the default push flies
+    // (as it takes off at TAKEOFF_LIFT), however fast its push carries it along.
+    const float WING_SPEED = 40f * SPEED_SCALE;
     const float TURBO_SPEED_MOD = 2f;
     const float AIR_CONTROL = 0.5f;
     // How fast the body closes on the speed its input asks for, per second.
@@ -327,9 +330,11 @@ public class SteadyBeetCon : MonoBehaviour
         }
 
         float speed = playerSpeed * SPEED_SCALE;
+        float lift = WING_SPEED;
         if (TurboActive())
         {
             speed *= TURBO_SPEED_MOD;
+            lift *= TURBO_SPEED_MOD;
         }
         Vector2 vel = myBody.velocity;
 
@@ -338,7 +343,7 @@ public class SteadyBeetCon : MonoBehaviour
             if (isFlying)
             {
                 myBody.gravityScale = 0f;
-                Vector2 target = new Vector2(bodyHorzInput, bodyVertInput) * speed * FLIGHT_SPEED_MOD;
+                Vector2 target = new Vector2(bodyHorzInput * speed, bodyVertInput * lift) * FLIGHT_SPEED_MOD;
                 myBody.AddForce((target - vel) * MOVE_RESPONSE * myBody.mass);
             }
             else

@@ -88,6 +88,8 @@ public static class Level
         Barrier("Right Barrier", new Vector2(24f, 0f), new Vector2(14f, 60f), b => b.rightBarrier = true);
         Barrier("Top Barrier", new Vector2(0f, 22f), new Vector2(60f, 14f), b => b.topBarrier = true);
         Barrier("Bottom Barrier", new Vector2(0f, -23f), new Vector2(60f, 14f), b => b.bottomBarrier = true);
+        DangerLine(-1);
+        DangerLine(1);
         global::Scenes.Put<LevelSetupScript>("Level", l => l.multiplayerLevel = multiplayer, typeof(ColliderMapScript), typeof(PartyJoinScript));
     }
 
@@ -115,6 +117,23 @@ public static class Level
         barrier.GetComponent<BoxCollider2D>().size = size;
         barrier.transform.position = new Vector3(center.x, center.y, 0f);
         barrier.gameObject.layer = SkullptorScript.LAYER_ARENABOUNDS;
+    }
+
+    // A danger line on the given side (-1 left, 1 right), between the ground's end and that side's death barrier: a
+    // thin trigger on the arena-bounds layer that turns an enemy within a unit of it back to the middle (AISenseScript)
+    // before it flies into the barrier, and ends a comet or a hook that crosses it.
+    static void DangerLine(int side)
+    {
+        DangerlineScript line = global::Scenes.Put<DangerlineScript>("Dangerline", d =>
+        {
+            d.dangerLeft = side < 0;
+            d.dangerRight = side > 0;
+        }, typeof(BoxCollider2D));
+        BoxCollider2D box = line.GetComponent<BoxCollider2D>();
+        box.isTrigger = true;
+        box.size = new Vector2(0.5f, 60f);
+        line.transform.position = new Vector3(side * 15f, 0f, 0f);
+        line.gameObject.layer = SkullptorScript.LAYER_ARENABOUNDS;
     }
 
     // ---- the beetle prefab ----
@@ -147,10 +166,10 @@ public static class Level
         SteadyBeetCon con = b.GetComponent<SteadyBeetCon>();
         Part("Sweat", b, true, SkullptorScript.LAYER_BUG, typeof(SweatScript), typeof(SpriteRenderer)).GetComponent<SweatScript>().myBeet = con;
         con.myAura = Part("Aura", b, true, SkullptorScript.LAYER_BUG, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
-        con.slamForm = Form("Slam Form", b, typeof(SlamEnergyScript));
-        con.launchForm = Form("Launch Form", b, typeof(LaunchEnergyScript));
-        con.cometForm = Form("Comet Form", b, typeof(CometEnergyScript));
-        con.hookForm = Form("Hook Form", b, typeof(HookEnergyScript));
+        con.slamForm = Form("Slam Form", b, typeof(SlamEnergyScript), 0f);
+        con.launchForm = Form("Launch Form", b, typeof(LaunchEnergyScript), 0f);
+        con.cometForm = Form("Comet Form", b, typeof(CometEnergyScript), -1f);
+        con.hookForm = Form("Hook Form", b, typeof(HookEnergyScript), 1f);
         con.frontFlipper = Props.Trigger(Part("Front Flipper", b, false, SkullptorScript.LAYER_BUG, typeof(FlippaScrip)), 1.2f);
         con.frontFlipper.GetComponent<FlippaScrip>().isBackflip = false;
         con.backFlipper = Props.Trigger(Part("Back Flipper", b, false, SkullptorScript.LAYER_BUG, typeof(FlippaScrip)), 1.2f);
@@ -184,11 +203,12 @@ public static class Level
     }
 
     // One of the horn's energy forms: an inactive child hitbox on the energy layer, reaching 1.5 ahead of the body's
-    // middle (the beetle's facing mirrors it).
-    static GameObject Form(string name, GameObject owner, Type script)
+    // middle (the beetle's facing mirrors it), and as far below it (dive -1: the comet's) or above it (1: the hook's)
+    // as the strike's diagonal leads.
+    static GameObject Form(string name, GameObject owner, Type script, float dive)
     {
         GameObject form = Part(name, owner, false, SkullptorScript.LAYER_BUGSPLOSION, script, typeof(Animator), typeof(SpriteRenderer), typeof(BoxCollider2D));
-        form.transform.position = new Vector3(0.75f, 0f, 0f);
+        form.transform.position = new Vector3(0.75f, 0.75f * dive, 0f);
         BoxCollider2D box = form.GetComponent<BoxCollider2D>();
         box.isTrigger = true;
         box.size = new Vector2(1.5f, 1.5f);

@@ -1,8 +1,8 @@
 // Challenge modes from the main menu: player select (scene 13), mode and difficulty (105), world select (33) with a
 // locked world refused, the arena's stage select (106), a stage cleared of its enemy (its time kept, the next stage
-// loaded, its flyer come in over the ground), a flapper striking an idle player from the air, the world's boss stage
-// won (the world's fighter unlocked), and the frenzy level (a walker sent in on the ground and a flyer in the air, its
-// bomb rain once the crystal runs out, its kills kept as the record when the team falls).
+// loaded, its flyer come in over the ground), a flapper and the sky's gem striking an idle player from the air, the
+// world's boss stage won (the world's fighter unlocked), and the frenzy level (a walker sent in on the ground and a
+// flyer in the air, its bomb rain once the crystal runs out, its kills kept as the record when the team falls).
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -145,6 +145,28 @@ public class ChallengeTests
         SetupDrive.NoException(log);
     }
 
+    // The gem, the sky's boss, flies at five times a flapper's speed, but its wings lift it no faster: the slight
+    // climb it holds while it charges leaves its comet on the player it saw below.
+    [Fact]
+    public void TheGemComesInFlyingAndItsCometStrikesAnIdlePlayer()
+    {
+        List<string> log = ChallengeDrive.ToWorldSelect(false);
+        SkullptorScript skull = SkullptorScript.theSkullptor;
+        skull.worldUnlocks[SkullptorScript.WORLD_SKY] = true;
+        ChallengeDrive.EnterWorld(SkullptorScript.WORLD_SKY, "60 0 2 1", "3 0 2 0");
+        ChallengeDrive.EnterStage("60 0 1 -1", "3 0 1 0");
+        Assert.Equal(SkullptorScript.SCENE_ARENA_SKY_8, SetupDrive.Scene());
+        ChallengeDrive.StartLevel();
+
+        SteadyBeetCon gem = Assert.Single(skull.levelManager.allEnemies);
+        Assert.True(gem.GetComponent<FlapperControl>().gemMode);
+        SteadyBeetCon p1 = skull.pBrain[0];
+        Assert.True(Engine.RunUntil(() => p1.lastAttacker == gem, 60 * 15));
+        Assert.Equal(SteadyBeetCon.STANCE_COMET, gem.currentStance);
+        Assert.True(p1.healthPercent < 1f);
+        SetupDrive.NoException(log);
+    }
+
     [Fact]
     public void JungleBossStageWonUnlocksTheLadybug()
     {
@@ -205,7 +227,9 @@ public class ChallengeTests
         ChallengeDrive.UltraAt(skull.pBrain[0], enemy, true);
         Assert.Equal(1, skull.matchScore[1]);
 
-        // The crystal, left alone, runs out and bombs rain on the team until it falls; the kills are the record.
+        // The crystal, left alone, runs out (its decay hurried, before the flyer can knock the player out) and bombs
+        // rain on the team until it falls; the kills are the record.
+        skull.levelManager.crystalDecayRate = 5f;
         Assert.True(Engine.RunUntil(() => skull.gamePaused, 60 * 40));
         Assert.True(skull.levelManager.apocTriggered);
         Assert.Equal(1, skull.enduranceKillsNormal[SkullptorScript.WORLD_JUNGLE][0][0]);
