@@ -113,10 +113,7 @@ public static class Level
     // that a beetle thrown at speed still overlaps it for a step before it leaves the tile map.
     static void Barrier(string name, Vector2 center, Vector2 size, Action<InstantDeathBarrierScript> side)
     {
-        InstantDeathBarrierScript barrier = global::Scenes.Put<InstantDeathBarrierScript>(name, side, typeof(BoxCollider2D));
-        barrier.GetComponent<BoxCollider2D>().size = size;
-        barrier.transform.position = new Vector3(center.x, center.y, 0f);
-        barrier.gameObject.layer = SkullptorScript.LAYER_ARENABOUNDS;
+        Bound(name, center, size, side);
     }
 
     // A danger line on the given side (-1 left, 1 right), between the ground's end and that side's death barrier: a
@@ -124,16 +121,22 @@ public static class Level
     // before it flies into the barrier, and ends a comet or a hook that crosses it.
     static void DangerLine(int side)
     {
-        DangerlineScript line = global::Scenes.Put<DangerlineScript>("Dangerline", d =>
+        Bound<DangerlineScript>("Dangerline", new Vector2(side * 15f, 0f), new Vector2(0.5f, 60f), d =>
         {
             d.dangerLeft = side < 0;
             d.dangerRight = side > 0;
-        }, typeof(BoxCollider2D));
-        BoxCollider2D box = line.GetComponent<BoxCollider2D>();
-        box.isTrigger = true;
-        box.size = new Vector2(0.5f, 60f);
-        line.transform.position = new Vector3(side * 15f, 0f, 0f);
-        line.gameObject.layer = SkullptorScript.LAYER_ARENABOUNDS;
+        }).GetComponent<BoxCollider2D>().isTrigger = true;
+    }
+
+    // A box of the given size at center on the arena-bounds layer, carrying script T with the inspector values set
+    // gives it.
+    static T Bound<T>(string name, Vector2 center, Vector2 size, Action<T> set) where T : MonoBehaviour
+    {
+        T bound = global::Scenes.Put<T>(name, set, typeof(BoxCollider2D));
+        bound.GetComponent<BoxCollider2D>().size = size;
+        bound.transform.position = new Vector3(center.x, center.y, 0f);
+        bound.gameObject.layer = SkullptorScript.LAYER_ARENABOUNDS;
+        return bound;
     }
 
     // ---- the beetle prefab ----
