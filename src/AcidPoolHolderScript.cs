@@ -65,13 +65,12 @@ public class AcidPoolHolderScript : MonoBehaviour
         // Waits a frame so that neighbours placed in the same frame have claimed their own tiles
         // before being read.
         yield return new WaitForEndOfFrame();
-        // Assumes the neighbour tile holds an object; a tile at the map edge or with an empty
-        // myObject would fail here.
-        if (myLoc.theMap.tileMap[myRightTile.indexX + 1, myRightTile.indexY].myObject.GetComponent<TerrainScript>() || myLoc.theMap.tileMap[myRightTile.indexX + 1, myRightTile.indexY].myObject.GetComponent<AcidPoolHolderScript>())
+        // A neighbour past the map edge or with an empty myObject counts as no support.
+        if (myRightTile.indexX + 1 < myLoc.theMap.tileMap.GetLength(0) && myLoc.theMap.tileMap[myRightTile.indexX + 1, myRightTile.indexY].myObject != null && (myLoc.theMap.tileMap[myRightTile.indexX + 1, myRightTile.indexY].myObject.GetComponent<TerrainScript>() || myLoc.theMap.tileMap[myRightTile.indexX + 1, myRightTile.indexY].myObject.GetComponent<AcidPoolHolderScript>()))
         {
             girderRight = myLoc.theMap.tileMap[myRightTile.indexX + 1, myRightTile.indexY].myObject;
         }
-        if (myLoc.theMap.tileMap[myLeftTile.indexX - 1, myLeftTile.indexY].myObject.GetComponent<TerrainScript>() || myLoc.theMap.tileMap[myLeftTile.indexX - 1, myLeftTile.indexY].myObject.GetComponent<AcidPoolHolderScript>())
+        if (myLeftTile.indexX - 1 >= 0 && myLoc.theMap.tileMap[myLeftTile.indexX - 1, myLeftTile.indexY].myObject != null && (myLoc.theMap.tileMap[myLeftTile.indexX - 1, myLeftTile.indexY].myObject.GetComponent<TerrainScript>() || myLoc.theMap.tileMap[myLeftTile.indexX - 1, myLeftTile.indexY].myObject.GetComponent<AcidPoolHolderScript>()))
         {
             girderLeft = myLoc.theMap.tileMap[myLeftTile.indexX - 1, myLeftTile.indexY].myObject;
         }
