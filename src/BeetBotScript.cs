@@ -284,8 +284,7 @@ public class BeetBotScript : MonoBehaviour
         {
             bool clearCheck = false;
             // The first active status ends the scan. Acid alone starts the cure routine. The reset
-            // below runs only while index 0 is inactive, so inside the loop it sees clearCheck as
-            // false.
+            // below runs after the scan, only when no status is active.
             for (int i = 0; i < myBeetScript.statusActive.Length; i++) {
                 if (myBeetScript.statusActive[i]) {
                     clearCheck = true;
@@ -298,10 +297,10 @@ public class BeetBotScript : MonoBehaviour
                     }
                     break;
                 }
-                if (statusMode && !clearCheck) {
-                    statusMode = false;
-                    meleeRangeCheck = 2f;
-                }
+            }
+            if (statusMode && !clearCheck) {
+                statusMode = false;
+                meleeRangeCheck = 2f;
             }
         }
     }
@@ -1569,12 +1568,11 @@ public class BeetBotScript : MonoBehaviour
     float CalcChargeTime(int targetStrength)
     {
         float delay = 0f;
-        // With ice damage or strength 0, the delay falls in the lV2 / 100 to lV2 / 50 range. Any
-        // strength other than 1 then falls through to the lV3 band, so this value is overwritten.
+        // With ice damage or strength 0, the delay falls in the lV2 / 100 to lV2 / 50 range. This
+        // takes precedence over the strength bands below.
         if (myBeetScript.currentPup == (int)SteadyBeetCon.POWERUP_NAMES.iceDamage || targetStrength == 0) {
             delay = Random.Range(myBeetScript.lV2AttackThresh / 100f, (myBeetScript.lV2AttackThresh / 50f));
-        }
-        if (targetStrength == 1) {
+        } else if (targetStrength == 1) {
             if (myBeetScript.currentPup == (int)SteadyBeetCon.POWERUP_NAMES.earthPower) {
                 delay = Random.Range(myBeetScript.lV2AttackThresh / 75f, (myBeetScript.lV2AttackThresh / 40f));
             } else {
