@@ -43,6 +43,8 @@ public class CarScript : ThrowableScript
 
     private bool damageCooling;
 
+    private bool onFire;
+
     private float horzMovementThresh = 0.5f;
 
     private void Awake()
@@ -72,7 +74,7 @@ public class CarScript : ThrowableScript
             TakeDamage(1);
             if (hitPoints <= 0)
             {
-                Explode();
+                yield break;
             }
             else
             {
@@ -255,7 +257,11 @@ public class CarScript : ThrowableScript
 
     private void StartFire()
     {
-        StartCoroutine("FireDamage");
+        if (!onFire)
+        {
+            onFire = true;
+            StartCoroutine("FireDamage");
+        }
     }
 
     private void OnTriggerStay2D(Collider2D col)
