@@ -98,6 +98,7 @@ public class CharacterSelectMenuManagerScript : MonoBehaviour {
 
 	public void ReturnToMain() {
 		// Stopping by name works only because the coroutine is also started by name.
+		if (leaving) return;
 		StopCoroutine ("ReturnToMainFollowthrough");
 		StartCoroutine ("ReturnToMainFollowthrough");
 	}
@@ -114,6 +115,7 @@ public class CharacterSelectMenuManagerScript : MonoBehaviour {
 	}
 
 	public void VersusProceed() {
+		if (leaving) return;
 		StopCoroutine ("VersusProceedFollowthrough");
 		StartCoroutine ("VersusProceedFollowthrough");
 	}
@@ -128,6 +130,7 @@ public class CharacterSelectMenuManagerScript : MonoBehaviour {
 		}
 	}
 	public void ChallengeProceed() {
+		if (leaving) return;
 		StopCoroutine ("ChallengeProceedFollowthrough");
 		StartCoroutine ("ChallengeProceedFollowthrough");
 	}
