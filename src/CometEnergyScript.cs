@@ -73,6 +73,7 @@ public class CometEnergyScript : EnergyFormBase
                         else if(bossScript.cometLevel > theBug.hookLevel)
                         {
                             //You cut through them like butter if their hook is lower.
+                            hitList.Add(hitRoot);
                             theBug.currentStance = 7;
                             theBug.ApplyAttack(1, tempGrade, foceMod * SkullptorScript.theSkullptor.airStrikeForceMod, 0, new Vector2(bossScript.theOrienter, -1), bossScript, true);
                             theBug.DamageArea(theBug.transform.position, tempGrade);
