@@ -183,7 +183,7 @@ public class CometSenseiScript : MonoBehaviour
         beetScript.ReleaseHornUp();
         // The target here is 2 units below the start height, while still waiting for y to be less
         // than it. If the sprite is above that point, the wait keeps going until it drops below.
-        while (this.transform.position.y < startPos.y - 2)
+        while (this.transform.position.y > startPos.y - 2)
         {
             yield return null;
         }
