@@ -58,6 +58,7 @@ public class DynamicTextScript : MonoBehaviour {
 		// These are stopped by name, so they must also be started by name to be cancelled.
 		StopCoroutine ("WritingQueue");
 		StopCoroutine("WriteLetters");
+		typing = false;
 		StartCoroutine("WritingQueue", message);
 	}
 
@@ -76,7 +77,7 @@ public class DynamicTextScript : MonoBehaviour {
 		while (myLetters.Count > 0) {
 			yield return null;
 		}
-		StartCoroutine(WriteLetters(message));
+		StartCoroutine("WriteLetters", message);
 	}
 
 	IEnumerator WriteLetters(string message){
