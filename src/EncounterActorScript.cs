@@ -15,7 +15,11 @@ public class EncounterActorScript : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Decrements on any destruction, including being removed out of bounds.
+        // Decrements on destruction while the scene is loaded, including being removed out of bounds.
+        if (this.motherScript == null || !this.gameObject.scene.isLoaded)
+        {
+            return;
+        }
         this.motherScript.AdjustActorCount(-1);
     }
 }

@@ -102,6 +102,7 @@ namespace StandIn
             liveCacheByMode[0].Clear();
             liveCacheByMode[1].Clear();
             pendingScene = -1;
+            unloading = false;
             activeScene = -1;
             frameCount = 0;
             time = 0;
@@ -186,6 +187,7 @@ namespace StandIn
         internal static int endOfFramePhases;
         internal static int activeScene = -1;
         internal static int pendingScene = -1;
+        internal static bool unloading;
         static bool deferWake;
         static int version;
         const double Epsilon = 1e-6;
@@ -634,6 +636,7 @@ namespace StandIn
 
         static void LoadNow(int index)
         {
+            unloading = true;
             foreach (GameObject go in objects.ToArray())
             {
                 if (go.destroyed || !go.InScene || (object)go.transformComponent.parentTransform != null) continue;
@@ -641,6 +644,7 @@ namespace StandIn
                 DestroyNow(go);
             }
             DestroyPhase();
+            unloading = false;
             activeScene = index;
             Action<int> loaded = SceneLoaded;
             deferWake = true;

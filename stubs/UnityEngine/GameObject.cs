@@ -34,6 +34,8 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return this; } }
 
+        public SceneManagement.Scene scene { get { return new SceneManagement.Scene(StandIn.Engine.activeScene, StandIn.Engine.unloading); } }
+
         internal bool activeSelf { get { return activeSelfFlag; } }
 
         public bool activeInHierarchy

@@ -6,10 +6,18 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         readonly int index;
+        readonly bool unloading;
 
-        internal Scene(int index) { this.index = index; }
+        internal Scene(int index, bool unloading = false)
+        {
+            this.index = index;
+            this.unloading = unloading;
+        }
 
         public int buildIndex { get { return index; } }
+
+        // False while the scene's objects are destroyed for the next load.
+        public bool isLoaded { get { return !unloading; } }
     }
 
     public static class SceneManager
