@@ -359,7 +359,7 @@ public class HadoScript : MonoBehaviour
                     {
                         int dmg = 1;
 
-                        if (hadoPowa >= 100f)
+                        if (hadoPowa >= hadoPowaMax)
                         {
                             dmg = 3;
                         }
@@ -371,7 +371,7 @@ public class HadoScript : MonoBehaviour
                     {
                         int dmg = 2;
 
-                        if (hadoPowa >= 100f)
+                        if (hadoPowa >= hadoPowaMax)
                         {
                             dmg = 5;
                         }
@@ -655,14 +655,14 @@ public class HadoScript : MonoBehaviour
 		{
 			if (hadoDirecto.x < 1f)
 			{
-				bdir = new Vector2(hadoDirecto.x + 1f, hadoDirecto.y);
+				bdir = new Vector2(hadoDirecto.x + 1f, bdir.y);
 			}
 		}
 		else
 		{
 			if (hadoDirecto.x > -1f)
 			{
-				bdir = new Vector2(hadoDirecto.x - 1f, hadoDirecto.y);
+				bdir = new Vector2(hadoDirecto.x - 1f, bdir.y);
 			}
 		}
 
