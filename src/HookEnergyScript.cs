@@ -72,6 +72,7 @@ public class HookEnergyScript : EnergyFormBase
 						}
 						else if (bossScript.hookLevel > shit.cometLevel)
 						{
+							hitList.Add(ht);
 							shit.currentStance = 7;
 							shit.ApplyAttack(3, hardStuff, forceModo * SkullptorScript.theSkullptor.airStrikeForceMod, 0f, new Vector2(myOrient, 1f), bossScript, true);
 							shit.DamageArea(shit.transform.position, hardStuff);
