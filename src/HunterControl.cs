@@ -207,6 +207,7 @@ public class HunterControl : AIControlScript {
                 if (hitTester.transform.root.GetComponent<SteadyBeetCon>().playerNumber > 0)
                 {
                     StartCoroutine(MyComet());
+                    break;
                 }
             }
         }
@@ -226,6 +227,7 @@ public class HunterControl : AIControlScript {
                 if (hitTester.transform.root.GetComponent<SteadyBeetCon>().playerNumber > 0)
                 {
                     StartCoroutine(MyHook());
+                    break;
                 }
             }
         }
