@@ -66,7 +66,7 @@ public class LeafClusterScript : MonoBehaviour
 			thornRoll = Random.Range(0, 101);
 		}
 		// The powerup wins only if its roll beats both other rolls and exceeds 100 -
-		// powerupChance. When it wins, nothing is spawned and no rupee is allowed.
+		// powerupChance. When it wins, a powerup is spawned and no rupee is allowed.
 		if (powerupRoll <= fruitRoll || powerupRoll <= thornRoll || powerupRoll <= 100 - powerupChance)
 		{
 			// Fruit or thorns likewise need the highest roll above their own threshold; if nothing
@@ -83,6 +83,10 @@ public class LeafClusterScript : MonoBehaviour
 			{
 				trySpawnRupee = true;
 			}
+		}
+		else
+		{
+			SpawnPowerup();
 		}
 	}
 
