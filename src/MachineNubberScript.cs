@@ -69,33 +69,40 @@ public class MachineNubberScript : MonoBehaviour {
 
 	void CheckNubNeed() {
 		if (checkRight) {
-			// Neighbour indices are unchecked, so a machine on the map edge reads outside tileMap.
-			if (!CheckTile (myLoc.theMap.tileMap [myX + 1, myY])) {
+			// A neighbour beyond the map edge counts as empty, so the cap is shown there.
+			if (!CheckNeighbour (myX + 1, myY)) {
 				rightNub.enabled = true;
 				checkRight = false;
 			}
 		}
 
 		if (checkLeft) {
-			if (!CheckTile (myLoc.theMap.tileMap [myX - 1, myY])) {
+			if (!CheckNeighbour (myX - 1, myY)) {
 				leftNub.enabled = true;
 				checkLeft = false;
 			}
 		}
 
 		if (checkUp) {
-			if (!CheckTile (myLoc.theMap.tileMap [myX, myY + 1])) {
+			if (!CheckNeighbour (myX, myY + 1)) {
 				upNub.enabled = true;
 				checkUp = false;
 			}
 		}
 
 		if (checkDown) {
-			if (!CheckTile (myLoc.theMap.tileMap [myX, myY - 1])) {
+			if (!CheckNeighbour (myX, myY - 1)) {
 				downNub.enabled = true;
 				checkDown = false;
 			}
 		}
+	}
+
+	bool CheckNeighbour(int x, int y) {
+		if (x < 0 || y < 0 || x >= myLoc.theMap.tileMap.GetLength (0) || y >= myLoc.theMap.tileMap.GetLength (1)) {
+			return false;
+		}
+		return CheckTile (myLoc.theMap.tileMap [x, y]);
 	}
 
 	bool CheckTile(Tile chTile) {
