@@ -27,8 +27,9 @@ public class MapLocatonUpdaterScript : MonoBehaviour {
         }
 
         // The map is centred on the world origin, so half the map size is added to get an index.
-        // With mapWidth 40, x = 5.7 truncates to 5, giving column 25.
-        previousTile = theMap.tileMap[(int)transform.position.x + theMap.mapWidth / 2, (int)transform.position.y + theMap.mapHeight / 2];
+        // Each tile is centred on its whole-unit position, so x is rounded: with mapWidth 40,
+        // x = 5.7 gives column 26.
+        previousTile = theMap.tileMap[Mathf.RoundToInt(transform.position.x) + theMap.mapWidth / 2, (int)transform.position.y + theMap.mapHeight / 2];
         currentTile = previousTile;
         SetInformation(currentTile, true);
 
@@ -40,8 +41,8 @@ public class MapLocatonUpdaterScript : MonoBehaviour {
     void TrackLocation () {
 
         // Here y is floored rather than truncated, so y = -0.5 with mapHeight 40 gives row 19; x
-        // still truncates toward zero.
-        currentTile = theMap.tileMap[(int)transform.position.x + theMap.mapWidth / 2, Mathf.FloorToInt(transform.position.y + theMap.mapHeight / 2f)];
+        // is rounded to the nearest tile centre on both sides of the origin.
+        currentTile = theMap.tileMap[Mathf.RoundToInt(transform.position.x) + theMap.mapWidth / 2, Mathf.FloorToInt(transform.position.y + theMap.mapHeight / 2f)];
 
         if (currentTile != previousTile) {
             // The old rectangle is cleared before the new one is filled, so tiles shared by both

@@ -10,6 +10,8 @@ namespace UnityEngine
         public static float Floor(float f) { return (float)Math.Floor(f); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+        // Halves go to the even number, as in Unity.
+        public static int RoundToInt(float f) { return (int)Math.Round(f); }
 
         // Like Unity, t is clamped to [0, 1].
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
