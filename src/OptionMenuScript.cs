@@ -324,10 +324,9 @@ public class OptionMenuScript : MonoBehaviour
                         ApplyResolution(false);
                 }
 
-                // Refreshes the slider graphic after any horizontal input; only reached for rows 0
-                // to 5 because the cooldown branch guards sliderOption access by row indirectly
-                // through selectedButton.
-                if (horiAxis != 0)
+                // Refreshes the slider graphic after any horizontal input; only for rows 0 to 5,
+                // since clear data and credits have no slider.
+                if ((horiAxis != 0) && (selectedButton < sliderOption.Length))
                     slider[selectedButton].SelectNew(sliderOption[selectedButton][currentSliderOption[selectedButton]]);
             }
 
