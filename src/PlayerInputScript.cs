@@ -17,7 +17,7 @@ public class PlayerInputScript : MonoBehaviour
 	{
 		mainScript = GetComponent <SteadyBeetCon> (); // To fuel this script, it will require this.
 
-		// With player number 0, myPlayer stays null, and Update reads from it.
+		// With player number 0, myPlayer stays null, and Update skips its input.
 		if (mainScript.playerNumber > 0) // So as long as you have a player number, you can be used:
 		{
 			myPlayer = Rewired.ReInput.players.GetPlayer(mainScript.playerNumber - 1);
@@ -26,7 +26,7 @@ public class PlayerInputScript : MonoBehaviour
 
 	void Start()
 	{
-		if (SkullptorScript.theSkullptor.matchType != 1 && SkullptorScript.theSkullptor.matchType != 8) 
+		if (SkullptorScript.theSkullptor.matchType != 1 && SkullptorScript.theSkullptor.matchType != 8 && mainScript.playerNumber > 0) 
 		{
 			if (SkullptorScript.theSkullptor.pHuman[mainScript.playerNumber - 1] == true) 
 			{
@@ -41,6 +41,11 @@ public class PlayerInputScript : MonoBehaviour
 
 	void Update()
 	{
+		if (myPlayer == null)
+		{
+			return;
+		}
+
 		if (!SkullptorScript.theSkullptor.gamePaused && !SkullptorScript.theSkullptor.gameFroze) 
 		{
 			mainScript.bodyHorzInput = myPlayer.GetAxis (13);
