@@ -210,6 +210,8 @@ public class PowerupScript : MonoBehaviour {
 					} else if (type == PUP_HOTBLOOD) {
 						bCon.PupHotBlood ();
 					}
+				} else {
+					triggered = false;
 				}
 				if (triggered) {
 					Used ();
