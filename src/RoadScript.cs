@@ -228,6 +228,7 @@ public class RoadScript : MonoBehaviour
                 if(foundBlock == false)
                 {
                     DestroyRoad();
+                    return;
                 }
                 else
                 {
