@@ -279,7 +279,7 @@ public class TerrainScript : MonoBehaviour {
 			}
 
 			if(neighDam > 0){
-				StartCoroutine(HitNeighbors(neighDam));
+				HitNeighbors(neighDam);
 			}
 			// Each explosion flag is cleared when it fires, so a machine block bursts at most once
 			// per flag.
@@ -359,7 +359,7 @@ public class TerrainScript : MonoBehaviour {
 				ThrowSplinters (2, 8);
 				SkullptorScript.theSkullptor.ShakeCamera(0.2f, 0.5f);
 				SkullptorScript.theSkullptor.PlaySound (SkullptorScript.theSkullptor.sfxBranchBreak);
-				StartCoroutine(HitNeighbors(1));
+				HitNeighbors(1);
 				// Nubs are made before BreakTile so that CheckTerra still finds neighbours through
 				// myTile's indexes.
 				NubNeighbors();
@@ -449,10 +449,10 @@ public class TerrainScript : MonoBehaviour {
 
 		/// <summary>
 		/// Only directions whose check flag is set are tested. Missing or non-terrain neighbours
-		/// come back null and are skipped.
+		/// come back null and are skipped. Each neighbour runs its delayed damage itself, so it
+		/// still comes when this block is destroyed first.
 		/// </summary>
-		IEnumerator HitNeighbors (float neighDam){
-			yield return new WaitForSeconds(0.1f);
+		void HitNeighbors (float neighDam){
 			List<TerrainScript> thisOne = new List<TerrainScript>();
 			if(checkUp){
 				thisOne.Add(CheckTerra(0, 1));
@@ -470,10 +470,15 @@ public class TerrainScript : MonoBehaviour {
 			}
 			foreach(TerrainScript ts in thisOne){
 				if(ts != null){
-					ts.GetDamaged(neighDam, false);
+					ts.StartCoroutine(ts.DelayedDamage(neighDam));
 				}
 				
 			}
+		}
+
+		IEnumerator DelayedDamage (float dam){
+			yield return new WaitForSeconds(0.1f);
+			GetDamaged(dam, false);
 		}
 
 		void NubNeighbors () {
