@@ -69,8 +69,10 @@ public class UISliderScript : MonoBehaviour {
     /// Snaps the panel off screen at once. It honours a pending destroy instead of moving.
     /// </summary>
     public void ZapAway(){
+        StopCoroutine("Repos");
         StopCoroutine("SlideIn");
         StopCoroutine("SlideOut");
+        sliding = false;
         if ( deathMarch ){
             Destroy(gameObject);
             return;
@@ -84,8 +86,8 @@ public class UISliderScript : MonoBehaviour {
     /// always ends.
     /// </summary>
     IEnumerator Repos(){
-        // The flag is inverted here. sliding stays false during the move and turns true
-        // afterwards, so DelayDestroy does not wait on a reposition.
+        // sliding stays false during and after the move, so DelayDestroy does not wait on a
+        // reposition.
         sliding = false;
         float timer = 0;
 
@@ -113,7 +115,7 @@ public class UISliderScript : MonoBehaviour {
             yield return null;
         }
         this.transform.position = activePosition;
-        sliding = true;
+        sliding = false;
     }
 
     /// <summary>
