@@ -436,9 +436,7 @@ public class SteadyBeetCon : MonoBehaviour
         SkullptorScript skull = SkullptorScript.theSkullptor;
         GameObject image = Instantiate(skull.afterImage, transform.position, Quaternion.identity);
         image.GetComponent<Rigidbody2D>().velocity = myBody.velocity;
-        WhiplashScript whip = image.GetComponent<WhiplashScript>();
-        whip.creator = this;
-        whip.StartCoroutine("Lifespan");
+        image.GetComponent<WhiplashScript>().creator = this;
         skull.PlaySound(skull.sfxWhiplash);
     }
 

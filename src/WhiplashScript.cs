@@ -7,6 +7,7 @@ public class WhiplashScript : MonoBehaviour
 {
     private void Start()
     {
+        base.StartCoroutine(this.Lifespan());
     }
 
     /// <summary>
