@@ -2644,7 +2644,7 @@ public class SkullptorScript : MonoBehaviour
         GameObject pulser = Instantiate(spawnPointPulse, rezSpot.position, Quaternion.identity) as GameObject;
         yield return new WaitForSeconds(resAfterPulse);
         Destroy(pulser);
-        if (!pHuman[playerNum - 1])
+        if (!pHuman[playerNum - 1] && !levelEnded && levelStarted)
         {
             SteadyBeetCon spawnedBeetle = MidfightSpawnFollowthrough(playerNum, pMatchScore, rezSpot);
             if (spawnedBeetle != null)
