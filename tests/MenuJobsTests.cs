@@ -28,6 +28,10 @@ public class MenuJobsTests
         Assert.False(skull.musicEnabled);
         Assert.False(Playing(skull.musicAudioChannel));
         Assert.Contains("Music\t0", File.ReadAllLines(Path.Combine(data, "PlayerPrefs.txt")));
+        // Up twice, wrapping past Credits, to Clear Data, which has no slider: the stick pushed across there is ignored.
+        Program.Feed(new StringReader(string.Join("\n", "20 0 Move Vertical 1", "1 0 Move Vertical 0", "20 0 Move Vertical 1",
+            "1 0 Move Vertical 0", "20 0 1 1", "10 0 1 0")));
+        Assert.Equal(SkullptorScript.SCENE_OPTIONS, SceneManager.GetActiveScene().buildIndex);
         Assert.DoesNotContain(log, l => l.Contains("Exception"));
 
         SaveDataTests.BootToMain(data);

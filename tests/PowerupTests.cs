@@ -21,6 +21,12 @@ public class PowerupTests
         Engine.Run(5);
         Assert.True(pickup == null);
         Assert.Equal(PowerupScript.PUP_HOTBLOOD, p1.currentPup);
+        // A second pickup touched while hot blood runs is left where it lies.
+        pickup = skull.SpawnPowerup(PowerupScript.PUP_FEATHER, p1.transform.position, Vector2.zero);
+        Engine.Run(5);
+        Assert.True(pickup != null);
+        Assert.Equal(PowerupScript.PUP_HOTBLOOD, p1.currentPup);
+        UnityEngine.Object.Destroy(pickup);
 
         // Up to player 2, then horn up held 0.4 s: without hot blood a quick slam (0.05), with it an ultra (0.4).
         RewiredHost.SetAxis(0, SkullptorScript.ACTION_FIGHT_BODYHORZ, Math.Sign(p2.transform.position.x - p1.transform.position.x));
