@@ -139,15 +139,15 @@ public class AIControlScript : MonoBehaviour {
 	/// Returns false only when the 6-unit path is blocked; in stances 9, 14 and 5 it returns true
 	/// without dashing.
 	/// </summary>
-	public bool Dash (Vector2 drection) {
+	public bool Dash (Vector2 direction) {
 		tryingDash = true;
 		if (myScript.currentStance != 9 && myScript.currentStance != 14 && myScript.currentStance != 5) {
-			if (!Physics2D.Linecast(transform.position, transform.position + new Vector3(drection.x * 6f, drection.y * 6f, 0), navLayermask)) {
+			if (!Physics2D.Linecast(transform.position, transform.position + new Vector3(direction.x * 6f, direction.y * 6f, 0), navLayermask)) {
 				// Restarting the follow-through keeps an earlier dash from zeroing the new input
 				// partway through.
 				StopCoroutine("DashFollowthrough");
-				myScript.bodyHorzInput = drection.x;
-				myScript.bodyVertInput = drection.y;
+				myScript.bodyHorzInput = direction.x;
+				myScript.bodyVertInput = direction.y;
 				StartCoroutine("DashFollowthrough");
 				return true;
 			}

@@ -119,11 +119,11 @@ public class ArenaLevelSelectScript : MonoBehaviour
         {
             levelTitles[w].SetInteger("Level", w + 1);
             // Three formatted times for this stage, in rank order.
-            string[] fuh = new string[3];
-            fuh[0] = TimeToString(SkullptorScript.theSkullptor.arenaTimesNormal[SkullptorScript.theSkullptor.currWorld][(SkullptorScript.theSkullptor.playersActive - 1)][w][0]);
-            fuh[1] = TimeToString(SkullptorScript.theSkullptor.arenaTimesNormal[SkullptorScript.theSkullptor.currWorld][(SkullptorScript.theSkullptor.playersActive - 1)][w][1]);
-            fuh[2] = TimeToString(SkullptorScript.theSkullptor.arenaTimesNormal[SkullptorScript.theSkullptor.currWorld][(SkullptorScript.theSkullptor.playersActive - 1)][w][2]);
-            scoreTabs[w].UpdateReadout(fuh,
+            string[] timeStrings = new string[3];
+            timeStrings[0] = TimeToString(SkullptorScript.theSkullptor.arenaTimesNormal[SkullptorScript.theSkullptor.currWorld][(SkullptorScript.theSkullptor.playersActive - 1)][w][0]);
+            timeStrings[1] = TimeToString(SkullptorScript.theSkullptor.arenaTimesNormal[SkullptorScript.theSkullptor.currWorld][(SkullptorScript.theSkullptor.playersActive - 1)][w][1]);
+            timeStrings[2] = TimeToString(SkullptorScript.theSkullptor.arenaTimesNormal[SkullptorScript.theSkullptor.currWorld][(SkullptorScript.theSkullptor.playersActive - 1)][w][2]);
+            scoreTabs[w].UpdateReadout(timeStrings,
                 SkullptorScript.theSkullptor.arenaPlayersNormal[SkullptorScript.theSkullptor.currWorld][(SkullptorScript.theSkullptor.playersActive - 1)][w][0],
                 SkullptorScript.theSkullptor.arenaPlayersNormal[SkullptorScript.theSkullptor.currWorld][(SkullptorScript.theSkullptor.playersActive - 1)][w][1],
                 SkullptorScript.theSkullptor.arenaPlayersNormal[SkullptorScript.theSkullptor.currWorld][(SkullptorScript.theSkullptor.playersActive - 1)][w][2]);
@@ -146,26 +146,26 @@ public class ArenaLevelSelectScript : MonoBehaviour
 	
 	void Update ()
     {
-        bool moveDesired = false;
-        bool deciding = false;
-        float stickX = 0;
-        float stickView = 0;
+        bool confirmPressed = false;
+        bool backPressed = false;
+        float vertInput = 0;
+        float horzInput = 0;
         // Stick values from every controller are summed, so two players pushing opposite ways
         // cancel each other out. A button press from the first player who makes one ends the scan.
         for (int w = 0; w < 4; w++)
         {
             if ((elementsReady) && (!selectionMade))
             {
-                stickX += ReInput.players.GetPlayer(w).GetAxis(2);
-                stickView += ReInput.players.GetPlayer(w).GetAxis(1);
+                vertInput += ReInput.players.GetPlayer(w).GetAxis(2);
+                horzInput += ReInput.players.GetPlayer(w).GetAxis(1);
                 if ((ReInput.players.GetPlayer(w).GetButtonDown(0)) || (ReInput.players.GetPlayer(w).GetButtonDown(18)))
                 {
-                    moveDesired = true;
+                    confirmPressed = true;
                     break;
                 }
                 else if (ReInput.players.GetPlayer(w).GetButtonDown(3))
                 {
-                    deciding = true;
+                    backPressed = true;
                     break;
                 }
             }
@@ -176,7 +176,7 @@ public class ArenaLevelSelectScript : MonoBehaviour
             {
                 // Left and right switch between the rows. From either row, adding or subtracting 4
                 // lands on the panel in the same column of the other row.
-                if (stickX >= 0.3F)
+                if (vertInput >= 0.3F)
                 {
                     if (selectedButton > 3)
                     {
@@ -187,7 +187,7 @@ public class ArenaLevelSelectScript : MonoBehaviour
                         ChangeSelection(4);
                     }
                 }
-                else if (stickX <= -0.3F)
+                else if (vertInput <= -0.3F)
                 {
                     if (selectedButton < 4)
                     {
@@ -198,7 +198,7 @@ public class ArenaLevelSelectScript : MonoBehaviour
                         ChangeSelection(-4);
                     }
                 }
-                else if (stickView >= 0.3F)
+                else if (horzInput >= 0.3F)
                 {
                     // Up and down step through all eight panels in order and wrap around between 7
                     // and 0.
@@ -211,7 +211,7 @@ public class ArenaLevelSelectScript : MonoBehaviour
                         ChangeSelection(1);
                     }
                 }
-                else if (stickView <= -0.3F)
+                else if (horzInput <= -0.3F)
                 {
                     if (selectedButton == 0)
                     {
@@ -229,11 +229,11 @@ public class ArenaLevelSelectScript : MonoBehaviour
         // selectionMade stops input instead.
         if (!starting)
         {
-            if (moveDesired)//player chooses a level
+            if (confirmPressed)//player chooses a level
             {
                 StartCoroutine(LoadLevel());
             }
-            else if (deciding)
+            else if (backPressed)
             {
                 StartCoroutine(BackToWorldSelect());
             }

@@ -140,26 +140,26 @@ public class ChallengeConfigScript : MonoBehaviour
     // Update is called once per frame
     void Update ()
     {
-        bool moveDesired = false;
-        bool deciding = false;
-        float stickX = 0;
-        float stickView = 0;
+        bool confirmPressed = false;
+        bool backPressed = false;
+        float vertInput = 0;
+        float horzInput = 0;
         for (int w = 0; w < 4; w++)
         {
             if ((!selectionMade) && (elementsReady))
             {
-                stickX += ReInput.players.GetPlayer(w).GetAxis(2);
-                stickView += ReInput.players.GetPlayer(w).GetAxis(1);
+                vertInput += ReInput.players.GetPlayer(w).GetAxis(2);
+                horzInput += ReInput.players.GetPlayer(w).GetAxis(1);
                 if ((ReInput.players.GetPlayer(w).GetButtonDown(0)) || (ReInput.players.GetPlayer(w).GetButtonDown(18)))
                 {
-                    moveDesired = true;
+                    confirmPressed = true;
                     break;
                 }
                 else if (ReInput.players.GetPlayer(w).GetButtonDown(3))
                 {
                     // Records which controller pressed back, before leaving the screen.
                     SkullptorScript.theSkullptor.selectingPlayer = w;
-                    deciding = true;
+                    backPressed = true;
                     break;
                 }
             }
@@ -168,19 +168,19 @@ public class ChallengeConfigScript : MonoBehaviour
         {
             // Right moves the selection up and left moves it down. The rows are stepped through
             // with the horizontal stick, and the vertical stick changes the option.
-            if (stickX >= 0.3F)
+            if (vertInput >= 0.3F)
             {
                 ChangeSelection(-1, true);
             }
-            else if (stickX <= -0.3F)
+            else if (vertInput <= -0.3F)
             {
                 ChangeSelection(1, true);
             }
-            else if (stickView >= 0.3F)
+            else if (horzInput >= 0.3F)
             {
                 ChangeOption(1);
             }
-            else if (stickView <= -0.3F)
+            else if (horzInput <= -0.3F)
             {
                 ChangeOption(-1);
             }
@@ -188,11 +188,11 @@ public class ChallengeConfigScript : MonoBehaviour
 
         // This is not checked against cooldown or previous state. selOK and selectionMade inside
         // Proceed keep it from running twice.
-        if (moveDesired)
+        if (confirmPressed)
         {
             StartCoroutine(Proceed(false));
         }
-        else if (deciding)
+        else if (backPressed)
         {
             StartCoroutine(Proceed(true));
         }
@@ -251,7 +251,7 @@ public class ChallengeConfigScript : MonoBehaviour
         }
     }
 
-    void ChangeSelection(int drection, bool playSound)//-1 = up, 1 = down
+    void ChangeSelection(int direction, bool playSound)//-1 = up, 1 = down
     {
         StartCoroutine(SeleCooler());
         if (playSound)
@@ -259,11 +259,11 @@ public class ChallengeConfigScript : MonoBehaviour
             SkullptorScript.theSkullptor.PlaySound(SkullptorScript.theSkullptor.sfxMenuMove);
         }
         int temp = selectedButton;
-        if (drection > 0)
+        if (direction > 0)
         {
             temp++;
         }
-        else if (drection < 0)
+        else if (direction < 0)
         {
             temp--;
         }

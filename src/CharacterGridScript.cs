@@ -187,9 +187,9 @@ public class CharacterGridScript : MonoBehaviour {
 	/// Wraps past the ends, so 12 + 1 goes to 0 and 0 - 1 goes to 12. A direction of 0 just
 	/// re-slides to and highlights the current position.
 	/// </summary>
-	public void ChangeSelection (int drection) {
+	public void ChangeSelection (int direction) {
 		StartCoroutine ("Cooler");
-		int newSel = charPosition + drection;
+		int newSel = charPosition + direction;
 		int maxIndex = 12;
 		int zeroIndex = 0;
 		if (newSel > maxIndex) {

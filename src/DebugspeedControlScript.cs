@@ -38,21 +38,21 @@ public class DebugspeedControlScript : MonoBehaviour
         // cooldown instead of one step per frame.
         if(!conCooling)
         {
-            bool somePinput = false;
-            float horizInput = 0;
-            float verInput = 0;
+            bool confirmPressed = false;
+            float worldInput = 0;
+            float levelInput = 0;
             // Stick axes from all four Rewired players are summed, so any player can steer the
             // menu.
             for(int i = 0; i < 4; i++)
             {
-                horizInput += ReInput.players.GetPlayer(i).GetAxis(2);
-                verInput += ReInput.players.GetPlayer(i).GetAxis(1);
+                worldInput += ReInput.players.GetPlayer(i).GetAxis(2);
+                levelInput += ReInput.players.GetPlayer(i).GetAxis(1);
 
                 // A confirm press ends the loop early, so later players' axes are not added that
                 // frame.
                 if(ReInput.players.GetPlayer(i).GetButtonDown(0) || ReInput.players.GetPlayer(i).GetButtonDown(18))
                 {
-                    somePinput = true;
+                    confirmPressed = true;
                     break;
                 }
             }
@@ -60,24 +60,24 @@ public class DebugspeedControlScript : MonoBehaviour
             {
                 // Only one change happens per cooldown, and horizontal (world) takes priority over
                 // vertical (level).
-                if(horizInput > 0.5f)
+                if(worldInput > 0.5f)
                 {
                     SetWorld(1);
                 }
-                else if(horizInput < -0.5f)
+                else if(worldInput < -0.5f)
                 {
                     SetWorld(-1);
                 }
-                else if(verInput > 0.5f)
+                else if(levelInput > 0.5f)
                 {
                     SetLevel(1);
                 }
-                else if(verInput < -0.5f)
+                else if(levelInput < -0.5f)
                 {
                     SetLevel(-1);
                 }
             }
-            if(somePinput)
+            if(confirmPressed)
             {
                 Apply();
             }
