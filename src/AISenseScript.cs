@@ -66,14 +66,14 @@ public class AISenseScript : MonoBehaviour {
 	void HazardProtocol (List<Transform> nearHaz) {
 		if(nearHaz.Count > 0) {
 			float[] distFloats = new float[nearHaz.Count];
-			int closestFloat = 0;
+			int closestIndex = 0;
 			for (int i = 0; i < nearHaz.Count; i++) {
 				distFloats[i] = Vector2.Distance(nearHaz[i].position, transform.root.position);
-				if(distFloats[i] < distFloats[closestFloat]) {
-					closestFloat = i;
+				if(distFloats[i] < distFloats[closestIndex]) {
+					closestIndex = i;
 				}
 			}
-			if(nearHaz[closestFloat].position.x > transform.root.position.x) {
+			if(nearHaz[closestIndex].position.x > transform.root.position.x) {
 				if(myScript.theOrienter > 0) {
 					myBrain.Turning();
 				}
@@ -94,16 +94,16 @@ public class AISenseScript : MonoBehaviour {
 			Collider2D[] footOverlaps = Physics2D.OverlapPointAll(new Vector2(posCheck.x + (1f * myScript.theOrienter), posCheck.y - 0.75f));
 			bool cancelTurn = false;
 			Collider2D[] forwardOverlaps = Physics2D.OverlapCircleAll(transform.root.position, 1f, 84279296);
-			List<Collider2D> sepList = new List<Collider2D>();
+			List<Collider2D> nonWindOverlaps = new List<Collider2D>();
 			for (int i = 0; i < forwardOverlaps.Length; i++) {
 				if(!forwardOverlaps[i].GetComponent<WindScript>()){
-					sepList.Add(forwardOverlaps[i]);
+					nonWindOverlaps.Add(forwardOverlaps[i]);
 				}
 			}
-			if(sepList.Count > 0) {
+			if(nonWindOverlaps.Count > 0) {
 				List<Transform> nearHazards = new List<Transform>();
 				bool cancelFlip = false;
-				foreach (Collider2D over in sepList) {
+				foreach (Collider2D over in nonWindOverlaps) {
 					// Layer 26 barriers and danger lines take priority: they send the bug toward
 					// the centre and skip the hazard turn.
 					if (over.gameObject.layer == 26){
@@ -143,16 +143,16 @@ public class AISenseScript : MonoBehaviour {
 						cancelTurn = false;
 					}
 					else if(theMap.tileMap[myScript.myLocation.currentTile.indexX + myScript.theOrienter, myScript.myLocation.currentTile.indexY].walkable == false) {
-						bool flatToTile = false;
+						bool miscTerrainAhead = false;
 						foreach (Collider2D colFoot in footOverlaps) {
 							if(colFoot.gameObject.layer == 13) {
-								flatToTile = true;
+								miscTerrainAhead = true;
 							}
 						}
 						// Layer 13 under the forward foot means uneven ground; the bug keeps
 						// walking if nothing on layer 8192 lies within 1.5 units and marks
 						// onMiscTerr for the stuck check.
-						if(flatToTile) {
+						if(miscTerrainAhead) {
 							onMiscTerr = true;
 							if(!Physics2D.Linecast(transform.position, transform.position + new Vector3(myScript.theOrienter * 1.5f, 0, 0), 8192)) {
 								cancelTurn = true;

@@ -27,11 +27,11 @@ public class BangerFeeler : AISenseScript {
 	public override void MyAttack(Collider2D col) {
 		if(myBrain.myScript.currentStance == 0 && !attackCooling) {
 			if(myBrain.myScript.currentStance == 0 && !attackCooling) {
-				int hadoDecider = UnityEngine.Random.Range(0, 2);
-				if(hadoDecider == 1) {
+				int attackChoice = UnityEngine.Random.Range(0, 2);
+				if(attackChoice == 1) {
 					StartCoroutine(myBrain.MySlam());
 				}
-				else if(hadoDecider == 0) {
+				else if(attackChoice == 0) {
 					StartCoroutine(myBrain.MyThrow());
 				}
 				StartCoroutine(AttackCooler());

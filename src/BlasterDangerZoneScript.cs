@@ -17,14 +17,14 @@ public class BlasterDangerZoneScript : MonoBehaviour
 	{
         if (!myBrain.myScript.feetOnGround)
         {
-            SteadyBeetCon isPlayer = col.transform.root.GetComponent<SteadyBeetCon>();
-            if (isPlayer != null)
+            SteadyBeetCon beetle = col.transform.root.GetComponent<SteadyBeetCon>();
+            if (beetle != null)
             {
                 if (myBrain.myScript.dashOK)
                 {
                     if (!Physics2D.Linecast(transform.position, col.transform.root.position, 665600 + 14336))
                     {
-                        if (!isPlayer.cpuEnemy)
+                        if (!beetle.cpuEnemy)
                         {
                             // Horizontal distance is checked before vertical, so a player off to
                             // the side and above still produces a sideways dash.

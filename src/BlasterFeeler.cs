@@ -16,8 +16,8 @@ public class BlasterFeeler : AISenseScript
 
 	void OnTriggerStay2D(Collider2D col)
 	{
-		SteadyBeetCon col_myScript = col.transform.root.GetComponent<SteadyBeetCon> ();
-		if (col_myScript == null) {
+		SteadyBeetCon otherBeetle = col.transform.root.GetComponent<SteadyBeetCon> ();
+		if (otherBeetle == null) {
 			// Only scenery ahead of the facing direction causes a turn, so things behind the bot
 			// are ignored.
 			if (!myBrain.turning && col.gameObject.layer != 26) // Not self-collider
@@ -29,10 +29,10 @@ public class BlasterFeeler : AISenseScript
 			}
 		} else {
 			if (col.transform.root != transform.root) {
-				if (!col_myScript.cpuEnemy) {
+				if (!otherBeetle.cpuEnemy) {
 					MyAttack (col);
 				} else {
-					if (col_myScript.cpuEnemy) {
+					if (otherBeetle.cpuEnemy) {
 						myBrain.Turning ();
 					}
 				}

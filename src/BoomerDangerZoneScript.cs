@@ -10,8 +10,8 @@ public class BoomerDangerZoneScript : MonoBehaviour
 {
     BoomerControl myBrain;
     BoomerFeeler myFeeler;
-    int bugChk = 4096;
-	int invnChk = 4194304;
+    int bugLayerCheck = 4096;
+	int immunityLayerCheck = 4194304;
     int targetMask;
     float halfWidth;
     float halfHeight;
@@ -20,7 +20,7 @@ public class BoomerDangerZoneScript : MonoBehaviour
     private void Awake()
     {
         // The mask is the sum of two single-layer bits, so it tests both layers.
-        targetMask = bugChk + invnChk;
+        targetMask = bugLayerCheck + immunityLayerCheck;
         halfWidth = GetComponent<BoxCollider2D>().size.x / 2;
         // Half height comes from the local scale, while half width comes from the collider size.
         halfHeight = transform.localScale.y / 2;
@@ -71,20 +71,20 @@ public class BoomerDangerZoneScript : MonoBehaviour
     {
 		// Three horizontal lines across the zone's top, bottom and middle, shifted one unit in the
 		// facing direction. If none hits, the target has left and a chase starts.
-		Vector2 col1 = new Vector2 (transform.position.x - halfWidth + myBrain.myScript.theOrienter, transform.position.y + halfHeight);
-		Vector2 col2 = new Vector2 (transform.position.x + halfWidth + myBrain.myScript.theOrienter, transform.position.y + halfHeight);
-        Vector2 col3 = new Vector2(transform.position.x - halfWidth + myBrain.myScript.theOrienter, transform.position.y - halfHeight);
-        Vector2 col4 = new Vector2(transform.position.x + halfWidth + myBrain.myScript.theOrienter, transform.position.y - halfHeight);
-        Vector2 col5 = new Vector2(transform.position.x - halfWidth + myBrain.myScript.theOrienter, transform.position.y);
-        Vector2 col6 = new Vector2(transform.position.x + halfWidth + myBrain.myScript.theOrienter, transform.position.y);
+		Vector2 topStart = new Vector2 (transform.position.x - halfWidth + myBrain.myScript.theOrienter, transform.position.y + halfHeight);
+		Vector2 topEnd = new Vector2 (transform.position.x + halfWidth + myBrain.myScript.theOrienter, transform.position.y + halfHeight);
+        Vector2 bottomStart = new Vector2(transform.position.x - halfWidth + myBrain.myScript.theOrienter, transform.position.y - halfHeight);
+        Vector2 bottomEnd = new Vector2(transform.position.x + halfWidth + myBrain.myScript.theOrienter, transform.position.y - halfHeight);
+        Vector2 midStart = new Vector2(transform.position.x - halfWidth + myBrain.myScript.theOrienter, transform.position.y);
+        Vector2 midEnd = new Vector2(transform.position.x + halfWidth + myBrain.myScript.theOrienter, transform.position.y);
 
-        RaycastHit2D hit1 = Physics2D.Linecast(col1, col2, targetMask);
-        RaycastHit2D hit2 = Physics2D.Linecast(col3, col4, targetMask);
-        RaycastHit2D hit3 = Physics2D.Linecast(col5, col6, targetMask);
+        RaycastHit2D hit1 = Physics2D.Linecast(topStart, topEnd, targetMask);
+        RaycastHit2D hit2 = Physics2D.Linecast(bottomStart, bottomEnd, targetMask);
+        RaycastHit2D hit3 = Physics2D.Linecast(midStart, midEnd, targetMask);
 
-		Debug.DrawLine(col1, col2, Color.blue);
-		Debug.DrawLine(col3, col4, Color.blue);
-		Debug.DrawLine(col5, col6, Color.blue);
+		Debug.DrawLine(topStart, topEnd, Color.blue);
+		Debug.DrawLine(bottomStart, bottomEnd, Color.blue);
+		Debug.DrawLine(midStart, midEnd, Color.blue);
 
         if (hit1.collider == null)
         {

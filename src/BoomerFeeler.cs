@@ -16,8 +16,8 @@ public class BoomerFeeler : AISenseScript
 
     void OnTriggerStay2D(Collider2D col)
 	{
-        SteadyBeetCon col_myScript = col.transform.root.GetComponent<SteadyBeetCon>();
-        if (col_myScript == null)
+        SteadyBeetCon otherBeetle = col.transform.root.GetComponent<SteadyBeetCon>();
+        if (otherBeetle == null)
         {
             if (!myBrain.turning)
             {
@@ -40,13 +40,13 @@ public class BoomerFeeler : AISenseScript
         {
             if (col.transform.root != transform.root)
             {
-                if (!col_myScript.cpuEnemy)
+                if (!otherBeetle.cpuEnemy)
                 {
                     MyAttack(col);
                 }
                 else
                 {
-                    if (col_myScript.cpuEnemy)
+                    if (otherBeetle.cpuEnemy)
                     {
                         myBrain.Turning();
                     }

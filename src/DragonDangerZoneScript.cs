@@ -15,8 +15,8 @@ public class DragonDangerZoneScript : MonoBehaviour
     /// </summary>
     void OnTriggerStay2D(Collider2D col)
 	{
-        SteadyBeetCon isPlayer = col.transform.root.GetComponent<SteadyBeetCon>();
-        if (isPlayer != null)
+        SteadyBeetCon beetle = col.transform.root.GetComponent<SteadyBeetCon>();
+        if (beetle != null)
         {
             if (myBrain.myScript.dashOK)
             {
@@ -27,7 +27,7 @@ public class DragonDangerZoneScript : MonoBehaviour
                         // The mask is the sum of two layer masks, so both block the line of sight.
                         if (!Physics2D.Linecast(transform.position, col.transform.root.position, 665600 + 14336))
                         {
-                            if (!isPlayer.cpuEnemy)
+                            if (!beetle.cpuEnemy)
                             {
                                 if (col.transform.position.x < transform.position.x - 1)
                                 {
