@@ -34,10 +34,10 @@ public class ArenaSenseiBuilder : BeetleBuilder
         myBeetle.AddComponent<BlockFlip>();
         // The feeler is parented to the beetle so it follows it. Marking it standsStill is done
         // through HunterFeeler, so the feeler prefab must carry that component.
-        GameObject gameObject = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
-        gameObject.transform.parent = myBeetle.transform;
-        gameObject.GetComponent<HunterFeeler>().standsStill = true;
-        myBeetle.GetComponent<HunterControl>().myFeeler = gameObject.GetComponent<HunterFeeler>();
+        GameObject feeler = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
+        feeler.transform.parent = myBeetle.transform;
+        feeler.GetComponent<HunterFeeler>().standsStill = true;
+        myBeetle.GetComponent<HunterControl>().myFeeler = feeler.GetComponent<HunterFeeler>();
         myBeetle.GetComponent<HunterControl>().summonlist = summonlist;
         if (senseiHealthBar != null)
         {
@@ -106,22 +106,22 @@ public class ArenaSenseiBuilder : BeetleBuilder
     private void OnTriggerStay2D(Collider2D col)
     {
         // Looks on the root object, so hits on any child collider of a beetle or projectile count.
-        SteadyBeetCon component = col.transform.root.GetComponent<SteadyBeetCon>();
-        HadoScript component2 = col.transform.root.GetComponent<HadoScript>();
-        if (component != null)
+        SteadyBeetCon beetle = col.transform.root.GetComponent<SteadyBeetCon>();
+        HadoScript hado = col.transform.root.GetComponent<HadoScript>();
+        if (beetle != null)
         {
             // Only real players (playerNumber > 0) become prey. CPU beetles have 0 and are
             // ignored.
-            if (component.playerNumber > 0)
+            if (beetle.playerNumber > 0)
             {
-                prey = component;
+                prey = beetle;
             }
         }
-        else if (component2 != null)
+        else if (hado != null)
         {
             // A projectile last hit by a player breaks the wait without choosing prey, so the boss
             // appears where it stood.
-            if (component2.lastHitter.playerNumber > 0)
+            if (hado.lastHitter.playerNumber > 0)
             {
                 disturbed = true;
             }

@@ -16,8 +16,8 @@ public class BangerBuilder : BeetleBuilder
         myBody.angularDrag = 0.05f;
         myBody.gravityScale = 5f;
         myBeetle.AddComponent<BangerControl>();
-        GameObject gameObject = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
-        gameObject.transform.parent = myBeetle.transform;
+        GameObject feeler = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
+        feeler.transform.parent = myBeetle.transform;
         beetleScript.universalDamMod = 4f;
         if (SkullptorScript.theSkullptor.ultraMode)
         {
@@ -28,7 +28,7 @@ public class BangerBuilder : BeetleBuilder
         {
             // The feeler prefab must carry BangerFeeler. Outside ultra mode the cooldown is
             // stretched, for example 2 s becomes 3 s.
-            gameObject.GetComponent<BangerFeeler>().cooldownTime *= 1.5f;
+            feeler.GetComponent<BangerFeeler>().cooldownTime *= 1.5f;
         }
         Finish();
     }

@@ -27,8 +27,8 @@ public class BlasterBuilder : BeetleBuilder
             beetleScript.slamResist = true;
             myBeetle.AddComponent<BlockComet>();
         }
-        GameObject gameObject = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
-        gameObject.transform.parent = myBeetle.transform;
+        GameObject feeler = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
+        feeler.transform.parent = myBeetle.transform;
         Finish();
     }
 }

@@ -24,8 +24,8 @@ public class BoomerBuilder : BeetleBuilder
         }
         beetleScript.throwResist = true;
         beetleScript.rushResist = true;
-        GameObject gameObject = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
-        gameObject.transform.parent = myBeetle.transform;
+        GameObject feeler = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
+        feeler.transform.parent = myBeetle.transform;
         Finish();
     }
 }

@@ -19,8 +19,8 @@ public class DragonBuilder : BeetleBuilder
         {
             beetleScript.rushResist = true;
         }
-        GameObject gameObject = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
-        gameObject.transform.parent = myBeetle.transform;
+        GameObject feeler = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
+        feeler.transform.parent = myBeetle.transform;
         Finish();
     }
 }
