@@ -72,7 +72,7 @@ public class BeetBotScript : MonoBehaviour
     private const int TACTIC_BERSERK = 4;
     private float meleeRangeCheck = 2f;
 
-    private float attemptInteraval = 3f;
+    private float attemptInterval = 3f;
     private float attackUnsetDelayLow = 0.1f;
     private float attackUnsetDelayHigh = 0.25f;
 
@@ -100,7 +100,7 @@ public class BeetBotScript : MonoBehaviour
     public const int SCOMAND_EVADE = 7;
     public const int SCOMAND_STOP = 8;
 
-    private bool manuvering;
+    private bool maneuvering;
 
     // Use this for initialization.
     //[Server Only]
@@ -189,13 +189,13 @@ public class BeetBotScript : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        WhatsYouStatus();
+        CheckStatus();
 
         if (replaceable) {
             OverrideCheck();
         }
         if (theSkullptor.levelStarted) {
-            if (!reactionOverride && !manuvering) {
+            if (!reactionOverride && !maneuvering) {
                 if (travelAlongPath) {
                     if (mentalMap != null && mentalMap.Length > 0) {
                         if (primaryTarget == null) {
@@ -261,7 +261,7 @@ public class BeetBotScript : MonoBehaviour
         }
     }
     //[Server Only]
-    void WhatsYouStatus()
+    void CheckStatus()
     {
         // Power-ups take priority over statuses. The stop power-up starts blaster mode once, and
         // the earth power-up widens melee range to 10.
@@ -269,7 +269,7 @@ public class BeetBotScript : MonoBehaviour
             if (myBeetScript.currentPup == (int)SteadyBeetCon.POWERUP_NAMES.stopPower) {
                 if (!statusMode) {
                     statusMode = true;
-                    StartCoroutine(ManuverBlasterMode());
+                    StartCoroutine(ManeuverBlasterMode());
                 }
             } else if (myBeetScript.currentPup == (int)SteadyBeetCon.POWERUP_NAMES.earthPower) {
                 if (!statusMode) {
@@ -291,7 +291,7 @@ public class BeetBotScript : MonoBehaviour
                     if (!statusMode) {
                         statusMode = true;
                         if (i == (int)SteadyBeetCon.STATUSSES.acid) {
-                            StartCoroutine(ManuverAcidCure());
+                            StartCoroutine(ManeuverAcidCure());
                             break;
                         }
                     }
@@ -310,11 +310,11 @@ public class BeetBotScript : MonoBehaviour
         yield return new WaitForSeconds(Random.Range(0.01f, 0.1f));
         // This scans four units straight up on layer 12. Any other beetle found there makes the
         // bot dash forward for half a second.
-        RaycastHit2D[] AtCount = Physics2D.LinecastAll(transform.position, transform.position + new Vector3(0f, 4f, 0f), 1 << 12);
+        RaycastHit2D[] aboveHits = Physics2D.LinecastAll(transform.position, transform.position + new Vector3(0f, 4f, 0f), 1 << 12);
         List<SteadyBeetCon> pickedUp = new List<SteadyBeetCon>();
         if (!attacking && !dodgeMoveForward) {
-            for (int i = 0; i < AtCount.Length; i++) {
-                SteadyBeetCon temp = AtCount[i].collider.transform.root.GetComponent<SteadyBeetCon>();
+            for (int i = 0; i < aboveHits.Length; i++) {
+                SteadyBeetCon temp = aboveHits[i].collider.transform.root.GetComponent<SteadyBeetCon>();
                 if (temp != null && !pickedUp.Contains(temp) && (temp != myBeetScript)) {
                     StartCoroutine(DodgeMoveForward());
                 }
@@ -774,8 +774,8 @@ public class BeetBotScript : MonoBehaviour
             bool rangedThrow = false;
             // A short line from half a unit in front of the bot back to its centre, on layer 17. A
             // fruit or car there is thrown out of the way before moving.
-            RaycastHit2D[] mrHands = Physics2D.LinecastAll(transform.position + new Vector3(0.5f * myBeetScript.theOrienter, 0f, 0f), transform.position, (1 << 17));
-            foreach (RaycastHit2D ray in mrHands) {
+            RaycastHit2D[] frontHits = Physics2D.LinecastAll(transform.position + new Vector3(0.5f * myBeetScript.theOrienter, 0f, 0f), transform.position, (1 << 17));
+            foreach (RaycastHit2D ray in frontHits) {
                 if (ray.transform.gameObject.GetComponent<FruitScript>() || ray.transform.gameObject.GetComponent<CarScript>()) {
                     rangedThrow = true;
                     break;
@@ -870,7 +870,7 @@ public class BeetBotScript : MonoBehaviour
     IEnumerator ClearingBlockageCooler()
     {
         clearingBlockageDecision = true;
-        yield return new WaitForSeconds(attemptInteraval);
+        yield return new WaitForSeconds(attemptInterval);
         clearingBlockageDecision = false;
     }
 
@@ -887,7 +887,7 @@ public class BeetBotScript : MonoBehaviour
             horizontalObstruction = true;
             if (!clearingBlockageDecision) {
                 StartCoroutine(ClearingBlockageCooler());
-                // A blocked move starts a cooldown of attemptInteraval seconds. Within that
+                // A blocked move starts a cooldown of attemptInterval seconds. Within that
                 // window, half the time the bot tries a slam or throw to clear the block.
                 if (Random.Range(0, 2) > 0) {
                     if (Random.Range(0, 2) > 0) {
@@ -985,42 +985,42 @@ public class BeetBotScript : MonoBehaviour
     void FindPrimaryTarget()
     {
         searchingBeetles = true;
-        SteadyBeetCon closest = null;
+        SteadyBeetCon chosenTarget = null;
         // There are four fixed slots, one for each entry in pBrain; pBrain must hold at least four
         // entries.
-        int[] distances = new int[4];
-        int farthest = 0;
-        for (int i = 0; i < distances.Length; i++) {
+        int[] targetWeights = new int[4];
+        int topWeight = 0;
+        for (int i = 0; i < targetWeights.Length; i++) {
             if (theSkullptor.pBrain[i] != myBeetScript && theSkullptor.pBrain[i] != null) {
                 // Each other beetle gets a random weight from 0 to 5. The last attacker gets
                 // another 10 to 30 on top, so revenge nearly always wins.
-                distances[i] = Random.Range(0, 6);
+                targetWeights[i] = Random.Range(0, 6);
                 if (myBeetScript.lastAttacker == theSkullptor.pBrain[i]) {
-                    distances[i] += Random.Range(10,31);
+                    targetWeights[i] += Random.Range(10,31);
                 }
             } else
             {
                 // Empty slots and this bot's own slot get a large negative value, so they can
-                // never equal farthest, which starts at 0.
-                distances[i] = -999999;
+                // never equal topWeight, which starts at 0.
+                targetWeights[i] = -999999;
             }
-            // farthest starts at 0, so a live rival that rolls 0 still ties. The target is null
+            // topWeight starts at 0, so a live rival that rolls 0 still ties. The target is null
             // only when no rival exists.
-            if (distances[i] > farthest) {
-                farthest = distances[i];
+            if (targetWeights[i] > topWeight) {
+                topWeight = targetWeights[i];
             }
         }
-        for (int i = 0; i < distances.Length; i++) {
-            if (distances[i] == farthest) {
+        for (int i = 0; i < targetWeights.Length; i++) {
+            if (targetWeights[i] == topWeight) {
                 
                 // On a tie, the first match is taken, and each later match replaces it with a coin
                 // flip. Later ties therefore land somewhat more often than a fair split.
-                if (closest == null || Random.Range(0, 2) > 0) {
-                    closest = theSkullptor.pBrain[i];
+                if (chosenTarget == null || Random.Range(0, 2) > 0) {
+                    chosenTarget = theSkullptor.pBrain[i];
                 }
             }
         }
-        primaryTarget = closest;
+        primaryTarget = chosenTarget;
         searchingBeetles = false;
     }
     //[Server Only]
@@ -1243,12 +1243,12 @@ public class BeetBotScript : MonoBehaviour
         // turning blocks a second flip while one is pending. TurnSpacer keeps turnOK false for a
         // moment afterwards.
         if (!turning) {
-            StartCoroutine(TroundHumdelay());
+            StartCoroutine(DelayedAboutFace());
             StartCoroutine(TurnSpacer());
         }
     }
     //[Server/Client]
-    IEnumerator TroundHumdelay()
+    IEnumerator DelayedAboutFace()
     {
         turning = true;
         yield return new WaitForSeconds(Random.Range(0f, 0.05f));
@@ -1263,12 +1263,12 @@ public class BeetBotScript : MonoBehaviour
         turnOK = true;
     }
     //[Server Only]
-    IEnumerator ManuverAcidCure()
+    IEnumerator ManeuverAcidCure()
     {
-        manuvering = true;
+        maneuvering = true;
         // First the bot lands, dropping when ground lies within four units below or walking
         // forward when the way ahead is clear. Then it flips until the acid wears off.
-        while (!myBeetScript.feetOnGround && manuvering) {
+        while (!myBeetScript.feetOnGround && maneuvering) {
             if (Physics2D.Linecast(transform.position, transform.position + new Vector3(0f, -4f), (1 << 14) | (1 << 13))) {
                 StopFlight();
                 beetBodyCon = Vector2.down;
@@ -1290,12 +1290,12 @@ public class BeetBotScript : MonoBehaviour
             yield return null;
 
         }
-        manuvering = false;
+        maneuvering = false;
     }
     //[Server Only]
-    IEnumerator ManuverBlasterMode()
+    IEnumerator ManeuverBlasterMode()
     {
-        manuvering = true;
+        maneuvering = true;
         while (myBeetScript.currentPup == (int)(SteadyBeetCon.POWERUP_NAMES.stopPower)) {
             FaceTarg();
             if (!attacking) {
@@ -1308,7 +1308,7 @@ public class BeetBotScript : MonoBehaviour
             }
             yield return null;
         }
-        manuvering = false;
+        maneuvering = false;
     }
     //[Server Only]
     IEnumerator DecideHado()
@@ -1874,14 +1874,14 @@ public class BeetBotScript : MonoBehaviour
         }
         freezeInputUpdate = true;
         myBeetScript.bodyVertInput = 1f;
-        float feetTime = Random.Range(0.001f, 0.01f);
+        float hornPressTime = Random.Range(0.001f, 0.01f);
         if (frontFlip) {
             myBeetScript.HornUpPress();
         } else
         {
             myBeetScript.HornDownPress();
         }
-        yield return new WaitForSeconds(feetTime);
+        yield return new WaitForSeconds(hornPressTime);
         if (frontFlip) {
             myBeetScript.ReleaseHornUp();
         } else
