@@ -202,12 +202,12 @@ public class BSanim : MonoBehaviour {
             }
         }
 
-        bool tourneyTime = false;
+        bool isHalloween = false;
 
         // Holds from the start of October 31 until 7:00 on November 1, by local clock time.
         if ((System.DateTime.Now.Month == 10 && System.DateTime.Now.Day == 31) ||
             (System.DateTime.Now.Month == 11 && System.DateTime.Now.Day == 1 && System.DateTime.Now.Hour < 7)) {
-            tourneyTime = true;
+            isHalloween = true;
         }
 
         if (myCharacter == 0) {
@@ -341,7 +341,7 @@ public class BSanim : MonoBehaviour {
                 myRockSprites = Resources.LoadAll<Sprite>("Sprites/Beetles/Rock/skeletonRock");
             }
         }
-        else if (tourneyTime) {
+        else if (isHalloween) {
             mySprites = Resources.LoadAll<Sprite>("Sprites/Beetles/Enemies/Bosses/skeletonBoss");
             myDangerZoneSprites = mySprites;
             myRockSprites = mySprites;

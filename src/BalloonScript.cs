@@ -86,15 +86,15 @@ public class BalloonScript : ThrowableScript
         {
             if (target.GetComponent<SteadyBeetCon>() != thrower)
             {
-                SteadyBeetCon col2SBC = target.GetComponent<SteadyBeetCon>();
-                if (col2SBC.gameObject.layer != launcherLayer)
+                SteadyBeetCon hitBeetle = target.GetComponent<SteadyBeetCon>();
+                if (hitBeetle.gameObject.layer != launcherLayer)
                 {
                     if (col.relativeVelocity.magnitude >= 0.5f)
                     {
                         float impactY = col.relativeVelocity.y;
                         // Hitting a fighter in stance 2 reflects the balloon and doubles its
                         // speed. The FixedUpdate cap then cuts that speed again.
-                        if (col2SBC.currentStance == 2)
+                        if (hitBeetle.currentStance == 2)
                         {
                             GetComponent<Rigidbody2D>().velocity = GetComponent<Rigidbody2D>().velocity * -2;
                         }
@@ -195,10 +195,10 @@ public class BalloonScript : ThrowableScript
     {
         Debug.Log("Ballon pop");
         // The upper bound is exclusive for ints, so this yields 8 to 12 shards.
-        int shardHowMuch = Random.Range(8, 13);
+        int shardCount = Random.Range(8, 13);
 
         SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxFruitSplat);
-        for (int i = 0; i < shardHowMuch; i++)
+        for (int i = 0; i < shardCount; i++)
         {
             DeathShard();
         }

@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class BugFeetCollider : MonoBehaviour
 {
-    private SteadyBeetCon bossScript;
+    private SteadyBeetCon beetScript;
 
     void Awake()
     {
-        bossScript = transform.root.GetComponent<SteadyBeetCon>();
+        beetScript = transform.root.GetComponent<SteadyBeetCon>();
     }
 
     /// <summary>
@@ -15,20 +15,20 @@ public class BugFeetCollider : MonoBehaviour
     /// </summary>
     void OnCollisionEnter2D(Collision2D col)
     {
-        if (bossScript.currentStance == 15 || bossScript.currentStance == 12 || bossScript.currentStance == 9)
+        if (beetScript.currentStance == 15 || beetScript.currentStance == 12 || beetScript.currentStance == 9)
         {
             if (col.gameObject.layer == 14 || col.gameObject.layer == 19 || col.gameObject.layer == 17 || col.gameObject.layer == 13)
             {
-                bossScript.Landing(bossScript.GetComponent<Rigidbody2D>().velocity.y);
+                beetScript.Landing(beetScript.GetComponent<Rigidbody2D>().velocity.y);
             }
         }
     }
 
     void OnCollisionStay2D(Collision2D col)
     {
-        if(bossScript.currentStance == 7 || bossScript.currentStance == 3|| bossScript.currentStance == 13)
+        if(beetScript.currentStance == 7 || beetScript.currentStance == 3|| beetScript.currentStance == 13)
         {
-                bossScript.Landing(bossScript.GetComponent<Rigidbody2D>().velocity.y);
+                beetScript.Landing(beetScript.GetComponent<Rigidbody2D>().velocity.y);
         }
     }
 }

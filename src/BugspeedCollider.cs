@@ -6,32 +6,32 @@ using UnityEngine;
 /// </summary>
 public class BugspeedCollider : MonoBehaviour 
 {
-    private SteadyBeetCon bossScript;
+    private SteadyBeetCon beetScript;
     private Rigidbody2D myBod;
     public int damageType = 1;
 
     void Awake()
     {
-        bossScript = transform.root.GetComponent<SteadyBeetCon>();
-        myBod = bossScript.GetComponent<Rigidbody2D>();
+        beetScript = transform.root.GetComponent<SteadyBeetCon>();
+        myBod = beetScript.GetComponent<Rigidbody2D>();
     }
 
     void OnCollisionEnter2D(Collision2D col)
     {
-        if(bossScript.currentStance == 13 || bossScript.currentStance == 3)
+        if(beetScript.currentStance == 13 || beetScript.currentStance == 3)
         {
             Collider2D other = col.collider;
-            SteadyBeetCon attacker = bossScript;
+            SteadyBeetCon attacker = beetScript;
             // Damage is credited to whoever last hit this beetle, if any, so a knocked-back body
             // scores for its attacker.
-            if (bossScript.lastAttacker != null) attacker = bossScript.lastAttacker;
+            if (beetScript.lastAttacker != null) attacker = beetScript.lastAttacker;
             if (other.transform.root.gameObject.GetComponent<SteadyBeetCon>())
             {
                 // Any beetle contact under 6 speed, or on layer 22, ends handling here, so
                 // throwables are checked only when the contact is not a beetle.
                 if (myBod.velocity.magnitude >= 6f && other.gameObject.layer != 22)
                 {
-                    if (other.transform.root != transform.root && bossScript.myBody.velocity.sqrMagnitude > col.rigidbody.velocity.sqrMagnitude) // velocity check stop bugspeed from double collide damage
+                    if (other.transform.root != transform.root && beetScript.myBody.velocity.sqrMagnitude > col.rigidbody.velocity.sqrMagnitude) // velocity check stop bugspeed from double collide damage
                     {
                         SteadyBeetCon hitBeetle = other.transform.root.gameObject.GetComponent<SteadyBeetCon>();
                         bool canHit = true;
@@ -44,13 +44,13 @@ public class BugspeedCollider : MonoBehaviour
 
                         if (canHit)
                         {
-                            Debug.Log(string.Format("Player {0} hit player {1} with BUGSPEED.", bossScript.playerNumber, hitBeetle.playerNumber));
+                            Debug.Log(string.Format("Player {0} hit player {1} with BUGSPEED.", beetScript.playerNumber, hitBeetle.playerNumber));
                             if (hitBeetle.currentStance != 2 && hitBeetle.currentStance != 5 && hitBeetle.currentStance != 9 &&
                                 hitBeetle.currentStance != 14 && hitBeetle.currentStance != 15 && hitBeetle.currentStance != 12)
                             {
                                 float myBugDmg = myBod.velocity.magnitude;
 
-                                if (!bossScript.bugspeedFromGround) myBugDmg *= 0.5f;
+                                if (!beetScript.bugspeedFromGround) myBugDmg *= 0.5f;
 
                                 // Mostly-vertical motion changes the hit type: vertical speed over
                                 // twice the horizontal. Example: velocity (2, -5) gives type 0 and
@@ -65,20 +65,20 @@ public class BugspeedCollider : MonoBehaviour
                                     damageType = 3;
                                 }
 
-                                float invulnTime = 1f;
+                                float forceMod = 1f;
                                 // Stance 14 never reaches here, since this block needs stance 13
-                                // or 3, so invulnTime stays 1.
-                                if (bossScript.currentStance == 14) invulnTime = 0.5f;
-                                other.transform.root.gameObject.GetComponent<SteadyBeetCon>().ApplyAttack(damageType, 3, invulnTime, myBugDmg, myBod.velocity, attacker, true);
+                                // or 3, so forceMod stays 1.
+                                if (beetScript.currentStance == 14) forceMod = 0.5f;
+                                other.transform.root.gameObject.GetComponent<SteadyBeetCon>().ApplyAttack(damageType, 3, forceMod, myBugDmg, myBod.velocity, attacker, true);
                                 damageType = 1;
                             }
 
                             else if (hitBeetle.currentStance == 2)
                             {
-                                bossScript.ApplyAttack(1, 3, 2f, myBod.velocity.magnitude, -myBod.velocity, hitBeetle, true);
+                                beetScript.ApplyAttack(1, 3, 2f, myBod.velocity.magnitude, -myBod.velocity, hitBeetle, true);
                             }
 
-                            bossScript.interruptComHook = true;
+                            beetScript.interruptComHook = true;
                             return; // end collision enter
                         }
                     }
@@ -91,10 +91,10 @@ public class BugspeedCollider : MonoBehaviour
                 // Throwables need speed 10 or more, higher than the 6 needed for beetles.
                 if (myBod.velocity.magnitude >= 10f)
                 {
-                    ThrowableScript line = other.GetComponent<ThrowableScript>();
+                    ThrowableScript throwable = other.GetComponent<ThrowableScript>();
 
-                    line.launcherLayer = transform.root.gameObject.layer;
-                    line.GetThrown(1, 3, 1f, myBod.velocity.magnitude, myBod.velocity, bossScript);
+                    throwable.launcherLayer = transform.root.gameObject.layer;
+                    throwable.GetThrown(1, 3, 1f, myBod.velocity.magnitude, myBod.velocity, beetScript);
                 }
             }
         }

@@ -163,7 +163,7 @@ public class CarScript : ThrowableScript
 
     private void OnCollisionEnter2D(Collision2D col)
     {
-        Transform transform = col.collider.transform.root;
+        Transform hitRoot = col.collider.transform.root;
         if ((bool)col.gameObject.GetComponent<InstantDeathBarrierScript>())
         {
             Object.Destroy(base.gameObject);
@@ -172,39 +172,39 @@ public class CarScript : ThrowableScript
         {
             if (!(col.relativeVelocity.sqrMagnitude >= 100f))
             {
-                if (transform.GetComponent<SteadyBeetCon>() != null)
+                if (hitRoot.GetComponent<SteadyBeetCon>() != null)
                 {
-                    thrower = transform.GetComponent<SteadyBeetCon>();
+                    thrower = hitRoot.GetComponent<SteadyBeetCon>();
                 }
                 return;
             }
-            float num = col.relativeVelocity.sqrMagnitude;
-            if (transform.GetComponent<SteadyBeetCon>() != null)
+            float impactSqrSpeed = col.relativeVelocity.sqrMagnitude;
+            if (hitRoot.GetComponent<SteadyBeetCon>() != null)
             {
-                if (transform.GetComponent<SteadyBeetCon>() != thrower)
+                if (hitRoot.GetComponent<SteadyBeetCon>() != thrower)
                 {
-                    SteadyBeetCon component = transform.GetComponent<SteadyBeetCon>();
+                    SteadyBeetCon hitBeetle = hitRoot.GetComponent<SteadyBeetCon>();
                     float hazardScaling = 1f;
-                    if (component.gameObject.layer != launcherLayer && col.relativeVelocity.magnitude >= 0.5f)
+                    if (hitBeetle.gameObject.layer != launcherLayer && col.relativeVelocity.magnitude >= 0.5f)
                     {
-                        int introFrames = 1;
+                        int attackType = 1;
                         if (col.relativeVelocity.y <= -0.25)
                         {
-                            introFrames = 0;
+                            attackType = 0;
                             hazardScaling = 2f;
                         }
-                        if (component.currentStance == 2)
+                        if (hitBeetle.currentStance == 2)
                         {
                             GetComponent<Rigidbody2D>().velocity *= -2f;
                         }
-                        else if (!component.stickingFriction)
+                        else if (!hitBeetle.stickingFriction)
                         {
-                            component.ApplyAttack(introFrames, 3, hazardScaling, col.relativeVelocity.magnitude, GetComponent<Rigidbody2D>().velocity, thrower, false);
+                            hitBeetle.ApplyAttack(attackType, 3, hazardScaling, col.relativeVelocity.magnitude, GetComponent<Rigidbody2D>().velocity, thrower, false);
                         }
                     }
                 }
             }
-            TakeDamage(Mathf.CeilToInt(num / 1000f));
+            TakeDamage(Mathf.CeilToInt(impactSqrSpeed / 1000f));
         }
     }
 
@@ -268,45 +268,45 @@ public class CarScript : ThrowableScript
     {
         if (hitPoints <= 4)
         {
-            SteadyBeetCon component = col.transform.root.GetComponent<SteadyBeetCon>();
-            if (component != null && col.gameObject.layer != 23 && col.gameObject.layer != 15 && !component.statusActive[0])
+            SteadyBeetCon hitBeetle = col.transform.root.GetComponent<SteadyBeetCon>();
+            if (hitBeetle != null && col.gameObject.layer != 23 && col.gameObject.layer != 15 && !hitBeetle.statusActive[0])
             {
-                component.SetStatusFire(Random.Range(2f, 5f), component);
+                hitBeetle.SetStatusFire(Random.Range(2f, 5f), hitBeetle);
             }
         }
     }
 
     public void Explode()
     {
-        int num = Random.Range(8, 13);
-        int num2 = 0;
+        int shardCount = Random.Range(8, 13);
+        int i = 0;
         SkullptorScript.theSkullptor.PlaySound(SkullptorScript.theSkullptor.sfxFruitSplat);
-        for (; num2 < num; num2++)
+        for (; i < shardCount; i++)
         {
             DeathShard();
         }
-        GameObject gameObject = null;
-        GameObject gameObject2 = null;
+        GameObject explosion = null;
+        GameObject corpse = null;
         if (isTruck)
         {
-            gameObject2 = Object.Instantiate(truckCorpse, base.transform.position + artCenter + new Vector3(0f, 1.75f, 0f), Quaternion.identity);
-            gameObject = Object.Instantiate(bigSplosion, base.transform.position + artCenter, Quaternion.identity);
+            corpse = Object.Instantiate(truckCorpse, base.transform.position + artCenter + new Vector3(0f, 1.75f, 0f), Quaternion.identity);
+            explosion = Object.Instantiate(bigSplosion, base.transform.position + artCenter, Quaternion.identity);
         }
         else
         {
-            gameObject2 = Object.Instantiate(carCorpse, base.transform.position + artCenter + new Vector3(0f, 1.75f, 0f), Quaternion.identity);
-            gameObject = Object.Instantiate(lilSplosion, base.transform.position + artCenter, Quaternion.identity);
+            corpse = Object.Instantiate(carCorpse, base.transform.position + artCenter + new Vector3(0f, 1.75f, 0f), Quaternion.identity);
+            explosion = Object.Instantiate(lilSplosion, base.transform.position + artCenter, Quaternion.identity);
         }
-        gameObject.GetComponent<EnviroExplosionScript>().causer = thrower;
-        gameObject2.transform.localScale = new Vector3(0f - gameObject2.transform.localScale.x, gameObject2.transform.localScale.y, gameObject2.transform.localScale.z);
-        gameObject2.GetComponent<Rigidbody2D>().velocity = myBody.velocity + new Vector2(0f, 50f);
+        explosion.GetComponent<EnviroExplosionScript>().causer = thrower;
+        corpse.transform.localScale = new Vector3(0f - corpse.transform.localScale.x, corpse.transform.localScale.y, corpse.transform.localScale.z);
+        corpse.GetComponent<Rigidbody2D>().velocity = myBody.velocity + new Vector2(0f, 50f);
         Object.Destroy(base.gameObject);
     }
 
     private void DeathShard()
     {
-        BitsDancerScript component = Object.Instantiate(deathShard, base.transform.position + artCenter, Quaternion.identity).GetComponent<BitsDancerScript>();
-        component.bitColors = myColors;
-        component.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-1000, 1000), Random.Range(-1000, 1000)));
+        BitsDancerScript shard = Object.Instantiate(deathShard, base.transform.position + artCenter, Quaternion.identity).GetComponent<BitsDancerScript>();
+        shard.bitColors = myColors;
+        shard.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-1000, 1000), Random.Range(-1000, 1000)));
     }
 }

@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class ContactLanderScript : MonoBehaviour
 {
-    private SteadyBeetCon bossScript;
+    private SteadyBeetCon beetScript;
 
     void Awake()
     {
-        bossScript = transform.root.gameObject.GetComponent<SteadyBeetCon>();
+        beetScript = transform.root.gameObject.GetComponent<SteadyBeetCon>();
     }
 
     /// <summary>
@@ -19,7 +19,7 @@ public class ContactLanderScript : MonoBehaviour
         {
             if (!col.gameObject.GetComponent<TutTargetScript>())
             {
-                bossScript.Landing(bossScript.GetComponent<Rigidbody2D>().velocity.y);
+                beetScript.Landing(beetScript.GetComponent<Rigidbody2D>().velocity.y);
             }
         }
     }
