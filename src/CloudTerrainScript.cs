@@ -134,13 +134,13 @@ public class CloudTerrainScript : MonoBehaviour {
     /// none.
     /// </summary>
     void CheckNubs() {
-        Collider2D[] myOls = Physics2D.OverlapPointAll(transform.position + new Vector3(-1, -1, 0), 0x2000);
+        Collider2D[] overlaps = Physics2D.OverlapPointAll(transform.position + new Vector3(-1, -1, 0), 0x2000);
         bool checkOpen = true;
         if (openSides[SIDE_LEFT]) {
             if (openSides[SIDE_BOTTOM]) {
-                foreach (Collider2D polCol in myOls) {
-                    if (polCol.transform.gameObject.GetComponent<CloudTerrainScript>()) {
-                        if (polCol.transform.root != transform.root) {
+                foreach (Collider2D overlap in overlaps) {
+                    if (overlap.transform.gameObject.GetComponent<CloudTerrainScript>()) {
+                        if (overlap.transform.root != transform.root) {
                             checkOpen = false;
                             break;
                         }
@@ -153,10 +153,10 @@ public class CloudTerrainScript : MonoBehaviour {
             // Reset here because the SW check above may have cleared it.
             checkOpen = true;
             if (openSides[SIDE_TOP]) {
-                myOls = Physics2D.OverlapPointAll(transform.position + new Vector3(-1, 1, 0), 0x2000);
-                foreach (Collider2D polCol in myOls) {
-                    if (polCol.transform.gameObject.GetComponent<CloudTerrainScript>()) {
-                        if (polCol.transform.root != transform.root) {
+                overlaps = Physics2D.OverlapPointAll(transform.position + new Vector3(-1, 1, 0), 0x2000);
+                foreach (Collider2D overlap in overlaps) {
+                    if (overlap.transform.gameObject.GetComponent<CloudTerrainScript>()) {
+                        if (overlap.transform.root != transform.root) {
                             checkOpen = false;
                             break;
                         }
@@ -172,11 +172,11 @@ public class CloudTerrainScript : MonoBehaviour {
         }
         if (openSides[SIDE_RIGHT]) {
             if (openSides[SIDE_BOTTOM]) {
-                myOls = Physics2D.OverlapPointAll(transform.position + new Vector3(1, -1, 0), 0x2000);
+                overlaps = Physics2D.OverlapPointAll(transform.position + new Vector3(1, -1, 0), 0x2000);
                 checkOpen = true;
-                foreach (Collider2D polCol in myOls) {
-                    if (polCol.transform.gameObject.GetComponent<CloudTerrainScript>()) {
-                        if (polCol.transform.root != transform.root) {
+                foreach (Collider2D overlap in overlaps) {
+                    if (overlap.transform.gameObject.GetComponent<CloudTerrainScript>()) {
+                        if (overlap.transform.root != transform.root) {
                             checkOpen = false;
                             break;
                         }
@@ -188,10 +188,10 @@ public class CloudTerrainScript : MonoBehaviour {
             }
             checkOpen = true;
             if (openSides[SIDE_TOP]) {
-                myOls = Physics2D.OverlapPointAll(transform.position + new Vector3(1, 1, 0), 0x2000);
-                foreach (Collider2D polCol in myOls) {
-                    if (polCol.transform.gameObject.GetComponent<CloudTerrainScript>()) {
-                        if (polCol.transform.root != transform.root) {
+                overlaps = Physics2D.OverlapPointAll(transform.position + new Vector3(1, 1, 0), 0x2000);
+                foreach (Collider2D overlap in overlaps) {
+                    if (overlap.transform.gameObject.GetComponent<CloudTerrainScript>()) {
+                        if (overlap.transform.root != transform.root) {
                             checkOpen = false;
                             break;
                         }
@@ -207,8 +207,8 @@ public class CloudTerrainScript : MonoBehaviour {
         }
     }
 
-    public void HitCloud(float damae) {
-        cloudHP -= damae;
+    public void HitCloud(float damage) {
+        cloudHP -= damage;
         if (cloudHP <= 0) {
             DestroyCloud();
         }else {
@@ -225,9 +225,9 @@ public class CloudTerrainScript : MonoBehaviour {
     void OnCollisionEnter2D(Collision2D col) {
         if (col.gameObject.layer != 11) {
             // Speed is scaled by 100, so impacts under 50 units of relative speed do no damage.
-            float damagance = col.relativeVelocity.magnitude / damagePoint;
-            if (damagance > 0.5f) {
-                HitCloud(damagance);
+            float damage = col.relativeVelocity.magnitude / damagePoint;
+            if (damage > 0.5f) {
+                HitCloud(damage);
             }
         }
     }
@@ -259,8 +259,8 @@ public class CloudTerrainScript : MonoBehaviour {
     void DestroyCloud() {
         // The 2x2 box around this block includes its eight neighbours, which then recheck their
         // sides.
-        Collider2D[] myOls = Physics2D.OverlapAreaAll(new Vector2(transform.position.x, transform.position.y) + new Vector2(-1, 1), new Vector2(transform.position.x, transform.position.y) + new Vector2(1, -1), 0x2000);
-        foreach (Collider2D col in myOls) {
+        Collider2D[] overlaps = Physics2D.OverlapAreaAll(new Vector2(transform.position.x, transform.position.y) + new Vector2(-1, 1), new Vector2(transform.position.x, transform.position.y) + new Vector2(1, -1), 0x2000);
+        foreach (Collider2D col in overlaps) {
             if (col.GetComponent<CloudTerrainScript>()) {
                 col.GetComponent<CloudTerrainScript>().CallCheckSides();
             }

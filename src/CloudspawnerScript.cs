@@ -31,10 +31,10 @@ public class CloudspawnerScript : MonoBehaviour {
 	}
 
 	void Start () {
-		StartCoroutine (Birdspawn ());
+		StartCoroutine (SpawnCloud ());
 	}
 
-	IEnumerator Birdspawn() {
+	IEnumerator SpawnCloud() {
 		
 		// Each cloud waits a fresh random delay between timeMin and timeMax seconds.
 		yield return new WaitForSeconds (Random.Range(timeMin, timeMax));
@@ -55,7 +55,7 @@ public class CloudspawnerScript : MonoBehaviour {
 			theCloud.transform.localScale = new Vector3 (-1, 1, 1);
 		}
 
-		StartCoroutine (Birdspawn ());
+		StartCoroutine (SpawnCloud ());
 	}
 	
 }

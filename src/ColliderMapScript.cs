@@ -101,11 +101,11 @@ public class ColliderMapScript : MonoBehaviour
     {
         // Uses only the first contact point; every terrain tile within 0.4 units of it receives
         // the hit.
-        foreach (Collider2D cone in Physics2D.OverlapCircleAll(col.contacts[0].point, 0.4f))
+        foreach (Collider2D nearby in Physics2D.OverlapCircleAll(col.contacts[0].point, 0.4f))
         {
-            if (cone.GetComponent<TerrainScript>() && cone.GetComponent<TerrainScript>().myTile != null)
+            if (nearby.GetComponent<TerrainScript>() && nearby.GetComponent<TerrainScript>().myTile != null)
             {
-                AssignHit(col, cone.GetComponent<TerrainScript>().myTile);
+                AssignHit(col, nearby.GetComponent<TerrainScript>().myTile);
             }
         }
     }
@@ -139,11 +139,11 @@ public class ColliderMapScript : MonoBehaviour
             damageAmount = 1;
         }
 
-        foreach (Collider2D cone in Physics2D.OverlapCircleAll(col.transform.position, 0.8f))
+        foreach (Collider2D nearby in Physics2D.OverlapCircleAll(col.transform.position, 0.8f))
         {
-            if (cone.GetComponent<TerrainScript>())
+            if (nearby.GetComponent<TerrainScript>())
             {
-                cone.GetComponent<TerrainScript>().GetAttacked(damageAmount);
+                nearby.GetComponent<TerrainScript>().GetAttacked(damageAmount);
             }
         }
     }
@@ -259,7 +259,7 @@ public class ColliderMapScript : MonoBehaviour
 			// stop before the top edge.
 			tileMap [x, replaceY].needsVertCollider = false;
 
-			PolygonCollider2D vGround = wallColliders.AddComponent<PolygonCollider2D> ();
+			PolygonCollider2D vWall = wallColliders.AddComponent<PolygonCollider2D> ();
 			Vector2 [] vCollPath = new Vector2 [4];
 
 			// Top corners come from the highest tile and bottom corners from the lowest, giving
@@ -269,12 +269,12 @@ public class ColliderMapScript : MonoBehaviour
 			vCollPath [2] = newTiles [0].wvSE;
 			vCollPath [3] = newTiles [0].wvSW;
 
-			vGround.pathCount = 1;
-			vGround.SetPath (0, vCollPath);
+			vWall.pathCount = 1;
+			vWall.SetPath (0, vCollPath);
 
 			foreach (Tile tiled in newTiles) {
 				tiled.needsVertCollider = false;
-				tiled.wallCollider = vGround;
+				tiled.wallCollider = vWall;
 				tiled.connectedWall.Clear ();
 				tiled.connectedWall.AddRange (newTiles);
 			}
@@ -307,7 +307,7 @@ public class ColliderMapScript : MonoBehaviour
 			for (int j = 0; j < mapHeight; j++) {
 				GameObject tileObject = null;
 				int branchType = 0;
-				int toolType = 0;
+				int hazardType = 0;
 				bool playerSpawner = false;
 
                 // Tile (i, j) is probed at world position (i - width/2, j - height/2); with width
@@ -327,16 +327,16 @@ public class ColliderMapScript : MonoBehaviour
                     {
                         if (hitThing.GetComponent<ThornScript>().red)
                         {
-                            toolType = 2;
+                            hazardType = 2;
                         }
                         else
                         {
-                            toolType = 1;
+                            hazardType = 1;
                         }
                     }
                     else if (hitThing.GetComponent<FruitScript>())
                     {
-                        toolType = 3;
+                        hazardType = 3;
                     }
 
                     if (hitThing.gameObject.tag == "Player_Spawner")
@@ -345,7 +345,7 @@ public class ColliderMapScript : MonoBehaviour
                     }
                 }
 
-                tileMap[i, j] = new Tile(tileObject, i, j, new Vector2(i - mapWidth / 2, j - mapHeight / 2), branchType, toolType, playerSpawner, this);
+                tileMap[i, j] = new Tile(tileObject, i, j, new Vector2(i - mapWidth / 2, j - mapHeight / 2), branchType, hazardType, playerSpawner, this);
                 mentalMapTemplate[i, j] = new TileCalc(tileMap[i,j]);
 
 

@@ -50,7 +50,7 @@ public class CometEnergyScript : EnergyFormBase
                 if(!hitList.Contains(hitRoot))
                 {
                     SteadyBeetCon theBug = hitRoot.GetComponent<SteadyBeetCon>();
-                    float foceMod = 1;
+                    float forceMod = 1;
                     int tempGrade = forceGrade;
                     if(theBug.currentStance == 15)
                     {
@@ -75,7 +75,7 @@ public class CometEnergyScript : EnergyFormBase
                             //You cut through them like butter if their hook is lower.
                             hitList.Add(hitRoot);
                             theBug.currentStance = 7;
-                            theBug.ApplyAttack(1, tempGrade, foceMod * SkullptorScript.theSkullptor.airStrikeForceMod, 0, new Vector2(bossScript.theOrienter, -1), bossScript, true);
+                            theBug.ApplyAttack(1, tempGrade, forceMod * SkullptorScript.theSkullptor.airStrikeForceMod, 0, new Vector2(bossScript.theOrienter, -1), bossScript, true);
                             theBug.DamageArea(theBug.transform.position, tempGrade);
                         }
                         else
@@ -96,12 +96,12 @@ public class CometEnergyScript : EnergyFormBase
                         hitList.Add(hitRoot);
                         if(theBug.feetOnGround)
                         {
-                            theBug.ApplyAttack(1, tempGrade, foceMod * SkullptorScript.theSkullptor.airStrikeForceMod, 0, new Vector2(bossScript.theOrienter, -1), bossScript, true);
+                            theBug.ApplyAttack(1, tempGrade, forceMod * SkullptorScript.theSkullptor.airStrikeForceMod, 0, new Vector2(bossScript.theOrienter, -1), bossScript, true);
                             theBug.DamageArea(theBug.transform.position, tempGrade);
                         }
                         else
                         {
-                            theBug.ApplyAttack(0, tempGrade, foceMod * SkullptorScript.theSkullptor.airStrikeForceMod, 0, new Vector2(bossScript.theOrienter, -1), bossScript, true);
+                            theBug.ApplyAttack(0, tempGrade, forceMod * SkullptorScript.theSkullptor.airStrikeForceMod, 0, new Vector2(bossScript.theOrienter, -1), bossScript, true);
                         }
                     }
                 }

@@ -103,12 +103,12 @@ public class DirtBlockScript : MonoBehaviour
     /// the damage sound are added. The animator gets HP as a 0..1 fraction only while the block
     /// survives.
     /// </summary>
-    public void GetDamaged(float damount)
+    public void GetDamaged(float damage)
     {
-        if(damount >= 1)
+        if(damage >= 1)
         {
-            hp -= damount;
-            if(damount >= 3)
+            hp -= damage;
+            if(damage >= 3)
             {
                 ThrowChunks(1,3);
                 SkullptorScript.theSkullptor.PlaySound(SkullptorScript.theSkullptor.sfxTerrainDamage);
@@ -173,11 +173,11 @@ public class DirtBlockScript : MonoBehaviour
     void Chunk()
     {
         // Chunks spawn at a random point inside the block's scaled bounds.
-        float xPose = Random.Range(transform.position.x - transform.localScale.x/2, transform.position.x + transform.localScale.x/2);
-        float yPose = Random.Range(transform.position.y - transform.localScale.y/2, transform.position.y + transform.localScale.y/2);
-        Component myChunk  = Instantiate(chunk,  new Vector3(xPose, yPose, transform.position.z), Quaternion.identity);
-        SpriteRenderer ctSr = myChunk.gameObject.GetComponent<SpriteRenderer>();
-        ctSr.sortingLayerName = "Splinters";
+        float xPos = Random.Range(transform.position.x - transform.localScale.x/2, transform.position.x + transform.localScale.x/2);
+        float yPos = Random.Range(transform.position.y - transform.localScale.y/2, transform.position.y + transform.localScale.y/2);
+        Component myChunk  = Instantiate(chunk,  new Vector3(xPos, yPos, transform.position.z), Quaternion.identity);
+        SpriteRenderer chunkRenderer = myChunk.gameObject.GetComponent<SpriteRenderer>();
+        chunkRenderer.sortingLayerName = "Splinters";
 
         myChunk.GetComponent<BitsDancerScript>().bitColors = myColors;
         // The int overload gives each force component a value from -100 to 99.

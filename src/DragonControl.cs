@@ -20,7 +20,7 @@ public class DragonControl : AIControlScript
 	public bool dragonBreathing;
     public bool fireflyMode;
     bool regeningBarrier;
-    float barreirReginTime = 12;
+    float barrierRegenTime = 12;
 
     void Awake()
     {
@@ -77,10 +77,10 @@ public class DragonControl : AIControlScript
         // 6 s longer than the last.
         if (SkullptorScript.theSkullptor.ultraMode)
         {
-            barreirReginTime -= SkullptorScript.theSkullptor.playersActive;
+            barrierRegenTime -= SkullptorScript.theSkullptor.playersActive;
         }
-        yield return new WaitForSeconds(barreirReginTime);
-        barreirReginTime += 6;
+        yield return new WaitForSeconds(barrierRegenTime);
+        barrierRegenTime += 6;
         myScript.PupBarrier();
         regeningBarrier = false;
     }

@@ -50,14 +50,14 @@ public class DriftScript : MonoBehaviour {
 
 		// Clones are placed one step back so they line up with a copy that already moved this
 		// tick; the first one needs no correction.
-		float startADjust = driftRate;
+		float startAdjust = driftRate;
 		if (firstOne) {
-			startADjust = 0;
+			startAdjust = 0;
 		}
 
-		float adjustedStart = transform.position.x - startADjust + (GetComponent<SpriteRenderer>().bounds.extents.x*2);
+		float adjustedStart = transform.position.x - startAdjust + (GetComponent<SpriteRenderer>().bounds.extents.x*2);
 		if (driftRate < 0) {
-			adjustedStart = transform.position.x + startADjust - (GetComponent<SpriteRenderer>().bounds.extents.x*2);
+			adjustedStart = transform.position.x + startAdjust - (GetComponent<SpriteRenderer>().bounds.extents.x*2);
 		}
 		// Instantiating this object copies its current fields, so perminant and firstOne are set
 		// explicitly after.
