@@ -10,7 +10,7 @@ public class BlockFlip : BarrierReflex {
         SteadyBeetCon targetComponent = col.transform.root.GetComponent<SteadyBeetCon>();
         if (targetComponent != null)
         {
-            if(targetComponent.currentStance == SteadyBeetCon.STANCE_FLOATING || targetComponent.currentStance == SteadyBeetCon.STANCE_RISING)
+            if(targetComponent.currentStance == SteadyBeetCon.STANCE_FLIP_UP || targetComponent.currentStance == SteadyBeetCon.STANCE_FLIP_DOWN)
             {
                 Block();
             }

@@ -10,7 +10,7 @@ public class BlockRush : BarrierReflex {
         SteadyBeetCon targetComponent = col.transform.root.GetComponent<SteadyBeetCon>();
         if (targetComponent != null)
         {
-            if (targetComponent.currentStance == SteadyBeetCon.STANCE_RUNNING || targetComponent.currentStance == SteadyBeetCon.STANCE_SWIMMING || targetComponent.currentStance == SteadyBeetCon.STANCE_ROLLING)
+            if (targetComponent.currentStance == SteadyBeetCon.STANCE_RUSH || targetComponent.currentStance == SteadyBeetCon.STANCE_ROCKET || targetComponent.currentStance == SteadyBeetCon.STANCE_PLUNGE)
             {
                 Block();
             }
