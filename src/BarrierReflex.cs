@@ -13,7 +13,7 @@ public class BarrierReflex : MonoBehaviour {
     float delayVal=0f;
 	// Use this for initialization
 	void Awake () {
-        myBrain = transform.root.GetComponent<SteadyBeetCon>() as SteadyBeetCon;
+        myBrain = transform.root.GetComponent<SteadyBeetCon>();
         delayVal = minimumDelay;
         if (SkullptorScript.theSkullptor.ultraMode)
         {

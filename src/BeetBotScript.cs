@@ -811,11 +811,11 @@ public class BeetBotScript : MonoBehaviour
                     tempX = 0f;
                     nextTileCheckpoint = new Vector2(0f, nextTileCheckpoint.y);
                 } else if (currentPath[0].realTile.tilePosition.x < transform.position.x) {
-                    if (LeftwardModule((bool)(layCheckLeft))) {
+                    if (LeftwardModule(layCheckLeft)) {
                         tempX = -1f;
                     }
                 } else if (currentPath[0].realTile.tilePosition.x > transform.position.x) {
-                    if (RightwardModule((bool)(layCheckRight))) {
+                    if (RightwardModule(layCheckRight)) {
                         tempX = 1f;
                     }
                 }
@@ -829,11 +829,11 @@ public class BeetBotScript : MonoBehaviour
                     }
                     nextTileCheckpoint = new Vector2(nextTileCheckpoint.x, 0f);
                 } else if (currentPath[0].realTile.tilePosition.y < transform.position.y) {
-                    if (DownwardModule((bool)layCheckD)) {
+                    if (DownwardModule(layCheckD)) {
                         tempY = -1f;
                     }
                 } else if (currentPath[0].realTile.tilePosition.y > transform.position.y) {
-                    if (UpwardModule((bool)layCheckU)) {
+                    if (UpwardModule(layCheckU)) {
                         tempY = 1f;
                     }
                 }
@@ -842,7 +842,7 @@ public class BeetBotScript : MonoBehaviour
                 // only if rising is blocked too. When blocked vertically, it drifts sideways at
                 // random to get round.
                 if (horizontalObstruction) {
-                    if (UpwardModule((bool)layCheckU)) {
+                    if (UpwardModule(layCheckU)) {
                         tempY = 1f;
                     } else
                     {
@@ -1170,16 +1170,16 @@ public class BeetBotScript : MonoBehaviour
     //[Server Only]
     public void BoundAvoid()
     {
-        if ((bool)(Physics2D.Raycast(transform.position, Vector2.up, 1.5f, arenaBoundsCheck))) {
+        if (Physics2D.Raycast(transform.position, Vector2.up, 1.5f, arenaBoundsCheck)) {
             UsePlunge(0.5f);
-        } else if ((bool)(Physics2D.Raycast(transform.position, Vector2.down, 1.5f, arenaBoundsCheck))) {
+        } else if (Physics2D.Raycast(transform.position, Vector2.down, 1.5f, arenaBoundsCheck)) {
             UseRocket(0.5f);
-        } else if ((bool)(Physics2D.Raycast(transform.position, Vector2.right, 1.5f, arenaBoundsCheck))) {
+        } else if (Physics2D.Raycast(transform.position, Vector2.right, 1.5f, arenaBoundsCheck)) {
             if (myBeetScript.theOrienter > 0 && turnOK) {
                 Turnaround();
             }
             UseRush(0.5f);
-        } else if ((bool)(Physics2D.Raycast(transform.position, Vector2.left, 1.5f, arenaBoundsCheck))) {
+        } else if (Physics2D.Raycast(transform.position, Vector2.left, 1.5f, arenaBoundsCheck)) {
             if (myBeetScript.theOrienter < 0 && turnOK) {
                 Turnaround();
             }

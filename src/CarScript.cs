@@ -164,7 +164,7 @@ public class CarScript : ThrowableScript
     private void OnCollisionEnter2D(Collision2D col)
     {
         Transform hitRoot = col.collider.transform.root;
-        if ((bool)col.gameObject.GetComponent<InstantDeathBarrierScript>())
+        if (col.gameObject.GetComponent<InstantDeathBarrierScript>())
         {
             Object.Destroy(base.gameObject);
         }
@@ -214,13 +214,13 @@ public class CarScript : ThrowableScript
         {
             int num = 0;
             GameObject gameObject = col.gameObject;
-            if ((bool)gameObject.GetComponent<EnergyFormBase>())
+            if (gameObject.GetComponent<EnergyFormBase>())
             {
                 num = gameObject.GetComponent<EnergyFormBase>().forceGrade;
                 TakeDamage(num);
             }
         }
-        else if ((bool)col.gameObject.GetComponent<EnviroExplosionScript>())
+        else if (col.gameObject.GetComponent<EnviroExplosionScript>())
         {
             int damAmount = Random.Range(4, 7);
             TakeDamage(damAmount);

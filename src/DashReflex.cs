@@ -11,7 +11,7 @@ public class DashReflex : MonoBehaviour {
     private float delayVal = 0.01f;
     // Use this for initialization
     void Awake () {
-        myBrain = transform.root.GetComponent<SteadyBeetCon>() as SteadyBeetCon;
+        myBrain = transform.root.GetComponent<SteadyBeetCon>();
 	}
 	
 	public void RfDash()
