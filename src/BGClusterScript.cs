@@ -22,7 +22,7 @@ public class BGClusterScript : MonoBehaviour
         // In world 6, clusters never scatter.
         if (SkullptorScript.theSkullptor.currWorld != 6)
         {
-            GameObject clone = Instantiate(scatteredSelf, transform.position, Quaternion.identity);
+            Instantiate(scatteredSelf, transform.position, Quaternion.identity);
             Destroy(this.gameObject);
         }
     }

@@ -91,7 +91,6 @@ public class BalloonScript : ThrowableScript
                 {
                     if (col.relativeVelocity.magnitude >= 0.5f)
                     {
-                        float impactY = col.relativeVelocity.y;
                         // Hitting a fighter in stance 2 reflects the balloon and doubles its
                         // speed. The FixedUpdate cap then cuts that speed again.
                         if (hitBeetle.currentStance == 2)
@@ -202,7 +201,7 @@ public class BalloonScript : ThrowableScript
         {
             DeathShard();
         }
-        GameObject corpse = Instantiate(balloonCorpse, transform.position, Quaternion.identity);
+        Instantiate(balloonCorpse, transform.position, Quaternion.identity);
         Destroy(this.gameObject);
     }
     void DeathShard() // shards that explode and distribute on death

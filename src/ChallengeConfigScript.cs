@@ -116,8 +116,6 @@ public class ChallengeConfigScript : MonoBehaviour
     IEnumerator PutAwayElements()
     {
         float timer = 0;
-        float targY = 5;
-        float yDecrement = 5;
         timer = 0;
         while (timer < elementSpace)
         {
@@ -127,7 +125,6 @@ public class ChallengeConfigScript : MonoBehaviour
             for (int a = 0; a < menuElements.Length; a++)
             {
                 menuElements[a].CallSlideOut(true, true);
-                targY -= yDecrement;
                 timer = 0;
                 while (timer < elementSpace)
                 {
