@@ -106,7 +106,7 @@ public class AISenseScript : MonoBehaviour {
 				foreach (Collider2D over in nonWindOverlaps) {
 					// Layer 26 barriers and danger lines take priority: they send the bug toward
 					// the centre and skip the hazard turn.
-					if (over.gameObject.layer == 26){
+					if (over.gameObject.layer == SkullptorScript.LAYER_ARENABOUNDS){
 						if(over.gameObject.GetComponent<InstantDeathBarrierScript>()) {
 							if(over.gameObject.GetComponent<InstantDeathBarrierScript>().leftBarrier || over.gameObject.GetComponent<InstantDeathBarrierScript>().rightBarrier) {
 								EdgeProtocol();
@@ -126,7 +126,7 @@ public class AISenseScript : MonoBehaviour {
 					}
 					// Collect each root once, excluding this bug's own colliders, so
 					// HazardProtocol measures distinct objects.
-					if(!nearHazards.Contains(over.transform.root) && over.transform.root != transform.root && over.gameObject.layer != 26 && !over.transform.GetComponent<WindScript>()) {
+					if(!nearHazards.Contains(over.transform.root) && over.transform.root != transform.root && over.gameObject.layer != SkullptorScript.LAYER_ARENABOUNDS && !over.transform.GetComponent<WindScript>()) {
 						nearHazards.Add(over.transform.root);
 					}
 				}
@@ -145,7 +145,7 @@ public class AISenseScript : MonoBehaviour {
 					else if(theMap.tileMap[myScript.myLocation.currentTile.indexX + myScript.theOrienter, myScript.myLocation.currentTile.indexY].walkable == false) {
 						bool miscTerrainAhead = false;
 						foreach (Collider2D colFoot in footOverlaps) {
-							if(colFoot.gameObject.layer == 13) {
+							if(colFoot.gameObject.layer == SkullptorScript.LAYER_MISC_TERRAIN) {
 								miscTerrainAhead = true;
 							}
 						}
@@ -169,7 +169,7 @@ public class AISenseScript : MonoBehaviour {
 					cancelTurn = true;
 					if(!Physics2D.OverlapCircle(transform.root.position, 0.5f, 67239954)) {
 						foreach (Collider2D cols in footOverlaps) {
-							if(cols.transform.gameObject.layer == 17) {
+							if(cols.transform.gameObject.layer == SkullptorScript.LAYER_HAZARD) {
 								Debug.Log("Hazard!");
 								cancelTurn = false;
 								break;

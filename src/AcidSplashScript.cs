@@ -45,7 +45,7 @@ public class AcidSplashScript : MonoBehaviour
         // Terrain, wall and environment colliders are tracked by their own transform, so separate
         // pieces under one root can each be damaged. Everything else is tracked by its root, so a
         // fighter is affected only once.
-        if (col.gameObject.layer == 14 || col.gameObject.layer == 19 || col.gameObject.layer == 17)
+        if (col.gameObject.layer == SkullptorScript.LAYER_GROUND || col.gameObject.layer == SkullptorScript.LAYER_WALL || col.gameObject.layer == SkullptorScript.LAYER_HAZARD)
         {
             if (!hitList.Contains(col.transform))
             {

@@ -8,7 +8,7 @@ public class BGClusterScript : MonoBehaviour
     {
         // Layer 11 never scatters a cluster. Speed is read from the root body, and 2000 on
         // sqrMagnitude means a speed of about 44.7.
-        if (col.transform.root.GetComponent<Rigidbody2D>() && col.gameObject.layer != 11)
+        if (col.transform.root.GetComponent<Rigidbody2D>() && col.gameObject.layer != SkullptorScript.LAYER_ATMOSPHERE)
         {
             if (col.transform.root.GetComponent<Rigidbody2D>().velocity.sqrMagnitude >= 2000)
             {

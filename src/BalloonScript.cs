@@ -55,7 +55,7 @@ public class BalloonScript : ThrowableScript
         if (col.relativeVelocity.magnitude > 1f)
         {
             // Layers 19, 14 and 13 get no hit animation.
-            if (col.gameObject.layer == 19 || col.gameObject.layer == 14 || col.gameObject.layer == 13)
+            if (col.gameObject.layer == SkullptorScript.LAYER_WALL || col.gameObject.layer == SkullptorScript.LAYER_GROUND || col.gameObject.layer == SkullptorScript.LAYER_MISC_TERRAIN)
             {
 
             }

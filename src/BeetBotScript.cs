@@ -728,7 +728,7 @@ public class BeetBotScript : MonoBehaviour
                     if (layCheck && !lineCheck) {
                         // Flight stops only over ground (layer 14) within 1.5 units below, and
                         // only with a clear line to a grounded target in melee range.
-                        if (layCheck.collider.gameObject.layer == 14) {
+                        if (layCheck.collider.gameObject.layer == SkullptorScript.LAYER_GROUND) {
                             StopFlight();
                         }
                     }

@@ -130,7 +130,7 @@ public class BeetBotSensorScript : MonoBehaviour
         {
             // Layer 26 is handled first and returns early, so a collider on that layer never also
             // triggers the acid command.
-            if (col.gameObject.layer == 26)
+            if (col.gameObject.layer == SkullptorScript.LAYER_ARENABOUNDS)
             {
                 myBotScript.SensorCommand(8);
                 myBotScript.BoundAvoid();

@@ -20,7 +20,7 @@ public class BlasterFeeler : AISenseScript
 		if (otherBeetle == null) {
 			// Only scenery ahead of the facing direction causes a turn, so things behind the bot
 			// are ignored.
-			if (!myBrain.turning && col.gameObject.layer != 26) // Not self-collider
+			if (!myBrain.turning && col.gameObject.layer != SkullptorScript.LAYER_ARENABOUNDS) // Not self-collider
 			{
 				if ((myScript.theOrienter > 0 && col.transform.position.x > transform.root.position.x) ||
 				    (myScript.theOrienter < 0 && col.transform.position.x < transform.root.position.x)) {

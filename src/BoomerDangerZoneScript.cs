@@ -102,7 +102,7 @@ public class BoomerDangerZoneScript : MonoBehaviour
     void OnTriggerExit2D(Collider2D col)
 	{
 		// A layer-12 collider leaving ends the checks and starts a chase.
-		if (col.gameObject.layer == 12) {
+		if (col.gameObject.layer == SkullptorScript.LAYER_BUG) {
 			CancelInvoke ("DoubleCheckTarget");
 			Chase ();
 		}

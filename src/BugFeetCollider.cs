@@ -17,7 +17,7 @@ public class BugFeetCollider : MonoBehaviour
     {
         if (beetScript.currentStance == 15 || beetScript.currentStance == 12 || beetScript.currentStance == 9)
         {
-            if (col.gameObject.layer == 14 || col.gameObject.layer == 19 || col.gameObject.layer == 17 || col.gameObject.layer == 13)
+            if (col.gameObject.layer == SkullptorScript.LAYER_GROUND || col.gameObject.layer == SkullptorScript.LAYER_WALL || col.gameObject.layer == SkullptorScript.LAYER_HAZARD || col.gameObject.layer == SkullptorScript.LAYER_MISC_TERRAIN)
             {
                 beetScript.Landing(beetScript.GetComponent<Rigidbody2D>().velocity.y);
             }

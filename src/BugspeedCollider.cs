@@ -29,7 +29,7 @@ public class BugspeedCollider : MonoBehaviour
             {
                 // Any beetle contact under 6 speed, or on layer 22, ends handling here, so
                 // throwables are checked only when the contact is not a beetle.
-                if (myBod.velocity.magnitude >= 6f && other.gameObject.layer != 22)
+                if (myBod.velocity.magnitude >= 6f && other.gameObject.layer != SkullptorScript.LAYER_IMMUNITY)
                 {
                     if (other.transform.root != transform.root && beetScript.myBody.velocity.sqrMagnitude > col.rigidbody.velocity.sqrMagnitude) // velocity check stop bugspeed from double collide damage
                     {

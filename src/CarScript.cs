@@ -210,7 +210,7 @@ public class CarScript : ThrowableScript
 
     private void OnTriggerEnter2D(Collider2D col)
     {
-        if (col.gameObject.layer == 15)
+        if (col.gameObject.layer == SkullptorScript.LAYER_BUGSPLOSION)
         {
             int num = 0;
             GameObject gameObject = col.gameObject;
@@ -269,7 +269,7 @@ public class CarScript : ThrowableScript
         if (hitPoints <= 4)
         {
             SteadyBeetCon hitBeetle = col.transform.root.GetComponent<SteadyBeetCon>();
-            if (hitBeetle != null && col.gameObject.layer != 23 && col.gameObject.layer != 15 && !hitBeetle.statusActive[0])
+            if (hitBeetle != null && col.gameObject.layer != SkullptorScript.LAYER_FEELER && col.gameObject.layer != SkullptorScript.LAYER_BUGSPLOSION && !hitBeetle.statusActive[0])
             {
                 hitBeetle.SetStatusFire(Random.Range(2f, 5f), hitBeetle);
             }

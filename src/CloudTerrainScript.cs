@@ -223,7 +223,7 @@ public class CloudTerrainScript : MonoBehaviour {
     }
 
     void OnCollisionEnter2D(Collision2D col) {
-        if (col.gameObject.layer != 11) {
+        if (col.gameObject.layer != SkullptorScript.LAYER_ATMOSPHERE) {
             // Speed is scaled by 100, so impacts under 50 units of relative speed do no damage.
             float damage = col.relativeVelocity.magnitude / damagePoint;
             if (damage > 0.5f) {
@@ -233,7 +233,7 @@ public class CloudTerrainScript : MonoBehaviour {
     }
 
     void OnTriggerEnter2D(Collider2D col) {
-        if (col.gameObject.layer == 15) {
+        if (col.gameObject.layer == SkullptorScript.LAYER_BUGSPLOSION) {
             int forceGrade = 0;
             GameObject energyParent = col.gameObject;
             if (energyParent.GetComponent<EnergyFormBase>()) {

@@ -26,13 +26,13 @@ public class ColliderMapScript : MonoBehaviour
 		groundColliders.name = "Ground Colliders";
 		groundColliders.transform.parent = this.transform;
 		groundColliders.AddComponent<TerrainChildScript> ();
-		groundColliders.layer = 14;
+		groundColliders.layer = SkullptorScript.LAYER_GROUND;
 
 		wallColliders = new GameObject ();
 		wallColliders.name = "Wall Colliders";
 		wallColliders.transform.parent = this.transform;
 		wallColliders.AddComponent<TerrainChildScript> ();
-		wallColliders.layer = 19;
+		wallColliders.layer = SkullptorScript.LAYER_WALL;
 
 		// These overwrite any values set in the Inspector, so the grid is always 40 by 40.
 		mapWidth = 40;

@@ -40,7 +40,7 @@ public class CometEnergyScript : EnergyFormBase
     public override void HitVictem(Collider2D col)
     {
         // Barrier colliders and layer 23 are ignored entirely.
-        if(col.GetComponent<BarrierReflex>() == null && col.gameObject.layer != 23)
+        if(col.GetComponent<BarrierReflex>() == null && col.gameObject.layer != SkullptorScript.LAYER_FEELER)
         {
             Transform hitRoot = col.transform.root;
             if(hitRoot.GetComponent<SteadyBeetCon>() != null)

@@ -15,7 +15,7 @@ public class ContactLanderScript : MonoBehaviour
     /// </summary>
     void OnCollisionEnter2D(Collision2D col)
     {
-        if (col.gameObject.layer == 14 || col.gameObject.layer == 19 || col.gameObject.layer == 17 || col.gameObject.layer == 13)
+        if (col.gameObject.layer == SkullptorScript.LAYER_GROUND || col.gameObject.layer == SkullptorScript.LAYER_WALL || col.gameObject.layer == SkullptorScript.LAYER_HAZARD || col.gameObject.layer == SkullptorScript.LAYER_MISC_TERRAIN)
         {
             if (!col.gameObject.GetComponent<TutTargetScript>())
             {

@@ -11,7 +11,7 @@ public class DestructableSurfaceScript : MonoBehaviour {
     
     void OnCollisionEnter2D(Collision2D col) {
         if (col.relativeVelocity.magnitude >= breakingPoint) {
-            if (col.collider.gameObject.layer != 11) {
+            if (col.collider.gameObject.layer != SkullptorScript.LAYER_ATMOSPHERE) {
                 Smash();
             }
         }

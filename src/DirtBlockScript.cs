@@ -75,7 +75,7 @@ public class DirtBlockScript : MonoBehaviour
     {
         float fDamage = col.relativeVelocity.magnitude/damagePoint;
         // Collisions with layer 11 never damage dirt.
-        if(col.collider.gameObject.layer != 11)
+        if(col.collider.gameObject.layer != SkullptorScript.LAYER_ATMOSPHERE)
         {
             GetDamaged(fDamage);
         }

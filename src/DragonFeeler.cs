@@ -202,7 +202,7 @@ public class DragonFeeler : AISenseScript
 	{
 
 		// Anything that is not a fighter, not layer 26 and not wind counts as a wall to turn from.
-		if (col.transform.root.GetComponent<SteadyBeetCon>() == false && col.gameObject.layer != 26 && col.GetComponent<WindScript>() == false)
+		if (col.transform.root.GetComponent<SteadyBeetCon>() == false && col.gameObject.layer != SkullptorScript.LAYER_ARENABOUNDS && col.GetComponent<WindScript>() == false)
 
 		{
 
