@@ -93,7 +93,7 @@ public class AISenseScript : MonoBehaviour {
 			// on.
 			Collider2D[] footOverlaps = Physics2D.OverlapPointAll(new Vector2(posCheck.x + (1f * myScript.theOrienter), posCheck.y - 0.75f));
 			bool cancelTurn = false;
-			Collider2D[] forwardOverlaps = Physics2D.OverlapCircleAll(transform.root.position, 1f, 84279296);
+			Collider2D[] forwardOverlaps = Physics2D.OverlapCircleAll(transform.root.position, 1f, (1 << SkullptorScript.LAYER_HAZARD) | (1 << SkullptorScript.LAYER_NONSOLID_HAZARD) | (1 << SkullptorScript.LAYER_FEELER_TROUBLE) | (1 << SkullptorScript.LAYER_ARENABOUNDS));
 			List<Collider2D> nonWindOverlaps = new List<Collider2D>();
 			for (int i = 0; i < forwardOverlaps.Length; i++) {
 				if(!forwardOverlaps[i].GetComponent<WindScript>()){
@@ -154,7 +154,7 @@ public class AISenseScript : MonoBehaviour {
 						// onMiscTerr for the stuck check.
 						if(miscTerrainAhead) {
 							onMiscTerr = true;
-							if(!Physics2D.Linecast(transform.position, transform.position + new Vector3(myScript.theOrienter * 1.5f, 0, 0), 8192)) {
+							if(!Physics2D.Linecast(transform.position, transform.position + new Vector3(myScript.theOrienter * 1.5f, 0, 0), 1 << SkullptorScript.LAYER_MISC_TERRAIN)) {
 								cancelTurn = true;
 							}
 						}
@@ -192,7 +192,7 @@ public class AISenseScript : MonoBehaviour {
 	}
 
 	void WallCheck () {
-		if(Physics2D.Linecast(transform.position, transform.position + new Vector3(myScript.theOrienter * 0.5f, 0, 0), 0x82000)) {
+		if(Physics2D.Linecast(transform.position, transform.position + new Vector3(myScript.theOrienter * 0.5f, 0, 0), (1 << SkullptorScript.LAYER_MISC_TERRAIN) | (1 << SkullptorScript.LAYER_WALL))) {
 			myBrain.Turning();
 		}
 	}
@@ -211,7 +211,7 @@ public class AISenseScript : MonoBehaviour {
 		Vector2 posCheck = transform.root.position;
 		// Looks at a strip 0.4 to 0.6 behind and one unit tall for players or hados not last hit
 		// by this bug.
-		Collider2D[] backOverlaps = Physics2D.OverlapAreaAll(posCheck + new Vector2((myBrain.myScript.theOrienter * -0.4f), -0.5f), posCheck + new Vector2((myBrain.myScript.theOrienter * -0.6f), 0.5f), 0x9000);
+		Collider2D[] backOverlaps = Physics2D.OverlapAreaAll(posCheck + new Vector2((myBrain.myScript.theOrienter * -0.4f), -0.5f), posCheck + new Vector2((myBrain.myScript.theOrienter * -0.6f), 0.5f), (1 << SkullptorScript.LAYER_BUG) | (1 << SkullptorScript.LAYER_BUGSPLOSION));
 		foreach (Collider2D cols in backOverlaps) {
 			if(cols.transform.root.GetComponent<SteadyBeetCon>()) {
 				if(!cols.transform.root.GetComponent<SteadyBeetCon>().cpuEnemy) {

@@ -7,7 +7,7 @@ public class AcidPoolScript : MonoBehaviour
     /// Single-layer mask: 131072 is 1 &lt;&lt; 17, the same layer HitMe checks for in
     /// AcidSplashScript.
     /// </summary>
-    int enviroLayerCheck = 131072;
+    int enviroLayerCheck = 1 << SkullptorScript.LAYER_HAZARD;
     private Vector2 bottomLeft;
     // Top right corner
     private Vector2 topRight;

@@ -7,10 +7,10 @@ public class AcidSplashScript : MonoBehaviour
 {
     public float lifetime = 0.4f;
     private Vector3 center;
-    int groundLayerCheck = 16384;
-    int wallLayerCheck = 524288;
-    int enviroLayerCheck = 131072;
-    int beetLayerCheck = 4096;
+    int groundLayerCheck = 1 << SkullptorScript.LAYER_GROUND;
+    int wallLayerCheck = 1 << SkullptorScript.LAYER_WALL;
+    int enviroLayerCheck = 1 << SkullptorScript.LAYER_HAZARD;
+    int beetLayerCheck = 1 << SkullptorScript.LAYER_BUG;
     int toHitLayermask;
     public bool jellyAcid;
     public SteadyBeetCon causer;

@@ -9,7 +9,7 @@ public class BangerFeeler : AISenseScript {
 	void OnTriggerStay2D (Collider2D col) {
 		if(col.GetComponent<HadoScript>()) {
 			MyAttack(col);
-		} if (!col.transform.root.GetComponent<SteadyBeetCon>() && !Physics2D.OverlapCircle(transform.root.position, 0.5f, 84279296) && !col.transform.root.gameObject.GetComponent<HadoScript>() && col.gameObject.layer != SkullptorScript.LAYER_ARENABOUNDS) {
+		} if (!col.transform.root.GetComponent<SteadyBeetCon>() && !Physics2D.OverlapCircle(transform.root.position, 0.5f, (1 << SkullptorScript.LAYER_HAZARD) | (1 << SkullptorScript.LAYER_NONSOLID_HAZARD) | (1 << SkullptorScript.LAYER_FEELER_TROUBLE) | (1 << SkullptorScript.LAYER_ARENABOUNDS)) && !col.transform.root.gameObject.GetComponent<HadoScript>() && col.gameObject.layer != SkullptorScript.LAYER_ARENABOUNDS) {
 			myBrain.Turning();
 		} else if (col.transform.root.GetComponent<SteadyBeetCon>()) {
 			if(!col.transform.root.GetComponent<SteadyBeetCon>().cpuEnemy) {

@@ -58,11 +58,11 @@ public class BeetBotScript : MonoBehaviour
     public bool replaceable = true;
 
     private int currentTactic;
-    private int groundLayerCheck = 1 << 14; //only 14
-    private int wallLayerCheck = 1 << 19; //only 19
-    private int enviroLayerCheck = 1 << 17; //only 17
-    private int nonsolidHazardCheck = 1 << 18; //18, wisps AND blockades 
-    private int arenaBoundsCheck = 1 << 26;
+    private int groundLayerCheck = 1 << SkullptorScript.LAYER_GROUND; //only 14
+    private int wallLayerCheck = 1 << SkullptorScript.LAYER_WALL; //only 19
+    private int enviroLayerCheck = 1 << SkullptorScript.LAYER_HAZARD; //only 17
+    private int nonsolidHazardCheck = 1 << SkullptorScript.LAYER_NONSOLID_HAZARD; //18, wisps AND blockades 
+    private int arenaBoundsCheck = 1 << SkullptorScript.LAYER_ARENABOUNDS;
     private int pathingBlockLayermask;
     private int hazardLayermask;
     private const int TACTIC_NONE = 0;
@@ -120,8 +120,8 @@ public class BeetBotScript : MonoBehaviour
         mySensor.myBotScript = this;
         // Layers 14, 19, 17 and 13 block pathing. Hazards are 17, 18, 26 and 24, so layer 17
         // counts as both.
-        pathingBlockLayermask = groundLayerCheck | wallLayerCheck | enviroLayerCheck | (1 << 13);
-        hazardLayermask = enviroLayerCheck | nonsolidHazardCheck | arenaBoundsCheck | (1<<24);
+        pathingBlockLayermask = groundLayerCheck | wallLayerCheck | enviroLayerCheck | (1 << SkullptorScript.LAYER_MISC_TERRAIN);
+        hazardLayermask = enviroLayerCheck | nonsolidHazardCheck | arenaBoundsCheck | (1<<SkullptorScript.LAYER_FEELER_TROUBLE);
         currentTactic = TACTIC_ATTACK;
 
         theSkullptor = SkullptorScript.theSkullptor;
@@ -310,7 +310,7 @@ public class BeetBotScript : MonoBehaviour
         yield return new WaitForSeconds(Random.Range(0.01f, 0.1f));
         // This scans four units straight up on layer 12. Any other beetle found there makes the
         // bot dash forward for half a second.
-        RaycastHit2D[] aboveHits = Physics2D.LinecastAll(transform.position, transform.position + new Vector3(0f, 4f, 0f), 1 << 12);
+        RaycastHit2D[] aboveHits = Physics2D.LinecastAll(transform.position, transform.position + new Vector3(0f, 4f, 0f), 1 << SkullptorScript.LAYER_BUG);
         List<SteadyBeetCon> pickedUp = new List<SteadyBeetCon>();
         if (!attacking && !dodgeMoveForward) {
             for (int i = 0; i < aboveHits.Length; i++) {
@@ -774,7 +774,7 @@ public class BeetBotScript : MonoBehaviour
             bool rangedThrow = false;
             // A short line from half a unit in front of the bot back to its centre, on layer 17. A
             // fruit or car there is thrown out of the way before moving.
-            RaycastHit2D[] frontHits = Physics2D.LinecastAll(transform.position + new Vector3(0.5f * myBeetScript.theOrienter, 0f, 0f), transform.position, (1 << 17));
+            RaycastHit2D[] frontHits = Physics2D.LinecastAll(transform.position + new Vector3(0.5f * myBeetScript.theOrienter, 0f, 0f), transform.position, (1 << SkullptorScript.LAYER_HAZARD));
             foreach (RaycastHit2D ray in frontHits) {
                 if (ray.transform.gameObject.GetComponent<FruitScript>() || ray.transform.gameObject.GetComponent<CarScript>()) {
                     rangedThrow = true;
@@ -1269,10 +1269,10 @@ public class BeetBotScript : MonoBehaviour
         // First the bot lands, dropping when ground lies within four units below or walking
         // forward when the way ahead is clear. Then it flips until the acid wears off.
         while (!myBeetScript.feetOnGround && maneuvering) {
-            if (Physics2D.Linecast(transform.position, transform.position + new Vector3(0f, -4f), (1 << 14) | (1 << 13))) {
+            if (Physics2D.Linecast(transform.position, transform.position + new Vector3(0f, -4f), (1 << SkullptorScript.LAYER_GROUND) | (1 << SkullptorScript.LAYER_MISC_TERRAIN))) {
                 StopFlight();
                 beetBodyCon = Vector2.down;
-            } else if (!Physics2D.Linecast(transform.position, transform.position + new Vector3(myBeetScript.theOrienter * 2, 0f), (1 << 13) | (1 << 14) | (1 << 17) | (1 << 18) | (1 << 19) | (1 << 26))) {
+            } else if (!Physics2D.Linecast(transform.position, transform.position + new Vector3(myBeetScript.theOrienter * 2, 0f), (1 << SkullptorScript.LAYER_MISC_TERRAIN) | (1 << SkullptorScript.LAYER_GROUND) | (1 << SkullptorScript.LAYER_HAZARD) | (1 << SkullptorScript.LAYER_NONSOLID_HAZARD) | (1 << SkullptorScript.LAYER_WALL) | (1 << SkullptorScript.LAYER_ARENABOUNDS))) {
                 beetBodyCon = new Vector2(myBeetScript.theOrienter, 0f);
             } else {
                 Turnaround();

@@ -33,7 +33,7 @@ public class BeetleBuilder : MonoBehaviour
         Vector3 position = transform.position;
         // Layer mask 16384 is bit 14. When ground lies within 0.5 units below, the spawn is
         // lowered 0.25 units.
-        if (Physics2D.Linecast(position, position + new Vector3(0f, -0.5f, 0f), 16384))
+        if (Physics2D.Linecast(position, position + new Vector3(0f, -0.5f, 0f), 1 << SkullptorScript.LAYER_GROUND))
         {
             position += new Vector3(0f, -0.25f, 0f);
         }

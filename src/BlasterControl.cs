@@ -41,7 +41,7 @@ public class BlasterControl : AIControlScript
             {
                 // Looks 10 units ahead and slightly down, only while grounded and not charging.
                 // Each player hit starts a separate BlastForward.
-                RaycastHit2D[] allHits = Physics2D.LinecastAll(transform.position, transform.position + new Vector3(myScript.theOrienter*10, -0.25f, 0), 4096);
+                RaycastHit2D[] allHits = Physics2D.LinecastAll(transform.position, transform.position + new Vector3(myScript.theOrienter*10, -0.25f, 0), 1 << SkullptorScript.LAYER_BUG);
 
                 for (int i = 0; i < allHits.Length; i++)
                 {
@@ -61,7 +61,7 @@ public class BlasterControl : AIControlScript
 	{
 		if (!chargingHado) {
 			if (myScript.feetOnGround) {
-				RaycastHit2D[] allHits = Physics2D.LinecastAll (transform.position, transform.position + new Vector3 (myScript.theOrienter * 10, 10, 0), 4096);
+				RaycastHit2D[] allHits = Physics2D.LinecastAll (transform.position, transform.position + new Vector3 (myScript.theOrienter * 10, 10, 0), 1 << SkullptorScript.LAYER_BUG);
 
 				for (int i = 0; i < allHits.Length; i++) {
 					if (allHits [i].transform.root.GetComponent<SteadyBeetCon> ().playerNumber > 0) {

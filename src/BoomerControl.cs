@@ -76,7 +76,7 @@ public class BoomerControl : AIControlScript
 		if (!punchRushCooling) {
 			// The line starts 1 unit behind and reaches 4 ahead, so players right against or just
 			// behind the bot are found too.
-			RaycastHit2D[] allHits = Physics2D.LinecastAll (transform.position + new Vector3 (-myScript.theOrienter, -0.25f, 0), transform.position + new Vector3 (myScript.theOrienter * 4, -0.25f, 0), 4096);
+			RaycastHit2D[] allHits = Physics2D.LinecastAll (transform.position + new Vector3 (-myScript.theOrienter, -0.25f, 0), transform.position + new Vector3 (myScript.theOrienter * 4, -0.25f, 0), 1 << SkullptorScript.LAYER_BUG);
 
 			for (int i = 0; i < allHits.Length; i++) {
 				if (allHits [i].transform.root.GetComponent<SteadyBeetCon> ().playerNumber > 0) {

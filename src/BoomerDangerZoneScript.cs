@@ -10,8 +10,8 @@ public class BoomerDangerZoneScript : MonoBehaviour
 {
     BoomerControl myBrain;
     BoomerFeeler myFeeler;
-    int bugLayerCheck = 4096;
-	int immunityLayerCheck = 4194304;
+    int bugLayerCheck = 1 << SkullptorScript.LAYER_BUG;
+	int immunityLayerCheck = 1 << SkullptorScript.LAYER_IMMUNITY;
     int targetMask;
     float halfWidth;
     float halfHeight;

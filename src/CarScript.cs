@@ -27,15 +27,15 @@ public class CarScript : ThrowableScript
 
     private float theOrienter;
 
-    private int groundLayerCheck = 16384;
+    private int groundLayerCheck = 1 << SkullptorScript.LAYER_GROUND;
 
-    private int wallLayerCheck = 524288;
+    private int wallLayerCheck = 1 << SkullptorScript.LAYER_WALL;
 
-    private int enviroLayerCheck = 131072;
+    private int enviroLayerCheck = 1 << SkullptorScript.LAYER_HAZARD;
 
-    private int beetLayerCheck = 4096;
+    private int beetLayerCheck = 1 << SkullptorScript.LAYER_BUG;
 
-    private int miscTerrLayerCheck = 8192;
+    private int miscTerrLayerCheck = 1 << SkullptorScript.LAYER_MISC_TERRAIN;
 
     private int myGroundLayermask;
 

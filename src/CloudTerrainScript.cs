@@ -61,7 +61,7 @@ public class CloudTerrainScript : MonoBehaviour {
         
         // Rays of length 1 reach only the adjacent tile; hits on this same object tree are skipped
         // so a block never counts itself.
-        RaycastHit2D[] checkResults = Physics2D.RaycastAll(transform.position, Vector2.up, 1, 0x2000);
+        RaycastHit2D[] checkResults = Physics2D.RaycastAll(transform.position, Vector2.up, 1, 1 << SkullptorScript.LAYER_MISC_TERRAIN);
         bool foundCloud = false;
         foreach (RaycastHit2D myHit in checkResults) {
             if (myHit.transform.gameObject.GetComponent<CloudTerrainScript>()) {
@@ -77,7 +77,7 @@ public class CloudTerrainScript : MonoBehaviour {
         }
 
         foundCloud = false;
-        RaycastHit2D[] checkResultsLeft = Physics2D.RaycastAll(transform.position, Vector2.left, 1, 0x2000);
+        RaycastHit2D[] checkResultsLeft = Physics2D.RaycastAll(transform.position, Vector2.left, 1, 1 << SkullptorScript.LAYER_MISC_TERRAIN);
         foreach (RaycastHit2D myHit in checkResultsLeft) {
             if (myHit.transform.gameObject.GetComponent<CloudTerrainScript>()) {
                 if (myHit.transform.root != transform.root) {
@@ -92,7 +92,7 @@ public class CloudTerrainScript : MonoBehaviour {
         }
 
         foundCloud = false;
-        RaycastHit2D[] checkResultsRight = Physics2D.RaycastAll(transform.position, Vector2.right, 1, 0x2000);
+        RaycastHit2D[] checkResultsRight = Physics2D.RaycastAll(transform.position, Vector2.right, 1, 1 << SkullptorScript.LAYER_MISC_TERRAIN);
         foreach (RaycastHit2D myHit in checkResultsRight) {
             if (myHit.transform.gameObject.GetComponent<CloudTerrainScript>()) {
                 if (myHit.transform.root != transform.root) {
@@ -106,7 +106,7 @@ public class CloudTerrainScript : MonoBehaviour {
             openSides[SIDE_RIGHT] = false;
         }
 
-        RaycastHit2D[] checkResultsDown = Physics2D.RaycastAll(transform.position, Vector2.down, 1, 0x2000);
+        RaycastHit2D[] checkResultsDown = Physics2D.RaycastAll(transform.position, Vector2.down, 1, 1 << SkullptorScript.LAYER_MISC_TERRAIN);
         foundCloud = false;
         foreach (RaycastHit2D myHit in checkResultsDown) {
             if (myHit.transform.gameObject.GetComponent<CloudTerrainScript>()) {
@@ -134,7 +134,7 @@ public class CloudTerrainScript : MonoBehaviour {
     /// none.
     /// </summary>
     void CheckNubs() {
-        Collider2D[] overlaps = Physics2D.OverlapPointAll(transform.position + new Vector3(-1, -1, 0), 0x2000);
+        Collider2D[] overlaps = Physics2D.OverlapPointAll(transform.position + new Vector3(-1, -1, 0), 1 << SkullptorScript.LAYER_MISC_TERRAIN);
         bool checkOpen = true;
         if (openSides[SIDE_LEFT]) {
             if (openSides[SIDE_BOTTOM]) {
@@ -153,7 +153,7 @@ public class CloudTerrainScript : MonoBehaviour {
             // Reset here because the SW check above may have cleared it.
             checkOpen = true;
             if (openSides[SIDE_TOP]) {
-                overlaps = Physics2D.OverlapPointAll(transform.position + new Vector3(-1, 1, 0), 0x2000);
+                overlaps = Physics2D.OverlapPointAll(transform.position + new Vector3(-1, 1, 0), 1 << SkullptorScript.LAYER_MISC_TERRAIN);
                 foreach (Collider2D overlap in overlaps) {
                     if (overlap.transform.gameObject.GetComponent<CloudTerrainScript>()) {
                         if (overlap.transform.root != transform.root) {
@@ -172,7 +172,7 @@ public class CloudTerrainScript : MonoBehaviour {
         }
         if (openSides[SIDE_RIGHT]) {
             if (openSides[SIDE_BOTTOM]) {
-                overlaps = Physics2D.OverlapPointAll(transform.position + new Vector3(1, -1, 0), 0x2000);
+                overlaps = Physics2D.OverlapPointAll(transform.position + new Vector3(1, -1, 0), 1 << SkullptorScript.LAYER_MISC_TERRAIN);
                 checkOpen = true;
                 foreach (Collider2D overlap in overlaps) {
                     if (overlap.transform.gameObject.GetComponent<CloudTerrainScript>()) {
@@ -188,7 +188,7 @@ public class CloudTerrainScript : MonoBehaviour {
             }
             checkOpen = true;
             if (openSides[SIDE_TOP]) {
-                overlaps = Physics2D.OverlapPointAll(transform.position + new Vector3(1, 1, 0), 0x2000);
+                overlaps = Physics2D.OverlapPointAll(transform.position + new Vector3(1, 1, 0), 1 << SkullptorScript.LAYER_MISC_TERRAIN);
                 foreach (Collider2D overlap in overlaps) {
                     if (overlap.transform.gameObject.GetComponent<CloudTerrainScript>()) {
                         if (overlap.transform.root != transform.root) {
@@ -259,7 +259,7 @@ public class CloudTerrainScript : MonoBehaviour {
     void DestroyCloud() {
         // The 2x2 box around this block includes its eight neighbours, which then recheck their
         // sides.
-        Collider2D[] overlaps = Physics2D.OverlapAreaAll(new Vector2(transform.position.x, transform.position.y) + new Vector2(-1, 1), new Vector2(transform.position.x, transform.position.y) + new Vector2(1, -1), 0x2000);
+        Collider2D[] overlaps = Physics2D.OverlapAreaAll(new Vector2(transform.position.x, transform.position.y) + new Vector2(-1, 1), new Vector2(transform.position.x, transform.position.y) + new Vector2(1, -1), 1 << SkullptorScript.LAYER_MISC_TERRAIN);
         foreach (Collider2D col in overlaps) {
             if (col.GetComponent<CloudTerrainScript>()) {
                 col.GetComponent<CloudTerrainScript>().CallCheckSides();

@@ -5,10 +5,10 @@ public class CorpseScriptSimple : MonoBehaviour {
 	Animator myAnim;
 	Rigidbody2D myBody;
 
-	int groundLayerCheck = 1 << 14;
-	int wallLayerCheck = 1 << 19;
-	int enviroLayerCheck = 1 << 17;
-	int beetLayerCheck = 1 << 12;
+	int groundLayerCheck = 1 << SkullptorScript.LAYER_GROUND;
+	int wallLayerCheck = 1 << SkullptorScript.LAYER_WALL;
+	int enviroLayerCheck = 1 << SkullptorScript.LAYER_HAZARD;
+	int beetLayerCheck = 1 << SkullptorScript.LAYER_BUG;
 
 	bool grounded;
 
@@ -19,7 +19,7 @@ public class CorpseScriptSimple : MonoBehaviour {
 		myBody = GetComponent<Rigidbody2D> ();
 
 		// Ground test mask covers layers 12, 13, 14, 17 and 19.
-		myGroundLayermask = groundLayerCheck | wallLayerCheck | enviroLayerCheck | beetLayerCheck | 1 << 13; 
+		myGroundLayermask = groundLayerCheck | wallLayerCheck | enviroLayerCheck | beetLayerCheck | 1 << SkullptorScript.LAYER_MISC_TERRAIN; 
 	}
 
 	/// <summary>

@@ -33,7 +33,7 @@ public class CounterSenseiScript : MonoBehaviour
             {
                 beetScript.bodyVertInput = -1;
 
-                foreach (Collider2D enemyTest in Physics2D.OverlapAreaAll((Vector2)this.transform.position + new Vector2(-1.5f, -1.5f), (Vector2)this.transform.position + new Vector2(1.5f, 1.5f), 1 << 12))
+                foreach (Collider2D enemyTest in Physics2D.OverlapAreaAll((Vector2)this.transform.position + new Vector2(-1.5f, -1.5f), (Vector2)this.transform.position + new Vector2(1.5f, 1.5f), 1 << SkullptorScript.LAYER_BUG))
                 {
                     // Skips colliders under its own root, so its own body cannot set off the
                     // counter.

@@ -30,7 +30,7 @@ public class DirtBlockScript : MonoBehaviour
     /// The sum of three single-bit values, so it selects three layers. Both this class and
     /// RoadScript use it for neighbour raycasts and overlap queries.
     /// </summary>
-    int neighborLayermask = 8192+16384+524288;
+    int neighborLayermask = (1 << SkullptorScript.LAYER_MISC_TERRAIN) | (1 << SkullptorScript.LAYER_GROUND) | (1 << SkullptorScript.LAYER_WALL);
 
     float flashSpeed = 0.05f;
     float flashAmount = 0.5f;

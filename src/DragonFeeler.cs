@@ -102,7 +102,7 @@ public class DragonFeeler : AISenseScript
 
 			// Diagonal line of length attackRange on each axis, toward the facing side, against
 			// layer 12 only; a hit whose root lacks SteadyBeetCon will throw.
-			foreach (RaycastHit2D thisHit in Physics2D.LinecastAll (transform.position, transform.position + new Vector3 (myScript.theOrienter * attackRange, - attackRange, 0), 1 << 12))
+			foreach (RaycastHit2D thisHit in Physics2D.LinecastAll (transform.position, transform.position + new Vector3 (myScript.theOrienter * attackRange, - attackRange, 0), 1 << SkullptorScript.LAYER_BUG))
 
 			{
 
@@ -132,7 +132,7 @@ public class DragonFeeler : AISenseScript
 
 		{
 
-			foreach (RaycastHit2D thisHit in Physics2D.LinecastAll (transform.position, transform.position + new Vector3 (myScript.theOrienter * attackRange, attackRange, 0), 1 << 12))
+			foreach (RaycastHit2D thisHit in Physics2D.LinecastAll (transform.position, transform.position + new Vector3 (myScript.theOrienter * attackRange, attackRange, 0), 1 << SkullptorScript.LAYER_BUG))
 
 			{
 
