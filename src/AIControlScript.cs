@@ -50,10 +50,10 @@ public class AIControlScript : MonoBehaviour {
 	/// position.
 	/// </summary>
 	void Cleanup() {
-		if(myScript.hornDownPressed && myScript.headRot != 0) {
+		if(myScript.hornDownPressed && myScript.headRot != SteadyBeetCon.HEAD_DOWN) {
 			myScript.hornDownPressed = false;
 		}
-		if(myScript.hornUpPressed && myScript.headRot != 2) {
+		if(myScript.hornUpPressed && myScript.headRot != SteadyBeetCon.HEAD_UP) {
 			myScript.hornUpPressed = false;
 		}
 	}
@@ -62,7 +62,7 @@ public class AIControlScript : MonoBehaviour {
 	{
 		if(patrol)
 		{
-			if((myScript.currentStance == 0 || myScript.currentStance == 6) && moving)
+			if((myScript.currentStance == SteadyBeetCon.STANCE_STANDING || myScript.currentStance == SteadyBeetCon.STANCE_FLYING) && moving)
 			{
 				myScript.bodyHorzInput = heading;
 			}
@@ -113,13 +113,13 @@ public class AIControlScript : MonoBehaviour {
 
 	public void SimHornUp () {
 		hornInputSimulator = 1;
-		myScript.headRot = 2;
+		myScript.headRot = SteadyBeetCon.HEAD_UP;
 		myScript.HornUpPress();
 	}
 
 	public void SimHornDown () {
 		hornInputSimulator = -1;
-		myScript.headRot = 0;
+		myScript.headRot = SteadyBeetCon.HEAD_DOWN;
 		myScript.HornDownPress();
 	}
 
@@ -141,7 +141,7 @@ public class AIControlScript : MonoBehaviour {
 	/// </summary>
 	public bool Dash (Vector2 direction) {
 		tryingDash = true;
-		if (myScript.currentStance != 9 && myScript.currentStance != 14 && myScript.currentStance != 5) {
+		if (myScript.currentStance != SteadyBeetCon.STANCE_PLUNGE && myScript.currentStance != SteadyBeetCon.STANCE_ROCKET && myScript.currentStance != SteadyBeetCon.STANCE_RUSH) {
 			if (!Physics2D.Linecast(transform.position, transform.position + new Vector3(direction.x * 6f, direction.y * 6f, 0), navLayermask)) {
 				// Restarting the follow-through keeps an earlier dash from zeroing the new input
 				// partway through.

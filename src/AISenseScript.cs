@@ -228,16 +228,16 @@ public class AISenseScript : MonoBehaviour {
 
 	void CheckLandingSafe () {
 		// Stances 10 and 11 are excluded; the check is repeated before StopFlight.
-		if(!myScript.feetOnGround && myScript.currentStance != 11 && myScript.currentStance != 10) {
+		if(!myScript.feetOnGround && myScript.currentStance != SteadyBeetCon.STANCE_FLIP_DOWN && myScript.currentStance != SteadyBeetCon.STANCE_FLIP_UP) {
 			if (LandingClear(10)) {
-				if(myScript.currentStance != 11 && myScript.currentStance != 10) {
+				if(myScript.currentStance != SteadyBeetCon.STANCE_FLIP_DOWN && myScript.currentStance != SteadyBeetCon.STANCE_FLIP_UP) {
 					myScript.StopFlight();
 				}
 			}
 			else {
 				// A flyer in stance 7 flaps once in place, with heading and vertical input zeroed
 				// for the trigger and then restored.
-				if(myBrain.canFly && myScript.currentStance == 7) {
+				if(myBrain.canFly && myScript.currentStance == SteadyBeetCon.STANCE_AIRBORNE) {
 					float storeHeading = myBrain.heading;
 					float storeVert = myScript.bodyVertInput;
 					myBrain.heading = 0;
@@ -324,7 +324,7 @@ public class AISenseScript : MonoBehaviour {
 	/// Attacks only from stance 0 and outside cooldown; picks attack 0 or 1 evenly.
 	/// </summary>
 	public virtual void MyAttack(Collider2D col) {
-		if(myBrain.myScript.currentStance == 0 && !attackCooling) {
+		if(myBrain.myScript.currentStance == SteadyBeetCon.STANCE_STANDING && !attackCooling) {
 			int hadoDecider = UnityEngine.Random.Range(0, 2);
 			if(hadoDecider == 1) {
 				myBrain.myScript.Attack(0, 0);

@@ -69,7 +69,7 @@ public class BSanim : MonoBehaviour {
 
     //Values representing the different aspects of the current state
     int stance;
-    int headPos = 1;
+    int headPos = SteadyBeetCon.HEAD_AHEAD;
     bool walking;
     bool flinching;
     bool flying;
@@ -526,12 +526,12 @@ public class BSanim : MonoBehaviour {
                 SetAnim(29);
             }
         }
-        else if (stance == 0) { //Running Stance
+        else if (stance == SteadyBeetCon.STANCE_STANDING) { //Running Stance
             if (walking) {      //If Running
-                if (headPos == 1) { //If Head is neutral
+                if (headPos == SteadyBeetCon.HEAD_AHEAD) { //If Head is neutral
                     SetAnim(1);
                 }
-                else if (headPos == 2) {    //If Head is up
+                else if (headPos == SteadyBeetCon.HEAD_UP) {    //If Head is up
                     SetAnim(5);
                 }
                 else {                      //If Head is down
@@ -539,10 +539,10 @@ public class BSanim : MonoBehaviour {
                 }
             }
             else {               //If Still
-                if (headPos == 1) { //If Head is neutral
+                if (headPos == SteadyBeetCon.HEAD_AHEAD) { //If Head is neutral
                     SetAnim(0);
                 }
-                else if (headPos == 2) {    //If Head is up
+                else if (headPos == SteadyBeetCon.HEAD_UP) {    //If Head is up
                     SetAnim(4);
                 }
                 else {                      //If Head is down
@@ -550,83 +550,83 @@ public class BSanim : MonoBehaviour {
                 }
             }
         }
-        else if (stance == 6) {   //Flight Stance
-            if (headPos == 1) { //If Head is neutral
+        else if (stance == SteadyBeetCon.STANCE_FLYING) {   //Flight Stance
+            if (headPos == SteadyBeetCon.HEAD_AHEAD) { //If Head is neutral
                 SetAnim(13);
             }
-            else if (headPos == 2) {    //If Head is up
+            else if (headPos == SteadyBeetCon.HEAD_UP) {    //If Head is up
                 SetAnim(15);
             }
             else {                      //If Head is down
                 SetAnim(14);
             }
         }
-        else if (stance == 4) {   //Mating Press Stance
-            if (headPos == 1) { //If Head is neutral
+        else if (stance == SteadyBeetCon.STANCE_REARING) {   //Mating Press Stance
+            if (headPos == SteadyBeetCon.HEAD_AHEAD) { //If Head is neutral
                 SetAnim(10);
             }
-            else if (headPos == 2) {    //If Head is up
+            else if (headPos == SteadyBeetCon.HEAD_UP) {    //If Head is up
                 SetAnim(12);
             }
             else {                      //If Head is down
                 SetAnim(11);
             }
         }
-        else if (stance == 1) {   //Grapple Stance
-            if (headPos == 1) { //If Head is neutral
+        else if (stance == SteadyBeetCon.STANCE_CROUCHING) {   //Grapple Stance
+            if (headPos == SteadyBeetCon.HEAD_AHEAD) { //If Head is neutral
                 SetAnim(6);
             }
-            else if (headPos == 2) {    //If Head is up
+            else if (headPos == SteadyBeetCon.HEAD_UP) {    //If Head is up
                 SetAnim(8);
             }
             else {                      //If Head is down
                 SetAnim(7);
             }
         }
-        else if (stance == 7) {
-            if (headPos == 1) { //If Head is neutral
+        else if (stance == SteadyBeetCon.STANCE_AIRBORNE) {
+            if (headPos == SteadyBeetCon.HEAD_AHEAD) { //If Head is neutral
                 SetAnim(25);
             }
-            else if (headPos == 2) {    //If Head is up
+            else if (headPos == SteadyBeetCon.HEAD_UP) {    //If Head is up
                 SetAnim(27);
             }
             else {                      //If Head is down
                 SetAnim(26);
             }
         }
-        else if (stance == 5) {   //Tackle Stance
-            if (headPos == 1) { //If Head is neutral
+        else if (stance == SteadyBeetCon.STANCE_RUSH) {   //Tackle Stance
+            if (headPos == SteadyBeetCon.HEAD_AHEAD) { //If Head is neutral
                 SetAnim(18);
             }
-            else if (headPos == 2) {    //If Head is up
+            else if (headPos == SteadyBeetCon.HEAD_UP) {    //If Head is up
                 SetAnim(20);
             }
             else {                      //If Head is down
                 SetAnim(19);
             }
         }
-        else if (stance == 9) {   //Ground Pound Stance
+        else if (stance == SteadyBeetCon.STANCE_PLUNGE) {   //Ground Pound Stance
             SetAnim(23);
         }
-        else if (stance == 10) {  //Buggerflip Backward Stance
+        else if (stance == SteadyBeetCon.STANCE_FLIP_UP) {  //Buggerflip Backward Stance
             SetAnim(17);
         }
-        else if (stance == 11) {  //Buggerflip Forward Stance
+        else if (stance == SteadyBeetCon.STANCE_FLIP_DOWN) {  //Buggerflip Forward Stance
             SetAnim(16);
         }
-        else if (stance == 2) {   //Braced Stance
+        else if (stance == SteadyBeetCon.STANCE_BRACING) {   //Braced Stance
             SetAnim(9);
         }
-        else if (stance == 15) {   //Hook Stance
+        else if (stance == SteadyBeetCon.STANCE_HOOK) {   //Hook Stance
             SetAnim(22);
         }
-        else if (stance == 12) {   //Comet Stance
+        else if (stance == SteadyBeetCon.STANCE_COMET) {   //Comet Stance
             SetAnim(21);
         }
-        else if (stance == 14) {   //Rocket Stance
+        else if (stance == SteadyBeetCon.STANCE_ROCKET) {   //Rocket Stance
             SetAnim(24);
         }
-        else if (stance == 13) {   //Fly Stance
+        else if (stance == SteadyBeetCon.STANCE_THROWN) {   //Fly Stance
             SetAnim(28);
         }
 

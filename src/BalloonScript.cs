@@ -93,7 +93,7 @@ public class BalloonScript : ThrowableScript
                     {
                         // Hitting a fighter in stance 2 reflects the balloon and doubles its
                         // speed. The FixedUpdate cap then cuts that speed again.
-                        if (hitBeetle.currentStance == 2)
+                        if (hitBeetle.currentStance == SteadyBeetCon.STANCE_BRACING)
                         {
                             GetComponent<Rigidbody2D>().velocity = GetComponent<Rigidbody2D>().velocity * -2;
                         }

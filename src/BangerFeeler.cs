@@ -25,8 +25,8 @@ public class BangerFeeler : AISenseScript {
 	/// Chooses evenly between horn slam and throw, gated by stance 0 and the cooldown.
 	/// </summary>
 	public override void MyAttack(Collider2D col) {
-		if(myBrain.myScript.currentStance == 0 && !attackCooling) {
-			if(myBrain.myScript.currentStance == 0 && !attackCooling) {
+		if(myBrain.myScript.currentStance == SteadyBeetCon.STANCE_STANDING && !attackCooling) {
+			if(myBrain.myScript.currentStance == SteadyBeetCon.STANCE_STANDING && !attackCooling) {
 				int attackChoice = UnityEngine.Random.Range(0, 2);
 				if(attackChoice == 1) {
 					StartCoroutine(myBrain.MySlam());

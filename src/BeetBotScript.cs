@@ -1210,8 +1210,8 @@ public class BeetBotScript : MonoBehaviour
             }
         } else if (command == SCOMAND_STOP) {
             if (myBeetScript.currentStance == SteadyBeetCon.STANCE_PLUNGE || myBeetScript.currentStance == SteadyBeetCon.STANCE_ROCKET
-                || myBeetScript.currentStance == SteadyBeetCon.STANCE_RUSH || myBeetScript.currentStance == 12
-                || myBeetScript.currentStance == 15) {
+                || myBeetScript.currentStance == SteadyBeetCon.STANCE_RUSH || myBeetScript.currentStance == SteadyBeetCon.STANCE_COMET
+                || myBeetScript.currentStance == SteadyBeetCon.STANCE_HOOK) {
                 SensorReaction(0.5f);
                 InterruptRush();
                 InterruptPlunge();
@@ -1558,7 +1558,7 @@ public class BeetBotScript : MonoBehaviour
         beetBodyCon = Vector2.zero;
         myBeetScript.wingHeld = false;
         // The routine waits while the body is in stance 2 before ending the attack.
-        while (myBeetScript.currentStance == 2) {
+        while (myBeetScript.currentStance == SteadyBeetCon.STANCE_BRACING) {
             yield return null;
         }
         yield return new WaitForSeconds(Random.Range(attackUnsetDelayLow, attackUnsetDelayHigh));
@@ -1850,7 +1850,7 @@ public class BeetBotScript : MonoBehaviour
     {
         // && binds tighter than ||: a flip is allowed on the ground, or in stance 10 or 11 while
         // the air flip is unused.
-        if (myBeetScript.feetOnGround || (myBeetScript.currentStance == 11 || myBeetScript.currentStance == 10) && !myBeetScript.airFlipUsed) {
+        if (myBeetScript.feetOnGround || (myBeetScript.currentStance == SteadyBeetCon.STANCE_FLIP_DOWN || myBeetScript.currentStance == SteadyBeetCon.STANCE_FLIP_UP) && !myBeetScript.airFlipUsed) {
             attacking = true;
             StartCoroutine("FollowthroughFlip", frontFlip);
         }

@@ -46,12 +46,12 @@ public class BlasterFeeler : AISenseScript
 			if (!attackCooling) {
 				// A charged horn is released only in stance 0, 6 or 7. The head pointing up
 				// releases up, pointing down releases down.
-				if (myBrain.myScript.currentStance == 0 || myBrain.myScript.currentStance == 6 || myBrain.myScript.currentStance == 7) {
+				if (myBrain.myScript.currentStance == SteadyBeetCon.STANCE_STANDING || myBrain.myScript.currentStance == SteadyBeetCon.STANCE_FLYING || myBrain.myScript.currentStance == SteadyBeetCon.STANCE_AIRBORNE) {
 					//Continue with the attack!
 					Debug.Log ("Going for it.");
-					if (myBrain.myScript.headRot == 2) {
+					if (myBrain.myScript.headRot == SteadyBeetCon.HEAD_UP) {
 						myScript.ReleaseHornUp ();
-					} else if (myBrain.myScript.headRot == 0) {
+					} else if (myBrain.myScript.headRot == SteadyBeetCon.HEAD_DOWN) {
 						myScript.ReleaseHornDown ();
 					}
 

@@ -134,7 +134,7 @@ public class BoomerControl : AIControlScript
 			if (!boomFeel.attackCooling) // Not currently in a lame mode
 			{
 				MoveSet ();
-                myScript.headRot = 1;
+                myScript.headRot = SteadyBeetCon.HEAD_AHEAD;
 
 				attackReady = false;
 			}
@@ -151,9 +151,9 @@ public class BoomerControl : AIControlScript
 			// While poised, the head follows the simulated horn direction: positive is up (2),
 			// negative is down (0).
 			if (hornInputSimulator > 0) {
-				myScript.headRot = 2;
+				myScript.headRot = SteadyBeetCon.HEAD_UP;
 			} else if (hornInputSimulator < 0) {
-				myScript.headRot = 0;
+				myScript.headRot = SteadyBeetCon.HEAD_DOWN;
 			}
 		}
     }
@@ -161,7 +161,7 @@ public class BoomerControl : AIControlScript
 	void MoveSet()
 	{
 		// Stance 7 stops movement even while pursuing or keepMoving.
-		if (myScript.currentStance != 7) {
+		if (myScript.currentStance != SteadyBeetCon.STANCE_AIRBORNE) {
 			moving = true;
 		}
 		else {
@@ -171,7 +171,7 @@ public class BoomerControl : AIControlScript
 
     public void PrepareToAttack()
     { 
-        if (myScript.headRot == 1)
+        if (myScript.headRot == SteadyBeetCon.HEAD_AHEAD)
         {
             poised = true;
             // Horn direction is a 50/50 choice, and there is a 1 in 3 chance of keeping moving

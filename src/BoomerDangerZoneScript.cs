@@ -42,7 +42,7 @@ public class BoomerDangerZoneScript : MonoBehaviour
                 {
                     // Stance 2 and either head lockout block a new attack, and punchbugs use their
                     // own chase instead.
-                    if (myBrain.myScript.currentStance != 2)
+                    if (myBrain.myScript.currentStance != SteadyBeetCon.STANCE_BRACING)
                     {
                         if (!col.transform.root.GetComponent<SteadyBeetCon>().cpuEnemy)
                         {

@@ -61,11 +61,11 @@ public class BoomerFeeler : AISenseScript
 		// attackReady and poised are reset.
 		if (myBrain.attackReady) {
 			if (!attackCooling) {
-				if (myBrain.myScript.currentStance == 0 || myBrain.myScript.currentStance == 6 || myBrain.myScript.currentStance == 7) {
+				if (myBrain.myScript.currentStance == SteadyBeetCon.STANCE_STANDING || myBrain.myScript.currentStance == SteadyBeetCon.STANCE_FLYING || myBrain.myScript.currentStance == SteadyBeetCon.STANCE_AIRBORNE) {
 					//Continue with the attack!
-					if (myBrain.myScript.headRot == 2) {
+					if (myBrain.myScript.headRot == SteadyBeetCon.HEAD_UP) {
 						myScript.ReleaseHornUp ();
-					} else if (myBrain.myScript.headRot == 0) {
+					} else if (myBrain.myScript.headRot == SteadyBeetCon.HEAD_DOWN) {
 						myScript.ReleaseHornDown ();
 					}
 

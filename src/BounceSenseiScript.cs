@@ -42,7 +42,7 @@ public class BounceSenseiScript : MonoBehaviour
 
         // Stance 10 is read here as the bounce. If it is not 10 yet when this check runs, the
         // object is destroyed at once.
-        while (beetScript.currentStance == 10) // wait until the bounce ends
+        while (beetScript.currentStance == SteadyBeetCon.STANCE_FLIP_UP) // wait until the bounce ends
         {
             yield return null;
         }

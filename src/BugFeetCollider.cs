@@ -15,7 +15,7 @@ public class BugFeetCollider : MonoBehaviour
     /// </summary>
     void OnCollisionEnter2D(Collision2D col)
     {
-        if (beetScript.currentStance == 15 || beetScript.currentStance == 12 || beetScript.currentStance == 9)
+        if (beetScript.currentStance == SteadyBeetCon.STANCE_HOOK || beetScript.currentStance == SteadyBeetCon.STANCE_COMET || beetScript.currentStance == SteadyBeetCon.STANCE_PLUNGE)
         {
             if (col.gameObject.layer == SkullptorScript.LAYER_GROUND || col.gameObject.layer == SkullptorScript.LAYER_WALL || col.gameObject.layer == SkullptorScript.LAYER_HAZARD || col.gameObject.layer == SkullptorScript.LAYER_MISC_TERRAIN)
             {
@@ -26,7 +26,7 @@ public class BugFeetCollider : MonoBehaviour
 
     void OnCollisionStay2D(Collision2D col)
     {
-        if(beetScript.currentStance == 7 || beetScript.currentStance == 3|| beetScript.currentStance == 13)
+        if(beetScript.currentStance == SteadyBeetCon.STANCE_AIRBORNE || beetScript.currentStance == SteadyBeetCon.STANCE_KNOCKED|| beetScript.currentStance == SteadyBeetCon.STANCE_THROWN)
         {
                 beetScript.Landing(beetScript.GetComponent<Rigidbody2D>().velocity.y);
         }

@@ -18,7 +18,7 @@ public class BugspeedCollider : MonoBehaviour
 
     void OnCollisionEnter2D(Collision2D col)
     {
-        if(beetScript.currentStance == 13 || beetScript.currentStance == 3)
+        if(beetScript.currentStance == SteadyBeetCon.STANCE_THROWN || beetScript.currentStance == SteadyBeetCon.STANCE_KNOCKED)
         {
             Collider2D other = col.collider;
             SteadyBeetCon attacker = beetScript;
@@ -45,8 +45,8 @@ public class BugspeedCollider : MonoBehaviour
                         if (canHit)
                         {
                             Debug.Log(string.Format("Player {0} hit player {1} with BUGSPEED.", beetScript.playerNumber, hitBeetle.playerNumber));
-                            if (hitBeetle.currentStance != 2 && hitBeetle.currentStance != 5 && hitBeetle.currentStance != 9 &&
-                                hitBeetle.currentStance != 14 && hitBeetle.currentStance != 15 && hitBeetle.currentStance != 12)
+                            if (hitBeetle.currentStance != SteadyBeetCon.STANCE_BRACING && hitBeetle.currentStance != SteadyBeetCon.STANCE_RUSH && hitBeetle.currentStance != SteadyBeetCon.STANCE_PLUNGE &&
+                                hitBeetle.currentStance != SteadyBeetCon.STANCE_ROCKET && hitBeetle.currentStance != SteadyBeetCon.STANCE_HOOK && hitBeetle.currentStance != SteadyBeetCon.STANCE_COMET)
                             {
                                 float myBugDmg = myBod.velocity.magnitude;
 
@@ -68,12 +68,12 @@ public class BugspeedCollider : MonoBehaviour
                                 float forceMod = 1f;
                                 // Stance 14 never reaches here, since this block needs stance 13
                                 // or 3, so forceMod stays 1.
-                                if (beetScript.currentStance == 14) forceMod = 0.5f;
+                                if (beetScript.currentStance == SteadyBeetCon.STANCE_ROCKET) forceMod = 0.5f;
                                 other.transform.root.gameObject.GetComponent<SteadyBeetCon>().ApplyAttack(damageType, 3, forceMod, myBugDmg, myBod.velocity, attacker, true);
                                 damageType = 1;
                             }
 
-                            else if (hitBeetle.currentStance == 2)
+                            else if (hitBeetle.currentStance == SteadyBeetCon.STANCE_BRACING)
                             {
                                 beetScript.ApplyAttack(1, 3, 2f, myBod.velocity.magnitude, -myBod.velocity, hitBeetle, true);
                             }

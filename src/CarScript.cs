@@ -193,7 +193,7 @@ public class CarScript : ThrowableScript
                             attackType = 0;
                             hazardScaling = 2f;
                         }
-                        if (hitBeetle.currentStance == 2)
+                        if (hitBeetle.currentStance == SteadyBeetCon.STANCE_BRACING)
                         {
                             GetComponent<Rigidbody2D>().velocity *= -2f;
                         }

@@ -29,7 +29,7 @@ public class CometEnergyScript : EnergyFormBase
             if(Vector2.Distance(transform.position, lastComPos) < 0.1f)
             {
                 //Signal comet dissipation.
-                bossScript.currentStance = 7;
+                bossScript.currentStance = SteadyBeetCon.STANCE_AIRBORNE;
             }
             else
             {
@@ -52,13 +52,13 @@ public class CometEnergyScript : EnergyFormBase
                     SteadyBeetCon theBug = hitRoot.GetComponent<SteadyBeetCon>();
                     float forceMod = 1;
                     int tempGrade = forceGrade;
-                    if(theBug.currentStance == 15)
+                    if(theBug.currentStance == SteadyBeetCon.STANCE_HOOK)
                     {
                         if(bossScript.cometLevel == theBug.hookLevel && theBug.theOrienter == -bossScript.theOrienter)
                         {
                             //you're both tackling at each other, so as soon as you meet frontwards, dissipate both.
                             //You both lose the interaction.
-                            bossScript.currentStance = 7;
+                            bossScript.currentStance = SteadyBeetCon.STANCE_AIRBORNE;
                             if(bossScript.cometLevel > 1)
                             {
                                 // The explosion happens at the midpoint between the two fighters.
@@ -74,19 +74,19 @@ public class CometEnergyScript : EnergyFormBase
                         {
                             //You cut through them like butter if their hook is lower.
                             hitList.Add(hitRoot);
-                            theBug.currentStance = 7;
+                            theBug.currentStance = SteadyBeetCon.STANCE_AIRBORNE;
                             theBug.ApplyAttack(1, tempGrade, forceMod * SkullptorScript.theSkullptor.airStrikeForceMod, 0, new Vector2(bossScript.theOrienter, -1), bossScript, true);
                             theBug.DamageArea(theBug.transform.position, tempGrade);
                         }
                         else
                         {
                             //Your hook is lower. They walk through you and you dissipate.
-                            bossScript.currentStance = 7;
+                            bossScript.currentStance = SteadyBeetCon.STANCE_AIRBORNE;
                         }
                     }
-                    else if(theBug.currentStance == 1) //If they're blocking
+                    else if(theBug.currentStance == SteadyBeetCon.STANCE_CROUCHING) //If they're blocking
                     {
-                        bossScript.currentStance = 7;
+                        bossScript.currentStance = SteadyBeetCon.STANCE_AIRBORNE;
                         SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(bossScript.sfxHornTwang);
                     }
                     else //Normal comet-hit

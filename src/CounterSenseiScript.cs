@@ -29,7 +29,7 @@ public class CounterSenseiScript : MonoBehaviour
     {
         if (beetScript.feetOnGround)
         {
-            if (beetScript.currentStance != 2)
+            if (beetScript.currentStance != SteadyBeetCon.STANCE_BRACING)
             {
                 beetScript.bodyVertInput = -1;
 

@@ -114,7 +114,7 @@ public class DragonControl : AIControlScript
         if (!myScript.isFlying && !tryingToFly)
         {
             // Stance 12 blocks regaining flight and flying up.
-            if (myScript.currentStance != 12)
+            if (myScript.currentStance != SteadyBeetCon.STANCE_COMET)
             {
                 StartCoroutine(RegainFlight());
             }
@@ -126,7 +126,7 @@ public class DragonControl : AIControlScript
         {
             if (surfHit.collider.transform.root != transform.root)
             {
-                if (myScript.currentStance == 6)
+                if (myScript.currentStance == SteadyBeetCon.STANCE_FLYING)
                 {
                     if (!heightCorrectionCooling)
                     {
@@ -144,7 +144,7 @@ public class DragonControl : AIControlScript
             float roofDist = SkullptorScript.theSkullptor.theCamera.limitUp - 1;
             if (transform.position.y < roofDist)
             {
-                if (myScript.currentStance != 12)
+                if (myScript.currentStance != SteadyBeetCon.STANCE_COMET)
                 {
                     if (!flyingUp)
                     {
@@ -161,7 +161,7 @@ public class DragonControl : AIControlScript
         // just above it hits a roof layer.
         while (transform.position.y < SkullptorScript.theSkullptor.theCamera.limitUp - 1)
         {
-            if (myScript.currentStance == 12)
+            if (myScript.currentStance == SteadyBeetCon.STANCE_COMET)
             {
                 break;
             }
