@@ -406,10 +406,10 @@ public class BSanim : MonoBehaviour {
         // Keys 62-92 are rock copies and keys 31-61 are danger copies of the 31 base poses. The
         // offset maps each back to its base index, so key 65 reads the frame range of pose 3.
         if (animKey > 61) {
-            stateMod = -62;
+            stateMod = -STATEMOD_ROCK;
         }
         else if (animKey > 30) {
-            stateMod = -31;
+            stateMod = -STATEMOD_DANGER;
         }
 
         // Size comes from the base pose's inclusive range: start 3 and end 5 give 3 frames. An end
@@ -520,114 +520,114 @@ public class BSanim : MonoBehaviour {
 
         if (flinching) {
             if (flying) {
-                SetAnim(30);
+                SetAnim(ANIM_FLINCH_FLIGHT);
             }
             else {
-                SetAnim(29);
+                SetAnim(ANIM_FLINCH_GROUND);
             }
         }
         else if (stance == SteadyBeetCon.STANCE_STANDING) { //Running Stance
             if (walking) {      //If Running
                 if (headPos == SteadyBeetCon.HEAD_AHEAD) { //If Head is neutral
-                    SetAnim(1);
+                    SetAnim(ANIM_WALK_NEUT);
                 }
                 else if (headPos == SteadyBeetCon.HEAD_UP) {    //If Head is up
-                    SetAnim(5);
+                    SetAnim(ANIM_WALK_UP);
                 }
                 else {                      //If Head is down
-                    SetAnim(3);
+                    SetAnim(ANIM_WALK_DOWN);
                 }
             }
             else {               //If Still
                 if (headPos == SteadyBeetCon.HEAD_AHEAD) { //If Head is neutral
-                    SetAnim(0);
+                    SetAnim(ANIM_STAND_NEUT);
                 }
                 else if (headPos == SteadyBeetCon.HEAD_UP) {    //If Head is up
-                    SetAnim(4);
+                    SetAnim(ANIM_STAND_UP);
                 }
                 else {                      //If Head is down
-                    SetAnim(2);
+                    SetAnim(ANIM_STAND_DOWN);
                 }
             }
         }
         else if (stance == SteadyBeetCon.STANCE_FLYING) {   //Flight Stance
             if (headPos == SteadyBeetCon.HEAD_AHEAD) { //If Head is neutral
-                SetAnim(13);
+                SetAnim(ANIM_FLIGHT_NEUT);
             }
             else if (headPos == SteadyBeetCon.HEAD_UP) {    //If Head is up
-                SetAnim(15);
+                SetAnim(ANIM_FLIGHT_UP);
             }
             else {                      //If Head is down
-                SetAnim(14);
+                SetAnim(ANIM_FLIGHT_DOWN);
             }
         }
         else if (stance == SteadyBeetCon.STANCE_REARING) {   //Mating Press Stance
             if (headPos == SteadyBeetCon.HEAD_AHEAD) { //If Head is neutral
-                SetAnim(10);
+                SetAnim(ANIM_MATE_NEUT);
             }
             else if (headPos == SteadyBeetCon.HEAD_UP) {    //If Head is up
-                SetAnim(12);
+                SetAnim(ANIM_MATE_UP);
             }
             else {                      //If Head is down
-                SetAnim(11);
+                SetAnim(ANIM_MATE_DOWN);
             }
         }
         else if (stance == SteadyBeetCon.STANCE_CROUCHING) {   //Grapple Stance
             if (headPos == SteadyBeetCon.HEAD_AHEAD) { //If Head is neutral
-                SetAnim(6);
+                SetAnim(ANIM_CROUCH_NEUT);
             }
             else if (headPos == SteadyBeetCon.HEAD_UP) {    //If Head is up
-                SetAnim(8);
+                SetAnim(ANIM_CROUCH_UP);
             }
             else {                      //If Head is down
-                SetAnim(7);
+                SetAnim(ANIM_CROUCH_DOWN);
             }
         }
         else if (stance == SteadyBeetCon.STANCE_AIRBORNE) {
             if (headPos == SteadyBeetCon.HEAD_AHEAD) { //If Head is neutral
-                SetAnim(25);
+                SetAnim(ANIM_FALLING_NEUT);
             }
             else if (headPos == SteadyBeetCon.HEAD_UP) {    //If Head is up
-                SetAnim(27);
+                SetAnim(ANIM_FALLING_UP);
             }
             else {                      //If Head is down
-                SetAnim(26);
+                SetAnim(ANIM_FALLING_DOWN);
             }
         }
         else if (stance == SteadyBeetCon.STANCE_RUSH) {   //Tackle Stance
             if (headPos == SteadyBeetCon.HEAD_AHEAD) { //If Head is neutral
-                SetAnim(18);
+                SetAnim(ANIM_RUSH_NEUT);
             }
             else if (headPos == SteadyBeetCon.HEAD_UP) {    //If Head is up
-                SetAnim(20);
+                SetAnim(ANIM_RUSH_UP);
             }
             else {                      //If Head is down
-                SetAnim(19);
+                SetAnim(ANIM_RUSH_DOWN);
             }
         }
         else if (stance == SteadyBeetCon.STANCE_PLUNGE) {   //Ground Pound Stance
-            SetAnim(23);
+            SetAnim(ANIM_PLUNGE);
         }
         else if (stance == SteadyBeetCon.STANCE_FLIP_UP) {  //Buggerflip Backward Stance
-            SetAnim(17);
+            SetAnim(ANIM_FLIP_FRONT);
         }
         else if (stance == SteadyBeetCon.STANCE_FLIP_DOWN) {  //Buggerflip Forward Stance
-            SetAnim(16);
+            SetAnim(ANIM_FLIP_BACK);
         }
         else if (stance == SteadyBeetCon.STANCE_BRACING) {   //Braced Stance
-            SetAnim(9);
+            SetAnim(ANIM_BRACED);
         }
         else if (stance == SteadyBeetCon.STANCE_HOOK) {   //Hook Stance
-            SetAnim(22);
+            SetAnim(ANIM_HOOK);
         }
         else if (stance == SteadyBeetCon.STANCE_COMET) {   //Comet Stance
-            SetAnim(21);
+            SetAnim(ANIM_COMET);
         }
         else if (stance == SteadyBeetCon.STANCE_ROCKET) {   //Rocket Stance
-            SetAnim(24);
+            SetAnim(ANIM_ROCKET);
         }
         else if (stance == SteadyBeetCon.STANCE_THROWN) {   //Fly Stance
-            SetAnim(28);
+            SetAnim(ANIM_THROWN);
         }
 
         // Runs even when no branch matched an unknown stance. In that case the previous animation
@@ -639,7 +639,7 @@ public class BSanim : MonoBehaviour {
     {
         // Rock takes priority over danger. A rock-powered beetle at zero health still shows the
         // rock look.
-        if (myBeetScript.currentPup == 2) {
+        if (myBeetScript.currentPup == (int)SteadyBeetCon.POWERUP_NAMES.earthPower) {
             stateMod = STATEMOD_ROCK;
         }
         else if (myBeetScript.healthPercent <= 0) {

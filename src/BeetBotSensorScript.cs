@@ -132,14 +132,14 @@ public class BeetBotSensorScript : MonoBehaviour
             // triggers the acid command.
             if (col.gameObject.layer == SkullptorScript.LAYER_ARENABOUNDS)
             {
-                myBotScript.SensorCommand(8);
+                myBotScript.SensorCommand(BeetBotScript.SCOMAND_STOP);
                 myBotScript.BoundAvoid();
                 return;
             }
 
             if (col.GetComponent<FallingAcidScript>())
             {
-                myBotScript.SensorCommand(4);
+                myBotScript.SensorCommand(BeetBotScript.SCOMAND_RUSH);
             }
         }
     }

@@ -269,7 +269,7 @@ public class CarScript : ThrowableScript
         if (hitPoints <= 4)
         {
             SteadyBeetCon hitBeetle = col.transform.root.GetComponent<SteadyBeetCon>();
-            if (hitBeetle != null && col.gameObject.layer != SkullptorScript.LAYER_FEELER && col.gameObject.layer != SkullptorScript.LAYER_BUGSPLOSION && !hitBeetle.statusActive[0])
+            if (hitBeetle != null && col.gameObject.layer != SkullptorScript.LAYER_FEELER && col.gameObject.layer != SkullptorScript.LAYER_BUGSPLOSION && !hitBeetle.statusActive[(int)SteadyBeetCon.STATUSSES.fire])
             {
                 hitBeetle.SetStatusFire(Random.Range(2f, 5f), hitBeetle);
             }

@@ -327,16 +327,16 @@ public class ColliderMapScript : MonoBehaviour
                     {
                         if (hitThing.GetComponent<ThornScript>().red)
                         {
-                            hazardType = 2;
+                            hazardType = Tile.HAZARD_THORNS_RED;
                         }
                         else
                         {
-                            hazardType = 1;
+                            hazardType = Tile.HAZARD_THORNS_GREEN;
                         }
                     }
                     else if (hitThing.GetComponent<FruitScript>())
                     {
-                        hazardType = 3;
+                        hazardType = Tile.HAZARD_FRUIT;
                     }
 
                     if (hitThing.gameObject.tag == "Player_Spawner")

@@ -63,7 +63,7 @@ public class DragonControl : AIControlScript
     {
         if (!regeningBarrier)
         {
-            if (myScript.currentPup != 8)
+            if (myScript.currentPup != (int)SteadyBeetCon.POWERUP_NAMES.barrierPower)
             {
                 regeningBarrier = true;
                 StartCoroutine(FireflyBarrierRecovery());
