@@ -67,7 +67,7 @@ public class ArenaLevelSelectScript : MonoBehaviour
     void Start()
     {
         UpdateSelected();
-        SkullptorScript.theSkullptor.PlaySong(4, true);
+        SkullptorScript.theSkullptor.PlaySong(SkullptorScript.SONG_PEACOCKLORDS, true);
     }
 
     /// <summary>
@@ -156,14 +156,14 @@ public class ArenaLevelSelectScript : MonoBehaviour
         {
             if ((elementsReady) && (!selectionMade))
             {
-                vertInput += ReInput.players.GetPlayer(w).GetAxis(2);
-                horzInput += ReInput.players.GetPlayer(w).GetAxis(1);
-                if ((ReInput.players.GetPlayer(w).GetButtonDown(0)) || (ReInput.players.GetPlayer(w).GetButtonDown(18)))
+                vertInput += ReInput.players.GetPlayer(w).GetAxis(SkullptorScript.ACTION_MENU_VERT);
+                horzInput += ReInput.players.GetPlayer(w).GetAxis(SkullptorScript.ACTION_MENU_HORZ);
+                if ((ReInput.players.GetPlayer(w).GetButtonDown(SkullptorScript.ACTION_MENU_CONFIRM)) || (ReInput.players.GetPlayer(w).GetButtonDown(SkullptorScript.ACTION_MENU_START)))
                 {
                     confirmPressed = true;
                     break;
                 }
-                else if (ReInput.players.GetPlayer(w).GetButtonDown(3))
+                else if (ReInput.players.GetPlayer(w).GetButtonDown(SkullptorScript.ACTION_MENU_BACK))
                 {
                     backPressed = true;
                     break;

@@ -66,7 +66,7 @@ public class ChallengeConfigScript : MonoBehaviour
     void Start ()
     {
         StartCoroutine(InitDelay());
-        SkullptorScript.theSkullptor.PlaySong(4, true);
+        SkullptorScript.theSkullptor.PlaySong(SkullptorScript.SONG_PEACOCKLORDS, true);
         SkullptorScript.theSkullptor.ResetTimeSettings();
         CallElements();
     }
@@ -145,14 +145,14 @@ public class ChallengeConfigScript : MonoBehaviour
         {
             if ((!selectionMade) && (elementsReady))
             {
-                vertInput += ReInput.players.GetPlayer(w).GetAxis(2);
-                horzInput += ReInput.players.GetPlayer(w).GetAxis(1);
-                if ((ReInput.players.GetPlayer(w).GetButtonDown(0)) || (ReInput.players.GetPlayer(w).GetButtonDown(18)))
+                vertInput += ReInput.players.GetPlayer(w).GetAxis(SkullptorScript.ACTION_MENU_VERT);
+                horzInput += ReInput.players.GetPlayer(w).GetAxis(SkullptorScript.ACTION_MENU_HORZ);
+                if ((ReInput.players.GetPlayer(w).GetButtonDown(SkullptorScript.ACTION_MENU_CONFIRM)) || (ReInput.players.GetPlayer(w).GetButtonDown(SkullptorScript.ACTION_MENU_START)))
                 {
                     confirmPressed = true;
                     break;
                 }
-                else if (ReInput.players.GetPlayer(w).GetButtonDown(3))
+                else if (ReInput.players.GetPlayer(w).GetButtonDown(SkullptorScript.ACTION_MENU_BACK))
                 {
                     // Records which controller pressed back, before leaving the screen.
                     SkullptorScript.theSkullptor.selectingPlayer = w;

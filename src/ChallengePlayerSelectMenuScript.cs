@@ -18,7 +18,7 @@ public class ChallengePlayerSelectMenuScript : MonoBehaviour
 
     void Start()
     {
-        SkullptorScript.theSkullptor.PlaySong(4, true);
+        SkullptorScript.theSkullptor.PlaySong(SkullptorScript.SONG_PEACOCKLORDS, true);
     }
 
     void CheckAdvanceable()

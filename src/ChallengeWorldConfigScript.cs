@@ -113,7 +113,7 @@ public class ChallengeWorldConfigScript : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		SkullptorScript.theSkullptor.PlaySong (4, true);
+		SkullptorScript.theSkullptor.PlaySong (SkullptorScript.SONG_PEACOCKLORDS, true);
 	}
 	
 	// Update is called once per frame
@@ -127,12 +127,12 @@ public class ChallengeWorldConfigScript : MonoBehaviour {
 		for (int i = 0; i < 4; i++) {
 			if (elementsReady) {
 				if (!selectionMade) {
-					vMove = vMove + Rewired.ReInput.players.GetPlayer (i).GetAxis (2);
-					hMove = hMove + Rewired.ReInput.players.GetPlayer (i).GetAxis (1);
-					if (Rewired.ReInput.players.GetPlayer (i).GetButtonDown (0) || Rewired.ReInput.players.GetPlayer (i).GetButtonDown (18)) {
+					vMove = vMove + Rewired.ReInput.players.GetPlayer (i).GetAxis (SkullptorScript.ACTION_MENU_VERT);
+					hMove = hMove + Rewired.ReInput.players.GetPlayer (i).GetAxis (SkullptorScript.ACTION_MENU_HORZ);
+					if (Rewired.ReInput.players.GetPlayer (i).GetButtonDown (SkullptorScript.ACTION_MENU_CONFIRM) || Rewired.ReInput.players.GetPlayer (i).GetButtonDown (SkullptorScript.ACTION_MENU_START)) {
 						selectionPressed = true;
 						break;
-					} else if (Rewired.ReInput.players.GetPlayer (i).GetButtonDown (3)) {
+					} else if (Rewired.ReInput.players.GetPlayer (i).GetButtonDown (SkullptorScript.ACTION_MENU_BACK)) {
 						backoutMade = true;
 						break;
 					}

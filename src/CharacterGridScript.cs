@@ -68,26 +68,26 @@ public class CharacterGridScript : MonoBehaviour {
 	IEnumerator SelectionSpeedShifter () {
 		int inputNum = playerNum + 1;
 		currentCooler = defaultCooler;
-		while (Mathf.Abs (ReInput.players.AllPlayers [inputNum].GetAxis (1)) < 0.2f) {
+		while (Mathf.Abs (ReInput.players.AllPlayers [inputNum].GetAxis (SkullptorScript.ACTION_MENU_HORZ)) < 0.2f) {
 			//wait for axis input
 			yield return null;
 		}
 		float timer = 0f;
 		//timer to hold to zoom to 2
-		while (Mathf.Abs (ReInput.players.AllPlayers [inputNum].GetAxis (1)) > 0.2f && timer < 1f) {
+		while (Mathf.Abs (ReInput.players.AllPlayers [inputNum].GetAxis (SkullptorScript.ACTION_MENU_HORZ)) > 0.2f && timer < 1f) {
 			timer += Time.deltaTime;
 			yield return null;
 		}
 		currentCooler = midCooler;
 		timer = 0f;
 		//timer to hold to zoom to 3
-		while (Mathf.Abs (ReInput.players.AllPlayers [inputNum].GetAxis (1)) > 0.2f && timer < 1f) {
+		while (Mathf.Abs (ReInput.players.AllPlayers [inputNum].GetAxis (SkullptorScript.ACTION_MENU_HORZ)) > 0.2f && timer < 1f) {
 			timer += Time.deltaTime;
 			yield return null;
 		}
 		currentCooler = fastCooler;
 		//wait for disconnect while max cooler
-		while (Mathf.Abs (ReInput.players.AllPlayers [inputNum].GetAxis (1)) > 0.2f) {
+		while (Mathf.Abs (ReInput.players.AllPlayers [inputNum].GetAxis (SkullptorScript.ACTION_MENU_HORZ)) > 0.2f) {
 			yield return null;
 		}
 		// Restarts itself so the next hold starts again from the slow delay.
@@ -100,19 +100,19 @@ public class CharacterGridScript : MonoBehaviour {
 		if (!pCooling && !GetComponent<UISliderScript> ().sliding) {
 			if (SkullptorScript.theSkullptor.pActive [playerNum]) {
 				if (!menuManager.playerChosen [playerNum]) {
-					if (ReInput.players.AllPlayers [inputNum].GetAxis (1) > 0.2f) {
+					if (ReInput.players.AllPlayers [inputNum].GetAxis (SkullptorScript.ACTION_MENU_HORZ) > 0.2f) {
 						SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot (SkullptorScript.theSkullptor.sfxMenuMove);
 						ChangeSelection (1);
-					} else if (ReInput.players.AllPlayers [inputNum].GetAxis (1) < -0.2f) {
+					} else if (ReInput.players.AllPlayers [inputNum].GetAxis (SkullptorScript.ACTION_MENU_HORZ) < -0.2f) {
 						SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot (SkullptorScript.theSkullptor.sfxMenuMove);
 						ChangeSelection (-1);
 					} else {
-						ReInput.players.AllPlayers [inputNum].GetButtonDown (4);
+						ReInput.players.AllPlayers [inputNum].GetButtonDown (SkullptorScript.ACTION_MENU_TOGGLE);
 					}
 				}
 				// Button 0 on the player's own input, or button 18 on the Rewired player with
 				// index playerNum, confirms the choice.
-				if (ReInput.players.AllPlayers [inputNum].GetButtonDown (0) || ReInput.players.GetPlayer (playerNum).GetButtonDown (18)) {
+				if (ReInput.players.AllPlayers [inputNum].GetButtonDown (SkullptorScript.ACTION_MENU_CONFIRM) || ReInput.players.GetPlayer (playerNum).GetButtonDown (SkullptorScript.ACTION_MENU_START)) {
 					if (!menuManager.playerChosen [playerNum]) {
 						ChooseCharacter ();
 					} else {
@@ -127,7 +127,7 @@ public class CharacterGridScript : MonoBehaviour {
 							}
 						}
 					}
-				} else if (ReInput.players.AllPlayers [inputNum].GetButtonDown (3)) {
+				} else if (ReInput.players.AllPlayers [inputNum].GetButtonDown (SkullptorScript.ACTION_MENU_BACK)) {
 					if (menuManager.playerChosen [playerNum]) {
 						UnChooseCharacter ();
 					} else {
@@ -136,7 +136,7 @@ public class CharacterGridScript : MonoBehaviour {
 					}
 				}
 			} else {
-				if (ReInput.players.AllPlayers [inputNum].GetButtonDown (0) || ReInput.players.GetPlayer (playerNum).GetButtonDown (18)) {
+				if (ReInput.players.AllPlayers [inputNum].GetButtonDown (SkullptorScript.ACTION_MENU_CONFIRM) || ReInput.players.GetPlayer (playerNum).GetButtonDown (SkullptorScript.ACTION_MENU_START)) {
 					//activating player
 					ActivatePlayer ();
 				}

@@ -74,7 +74,7 @@ public class CreditsManagerScript : MonoBehaviour {
 			for (int i = 0; i < 4; i++) {
 				// Reads the button as held rather than just pressed. escaped ensures NewScene is
 				// requested only once.
-				if (Rewired.ReInput.players.GetPlayer (i).GetButton (18)) {
+				if (Rewired.ReInput.players.GetPlayer (i).GetButton (SkullptorScript.ACTION_MENU_START)) {
 					escaped = true;
 					break;
 				}

@@ -45,12 +45,12 @@ public class DebugspeedControlScript : MonoBehaviour
             // menu.
             for(int i = 0; i < 4; i++)
             {
-                worldInput += ReInput.players.GetPlayer(i).GetAxis(2);
-                levelInput += ReInput.players.GetPlayer(i).GetAxis(1);
+                worldInput += ReInput.players.GetPlayer(i).GetAxis(SkullptorScript.ACTION_MENU_VERT);
+                levelInput += ReInput.players.GetPlayer(i).GetAxis(SkullptorScript.ACTION_MENU_HORZ);
 
                 // A confirm press ends the loop early, so later players' axes are not added that
                 // frame.
-                if(ReInput.players.GetPlayer(i).GetButtonDown(0) || ReInput.players.GetPlayer(i).GetButtonDown(18))
+                if(ReInput.players.GetPlayer(i).GetButtonDown(SkullptorScript.ACTION_MENU_CONFIRM) || ReInput.players.GetPlayer(i).GetButtonDown(SkullptorScript.ACTION_MENU_START))
                 {
                     confirmPressed = true;
                     break;
