@@ -287,7 +287,7 @@ public class ArenaLevelSelectScript : MonoBehaviour
             SkullptorScript.theSkullptor.PlaySound(SkullptorScript.theSkullptor.sfxMenuSelect);
             yield return new WaitForSeconds(0.1F);
             StartCoroutine(DismissElements());
-            SkullptorScript.theSkullptor.matchType = 5;
+            SkullptorScript.theSkullptor.matchType = SkullptorScript.MATCHTYPE_ARENA;
             SkullptorScript.theSkullptor.matchCap = 0;
             // The raw panel index 0-7 is stored as the challenge level, separate from the scene
             // number below.

@@ -110,7 +110,7 @@ public class BeetBotScript : MonoBehaviour
 
         // The player input component is kept only for match type 2, the only type in which
         // OverrideCheck can hand control back to a human.
-        if (SkullptorScript.theSkullptor.matchType != 2) {
+        if (SkullptorScript.theSkullptor.matchType != SkullptorScript.MATCHTYPE_PARTY) {
             Destroy(GetComponent<PlayerInputScript>());
         }
         GameObject theSensor;
@@ -181,7 +181,7 @@ public class BeetBotScript : MonoBehaviour
     {
         // Player numbers start at 1, while Rewired player ids start at 0. Any button press hands
         // control back to the human.
-        if (ReInput.players.GetPlayer(myBeetScript.playerNumber - 1).GetAnyButtonDown() && SkullptorScript.theSkullptor.matchType == 2) {
+        if (ReInput.players.GetPlayer(myBeetScript.playerNumber - 1).GetAnyButtonDown() && SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_PARTY) {
             myBeetScript.SwitchFromBot();
         }
     }

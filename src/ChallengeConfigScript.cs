@@ -405,7 +405,7 @@ public class ChallengeConfigScript : MonoBehaviour
     void ArenaConfig()
     {
         SkullptorScript.theSkullptor.timerActive = true;
-        SkullptorScript.theSkullptor.matchType = 5;
+        SkullptorScript.theSkullptor.matchType = SkullptorScript.MATCHTYPE_ARENA;
         SkullptorScript.theSkullptor.multiplayerWinner = 0;
         if (hardcoreSelect)
         {
@@ -421,7 +421,7 @@ public class ChallengeConfigScript : MonoBehaviour
     void FrenzyConfig()
     {
         SkullptorScript.theSkullptor.timerActive = true;
-        SkullptorScript.theSkullptor.matchType = 6;
+        SkullptorScript.theSkullptor.matchType = SkullptorScript.MATCHTYPE_FRENZY;
         SkullptorScript.theSkullptor.NewScene(33);//go to world select
     }
 

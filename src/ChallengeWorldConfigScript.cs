@@ -45,7 +45,7 @@ public class ChallengeWorldConfigScript : MonoBehaviour {
 
 		// The score tab is only used in ultra mode or match type 6. Otherwise it is never slid in
 		// or refreshed.
-		if (SkullptorScript.theSkullptor.ultraMode || SkullptorScript.theSkullptor.matchType == 6) {
+		if (SkullptorScript.theSkullptor.ultraMode || SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_FRENZY) {
 			scoreTab.GetComponent<UISliderScript> ().CallSlideIn (drifterPos [1], false);
 			// Polls every 0.01 s, but only rebuilds the readout when the selected world changes.
 			// lastWorld starts at -1 so the first poll always fills it.
@@ -74,7 +74,7 @@ public class ChallengeWorldConfigScript : MonoBehaviour {
 		// Any match type other than 5 shows the kill readout.
 		if (worldGrid.selectedWorld != lastWorld) {
 			lastWorld = worldGrid.selectedWorld;
-			if (SkullptorScript.theSkullptor.matchType == 5) {
+			if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_ARENA) {
 				UltraArenaReadout ();
 			} else {
 				EnduranceReadout ();
@@ -186,7 +186,7 @@ public class ChallengeWorldConfigScript : MonoBehaviour {
 	}
 
 	private void UpdateScoreTabPosition() {
-		if (SkullptorScript.theSkullptor.ultraMode || SkullptorScript.theSkullptor.matchType == 6) {
+		if (SkullptorScript.theSkullptor.ultraMode || SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_FRENZY) {
 			// Once proceeding, the tab is sliding out and is left where it is.
 			if (!proceeding) {
 				scoreTab.GetComponent<UISliderScript> ().CallReposition (drifterPos [worldGrid.selectedWorld]);;
@@ -232,13 +232,13 @@ public class ChallengeWorldConfigScript : MonoBehaviour {
 				// otherwise.
 				SkullptorScript.theSkullptor.countUp = true;
 				SkullptorScript.theSkullptor.currWorld = worldGrid.selectedWorld;
-				if (SkullptorScript.theSkullptor.matchType == 5) {
+				if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_ARENA) {
 					if (SkullptorScript.theSkullptor.ultraMode) {
 						BeginUltraArena ();
 					} else {
 						ArenaLevelSelect ();
 					}
-				} else if (SkullptorScript.theSkullptor.matchType == 6) {
+				} else if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_FRENZY) {
 					SkullptorScript.theSkullptor.countUp = false;
 					if (SkullptorScript.theSkullptor.ultraMode) {
 						SkullptorScript.theSkullptor.timeLimit = 120.0f;

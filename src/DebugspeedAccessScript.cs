@@ -18,7 +18,7 @@ public class DebugspeedAccessScript : MonoBehaviour
     {
         // Outside match types 5 and 7, right bracket skips to the next multiplayer level. In those
         // two types it declares the match winner instead.
-        if(SkullptorScript.theSkullptor.matchType != 5 && SkullptorScript.theSkullptor.matchType != 7)
+        if(SkullptorScript.theSkullptor.matchType != SkullptorScript.MATCHTYPE_ARENA && SkullptorScript.theSkullptor.matchType != SkullptorScript.MATCHTYPE_ADVENTURE)
         {
             if(Input.GetKeyDown(KeyCode.RightBracket))
             {
@@ -26,7 +26,7 @@ public class DebugspeedAccessScript : MonoBehaviour
                 GetComponent<SkullptorScript>().NewScene(GetComponent<SkullptorScript>().nextMPScene);
             }
         }
-        else if(SkullptorScript.theSkullptor.matchType != 6)
+        else if(SkullptorScript.theSkullptor.matchType != SkullptorScript.MATCHTYPE_FRENZY)
         {
             if(Input.GetKeyDown(KeyCode.RightBracket))
             {

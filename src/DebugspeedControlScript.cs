@@ -587,7 +587,7 @@ public class DebugspeedControlScript : MonoBehaviour
             }
         }
         // The match type is set before the scene load so the new scene starts in this mode.
-        SkullptorScript.theSkullptor.matchType = 4;
+        SkullptorScript.theSkullptor.matchType = SkullptorScript.MATCHTYPE_KILLCOUNT;
         SkullptorScript.theSkullptor.NewScene(targetScene);
     }
 }
