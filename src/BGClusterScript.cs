@@ -20,7 +20,7 @@ public class BGClusterScript : MonoBehaviour
     public void Scatter()
     {
         // In world 6, clusters never scatter.
-        if (SkullptorScript.theSkullptor.currWorld != 6)
+        if (SkullptorScript.theSkullptor.currWorld != SkullptorScript.WORLD_FACTORY)
         {
             Instantiate(scatteredSelf, transform.position, Quaternion.identity);
             Destroy(this.gameObject);

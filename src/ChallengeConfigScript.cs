@@ -336,7 +336,7 @@ public class ChallengeConfigScript : MonoBehaviour
             if (backOut)
             {
                 SkullptorScript.theSkullptor.ResetActivePlayers();
-                SkullptorScript.theSkullptor.NewScene(13);
+                SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_CONFIG_CHALLENGE_1);
             }
             else
             {
@@ -415,14 +415,14 @@ public class ChallengeConfigScript : MonoBehaviour
         {
             SkullptorScript.theSkullptor.timerMultiLevel = false;
         }
-        SkullptorScript.theSkullptor.NewScene(33);//go to world select
+        SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_CONFIG_CHALLENGE_3);//go to world select
     }
 
     void FrenzyConfig()
     {
         SkullptorScript.theSkullptor.timerActive = true;
         SkullptorScript.theSkullptor.matchType = SkullptorScript.MATCHTYPE_FRENZY;
-        SkullptorScript.theSkullptor.NewScene(33);//go to world select
+        SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_CONFIG_CHALLENGE_3);//go to world select
     }
 
     

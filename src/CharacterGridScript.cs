@@ -120,7 +120,7 @@ public class CharacterGridScript : MonoBehaviour {
 						// reports readyToGo. Build index 7 starts versus, every other scene starts
 						// challenge.
 						if (menuManager.readyToGo) {
-							if (SceneManager.GetActiveScene ().buildIndex == 7) {
+							if (SceneManager.GetActiveScene ().buildIndex == SkullptorScript.SCENE_CONFIG_MULTIPLAYER_1) {
 								menuManager.VersusProceed ();
 							} else {
 								menuManager.ChallengeProceed ();

@@ -110,7 +110,7 @@ public class CharacterSelectMenuManagerScript : MonoBehaviour {
 			DismissSliders ();
 			yield return new WaitForSeconds (0.5f);
 			SkullptorScript.theSkullptor.ResetActivePlayers ();
-			SkullptorScript.theSkullptor.NewScene (2);
+			SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_MAIN);
 		}
 	}
 
@@ -126,7 +126,7 @@ public class CharacterSelectMenuManagerScript : MonoBehaviour {
 			DismissConfirmSliders ();
 			yield return new WaitForSeconds (0.5f);
 			ActivateHumanism ();
-			SkullptorScript.theSkullptor.NewScene (35);
+			SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_CONFIG_MULTIPLAYER_2);
 		}
 	}
 	public void ChallengeProceed() {
@@ -144,7 +144,7 @@ public class CharacterSelectMenuManagerScript : MonoBehaviour {
 			ActivateHumanism ();
 			SkullptorScript.theSkullptor.SetChallengeTeam ();
 			yield return new WaitForSeconds (0.5f);
-			SkullptorScript.theSkullptor.NewScene (105);
+			SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_CONFIG_CHALLENGE_2);
 		}
 	}
 

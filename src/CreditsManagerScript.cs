@@ -65,7 +65,7 @@ public class CreditsManagerScript : MonoBehaviour {
 		yield return new WaitForSeconds (waitTime);
 		Tools ();
 		yield return new WaitForSeconds (waitTime * 3.0f);
-		SkullptorScript.theSkullptor.NewScene (2);
+		SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_MAIN);
 	}
 	
 	// Update is called once per frame
@@ -80,7 +80,7 @@ public class CreditsManagerScript : MonoBehaviour {
 				}
 			}
 			if (escaped) {
-				SkullptorScript.theSkullptor.NewScene (2);
+				SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_MAIN);
 			}
 		}
 	}

@@ -36,7 +36,7 @@ public class DebugspeedAccessScript : MonoBehaviour
         if(Input.GetKeyDown(KeyCode.PageUp))
         {
             // PageUp jumps straight to scene 30, the same scene the typed key sequence opens.
-            GetComponent<SkullptorScript>().NewScene(30);
+            GetComponent<SkullptorScript>().NewScene(SkullptorScript.SCENE_DEBUGSPEED);
         }
     }
     /// <summary>
@@ -96,7 +96,7 @@ public class DebugspeedAccessScript : MonoBehaviour
         {
             yield return null;
         }
-        GetComponent<SkullptorScript>().NewScene(30);
+        GetComponent<SkullptorScript>().NewScene(SkullptorScript.SCENE_DEBUGSPEED);
         // Starts the sequence again so it can be typed more than once.
         StartCoroutine(KeyInput());
     }
