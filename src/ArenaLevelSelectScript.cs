@@ -296,314 +296,314 @@ public class ArenaLevelSelectScript : MonoBehaviour
             int level = 0;
             if (selectedButton == 0)
             {
-                if (SkullptorScript.theSkullptor.currWorld == 1)
+                if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_JUNGLE)
                 {
-                    level = 3;
+                    level = SkullptorScript.SCENE_ARENA_JUNGLE_1;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 2)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_DEEPFOREST)
                 {
-                    level = 117;
+                    level = SkullptorScript.SCENE_ARENA_DEEPWOOD_1;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 3)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_URBAN)
                 {
-                    level = 173;
+                    level = SkullptorScript.SCENE_ARENA_URBAN_1;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 4)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_GHOSTLANDS)
                 {
-                    level = 141;
+                    level = SkullptorScript.SCENE_ARENA_GHOSTLANDS_1;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 5)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_DESERT)
                 {
-                    level = 125;
+                    level = SkullptorScript.SCENE_ARENA_DESERT_1;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 9)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_SLATE)
                 {
-                    level = 165;
+                    level = SkullptorScript.SCENE_ARENA_SLATE_1;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 8)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_SKY)
                 {
-                    level = 157;
+                    level = SkullptorScript.SCENE_ARENA_SKY_1;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 7)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_MAW)
                 {
-                    level = 149;
+                    level = SkullptorScript.SCENE_ARENA_MAW_1;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 6)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_FACTORY)
                 {
-                    level = 133;
+                    level = SkullptorScript.SCENE_ARENA_FACTORY_1;
                 }
             }
             else if (selectedButton == 1)
             {
-                if (SkullptorScript.theSkullptor.currWorld == 1)
+                if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_JUNGLE)
                 {
-                    level = 16;
+                    level = SkullptorScript.SCENE_ARENA_JUNGLE_2;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 2)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_DEEPFOREST)
                 {
-                    level = 118;
+                    level = SkullptorScript.SCENE_ARENA_DEEPWOOD_2;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 3)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_URBAN)
                 {
-                    level = 174;
+                    level = SkullptorScript.SCENE_ARENA_URBAN_2;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 4)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_GHOSTLANDS)
                 {
-                    level = 142;
+                    level = SkullptorScript.SCENE_ARENA_GHOSTLANDS_2;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 5)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_DESERT)
                 {
-                    level = 126;
+                    level = SkullptorScript.SCENE_ARENA_DESERT_2;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 9)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_SLATE)
                 {
-                    level = 166;
+                    level = SkullptorScript.SCENE_ARENA_SLATE_2;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 8)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_SKY)
                 {
-                    level = 158;
+                    level = SkullptorScript.SCENE_ARENA_SKY_2;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 7)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_MAW)
                 {
-                    level = 150;
+                    level = SkullptorScript.SCENE_ARENA_MAW_2;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 6)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_FACTORY)
                 {
-                    level = 134;
+                    level = SkullptorScript.SCENE_ARENA_FACTORY_2;
                 }
             }
             else if (selectedButton == 2)
             {
-                if (SkullptorScript.theSkullptor.currWorld == 1)
+                if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_JUNGLE)
                 {
-                    level = 17;
+                    level = SkullptorScript.SCENE_ARENA_JUNGLE_3;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 2)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_DEEPFOREST)
                 {
-                    level = 119;
+                    level = SkullptorScript.SCENE_ARENA_DEEPWOOD_3;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 3)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_URBAN)
                 {
-                    level = 175;
+                    level = SkullptorScript.SCENE_ARENA_URBAN_3;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 4)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_GHOSTLANDS)
                 {
-                    level = 143;
+                    level = SkullptorScript.SCENE_ARENA_GHOSTLANDS_3;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 5)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_DESERT)
                 {
-                    level = 127;
+                    level = SkullptorScript.SCENE_ARENA_DESERT_3;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 9)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_SLATE)
                 {
-                    level = 167;
+                    level = SkullptorScript.SCENE_ARENA_SLATE_3;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 8)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_SKY)
                 {
-                    level = 159;
+                    level = SkullptorScript.SCENE_ARENA_SKY_3;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 7)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_MAW)
                 {
-                    level = 151;
+                    level = SkullptorScript.SCENE_ARENA_MAW_3;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 6)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_FACTORY)
                 {
-                    level = 135;
+                    level = SkullptorScript.SCENE_ARENA_FACTORY_3;
                 }
             }
             else if (selectedButton == 3)
             {
-                if (SkullptorScript.theSkullptor.currWorld == 1)
+                if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_JUNGLE)
                 {
-                    level = 18;
+                    level = SkullptorScript.SCENE_ARENA_JUNGLE_4;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 2)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_DEEPFOREST)
                 {
-                    level = 120;
+                    level = SkullptorScript.SCENE_ARENA_DEEPWOOD_4;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 3)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_URBAN)
                 {
-                    level = 176;
+                    level = SkullptorScript.SCENE_ARENA_URBAN_4;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 4)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_GHOSTLANDS)
                 {
-                    level = 144;
+                    level = SkullptorScript.SCENE_ARENA_GHOSTLANDS_4;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 5)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_DESERT)
                 {
-                    level = 128;
+                    level = SkullptorScript.SCENE_ARENA_DESERT_4;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 9)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_SLATE)
                 {
-                    level = 168;
+                    level = SkullptorScript.SCENE_ARENA_SLATE_4;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 8)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_SKY)
                 {
-                    level = 160;
+                    level = SkullptorScript.SCENE_ARENA_SKY_4;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 7)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_MAW)
                 {
-                    level = 152;
+                    level = SkullptorScript.SCENE_ARENA_MAW_4;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 6)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_FACTORY)
                 {
-                    level = 136;
+                    level = SkullptorScript.SCENE_ARENA_FACTORY_4;
                 }
             }
             else if (selectedButton == 4)
             {
-                if (SkullptorScript.theSkullptor.currWorld == 1)
+                if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_JUNGLE)
                 {
-                    level = 19;
+                    level = SkullptorScript.SCENE_ARENA_JUNGLE_5;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 2)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_DEEPFOREST)
                 {
-                    level = 121;
+                    level = SkullptorScript.SCENE_ARENA_DEEPWOOD_5;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 3)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_URBAN)
                 {
-                    level = 177;
+                    level = SkullptorScript.SCENE_ARENA_URBAN_5;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 4)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_GHOSTLANDS)
                 {
-                    level = 145;
+                    level = SkullptorScript.SCENE_ARENA_GHOSTLANDS_5;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 5)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_DESERT)
                 {
-                    level = 129;
+                    level = SkullptorScript.SCENE_ARENA_DESERT_5;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 9)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_SLATE)
                 {
-                    level = 169;
+                    level = SkullptorScript.SCENE_ARENA_SLATE_5;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 8)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_SKY)
                 {
-                    level = 161;
+                    level = SkullptorScript.SCENE_ARENA_SKY_5;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 7)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_MAW)
                 {
-                    level = 153;
+                    level = SkullptorScript.SCENE_ARENA_MAW_5;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 6)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_FACTORY)
                 {
-                    level = 137;
+                    level = SkullptorScript.SCENE_ARENA_FACTORY_5;
                 }
             }
             else if (selectedButton == 5)
             {
-                if (SkullptorScript.theSkullptor.currWorld == 1)
+                if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_JUNGLE)
                 {
-                    level = 20;
+                    level = SkullptorScript.SCENE_ARENA_JUNGLE_6;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 2)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_DEEPFOREST)
                 {
-                    level = 122;
+                    level = SkullptorScript.SCENE_ARENA_DEEPWOOD_6;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 3)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_URBAN)
                 {
-                    level = 178;
+                    level = SkullptorScript.SCENE_ARENA_URBAN_6;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 4)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_GHOSTLANDS)
                 {
-                    level = 146;
+                    level = SkullptorScript.SCENE_ARENA_GHOSTLANDS_6;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 5)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_DESERT)
                 {
-                    level = 130;
+                    level = SkullptorScript.SCENE_ARENA_DESERT_6;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 9)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_SLATE)
                 {
-                    level = 170;
+                    level = SkullptorScript.SCENE_ARENA_SLATE_6;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 8)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_SKY)
                 {
-                    level = 162;
+                    level = SkullptorScript.SCENE_ARENA_SKY_6;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 7)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_MAW)
                 {
-                    level = 154;
+                    level = SkullptorScript.SCENE_ARENA_MAW_6;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 6)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_FACTORY)
                 {
-                    level = 138;
+                    level = SkullptorScript.SCENE_ARENA_FACTORY_6;
                 }
             }
             else if (selectedButton == 6)
             {
-                if (SkullptorScript.theSkullptor.currWorld == 1)
+                if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_JUNGLE)
                 {
-                    level = 114;
+                    level = SkullptorScript.SCENE_ARENA_JUNGLE_7;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 2)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_DEEPFOREST)
                 {
-                    level = 123;
+                    level = SkullptorScript.SCENE_ARENA_DEEPWOOD_7;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 3)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_URBAN)
                 {
-                    level = 179;
+                    level = SkullptorScript.SCENE_ARENA_URBAN_7;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 4)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_GHOSTLANDS)
                 {
-                    level = 147;
+                    level = SkullptorScript.SCENE_ARENA_GHOSTLANDS_7;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 5)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_DESERT)
                 {
-                    level = 131;
+                    level = SkullptorScript.SCENE_ARENA_DESERT_7;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 9)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_SLATE)
                 {
-                    level = 171;
+                    level = SkullptorScript.SCENE_ARENA_SLATE_7;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 8)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_SKY)
                 {
-                    level = 163;
+                    level = SkullptorScript.SCENE_ARENA_SKY_7;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 7)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_MAW)
                 {
-                    level = 155;
+                    level = SkullptorScript.SCENE_ARENA_MAW_7;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 6)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_FACTORY)
                 {
-                    level = 139;
+                    level = SkullptorScript.SCENE_ARENA_FACTORY_7;
                 }
             }
             else if (selectedButton == 7)
             {
-                if (SkullptorScript.theSkullptor.currWorld == 1)
+                if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_JUNGLE)
                 {
-                    level = 115;
+                    level = SkullptorScript.SCENE_ARENA_JUNGLE_8;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 2)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_DEEPFOREST)
                 {
-                    level = 124;
+                    level = SkullptorScript.SCENE_ARENA_DEEPWOOD_8;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 3)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_URBAN)
                 {
-                    level = 180;
+                    level = SkullptorScript.SCENE_ARENA_URBAN_8;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 4)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_GHOSTLANDS)
                 {
-                    level = 148;
+                    level = SkullptorScript.SCENE_ARENA_GHOSTLANDS_8;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 5)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_DESERT)
                 {
-                    level = 132;
+                    level = SkullptorScript.SCENE_ARENA_DESERT_8;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 9)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_SLATE)
                 {
-                    level = 172;
+                    level = SkullptorScript.SCENE_ARENA_SLATE_8;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 8)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_SKY)
                 {
-                    level = 164;
+                    level = SkullptorScript.SCENE_ARENA_SKY_8;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 7)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_MAW)
                 {
-                    level = 156;
+                    level = SkullptorScript.SCENE_ARENA_MAW_8;
                 }
-                else if (SkullptorScript.theSkullptor.currWorld == 6)
+                else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_FACTORY)
                 {
-                    level = 140;
+                    level = SkullptorScript.SCENE_ARENA_FACTORY_8;
                 }
             }
             // Gives the dismiss animation time to play before the scene changes.
@@ -620,7 +620,7 @@ public class ArenaLevelSelectScript : MonoBehaviour
         SkullptorScript.theSkullptor.PlaySound(SkullptorScript.theSkullptor.sfxMenuBack);
         yield return new WaitForSeconds(0.5F);
         // Scene 33 is the world select, the same target ChallengeConfigScript uses.
-        SkullptorScript.theSkullptor.NewScene(33);
+        SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_CONFIG_CHALLENGE_3);
     }
 
     IEnumerator SeleCooler()

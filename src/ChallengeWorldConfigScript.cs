@@ -208,7 +208,7 @@ public class ChallengeWorldConfigScript : MonoBehaviour {
 		}
 		worldGrid.KillSliders ();
 		SkullptorScript.theSkullptor.SaveData ();
-		SkullptorScript.theSkullptor.NewScene (105);
+		SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_CONFIG_CHALLENGE_2);
 	}
 
 	IEnumerator InitDelay() {
@@ -247,24 +247,24 @@ public class ChallengeWorldConfigScript : MonoBehaviour {
 					}
 					worldGrid.KillSliders ();
 					// A world outside 1-9 loads no scene here.
-					if (SkullptorScript.theSkullptor.currWorld == 1) {
-						SkullptorScript.theSkullptor.NewScene (116);
-					} else if (SkullptorScript.theSkullptor.currWorld == 2) {
-						SkullptorScript.theSkullptor.NewScene (181);
-					} else if (SkullptorScript.theSkullptor.currWorld == 3) {
-						SkullptorScript.theSkullptor.NewScene (188);
-					} else if (SkullptorScript.theSkullptor.currWorld == 4) {
-						SkullptorScript.theSkullptor.NewScene (184);
-					} else if (SkullptorScript.theSkullptor.currWorld == 5) {
-						SkullptorScript.theSkullptor.NewScene (182);
-					} else if (SkullptorScript.theSkullptor.currWorld == 9) {
-						SkullptorScript.theSkullptor.NewScene (187);
-					} else if (SkullptorScript.theSkullptor.currWorld == 8) {
-						SkullptorScript.theSkullptor.NewScene (186);
-					} else if (SkullptorScript.theSkullptor.currWorld == 7) {
-						SkullptorScript.theSkullptor.NewScene (185);
-					} else if (SkullptorScript.theSkullptor.currWorld == 6) {
-						SkullptorScript.theSkullptor.NewScene (183);
+					if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_JUNGLE) {
+						SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ENDURANCE_JUNGLE);
+					} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_DEEPFOREST) {
+						SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ENDURANCE_DEEPWOOD);
+					} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_URBAN) {
+						SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ENDURANCE_URBAN);
+					} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_GHOSTLANDS) {
+						SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ENDURANCE_GHOSTLANDS);
+					} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_DESERT) {
+						SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ENDURANCE_DESERT);
+					} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_SLATE) {
+						SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ENDURANCE_SLATE);
+					} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_SKY) {
+						SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ENDURANCE_SKY);
+					} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_MAW) {
+						SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ENDURANCE_MAW);
+					} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_FACTORY) {
+						SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ENDURANCE_FACTORY);
 					}
 				}
 			} else {
@@ -277,7 +277,7 @@ public class ChallengeWorldConfigScript : MonoBehaviour {
 	private void ArenaLevelSelect() {
 		if (SkullptorScript.theSkullptor.worldUnlocks [SkullptorScript.theSkullptor.currWorld] || debugPressed) {
 			SkullptorScript.theSkullptor.CallBPrompt ();
-			SkullptorScript.theSkullptor.NewScene (106);
+			SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ARENA_LEVEL_SELECT);
 		} else {
 			SkullptorScript.theSkullptor.PlaySound (SkullptorScript.theSkullptor.sfxCantDash);
 		}
@@ -285,25 +285,25 @@ public class ChallengeWorldConfigScript : MonoBehaviour {
 
 	private void BeginUltraArena() {
 		// Worlds 1-5 start without an unlock check. Worlds 6-9 need an unlock or debugPressed.
-		if (SkullptorScript.theSkullptor.currWorld == 1) {
-			SkullptorScript.theSkullptor.NewScene (3);
-		} else if (SkullptorScript.theSkullptor.currWorld == 2) {
-			SkullptorScript.theSkullptor.NewScene (117);
-		} else if (SkullptorScript.theSkullptor.currWorld == 3) {
-			SkullptorScript.theSkullptor.NewScene (173);
-		} else if (SkullptorScript.theSkullptor.currWorld == 4) {
-			SkullptorScript.theSkullptor.NewScene (141);
-		} else if (SkullptorScript.theSkullptor.currWorld == 5) {
-			SkullptorScript.theSkullptor.NewScene (125);
+		if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_JUNGLE) {
+			SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ARENA_JUNGLE_1);
+		} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_DEEPFOREST) {
+			SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ARENA_DEEPWOOD_1);
+		} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_URBAN) {
+			SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ARENA_URBAN_1);
+		} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_GHOSTLANDS) {
+			SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ARENA_GHOSTLANDS_1);
+		} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_DESERT) {
+			SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ARENA_DESERT_1);
 		} else if (SkullptorScript.theSkullptor.worldUnlocks[SkullptorScript.theSkullptor.currWorld] || debugPressed) {
-			if (SkullptorScript.theSkullptor.currWorld == 9) {
-				SkullptorScript.theSkullptor.NewScene (165);
-			} else if (SkullptorScript.theSkullptor.currWorld == 8) {
-				SkullptorScript.theSkullptor.NewScene (157);
-			} else if (SkullptorScript.theSkullptor.currWorld == 7) {
-				SkullptorScript.theSkullptor.NewScene (149);
-			} else if (SkullptorScript.theSkullptor.currWorld == 6) {
-				SkullptorScript.theSkullptor.NewScene (133);
+			if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_SLATE) {
+				SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ARENA_SLATE_1);
+			} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_SKY) {
+				SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ARENA_SKY_1);
+			} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_MAW) {
+				SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ARENA_MAW_1);
+			} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_FACTORY) {
+				SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ARENA_FACTORY_1);
 			} else {
 				SkullptorScript.theSkullptor.PlaySound (SkullptorScript.theSkullptor.sfxCantDash);
 			}

@@ -99,7 +99,7 @@ public class DebugspeedControlScript : MonoBehaviour
                 SkullptorScript.theSkullptor.worldUnlocks[i] = true;
             }
             SkullptorScript.theSkullptor.SaveData();
-            SkullptorScript.theSkullptor.NewScene(2);
+            SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_MAIN);
         }
     }
     /// <summary>
@@ -199,391 +199,391 @@ public class DebugspeedControlScript : MonoBehaviour
 
         // In each world, level 1 has its own scene index, and levels 2 to 10 use a run of
         // consecutive indices. For example, world 2 level 3 gives 50.
-        if(selectedWorld == 1)
+        if(selectedWorld == SkullptorScript.WORLD_JUNGLE)
         {
             if(selectedLevel == 1)
             {
-                targetScene = 6;
+                targetScene = SkullptorScript.SCENE_MP_JUNGLE_01;
             }
             else if(selectedLevel == 2)
             {
-                targetScene = 8;
+                targetScene = SkullptorScript.SCENE_MP_JUNGLE_02;
             }
             else if(selectedLevel == 3)
             {
-                targetScene = 9;
+                targetScene = SkullptorScript.SCENE_MP_JUNGLE_03;
             }
             else if(selectedLevel == 4)
             {
-                targetScene = 10;
+                targetScene = SkullptorScript.SCENE_MP_JUNGLE_04;
             }
             else if(selectedLevel == 5)
             {
-                targetScene = 23;
+                targetScene = SkullptorScript.SCENE_MP_JUNGLE_05;
             }
             else if(selectedLevel == 6)
             {
-                targetScene = 24;
+                targetScene = SkullptorScript.SCENE_MP_JUNGLE_06;
             }
             else if(selectedLevel == 7)
             {
-                targetScene = 26;
+                targetScene = SkullptorScript.SCENE_MP_JUNGLE_07;
             }
             else if(selectedLevel == 8)
             {
-                targetScene = 27;
+                targetScene = SkullptorScript.SCENE_MP_JUNGLE_08;
             }
             else if(selectedLevel == 9)
             {
-                targetScene = 28;
+                targetScene = SkullptorScript.SCENE_MP_JUNGLE_09;
             }
             else if(selectedLevel == 10)
             {
-                targetScene = 29;
+                targetScene = SkullptorScript.SCENE_MP_JUNGLE_10;
             }
         }
-        else if(selectedWorld == 2)
+        else if(selectedWorld == SkullptorScript.WORLD_DEEPFOREST)
         {
             if(selectedLevel == 1)
             {
-                targetScene = 31;
+                targetScene = SkullptorScript.SCENE_MP_DEEPFOREST_01;
             }
             else if(selectedLevel == 2)
             {
-                targetScene = 49;
+                targetScene = SkullptorScript.SCENE_MP_DEEPFOREST_02;
             }
             else if(selectedLevel == 3)
             {
-                targetScene = 50;
+                targetScene = SkullptorScript.SCENE_MP_DEEPFOREST_03;
             }
             else if(selectedLevel == 4)
             {
-                targetScene = 51;
+                targetScene = SkullptorScript.SCENE_MP_DEEPFOREST_04;
             }
             else if(selectedLevel == 5)
             {
-                targetScene = 52;
+                targetScene = SkullptorScript.SCENE_MP_DEEPFOREST_05;
             }
             else if(selectedLevel == 6)
             {
-                targetScene = 53;
+                targetScene = SkullptorScript.SCENE_MP_DEEPFOREST_06;
             }
             else if(selectedLevel == 7)
             {
-                targetScene = 54;
+                targetScene = SkullptorScript.SCENE_MP_DEEPFOREST_07;
             }
             else if(selectedLevel == 8)
             {
-                targetScene = 55;
+                targetScene = SkullptorScript.SCENE_MP_DEEPFOREST_08;
             }
             else if(selectedLevel == 9)
             {
-                targetScene = 56;
+                targetScene = SkullptorScript.SCENE_MP_DEEPFOREST_09;
             }
             else if(selectedLevel == 10)
             {
-                targetScene = 57;
+                targetScene = SkullptorScript.SCENE_MP_DEEPFOREST_10;
             }
         }
-        else if(selectedWorld == 3)
+        else if(selectedWorld == SkullptorScript.WORLD_URBAN)
         {
             if(selectedLevel == 1)
             {
-                targetScene = 36;
+                targetScene = SkullptorScript.SCENE_MP_URBAN_01;
             }
             else if(selectedLevel == 2)
             {
-                targetScene = 67;
+                targetScene = SkullptorScript.SCENE_MP_URBAN_02;
             }
             else if(selectedLevel == 3)
             {
-                targetScene = 68;
+                targetScene = SkullptorScript.SCENE_MP_URBAN_03;
             }
             else if(selectedLevel == 4)
             {
-                targetScene = 69;
+                targetScene = SkullptorScript.SCENE_MP_URBAN_04;
             }
             else if(selectedLevel == 5)
             {
-                targetScene = 70;
+                targetScene = SkullptorScript.SCENE_MP_URBAN_05;
             }
             else if(selectedLevel == 6)
             {
-                targetScene = 71;
+                targetScene = SkullptorScript.SCENE_MP_URBAN_06;
             }
             else if(selectedLevel == 7)
             {
-                targetScene = 72;
+                targetScene = SkullptorScript.SCENE_MP_URBAN_07;
             }
             else if(selectedLevel == 8)
             {
-                targetScene = 73;
+                targetScene = SkullptorScript.SCENE_MP_URBAN_08;
             }
             else if(selectedLevel == 9)
             {
-                targetScene = 74;
+                targetScene = SkullptorScript.SCENE_MP_URBAN_09;
             }
             else if(selectedLevel == 10)
             {
-                targetScene = 75;
+                targetScene = SkullptorScript.SCENE_MP_URBAN_10;
             }
         }
-        else if(selectedWorld == 4)
+        else if(selectedWorld == SkullptorScript.WORLD_GHOSTLANDS)
         {
             if(selectedLevel == 1)
             {
-                targetScene = 34;
+                targetScene = SkullptorScript.SCENE_MP_GHOSTLANDS_01;
             }
             else if(selectedLevel == 2)
             {
-                targetScene = 58;
+                targetScene = SkullptorScript.SCENE_MP_GHOSTLANDS_02;
             }
             else if(selectedLevel == 3)
             {
-                targetScene = 59;
+                targetScene = SkullptorScript.SCENE_MP_GHOSTLANDS_03;
             }
             else if(selectedLevel == 4)
             {
-                targetScene = 60;
+                targetScene = SkullptorScript.SCENE_MP_GHOSTLANDS_04;
             }
             else if(selectedLevel == 5)
             {
-                targetScene = 61;
+                targetScene = SkullptorScript.SCENE_MP_GHOSTLANDS_05;
             }
             else if(selectedLevel == 6)
             {
-                targetScene = 62;
+                targetScene = SkullptorScript.SCENE_MP_GHOSTLANDS_06;
             }
             else if(selectedLevel == 7)
             {
-                targetScene = 63;
+                targetScene = SkullptorScript.SCENE_MP_GHOSTLANDS_07;
             }
             else if(selectedLevel == 8)
             {
-                targetScene = 64;
+                targetScene = SkullptorScript.SCENE_MP_GHOSTLANDS_08;
             }
             else if(selectedLevel == 9)
             {
-                targetScene = 65;
+                targetScene = SkullptorScript.SCENE_MP_GHOSTLANDS_09;
             }
             else if(selectedLevel == 10)
             {
-                targetScene = 66;
+                targetScene = SkullptorScript.SCENE_MP_GHOSTLANDS_10;
             }
         }
-        else if(selectedWorld == 5)
+        else if(selectedWorld == SkullptorScript.WORLD_DESERT)
         {
             if(selectedLevel == 1)
             {
-                targetScene = 4;
+                targetScene = SkullptorScript.SCENE_MP_DESERT_01;
             }
             else if(selectedLevel == 2)
             {
-                targetScene = 40;
+                targetScene = SkullptorScript.SCENE_MP_DESERT_02;
             }
             else if(selectedLevel == 3)
             {
-                targetScene = 41;
+                targetScene = SkullptorScript.SCENE_MP_DESERT_03;
             }
             else if(selectedLevel == 4)
             {
-                targetScene = 42;
+                targetScene = SkullptorScript.SCENE_MP_DESERT_04;
             }
             else if(selectedLevel == 5)
             {
-                targetScene = 43;
+                targetScene = SkullptorScript.SCENE_MP_DESERT_05;
             }
             else if(selectedLevel == 6)
             {
-                targetScene = 44;
+                targetScene = SkullptorScript.SCENE_MP_DESERT_06;
             }
             else if(selectedLevel == 7)
             {
-                targetScene = 45;
+                targetScene = SkullptorScript.SCENE_MP_DESERT_07;
             }
             else if(selectedLevel == 8)
             {
-                targetScene = 46;
+                targetScene = SkullptorScript.SCENE_MP_DESERT_08;
             }
             else if(selectedLevel == 9)
             {
-                targetScene = 47;
+                targetScene = SkullptorScript.SCENE_MP_DESERT_09;
             }
             else if(selectedLevel == 10)
             {
-                targetScene = 48;
+                targetScene = SkullptorScript.SCENE_MP_DESERT_10;
             }
         }
-        else if(selectedWorld == 7)
+        else if(selectedWorld == SkullptorScript.WORLD_MAW)
         {
             if(selectedLevel == 1)
             {
-                targetScene = 38;
+                targetScene = SkullptorScript.SCENE_MP_MAW_01;
             }
             else if(selectedLevel == 2)
             {
-                targetScene = 198;
+                targetScene = SkullptorScript.SCENE_MP_MAW_02;
             }
             else if(selectedLevel == 3)
             {
-                targetScene = 199;
+                targetScene = SkullptorScript.SCENE_MP_MAW_03;
             }
             else if(selectedLevel == 4)
             {
-                targetScene = 200;
+                targetScene = SkullptorScript.SCENE_MP_MAW_04;
             }
             else if(selectedLevel == 5)
             {
-                targetScene = 201;
+                targetScene = SkullptorScript.SCENE_MP_MAW_05;
             }
             else if(selectedLevel == 6)
             {
-                targetScene = 202;
+                targetScene = SkullptorScript.SCENE_MP_MAW_06;
             }
             else if(selectedLevel == 7)
             {
-                targetScene = 203;
+                targetScene = SkullptorScript.SCENE_MP_MAW_07;
             }
             else if(selectedLevel == 8)
             {
-                targetScene = 204;
+                targetScene = SkullptorScript.SCENE_MP_MAW_08;
             }
             else if(selectedLevel == 9)
             {
-                targetScene = 205;
+                targetScene = SkullptorScript.SCENE_MP_MAW_09;
             }
             else if(selectedLevel == 10)
             {
-                targetScene = 206;
+                targetScene = SkullptorScript.SCENE_MP_MAW_10;
             }
         }
-        else if(selectedWorld == 8)
+        else if(selectedWorld == SkullptorScript.WORLD_SKY)
         {
             if(selectedLevel == 1)
             {
-                targetScene = 37;
+                targetScene = SkullptorScript.SCENE_MP_SKY_01;
             }
             else if(selectedLevel == 2)
             {
-                targetScene = 189;
+                targetScene = SkullptorScript.SCENE_MP_SKY_02;
             }
             else if(selectedLevel == 3)
             {
-                targetScene = 190;
+                targetScene = SkullptorScript.SCENE_MP_SKY_03;
             }
             else if(selectedLevel == 4)
             {
-                targetScene = 191;
+                targetScene = SkullptorScript.SCENE_MP_SKY_04;
             }
             else if(selectedLevel == 5)
             {
-                targetScene = 192;
+                targetScene = SkullptorScript.SCENE_MP_SKY_05;
             }
             else if(selectedLevel == 6)
             {
-                targetScene = 193;
+                targetScene = SkullptorScript.SCENE_MP_SKY_06;
             }
             else if(selectedLevel == 7)
             {
-                targetScene = 194;
+                targetScene = SkullptorScript.SCENE_MP_SKY_07;
             }
             else if(selectedLevel == 8)
             {
-                targetScene = 195;
+                targetScene = SkullptorScript.SCENE_MP_SKY_08;
             }
             else if(selectedLevel == 9)
             {
-                targetScene = 196;
+                targetScene = SkullptorScript.SCENE_MP_SKY_09;
             }
             else if(selectedLevel == 10)
             {
-                targetScene = 197;
+                targetScene = SkullptorScript.SCENE_MP_SKY_10;
             }
         }
-        else if(selectedWorld == 6)
+        else if(selectedWorld == SkullptorScript.WORLD_FACTORY)
         {
             if(selectedLevel == 1)
             {
-                targetScene = 39;
+                targetScene = SkullptorScript.SCENE_MP_FACTORY_01;
             }
             else if(selectedLevel == 2)
             {
-                targetScene = 207;
+                targetScene = SkullptorScript.SCENE_MP_FACTORY_02;
             }
             else if(selectedLevel == 3)
             {
-                targetScene = 208;
+                targetScene = SkullptorScript.SCENE_MP_FACTORY_03;
             }
             else if(selectedLevel == 4)
             {
-                targetScene = 209;
+                targetScene = SkullptorScript.SCENE_MP_FACTORY_04;
             }
             else if(selectedLevel == 5)
             {
-                targetScene = 210;
+                targetScene = SkullptorScript.SCENE_MP_FACTORY_05;
             }
             else if(selectedLevel == 6)
             {
-                targetScene = 211;
+                targetScene = SkullptorScript.SCENE_MP_FACTORY_06;
             }
             else if(selectedLevel == 7)
             {
-                targetScene = 212;
+                targetScene = SkullptorScript.SCENE_MP_FACTORY_07;
             }
             else if(selectedLevel == 8)
             {
-                targetScene = 213;
+                targetScene = SkullptorScript.SCENE_MP_FACTORY_08;
             }
             else if(selectedLevel == 9)
             {
-                targetScene = 214;
+                targetScene = SkullptorScript.SCENE_MP_FACTORY_09;
             }
             else if(selectedLevel == 10)
             {
-                targetScene = 215;
+                targetScene = SkullptorScript.SCENE_MP_FACTORY_10;
             }
         }
-        else if(selectedWorld == 9)
+        else if(selectedWorld == SkullptorScript.WORLD_SLATE)
         {
             if(selectedLevel == 1)
             {
-                targetScene = 32;
+                targetScene = SkullptorScript.SCENE_MP_SLATE_01;
             }
             else if(selectedLevel == 2)
             {
-                targetScene = 76;
+                targetScene = SkullptorScript.SCENE_MP_SLATE_02;
             }
             else if(selectedLevel == 3)
             {
-                targetScene = 77;
+                targetScene = SkullptorScript.SCENE_MP_SLATE_03;
             }
             else if(selectedLevel == 4)
             {
-                targetScene = 78;
+                targetScene = SkullptorScript.SCENE_MP_SLATE_04;
             }
             else if(selectedLevel == 5)
             {
-                targetScene = 79;
+                targetScene = SkullptorScript.SCENE_MP_SLATE_05;
             }
             else if(selectedLevel == 6)
             {
-                targetScene = 80;
+                targetScene = SkullptorScript.SCENE_MP_SLATE_06;
             }
             else if(selectedLevel == 7)
             {
-                targetScene = 81;
+                targetScene = SkullptorScript.SCENE_MP_SLATE_07;
             }
             else if(selectedLevel == 8)
             {
-                targetScene = 82;
+                targetScene = SkullptorScript.SCENE_MP_SLATE_08;
             }
             else if(selectedLevel == 9)
             {
-                targetScene = 83;
+                targetScene = SkullptorScript.SCENE_MP_SLATE_09;
             }
             else if(selectedLevel == 10)
             {
-                targetScene = 84;
+                targetScene = SkullptorScript.SCENE_MP_SLATE_10;
             }
         }
         // The match type is set before the scene load so the new scene starts in this mode.
