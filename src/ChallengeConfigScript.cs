@@ -43,11 +43,11 @@ public class ChallengeConfigScript : MonoBehaviour
         SkullptorScript.theSkullptor.CallAPrompt();
         SkullptorScript.theSkullptor.CallBPrompt();
         sliderOption = new int[2][];
-        sliderOption[0] = new int[] { 0, 1 };//match types
-        sliderOption[1] = new int[] { 0, 1};//ultra mode
+        sliderOption[SEL_MODE] = new int[] { 0, 1 };//match types
+        sliderOption[SEL_DIFFICULTY] = new int[] { 0, 1};//ultra mode
         currentSliderOption = new int[2];
-        currentSliderOption[0] = 0;//mode
-        currentSliderOption[1] = 0;//difficulty
+        currentSliderOption[SEL_MODE] = 0;//mode
+        currentSliderOption[SEL_DIFFICULTY] = 0;//difficulty
 
         // A direction of 0 sets the default values without toggling; it still starts the input
         // cooldown.
@@ -217,13 +217,13 @@ public class ChallengeConfigScript : MonoBehaviour
         StartCoroutine(SeleCooler());
         if (direction != 0)
         {
-            if (currentSliderOption[0] == MODE_ARENA)
+            if (currentSliderOption[SEL_MODE] == MODE_ARENA)
             {
-                currentSliderOption[0] = MODE_FRENZY;
+                currentSliderOption[SEL_MODE] = MODE_FRENZY;
             }
-            else if (currentSliderOption[0] == MODE_FRENZY)
+            else if (currentSliderOption[SEL_MODE] == MODE_FRENZY)
             {
-                currentSliderOption[0] = MODE_ARENA;
+                currentSliderOption[SEL_MODE] = MODE_ARENA;
             }
         }
     }
@@ -240,11 +240,11 @@ public class ChallengeConfigScript : MonoBehaviour
         }
         if (hardcoreSelect)
         {
-            currentSliderOption[1] = DIFFICULTY_ULTRA;
+            currentSliderOption[SEL_DIFFICULTY] = DIFFICULTY_ULTRA;
         }
         else
         {
-            currentSliderOption[1] = DIFFICULTY_NORMAL;
+            currentSliderOption[SEL_DIFFICULTY] = DIFFICULTY_NORMAL;
         }
     }
 
@@ -340,11 +340,11 @@ public class ChallengeConfigScript : MonoBehaviour
             }
             else
             {
-                if (currentSliderOption[0] == MODE_ARENA)
+                if (currentSliderOption[SEL_MODE] == MODE_ARENA)
                 {
                     ArenaConfig();
                 }
-                else if (currentSliderOption[0] == MODE_FRENZY)
+                else if (currentSliderOption[SEL_MODE] == MODE_FRENZY)
                 {
                     FrenzyConfig();
                 }
@@ -356,22 +356,22 @@ public class ChallengeConfigScript : MonoBehaviour
     {
         if (hardcoreSelect)
         {
-            if (currentSliderOption[0] == MODE_ARENA)
+            if (currentSliderOption[SEL_MODE] == MODE_ARENA)
             {
                 DescArenaUlt();
             }
-            else if (currentSliderOption[0] == MODE_FRENZY)
+            else if (currentSliderOption[SEL_MODE] == MODE_FRENZY)
             {
                 DescFrenzyUlt();
             }
         }
         else
         {
-            if (currentSliderOption[0] == MODE_ARENA)
+            if (currentSliderOption[SEL_MODE] == MODE_ARENA)
             {
                 DescArenaNorm();
             }
-            else if (currentSliderOption[0] == MODE_FRENZY)
+            else if (currentSliderOption[SEL_MODE] == MODE_FRENZY)
             {
                 DescFrenzyNorm();
             }
