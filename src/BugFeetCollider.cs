@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class BugFeetCollider : MonoBehaviour
 {
-    private SteadyBeetCon beetScript;
+    private SteadyBeetCon bossScript;
 
     void Awake()
     {
-        beetScript = transform.root.GetComponent<SteadyBeetCon>();
+        bossScript = transform.root.GetComponent<SteadyBeetCon>();
     }
 
     /// <summary>
@@ -15,20 +15,20 @@ public class BugFeetCollider : MonoBehaviour
     /// </summary>
     void OnCollisionEnter2D(Collision2D col)
     {
-        if (beetScript.currentStance == SteadyBeetCon.STANCE_HOOK || beetScript.currentStance == SteadyBeetCon.STANCE_COMET || beetScript.currentStance == SteadyBeetCon.STANCE_PLUNGE)
+        if (bossScript.currentStance == SteadyBeetCon.STANCE_HOOK || bossScript.currentStance == SteadyBeetCon.STANCE_COMET || bossScript.currentStance == SteadyBeetCon.STANCE_PLUNGE)
         {
             if (col.gameObject.layer == SkullptorScript.LAYER_GROUND || col.gameObject.layer == SkullptorScript.LAYER_WALL || col.gameObject.layer == SkullptorScript.LAYER_HAZARD || col.gameObject.layer == SkullptorScript.LAYER_MISC_TERRAIN)
             {
-                beetScript.Landing(beetScript.GetComponent<Rigidbody2D>().velocity.y);
+                bossScript.Landing(bossScript.GetComponent<Rigidbody2D>().velocity.y);
             }
         }
     }
 
     void OnCollisionStay2D(Collision2D col)
     {
-        if(beetScript.currentStance == SteadyBeetCon.STANCE_AIRBORNE || beetScript.currentStance == SteadyBeetCon.STANCE_KNOCKED|| beetScript.currentStance == SteadyBeetCon.STANCE_THROWN)
+        if(bossScript.currentStance == SteadyBeetCon.STANCE_AIRBORNE || bossScript.currentStance == SteadyBeetCon.STANCE_KNOCKED|| bossScript.currentStance == SteadyBeetCon.STANCE_THROWN)
         {
-                beetScript.Landing(beetScript.GetComponent<Rigidbody2D>().velocity.y);
+                bossScript.Landing(bossScript.GetComponent<Rigidbody2D>().velocity.y);
         }
     }
 }

@@ -6,32 +6,32 @@ using UnityEngine;
 /// </summary>
 public class BugspeedCollider : MonoBehaviour 
 {
-    private SteadyBeetCon beetScript;
+    private SteadyBeetCon bossScript;
     private Rigidbody2D myBod;
     public int damageType = 1;
 
     void Awake()
     {
-        beetScript = transform.root.GetComponent<SteadyBeetCon>();
-        myBod = beetScript.GetComponent<Rigidbody2D>();
+        bossScript = transform.root.GetComponent<SteadyBeetCon>();
+        myBod = bossScript.GetComponent<Rigidbody2D>();
     }
 
     void OnCollisionEnter2D(Collision2D col)
     {
-        if(beetScript.currentStance == SteadyBeetCon.STANCE_THROWN || beetScript.currentStance == SteadyBeetCon.STANCE_KNOCKED)
+        if(bossScript.currentStance == SteadyBeetCon.STANCE_THROWN || bossScript.currentStance == SteadyBeetCon.STANCE_KNOCKED)
         {
             Collider2D other = col.collider;
-            SteadyBeetCon attacker = beetScript;
+            SteadyBeetCon attacker = bossScript;
             // Damage is credited to whoever last hit this beetle, if any, so a knocked-back body
             // scores for its attacker.
-            if (beetScript.lastAttacker != null) attacker = beetScript.lastAttacker;
+            if (bossScript.lastAttacker != null) attacker = bossScript.lastAttacker;
             if (other.transform.root.gameObject.GetComponent<SteadyBeetCon>())
             {
                 // Any beetle contact under 6 speed, or on layer 22, ends handling here, so
                 // throwables are checked only when the contact is not a beetle.
                 if (myBod.velocity.magnitude >= 6f && other.gameObject.layer != SkullptorScript.LAYER_IMMUNITY)
                 {
-                    if (other.transform.root != transform.root && beetScript.myBody.velocity.sqrMagnitude > col.rigidbody.velocity.sqrMagnitude) // velocity check stop bugspeed from double collide damage
+                    if (other.transform.root != transform.root && bossScript.myBody.velocity.sqrMagnitude > col.rigidbody.velocity.sqrMagnitude) // velocity check stop bugspeed from double collide damage
                     {
                         SteadyBeetCon hitBeetle = other.transform.root.gameObject.GetComponent<SteadyBeetCon>();
                         bool canHit = true;
@@ -44,13 +44,13 @@ public class BugspeedCollider : MonoBehaviour
 
                         if (canHit)
                         {
-                            Debug.Log(string.Format("Player {0} hit player {1} with BUGSPEED.", beetScript.playerNumber, hitBeetle.playerNumber));
+                            Debug.Log(string.Format("Player {0} hit player {1} with BUGSPEED.", bossScript.playerNumber, hitBeetle.playerNumber));
                             if (hitBeetle.currentStance != SteadyBeetCon.STANCE_BRACING && hitBeetle.currentStance != SteadyBeetCon.STANCE_RUSH && hitBeetle.currentStance != SteadyBeetCon.STANCE_PLUNGE &&
                                 hitBeetle.currentStance != SteadyBeetCon.STANCE_ROCKET && hitBeetle.currentStance != SteadyBeetCon.STANCE_HOOK && hitBeetle.currentStance != SteadyBeetCon.STANCE_COMET)
                             {
                                 float myBugDmg = myBod.velocity.magnitude;
 
-                                if (!beetScript.bugspeedFromGround) myBugDmg *= 0.5f;
+                                if (!bossScript.bugspeedFromGround) myBugDmg *= 0.5f;
 
                                 // Mostly-vertical motion changes the hit type: vertical speed over
                                 // twice the horizontal. Example: velocity (2, -5) gives type 0 and
@@ -68,17 +68,17 @@ public class BugspeedCollider : MonoBehaviour
                                 float forceMod = 1f;
                                 // Stance 14 never reaches here, since this block needs stance 13
                                 // or 3, so forceMod stays 1.
-                                if (beetScript.currentStance == SteadyBeetCon.STANCE_ROCKET) forceMod = 0.5f;
+                                if (bossScript.currentStance == SteadyBeetCon.STANCE_ROCKET) forceMod = 0.5f;
                                 other.transform.root.gameObject.GetComponent<SteadyBeetCon>().ApplyAttack(damageType, 3, forceMod, myBugDmg, myBod.velocity, attacker, true);
                                 damageType = 1;
                             }
 
                             else if (hitBeetle.currentStance == SteadyBeetCon.STANCE_BRACING)
                             {
-                                beetScript.ApplyAttack(1, 3, 2f, myBod.velocity.magnitude, -myBod.velocity, hitBeetle, true);
+                                bossScript.ApplyAttack(1, 3, 2f, myBod.velocity.magnitude, -myBod.velocity, hitBeetle, true);
                             }
 
-                            beetScript.interruptComHook = true;
+                            bossScript.interruptComHook = true;
                             return; // end collision enter
                         }
                     }
@@ -94,7 +94,7 @@ public class BugspeedCollider : MonoBehaviour
                     ThrowableScript throwable = other.GetComponent<ThrowableScript>();
 
                     throwable.launcherLayer = transform.root.gameObject.layer;
-                    throwable.GetThrown(1, 3, 1f, myBod.velocity.magnitude, myBod.velocity, beetScript);
+                    throwable.GetThrown(1, 3, 1f, myBod.velocity.magnitude, myBod.velocity, bossScript);
                 }
             }
         }

@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class ContactLanderScript : MonoBehaviour
 {
-    private SteadyBeetCon beetScript;
+    private SteadyBeetCon bossScript;
 
     void Awake()
     {
-        beetScript = transform.root.gameObject.GetComponent<SteadyBeetCon>();
+        bossScript = transform.root.gameObject.GetComponent<SteadyBeetCon>();
     }
 
     /// <summary>
@@ -19,7 +19,7 @@ public class ContactLanderScript : MonoBehaviour
         {
             if (!col.gameObject.GetComponent<TutTargetScript>())
             {
-                beetScript.Landing(beetScript.GetComponent<Rigidbody2D>().velocity.y);
+                bossScript.Landing(bossScript.GetComponent<Rigidbody2D>().velocity.y);
             }
         }
     }
