@@ -123,8 +123,8 @@ public class DynamicTextScript : MonoBehaviour {
 		}
 		// nextText must be set whenever a message is longer than maxLength.
 		if(overflowChars.Count > 0){
-			string olterer = string.Join("", overflowChars.ToArray());
-			nextText.ToWrite(olterer);
+			string overflowText = string.Join("", overflowChars.ToArray());
+			nextText.ToWrite(overflowText);
 		}
 
 		typing = false;

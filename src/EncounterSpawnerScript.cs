@@ -13,14 +13,14 @@ public class EncounterSpawnerScript : MonoBehaviour
 
     public void SpawnMySpawn()
     {
-        Transform transform = UnityEngine.Object.Instantiate<Transform>(this.mySpawn, base.transform.position, Quaternion.identity);
+        Transform spawned = UnityEngine.Object.Instantiate<Transform>(this.mySpawn, base.transform.position, Quaternion.identity);
         // Tags the spawn so the encounter can track how many are alive.
-        transform.gameObject.AddComponent<EncounterActorScript>();
-        transform.gameObject.GetComponent<EncounterActorScript>().motherScript = this.motherScript;
+        spawned.gameObject.AddComponent<EncounterActorScript>();
+        spawned.gameObject.GetComponent<EncounterActorScript>().motherScript = this.motherScript;
         if (!this.faceLeft)
         {
             // Prefabs face left by default; AboutFace flips them.
-            transform.GetComponent<SteadyBeetCon>().AboutFace();
+            spawned.GetComponent<SteadyBeetCon>().AboutFace();
         }
     }
 

@@ -211,48 +211,48 @@ public class EnduranceSpawnpointScript : MonoBehaviour
     /// <summary>
     /// Gives the builder a back-reference to this spawn point.
     /// </summary>
-    private void newSpawnerProccessing(GameObject spawner)
+    private void RegisterWithBuilder(GameObject spawner)
     {
         spawner.GetComponent<BeetleBuilder>().enduranceSpawnerSpawner = this;
     }
     private void SpawnBanger()
     {
         GameObject newSpawner = Instantiate(bangerBuilder, transform.position,Quaternion.identity);
-        newSpawnerProccessing(newSpawner);
+        RegisterWithBuilder(newSpawner);
     }
     private void SpawnFlapper()
     {
         GameObject newSpawner = Instantiate(flapperBuilder, transform.position, Quaternion.identity);
-        newSpawnerProccessing(newSpawner);
+        RegisterWithBuilder(newSpawner);
     }
     private void SpawnBoomer()
     {
         GameObject newSpawner = Instantiate(boomerBuilder, transform.position, Quaternion.identity);
-        newSpawnerProccessing(newSpawner);
+        RegisterWithBuilder(newSpawner);
     }
     private void SpawnRoamer()
     {
         GameObject newSpawner = Instantiate(roamerBuilder, transform.position, Quaternion.identity);
-        newSpawnerProccessing(newSpawner);
+        RegisterWithBuilder(newSpawner);
     }
     private void SpawnFlipster()
     {
         GameObject newSpawner = Instantiate(flipsterBuilder, transform.position, Quaternion.identity);
-        newSpawnerProccessing(newSpawner);
+        RegisterWithBuilder(newSpawner);
     }
     private void SpawnDragon()
     {
         GameObject newSpawner = Instantiate(dragonBuilder, transform.position, Quaternion.identity);
-        newSpawnerProccessing(newSpawner);
+        RegisterWithBuilder(newSpawner);
     }
     private void SpawnBlaster()
     {
         GameObject newSpawner = Instantiate(blasterBuilder, transform.position, Quaternion.identity);
-        newSpawnerProccessing(newSpawner);
+        RegisterWithBuilder(newSpawner);
     }
     private void SpawnHunter()
     {
         GameObject newSpawner = Instantiate(hunterBuilder, transform.position, Quaternion.identity);
-        newSpawnerProccessing(newSpawner);
+        RegisterWithBuilder(newSpawner);
     }
 }

@@ -12,11 +12,11 @@ public class EnemySpawner : MonoBehaviour
     {
         // Square of side checkSize centred on the spawner; for example, checkSize 4 puts corners 2
         // units out on each axis.
-        float num = this.checkSize / 2f;
-        this.cornerNW = new Vector2(base.transform.position.x - num, base.transform.position.y + num);
-        this.cornerNE = new Vector2(base.transform.position.x + num, base.transform.position.y + num);
-        this.cornerSW = new Vector2(base.transform.position.x - num, base.transform.position.y - num);
-        this.cornerSE = new Vector2(base.transform.position.x + num, base.transform.position.y - num);
+        float halfSize = this.checkSize / 2f;
+        this.cornerNW = new Vector2(base.transform.position.x - halfSize, base.transform.position.y + halfSize);
+        this.cornerNE = new Vector2(base.transform.position.x + halfSize, base.transform.position.y + halfSize);
+        this.cornerSW = new Vector2(base.transform.position.x - halfSize, base.transform.position.y - halfSize);
+        this.cornerSE = new Vector2(base.transform.position.x + halfSize, base.transform.position.y - halfSize);
         // First check after 1 second, then every 0.25 seconds.
         base.InvokeRepeating("FindWall", 1f, 0.25f);
         base.GetComponent<SpriteRenderer>().sprite = null;
@@ -25,15 +25,15 @@ public class EnemySpawner : MonoBehaviour
     private void FindWall()
     {
         // The two diagonals cover the square; mask 67108864 checks layer 26 only.
-        RaycastHit2D raycastHit2D = Physics2D.Linecast(this.cornerNW, this.cornerSE, 67108864);
-        RaycastHit2D raycastHit2D2 = Physics2D.Linecast(this.cornerSW, this.cornerNE, 67108864);
-        if (raycastHit2D.collider != null)
+        RaycastHit2D nwSeHit = Physics2D.Linecast(this.cornerNW, this.cornerSE, 67108864);
+        RaycastHit2D swNeHit = Physics2D.Linecast(this.cornerSW, this.cornerNE, 67108864);
+        if (nwSeHit.collider != null)
         {
-            this.CheckCollision(raycastHit2D.collider.transform);
+            this.CheckCollision(nwSeHit.collider.transform);
         }
-        else if (raycastHit2D2.collider != null)
+        else if (swNeHit.collider != null)
         {
-            this.CheckCollision(raycastHit2D2.collider.transform);
+            this.CheckCollision(swNeHit.collider.transform);
         }
     }
 
@@ -49,10 +49,10 @@ public class EnemySpawner : MonoBehaviour
 
     private void LoseWall()
     {
-        RaycastHit2D raycastHit2D = Physics2D.Linecast(this.cornerNW, this.cornerSE, 67108864);
-        RaycastHit2D raycastHit2D2 = Physics2D.Linecast(this.cornerSW, this.cornerNE, 67108864);
+        RaycastHit2D nwSeHit = Physics2D.Linecast(this.cornerNW, this.cornerSE, 67108864);
+        RaycastHit2D swNeHit = Physics2D.Linecast(this.cornerSW, this.cornerNE, 67108864);
         // Spawns only when neither diagonal hits, that is, once the barrier has fully passed.
-        if (raycastHit2D.collider == null && raycastHit2D2.collider == null)
+        if (nwSeHit.collider == null && swNeHit.collider == null)
         {
             this.SpawnCharge();
             base.CancelInvoke("LoseWall");
@@ -61,18 +61,18 @@ public class EnemySpawner : MonoBehaviour
 
     private void SpawnCharge()
     {
-        Transform transform = UnityEngine.Object.Instantiate<Transform>(this.beetToSpawn, base.transform.position, Quaternion.identity);
+        Transform spawned = UnityEngine.Object.Instantiate<Transform>(this.beetToSpawn, base.transform.position, Quaternion.identity);
         if (!this.faceLeft)
         {
-            transform.GetComponent<SteadyBeetCon>().AboutFace();
+            spawned.GetComponent<SteadyBeetCon>().AboutFace();
         }
         if (this.moveCameraOnDeath)
         {
             // The camera move is attached to the spawned enemy, so it runs when that enemy is
             // destroyed.
-            transform.gameObject.AddComponent<KillMeCameraMover>();
-            transform.GetComponent<KillMeCameraMover>().newCameraPosition = this.deathNewCameraPosition;
-            transform.GetComponent<KillMeCameraMover>().cameraMoveTime = this.deathCameraMoveTime;
+            spawned.gameObject.AddComponent<KillMeCameraMover>();
+            spawned.GetComponent<KillMeCameraMover>().newCameraPosition = this.deathNewCameraPosition;
+            spawned.GetComponent<KillMeCameraMover>().cameraMoveTime = this.deathCameraMoveTime;
         }
         UnityEngine.Object.Destroy(base.gameObject);
     }

@@ -42,7 +42,7 @@ public class EnergyFormBase : MonoBehaviour {
 	}
 
 
-	private List<Transform> hitVictems = new List<Transform>();
+	private List<Transform> hitVictims = new List<Transform>();
 	private List<EnergyFormBase> clashedNRG = new List<EnergyFormBase>();
 
 
@@ -73,8 +73,8 @@ public class EnergyFormBase : MonoBehaviour {
 					Transform theRoot = col.transform.root;
 					// Each root is hit once per activation; Dissipate clears the list so a reused
 					// attack can hit again.
-					if(!hitVictems.Contains(theRoot)) {
-						hitVictems.Add(theRoot);
+					if(!hitVictims.Contains(theRoot)) {
+						hitVictims.Add(theRoot);
 						HitVictem(col);
 					}
 				}
@@ -82,11 +82,11 @@ public class EnergyFormBase : MonoBehaviour {
 		}
 	}
 
-	void EnergyClash(EnergyFormBase clashedNRG) {
+	void EnergyClash(EnergyFormBase otherForm) {
 		// Clashes only for equal nonzero grade from fighters facing opposite ways, and never for
 		// shapes 3 or 4.
-		if(forceGrade > 0 && clashedNRG.forceGrade == forceGrade && bossScript.theOrienter != clashedNRG.bossScript.theOrienter && forceShape != 3 && forceShape != 4) {
-			bossScript.CallNRGClash(forceGrade, new Vector2(-bossScript.theOrienter, 0), clashedNRG.bossScript);
+		if(forceGrade > 0 && otherForm.forceGrade == forceGrade && bossScript.theOrienter != otherForm.bossScript.theOrienter && forceShape != 3 && forceShape != 4) {
+			bossScript.CallNRGClash(forceGrade, new Vector2(-bossScript.theOrienter, 0), otherForm.bossScript);
 		}
 	}
 
@@ -95,7 +95,7 @@ public class EnergyFormBase : MonoBehaviour {
 	}
 
 	public void Dissipate() {
-		hitVictems = new List<Transform>();
+		hitVictims = new List<Transform>();
 		clashedNRG = new List<EnergyFormBase>();
 		gameObject.SetActive(false);
 	}

@@ -24,9 +24,9 @@ public class FixedSpawnerScript : MonoBehaviour {
             yield return null;
         }
 
-        ColliderMapScript a = SkullptorScript.theSkullptor.levelManager.levelMap;
+        ColliderMapScript levelMap = SkullptorScript.theSkullptor.levelManager.levelMap;
 
         // Uses the same centred, truncating index as the tile tracker, once the level has started.
-        myTile = a.tileMap[(int)transform.position.x + a.mapWidth / 2, (int)transform.position.y + a.mapHeight / 2];
+        myTile = levelMap.tileMap[(int)transform.position.x + levelMap.mapWidth / 2, (int)transform.position.y + levelMap.mapHeight / 2];
     }
 }
