@@ -21,8 +21,8 @@ public class FireflyBuilder : BeetleBuilder
         myBody.angularDrag = 50f;
         myBeetle.AddComponent<DragonControl>().fireflyMode = true;
         beetleScript.hadoAbsorb = true;
-        GameObject gameObject = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
-        gameObject.transform.parent = myBeetle.transform;
+        GameObject feeler = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
+        feeler.transform.parent = myBeetle.transform;
         Finish();
     }
 }

@@ -22,8 +22,8 @@ public class FlapperBuilder : BeetleBuilder
             beetleScript.hadoAbsorb = true;
             myBeetle.AddComponent<DashComet>();
         }
-        GameObject gameObject = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
-        gameObject.transform.parent = myBeetle.transform;
+        GameObject feeler = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
+        feeler.transform.parent = myBeetle.transform;
         Finish();
     }
 }

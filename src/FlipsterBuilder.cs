@@ -16,8 +16,8 @@ public class FlipsterBuilder : BeetleBuilder
         {
             myBeetle.AddComponent<BlockCQC>();
         }
-        GameObject gameObject = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
-        gameObject.transform.parent = myBeetle.transform;
+        GameObject feeler = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
+        feeler.transform.parent = myBeetle.transform;
         Finish();
     }
 }

@@ -27,10 +27,10 @@ public class HunterBuilder : BeetleBuilder
             beetleScript.rushResist = true;
             myBeetle.AddComponent<BlockComet>();
         }
-        GameObject gameObject = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
-        gameObject.transform.parent = myBeetle.transform;
-        gameObject.GetComponent<HunterFeeler>().standsStill = true;
-        myBeetle.GetComponent<HunterControl>().myFeeler = gameObject.GetComponent<HunterFeeler>();
+        GameObject feeler = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
+        feeler.transform.parent = myBeetle.transform;
+        feeler.GetComponent<HunterFeeler>().standsStill = true;
+        myBeetle.GetComponent<HunterControl>().myFeeler = feeler.GetComponent<HunterFeeler>();
         // hiddenHunters is incremented before the wait and decremented when the wait ends. Each
         // increment is paired with exactly one decrement.
         if (startHidden)
@@ -94,19 +94,19 @@ public class HunterBuilder : BeetleBuilder
     private void OnTriggerStay2D(Collider2D col)
     {
         // Checked on the root object, so child colliders of players and projectiles count.
-        SteadyBeetCon component = col.transform.root.GetComponent<SteadyBeetCon>();
-        HadoScript component2 = col.transform.root.GetComponent<HadoScript>();
-        if (component != null)
+        SteadyBeetCon beetle = col.transform.root.GetComponent<SteadyBeetCon>();
+        HadoScript hado = col.transform.root.GetComponent<HadoScript>();
+        if (beetle != null)
         {
-            if (component.playerNumber > 0)
+            if (beetle.playerNumber > 0)
             {
-                prey = component;
+                prey = beetle;
             }
         }
-        else if (component2 != null)
+        else if (hado != null)
         {
             // A player's projectile reveals the Hunter without choosing prey.
-            if (component2.lastHitter.playerNumber > 0)
+            if (hado.lastHitter.playerNumber > 0)
             {
                 disturbed = true;
             }

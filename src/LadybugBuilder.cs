@@ -21,8 +21,8 @@ public class LadybugBuilder : BeetleBuilder
         myBeetle.AddComponent<BlockRush>();
         beetleScript.throwResist = true;
         beetleScript.rushResist = true;
-        GameObject gameObject = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
-        gameObject.transform.parent = myBeetle.transform;
+        GameObject feeler = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
+        feeler.transform.parent = myBeetle.transform;
         // The flip-only test runs only while achFlip is unearned.
         if (!SkullptorScript.theSkullptor.achFlip)
         {

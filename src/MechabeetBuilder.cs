@@ -32,10 +32,10 @@ public class MechabeetBuilder : BeetleBuilder
         beetleScript.arenaBossImmunity = true;
         beetleScript.explosionImmunity = true;
         beetleScript.cpuBoss = true;
-        GameObject gameObject = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
-        gameObject.transform.parent = myBeetle.transform;
-        gameObject.GetComponent<HunterFeeler>().standsStill = true;
-        myBeetle.GetComponent<HunterControl>().myFeeler = gameObject.GetComponent<HunterFeeler>();
+        GameObject feeler = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
+        feeler.transform.parent = myBeetle.transform;
+        feeler.GetComponent<HunterFeeler>().standsStill = true;
+        myBeetle.GetComponent<HunterControl>().myFeeler = feeler.GetComponent<HunterFeeler>();
         // The minion test runs only while achMinioncide is unearned.
         if (!SkullptorScript.theSkullptor.achMinioncide)
         {
