@@ -69,7 +69,7 @@ public class FlapperControl : AIControlScript
 
 		{
 
-			StartCoroutine (GemProccess ());
+			StartCoroutine (GemHealLoop ());
 
 			// Gem foes heal each second by (enemyAmount - 1) / 10, e.g. 5 enemies heal 0.4; a lone
 			// enemy heals nothing.
@@ -107,7 +107,7 @@ public class FlapperControl : AIControlScript
 
 
 
-	IEnumerator GemProccess ()
+	IEnumerator GemHealLoop ()
 
 	{
 
@@ -126,7 +126,7 @@ public class FlapperControl : AIControlScript
 		myScript.UpdateHealthAmount (false, false);
 
 		// Restarts itself, so healing runs for the life of this object.
-		StartCoroutine (GemProccess ());
+		StartCoroutine (GemHealLoop ());
 
 
 
@@ -160,9 +160,9 @@ public class FlapperControl : AIControlScript
 
 		// Short probe 0.05 below the body; in stance 6 touching something not of this body also
 		// forces a climb.
-		RaycastHit2D aheadSeek = Physics2D.Linecast (transform.position, new Vector2 (transform.position.x, transform.position.y - .05f), avoidLayermask);
+		RaycastHit2D belowHit = Physics2D.Linecast (transform.position, new Vector2 (transform.position.x, transform.position.y - .05f), avoidLayermask);
 
-		if (aheadSeek.collider != null && aheadSeek.collider.transform.root != transform.root && myScript.currentStance == 6 && heightCorrectionCooling == false)
+		if (belowHit.collider != null && belowHit.collider.transform.root != transform.root && myScript.currentStance == 6 && heightCorrectionCooling == false)
 
 		{
 

@@ -13,7 +13,7 @@ public class FlapperFeeler : AISenseScript
 
 {
 
-	bool planningComet;
+	bool planningAttack;
 
 
 
@@ -43,7 +43,7 @@ public class FlapperFeeler : AISenseScript
 
 	{
 
-		if (planningComet == false && myScript.feetOnGround == false)
+		if (planningAttack == false && myScript.feetOnGround == false)
 
 		{
 
@@ -78,8 +78,8 @@ public class FlapperFeeler : AISenseScript
 
 	{
 
-		// planningComet is shared, so a comet and a hook never plan at once.
-		if (planningComet == false && myScript.feetOnGround == false)
+		// planningAttack is shared, so a comet and a hook never plan at once.
+		if (planningAttack == false && myScript.feetOnGround == false)
 
 		{
 
@@ -191,7 +191,7 @@ public class FlapperFeeler : AISenseScript
 
 	{
 
-		planningComet = true;
+		planningAttack = true;
 
 		float headingWas = myBrain.heading;
 
@@ -219,7 +219,7 @@ public class FlapperFeeler : AISenseScript
 
 		myScript.wingHeld = false;
 
-		planningComet = false;
+		planningAttack = false;
 
 	}
 
@@ -229,7 +229,7 @@ public class FlapperFeeler : AISenseScript
 
 	{
 
-		planningComet = true;
+		planningAttack = true;
 
 		float headingWas = myBrain.heading;
 
@@ -253,7 +253,7 @@ public class FlapperFeeler : AISenseScript
 
 		myScript.wingHeld = false;
 
-		planningComet = false;
+		planningAttack = false;
 
 	}
 

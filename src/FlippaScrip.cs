@@ -169,12 +169,12 @@ public class FlippaScrip : MonoBehaviour
 						// Time on an idle wind volume, or with no wind under the beetle, counts
 						// toward being stuck; a blowing volume pauses the count, and active wind
 						// pushing the beetle resets it.
-						foreach (Collider2D blowy in Physics2D.OverlapPointAll (transform.position, 1 << 18)) // "Wind" layer
+						foreach (Collider2D windCol in Physics2D.OverlapPointAll (transform.position, 1 << 18)) // "Wind" layer
 						{
-							WindScript shcript = blowy.GetComponent<WindScript>();
-							if (shcript != null)
+							WindScript windScript = windCol.GetComponent<WindScript>();
+							if (windScript != null)
 							{
-								if (shcript.blowing == false) // wind not blowing, keep your butt up in the air, no timer update
+								if (windScript.blowing == false) // wind not blowing, keep your butt up in the air, no timer update
 								{
 									break;
 								}

@@ -43,8 +43,8 @@ public class ForestFireflyGenerator : MonoBehaviour {
 
 		Vector2 spawnPos = new Vector2 (randX, randY);
 
-		GameObject theBuddy = (GameObject)Instantiate (fireLight, spawnPos, Quaternion.identity);
-		theBuddy.transform.parent = transform;
+		GameObject firefly = (GameObject)Instantiate (fireLight, spawnPos, Quaternion.identity);
+		firefly.transform.parent = transform;
 	}
 
 	IEnumerator Moonflash() {
@@ -70,8 +70,8 @@ public class ForestFireflyGenerator : MonoBehaviour {
 
 		Vector2 spawnPos = new Vector2 (randX, randY);
 
-		GameObject theBuddy = (GameObject)Instantiate (moonlight, spawnPos, Quaternion.identity);
-		theBuddy.transform.parent = transform;
+		GameObject moonlightPatch = (GameObject)Instantiate (moonlight, spawnPos, Quaternion.identity);
+		moonlightPatch.transform.parent = transform;
 	}
 
 	IEnumerator Moonbeam() {

@@ -125,10 +125,10 @@ public class GhostbeetleScript : MonoBehaviour
                         Vector2 hitAngle = Vector2.zero;
                         // A coin flip chooses the attack: type 3 knocks upward, type 0 knocks
                         // downward, each with a random horizontal part in the facing direction.
-                        int hitOrMiss = Random.Range(0, 2);
-                        if (hitOrMiss > 0)
+                        int attackType = Random.Range(0, 2);
+                        if (attackType > 0)
                         {
-                            hitOrMiss = 3;
+                            attackType = 3;
 
 
                             hitAngle = new Vector2(Random.Range(0f, 1f) * theOrienter, 1);
@@ -137,27 +137,27 @@ public class GhostbeetleScript : MonoBehaviour
                         }
                         else
                         {
-                            hitOrMiss = 0;
+                            attackType = 0;
 
                             hitAngle = new Vector2(Random.Range(0f, 1f) * theOrienter, -1);
                             headRot = 1;
                         }
-                        StartCoroutine(GhostAttack(col.transform.root.GetComponent<SteadyBeetCon>(), hitOrMiss, hitAngle));
+                        StartCoroutine(GhostAttack(col.transform.root.GetComponent<SteadyBeetCon>(), attackType, hitAngle));
                     }
                 }
             }
         }
     }
 
-    IEnumerator GhostAttack(SteadyBeetCon victem, int attType, Vector2 attAngle)
+    IEnumerator GhostAttack(SteadyBeetCon victim, int attType, Vector2 attAngle)
     {
         yield return new WaitForSeconds(0.1f);
         headRot = headRot * -1;
 
 		// Damage and ghostfire duration scale with the current alpha, so a half-faded ghost hits
 		// weaker: at alpha 0.5, ghostfire lasts 2–5s.
-		victem.ApplyAttack(attType, 1, Random.Range(0.05f, 0.15f) + myRenderer.color.a, 1f, attAngle, victem.GetComponent<SteadyBeetCon>().lastAttacker, false);
-        victem.SetStatusGhostfire(Random.Range(4f, 10f) * myRenderer.color.a, victem.lastAttacker);
+		victim.ApplyAttack(attType, 1, Random.Range(0.05f, 0.15f) + myRenderer.color.a, 1f, attAngle, victim.GetComponent<SteadyBeetCon>().lastAttacker, false);
+        victim.SetStatusGhostfire(Random.Range(4f, 10f) * myRenderer.color.a, victim.lastAttacker);
     }
 
     /// <summary>

@@ -186,10 +186,10 @@ public class GnarledThornScript : MonoBehaviour
         // Splinters spawn uniformly within one local scale around the offset sprite centre.
         float spawnX = Random.Range(transform.position.x + spriteSizeAdjX - (transform.localScale.x / 2), transform.position.x + spriteSizeAdjX + (transform.localScale.x / 2));
         float spawnY = Random.Range(transform.position.y + spriteSizeAdjY - (transform.localScale.y / 2), transform.position.y + spriteSizeAdjY + (transform.localScale.y / 2));
-        Component beetDust = Instantiate(deathShard, new Vector3(spawnX, spawnY, transform.position.z), Quaternion.identity);
-        beetDust.gameObject.GetComponent<SpriteRenderer>().sortingLayerName = "Splinters";
-        beetDust.GetComponent<BitsDancerScript>().bitColors = myColors;
-        beetDust.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-100, 100), Random.Range(-100, 100)));
+        Component splinter = Instantiate(deathShard, new Vector3(spawnX, spawnY, transform.position.z), Quaternion.identity);
+        splinter.gameObject.GetComponent<SpriteRenderer>().sortingLayerName = "Splinters";
+        splinter.GetComponent<BitsDancerScript>().bitColors = myColors;
+        splinter.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-100, 100), Random.Range(-100, 100)));
     }
 
     void StabBeetle(SteadyBeetCon beet, Collision2D col)

@@ -7,10 +7,10 @@ using UnityEngine;
 /// </summary>
 public class HadoDummyScript : MonoBehaviour
 {
-    private SteadyBeetCon boaaScript;
+    private SteadyBeetCon beetScript;
     void Awake()
     {
-        boaaScript = GetComponent<SteadyBeetCon>();
+        beetScript = GetComponent<SteadyBeetCon>();
         StartCoroutine(AutoHado());
     }
     /// <summary>
@@ -20,9 +20,9 @@ public class HadoDummyScript : MonoBehaviour
     IEnumerator AutoHado()
     {
         yield return new WaitForSeconds(2.5f);
-        boaaScript.Hado(Vector2.right * boaaScript.theOrienter, 1);
+        beetScript.Hado(Vector2.right * beetScript.theOrienter, 1);
         yield return new WaitForSeconds(2.5f);
-        boaaScript.Hado(Vector2.right * boaaScript.theOrienter, 2);
+        beetScript.Hado(Vector2.right * beetScript.theOrienter, 2);
         StartCoroutine(AutoHado());
     }
 }
