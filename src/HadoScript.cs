@@ -53,12 +53,12 @@ public class HadoScript : MonoBehaviour
 	/// Sets up a freshly spawned ball; lastHitter and originalThrower both start as the thrower,
 	/// and only lastHitter changes on later bounces.
 	/// </summary>
-	public void HadoInit(Vector2 drection, float pwr, SteadyBeetCon thrower)
+	public void HadoInit(Vector2 direction, float pwr, SteadyBeetCon thrower)
 	{
 		SkullptorScript.theSkullptor.PlaySound(SkullptorScript.theSkullptor.sfxHadoLaunch);
 		bounceLayermask = groundLayerCheck | wallLayerCheck | enviroLayerCheck;
 
-		hadoDirecto = drection;
+		hadoDirecto = direction;
 		hadoPowa = pwr;
 		lastHitter = thrower;
 		originalThrower = thrower;
@@ -79,19 +79,19 @@ public class HadoScript : MonoBehaviour
 	/// Grade above NORMAL launches at power 2, otherwise 1; the grade also switches collision
 	/// handling to explode-on-contact.
 	/// </summary>
-	public void BlasterInit(Vector2 drection, int pwr, SteadyBeetCon thrower)
+	public void BlasterInit(Vector2 direction, int grade, SteadyBeetCon thrower)
 	{
 		float launchPwr = 1f;
-		blasterGrade = pwr;
+		blasterGrade = grade;
 
 		GetComponent<Animator>().SetBool("Blaster", true);
 
-		if (pwr > BLASTER_GRADE_NORMAL)
+		if (grade > BLASTER_GRADE_NORMAL)
 		{
 			launchPwr = 2f;
 		}
 
-		HadoInit(drection, launchPwr, thrower);
+		HadoInit(direction, launchPwr, thrower);
 	}
 
 
@@ -272,15 +272,15 @@ public class HadoScript : MonoBehaviour
 	private bool CheckHadoGhost(Collider2D col)
 	{
 		bool impervious = false;
-		SteadyBeetCon br = col.transform.root.GetComponent<SteadyBeetCon>();
+		SteadyBeetCon beetle = col.transform.root.GetComponent<SteadyBeetCon>();
 
 		if (col.gameObject.layer == 23 || col.GetComponent<IgnoreHado>())
 		{
 			impervious = true;
 		}
-		else if (br != null)
+		else if (beetle != null)
 		{
-			if (br.hadoGhost)
+			if (beetle.hadoGhost)
 			{
 				impervious = true;
 			}
@@ -385,19 +385,19 @@ public class HadoScript : MonoBehaviour
 
                         if (col.transform.root.GetComponent<SteadyBeetCon>())
                         {
-                            SteadyBeetCon br = col.transform.root.GetComponent<SteadyBeetCon>();
+                            SteadyBeetCon beetle = col.transform.root.GetComponent<SteadyBeetCon>();
 
                             // The ball's current owner is ignored while the throw is fresh, unless
                             // they are in stance 5, 14 or 9, which allow move combos off their own
                             // ball.
-                            if (br != lastHitter || !freshThrow || br.currentStance == 5 || br.currentStance == 14 || br.currentStance == 9)
+                            if (beetle != lastHitter || !freshThrow || beetle.currentStance == 5 || beetle.currentStance == 14 || beetle.currentStance == 9)
                             {
                                 // Absorbing players keep kaboom true, so the ball pops on them.
-                                if (br.hadoAbsorb && br.healthPercent > 0f)
+                                if (beetle.hadoAbsorb && beetle.healthPercent > 0f)
                                 {
                                     if (SkullptorScript.theSkullptor.ultraMode == true)
                                     {
-                                        br.ScoreHealer();
+                                        beetle.ScoreHealer();
                                     }
                                 }
                                 else if (col.GetComponent<SlamEnergyScript>())
@@ -420,23 +420,23 @@ public class HadoScript : MonoBehaviour
                                     kaboom = false;
                                     col.GetComponent<LaunchEnergyScript>().HadoHit(this);
                                 }
-                                else if (br.currentStance != 2 && br.currentPup != 8)
+                                else if (beetle.currentStance != 2 && beetle.currentPup != 8)
                                 {
-                                    if (br.currentStance == 10)
+                                    if (beetle.currentStance == 10)
                                     {
-                                        HadoBounce(FindFlipBounce(true, br), 0.25f, br);
+                                        HadoBounce(FindFlipBounce(true, beetle), 0.25f, beetle);
                                         kaboom = false;
                                     }
-                                    else if (br.currentStance == 11)
+                                    else if (beetle.currentStance == 11)
                                     {
-                                        HadoBounce(FindFlipBounce(false, br), 0.1f, br);
+                                        HadoBounce(FindFlipBounce(false, beetle), 0.1f, beetle);
                                         kaboom = false;
                                     }
-                                    else if (br != lastHitter)
+                                    else if (beetle != lastHitter)
                                     {
-                                        if (br.currentPup == 2)
+                                        if (beetle.currentPup == 2)
                                         {
-                                            HadoBounce(FindBounce(), 1.1f, br);
+                                            HadoBounce(FindBounce(), 1.1f, beetle);
                                         }
                                         else
                                         {
@@ -449,8 +449,8 @@ public class HadoScript : MonoBehaviour
                                                 grd = 2;
                                             }
 
-                                            br.interruptComHook = true;
-                                            br.ApplyAttack(2, grd, hadoPowa * 0.25f, 1f, hadoDirecto, lastHitter, false);
+                                            beetle.interruptComHook = true;
+                                            beetle.ApplyAttack(2, grd, hadoPowa * 0.25f, 1f, hadoDirecto, lastHitter, false);
                                         }
                                     }
                                     else
@@ -486,8 +486,8 @@ public class HadoScript : MonoBehaviour
                                 else
                                 {
                                     kaboom = false;
-                                    br.barrierCharges--;
-                                    HadoBounce(-hadoDirecto, 0.5f, br);
+                                    beetle.barrierCharges--;
+                                    HadoBounce(-hadoDirecto, 0.5f, beetle);
                                 }
 
                                 if (kaboom)
@@ -572,23 +572,23 @@ public class HadoScript : MonoBehaviour
                                         }
                                         else
                                         {
-                                            Vector2 bighDirecto = hdo.hadoDirecto;
+                                            Vector2 strongDirection = hdo.hadoDirecto;
 
-                                            if (hadoDirecto.x == 0f && bighDirecto.x != 0f)
+                                            if (hadoDirecto.x == 0f && strongDirection.x != 0f)
                                             {
-                                                HadoBounce(new Vector2(bighDirecto.x, hadoDirecto.y), 0.25f, hdo.lastHitter);
+                                                HadoBounce(new Vector2(strongDirection.x, hadoDirecto.y), 0.25f, hdo.lastHitter);
                                             }
-                                            else if (hadoDirecto.y == 0f && bighDirecto.y != 0f)
+                                            else if (hadoDirecto.y == 0f && strongDirection.y != 0f)
                                             {
-                                                HadoBounce(new Vector2(hadoDirecto.x, bighDirecto.y), 0.25f, hdo.lastHitter);
+                                                HadoBounce(new Vector2(hadoDirecto.x, strongDirection.y), 0.25f, hdo.lastHitter);
                                             }
-                                            else if (bighDirecto.x == 0f && hadoDirecto.x * hadoDirecto.y != 0f)
+                                            else if (strongDirection.x == 0f && hadoDirecto.x * hadoDirecto.y != 0f)
                                             {
-                                                HadoBounce(new Vector2(hadoDirecto.x, bighDirecto.y), 0.25f, hdo.lastHitter);
+                                                HadoBounce(new Vector2(hadoDirecto.x, strongDirection.y), 0.25f, hdo.lastHitter);
                                             }
-                                            else if (bighDirecto.y == 0f && hadoDirecto.x * hadoDirecto.y != 0f)
+                                            else if (strongDirection.y == 0f && hadoDirecto.x * hadoDirecto.y != 0f)
                                             {
-                                                HadoBounce(new Vector2(bighDirecto.x, hadoDirecto.y), 0.25f, hdo.lastHitter);
+                                                HadoBounce(new Vector2(strongDirection.x, hadoDirecto.y), 0.25f, hdo.lastHitter);
                                             }
                                         }
                                     }
@@ -635,14 +635,14 @@ public class HadoScript : MonoBehaviour
 	Vector2 FindFlipBounce(bool frontFlip, SteadyBeetCon beetHit)
 	{
 		Vector2 bdir = hadoDirecto;
-		bool isDamnWrong = false;
+		bool facingBall = false;
 
 		if (((beetHit.theOrienter > 0 && beetHit.transform.position.x < transform.position.x) || (beetHit.theOrienter < 0 && beetHit.transform.position.x > transform.position.x)))
 		{
-			isDamnWrong = true;
+			facingBall = true;
 		}
 		
-		if (isDamnWrong == frontFlip)
+		if (facingBall == frontFlip)
 		{
 			bdir = new Vector2(bdir.x, -1f);
 		}
@@ -692,10 +692,10 @@ public class HadoScript : MonoBehaviour
 	{
 		Vector2 bdir = Vector2.zero;
 
-		Vector2 galtXray = new Vector2(transform.position.x - 0.5f, transform.position.y);
-		Vector2 mostlyXray = new Vector2(transform.position.x + 0.5f, transform.position.y);
-		Vector2 goodYfrey = new Vector2(transform.position.x, transform.position.y + 0.5f);
-		Vector2 nomadYask = new Vector2(transform.position.x, transform.position.y - 0.5f);
+		Vector2 leftProbe = new Vector2(transform.position.x - 0.5f, transform.position.y);
+		Vector2 rightProbe = new Vector2(transform.position.x + 0.5f, transform.position.y);
+		Vector2 upProbe = new Vector2(transform.position.x, transform.position.y + 0.5f);
+		Vector2 downProbe = new Vector2(transform.position.x, transform.position.y - 0.5f);
 
 		// A zero direction matches no branch and returns zero.
 		if (hadoDirecto.x == 0f && hadoDirecto.y != 0f)
@@ -708,19 +708,19 @@ public class HadoScript : MonoBehaviour
 		}
 		else if (hadoDirecto.x > 0f && hadoDirecto.y > 0f)
 		{
-			bdir = XYBounceSwapper(mostlyXray, goodYfrey);
+			bdir = XYBounceSwapper(rightProbe, upProbe);
 		}
 		else if (hadoDirecto.x < 0f && hadoDirecto.y > 0f)
 		{
-			bdir = XYBounceSwapper(galtXray, goodYfrey);
+			bdir = XYBounceSwapper(leftProbe, upProbe);
 		}
 		else if (hadoDirecto.x > 0f && hadoDirecto.y < 0f)
 		{
-			bdir = XYBounceSwapper(mostlyXray, nomadYask);
+			bdir = XYBounceSwapper(rightProbe, downProbe);
 		}
 		else if (hadoDirecto.x < 0f && hadoDirecto.y < 0f)
 		{
-			bdir = XYBounceSwapper(galtXray, nomadYask);
+			bdir = XYBounceSwapper(leftProbe, downProbe);
 		}
 
 		return bdir;
@@ -729,7 +729,7 @@ public class HadoScript : MonoBehaviour
 
 	Vector2 XYBounceSwapper(Vector2 xRay, Vector2 yRay)
 	{
-		bool exactOpp = false;
+		bool wallFound = false;
 
 		RaycastHit2D hitX = Physics2D.Linecast(transform.position, xRay, bounceLayermask);
 		RaycastHit2D hitY = Physics2D.Linecast(transform.position, yRay, bounceLayermask);
@@ -739,24 +739,24 @@ public class HadoScript : MonoBehaviour
 
 		if (hitX.collider != null)
 		{
-			exactOpp = true;
+			wallFound = true;
 			newX *= -1f;
 		}
 
 		if (hitY.collider != null)
 		{
-			exactOpp = true;
+			wallFound = true;
 			newY *= -1f;
 		}
 
 		// No wall along either axis means the ball hit a corner, so it reverses both components.
 		// If something is directly behind it, it is trapped and pops, though the reversed
 		// direction is still returned.
-		if (!exactOpp)
+		if (!wallFound)
 		{
-			RaycastHit2D hitDag = Physics2D.Raycast(transform.position, -hadoDirecto, 0.5f);
+			RaycastHit2D hitBehind = Physics2D.Raycast(transform.position, -hadoDirecto, 0.5f);
 
-			if (hitDag.collider == null)
+			if (hitBehind.collider == null)
 			{
 				newX *= -1f;
 				newY *= -1f;
@@ -784,40 +784,40 @@ public class HadoScript : MonoBehaviour
 	{
 		if (!launcherRocket)
 		{
-			int vibz = 1;
+			int flashStrength = 1;
 
 			if (hadoPowa >= 1f)
 			{
-				vibz = 2;
+				flashStrength = 2;
 			}
 
-			GameObject kWoah = Instantiate(hitflash, transform.position, Quaternion.identity);
-			kWoah.GetComponent<Animator>().SetInteger("Strength", vibz);
-			kWoah.GetComponent<SpriteRenderer>().material.SetColor("_RepleOne", SkullptorScript.theSkullptor.nrgColorList[lastHitter.playerColor][0]);
-			kWoah.GetComponent<SpriteRenderer>().material.SetColor("_RepleTwo", SkullptorScript.theSkullptor.nrgColorList[lastHitter.playerColor][1]);
-			kWoah.GetComponent<SpriteRenderer>().material.SetColor("_RepleThree", SkullptorScript.theSkullptor.nrgColorList[lastHitter.playerColor][2]);
-			kWoah.GetComponent<SpriteRenderer>().material.SetColor("_RepleFour", SkullptorScript.theSkullptor.nrgColorList[lastHitter.playerColor][3]);
-			kWoah.SetActive(true);
+			GameObject flash = Instantiate(hitflash, transform.position, Quaternion.identity);
+			flash.GetComponent<Animator>().SetInteger("Strength", flashStrength);
+			flash.GetComponent<SpriteRenderer>().material.SetColor("_RepleOne", SkullptorScript.theSkullptor.nrgColorList[lastHitter.playerColor][0]);
+			flash.GetComponent<SpriteRenderer>().material.SetColor("_RepleTwo", SkullptorScript.theSkullptor.nrgColorList[lastHitter.playerColor][1]);
+			flash.GetComponent<SpriteRenderer>().material.SetColor("_RepleThree", SkullptorScript.theSkullptor.nrgColorList[lastHitter.playerColor][2]);
+			flash.GetComponent<SpriteRenderer>().material.SetColor("_RepleFour", SkullptorScript.theSkullptor.nrgColorList[lastHitter.playerColor][3]);
+			flash.SetActive(true);
 		}
 	}
 
 
 	private void Explosion(Vector3 sploadPoint, int playerColorOne, int playerColorTwo)
 	{
-		GameObject boomish = smallSplosion;
+		GameObject explosionPrefab = smallSplosion;
 
 		// Normal balls use the big explosion at power 1 or more; blasters only at MEGA grade.
 		if ((hadoPowa >= 1f && blasterGrade == BLASTER_GRADE_NONE) || blasterGrade == BLASTER_GRADE_MEGA)
 		{
-			boomish = bigSplosion;
+			explosionPrefab = bigSplosion;
 		}
 
-		GameObject fwooomp = Instantiate(boomish, sploadPoint, Quaternion.identity);
-		fwooomp.GetComponent<EnviroExplosionScript>().causer = lastHitter;
-		fwooomp.GetComponent<SpriteRenderer>().material.SetColor("_RepleOne", SkullptorScript.theSkullptor.nrgColorList[playerColorOne][0]);
-		fwooomp.GetComponent<SpriteRenderer>().material.SetColor("_RepleTwo", SkullptorScript.theSkullptor.nrgColorList[playerColorTwo][1]);
-		fwooomp.GetComponent<SpriteRenderer>().material.SetColor("_RepleThree", SkullptorScript.theSkullptor.nrgColorList[playerColorOne][2]);
-		fwooomp.GetComponent<SpriteRenderer>().material.SetColor("_RepleFour", SkullptorScript.theSkullptor.nrgColorList[playerColorTwo][3]);
+		GameObject explosion = Instantiate(explosionPrefab, sploadPoint, Quaternion.identity);
+		explosion.GetComponent<EnviroExplosionScript>().causer = lastHitter;
+		explosion.GetComponent<SpriteRenderer>().material.SetColor("_RepleOne", SkullptorScript.theSkullptor.nrgColorList[playerColorOne][0]);
+		explosion.GetComponent<SpriteRenderer>().material.SetColor("_RepleTwo", SkullptorScript.theSkullptor.nrgColorList[playerColorTwo][1]);
+		explosion.GetComponent<SpriteRenderer>().material.SetColor("_RepleThree", SkullptorScript.theSkullptor.nrgColorList[playerColorOne][2]);
+		explosion.GetComponent<SpriteRenderer>().material.SetColor("_RepleFour", SkullptorScript.theSkullptor.nrgColorList[playerColorTwo][3]);
 	}
 
 

@@ -52,37 +52,37 @@ public class HookEnergyScript : EnergyFormBase
 	{
 		if (col.GetComponent<BarrierReflex>() == null && col.gameObject.layer != 23)
 		{
-			Transform ht = col.transform.root;
+			Transform hitRoot = col.transform.root;
 
-			if (ht.GetComponent<SteadyBeetCon>() != null)
+			if (hitRoot.GetComponent<SteadyBeetCon>() != null)
 			{
-				if (!hitList.Contains(ht))
+				if (!hitList.Contains(hitRoot))
 				{
-					SteadyBeetCon shit = ht.GetComponent<SteadyBeetCon>();
+					SteadyBeetCon hitBeetle = hitRoot.GetComponent<SteadyBeetCon>();
 					float forceModo = 1f;
-					int hardStuff = forceGrade;
+					int attackGrade = forceGrade;
 
 					// Against stance 12 the higher level wins. At equal levels facing opposite
 					// ways, or when the hook is weaker, the hook user goes to stance 7.
-					if (shit.currentStance == 12)
+					if (hitBeetle.currentStance == 12)
 					{
-						if (bossScript.hookLevel == shit.cometLevel && shit.theOrienter == -bossScript.theOrienter)
+						if (bossScript.hookLevel == hitBeetle.cometLevel && hitBeetle.theOrienter == -bossScript.theOrienter)
 						{
 							bossScript.currentStance = 7;
 						}
-						else if (bossScript.hookLevel > shit.cometLevel)
+						else if (bossScript.hookLevel > hitBeetle.cometLevel)
 						{
-							hitList.Add(ht);
-							shit.currentStance = 7;
-							shit.ApplyAttack(3, hardStuff, forceModo * SkullptorScript.theSkullptor.airStrikeForceMod, 0f, new Vector2(myOrient, 1f), bossScript, true);
-							shit.DamageArea(shit.transform.position, hardStuff);
+							hitList.Add(hitRoot);
+							hitBeetle.currentStance = 7;
+							hitBeetle.ApplyAttack(3, attackGrade, forceModo * SkullptorScript.theSkullptor.airStrikeForceMod, 0f, new Vector2(myOrient, 1f), bossScript, true);
+							hitBeetle.DamageArea(hitBeetle.transform.position, attackGrade);
 						}
 						else
 						{
 							bossScript.currentStance = 7;
 						}
 					}
-					else if (shit.currentStance == 1)
+					else if (hitBeetle.currentStance == 1)
 					{
 						bossScript.currentStance = 7;
 						SkullptorScript.theSkullptor.PlaySound(bossScript.sfxHornTwang);
@@ -91,24 +91,24 @@ public class HookEnergyScript : EnergyFormBase
 					{
 						// Added before the attack so overlapping colliders of the same root are
 						// hit only once.
-						hitList.Add(ht);
+						hitList.Add(hitRoot);
 
-						shit.ApplyAttack(3, hardStuff, forceModo * SkullptorScript.theSkullptor.airStrikeForceMod, 0f, new Vector2(myOrient, 1f), bossScript, true);
+						hitBeetle.ApplyAttack(3, attackGrade, forceModo * SkullptorScript.theSkullptor.airStrikeForceMod, 0f, new Vector2(myOrient, 1f), bossScript, true);
 
-						bossScript.SpawnHitFlash(hardStuff, (col.transform.position + transform.position)/2f);
+						bossScript.SpawnHitFlash(attackGrade, (col.transform.position + transform.position)/2f);
 					}
 				}
 			}
-			else if (ht.GetComponent<ThrowableScript>() != null)
+			else if (hitRoot.GetComponent<ThrowableScript>() != null)
 			{
-				if (!hitList.Contains(ht))
+				if (!hitList.Contains(hitRoot))
 				{
-					ThrowableScript tls = ht.GetComponent<ThrowableScript>();
+					ThrowableScript throwable = hitRoot.GetComponent<ThrowableScript>();
 
-					hitList.Add(ht);
+					hitList.Add(hitRoot);
 
-					tls.launcherLayer = transform.root.gameObject.layer;
-					tls.GetThrown(3, forceGrade, 2f, 0f, new Vector2(myOrient, 1f), bossScript);
+					throwable.launcherLayer = transform.root.gameObject.layer;
+					throwable.GetThrown(3, forceGrade, 2f, 0f, new Vector2(myOrient, 1f), bossScript);
 					bossScript.SpawnHitFlash(forceGrade, (col.transform.position + transform.position)/2f);
 				}
 			}
@@ -118,11 +118,11 @@ public class HookEnergyScript : EnergyFormBase
 			}
 			else
 			{
-				if (ht.GetComponent<Rigidbody2D>() != null)
+				if (hitRoot.GetComponent<Rigidbody2D>() != null)
 				{
-					if (ht.gameObject.layer != 15)
+					if (hitRoot.gameObject.layer != 15)
 					{
-						ht.GetComponent<Rigidbody2D>().AddForce(new Vector2(myOrient * 1000, 1000));
+						hitRoot.GetComponent<Rigidbody2D>().AddForce(new Vector2(myOrient * 1000, 1000));
 					}
 				}
 			}
