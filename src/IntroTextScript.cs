@@ -30,9 +30,9 @@ public class IntroTextScript : MonoBehaviour {
 	        yield return null;
 		}
 		SkullptorScript.theSkullptor.CallAPrompt();
-		float tmrbot = 0;
-		while(!ReInput.controllers.GetAnyButtonDown() && tmrbot < 45f){
-			tmrbot += Time.unscaledDeltaTime;
+		float waitTimer = 0;
+		while(!ReInput.controllers.GetAnyButtonDown() && waitTimer < 45f){
+			waitTimer += Time.unscaledDeltaTime;
 	        yield return null;
 		}
 		SkullptorScript.theSkullptor.DismissAPrompt();

@@ -32,81 +32,81 @@ public class LaunchEnergyScript : EnergyFormBase
         // Colliders carrying BarrierReflex and anything on layer 23 are never struck.
         if (col.GetComponent<BarrierReflex>() == null && col.gameObject.layer != 23)
         {
-            Transform transform = col.transform.root;
+            Transform hitRoot = col.transform.root;
             // Knockback scale: 0.5 when the attacker is airborne, otherwise 1 plus half of
             // currentDamage once health is at or below half; for example, currentDamage 0.4 gives
             // 1.2.
-            float num = 1f;
+            float knockbackScale = 1f;
             if (!this.bossScript.feetOnGround)
             {
-                num = 0.5f;
+                knockbackScale = 0.5f;
             }
             else if (this.bossScript.healthPercent <= 0.5f)
             {
-                num += this.bossScript.currentDamage / 2f;
+                knockbackScale += this.bossScript.currentDamage / 2f;
             }
-            SteadyBeetCon component = transform.GetComponent<SteadyBeetCon>();
-            if (component != null)
+            SteadyBeetCon hitBeetle = hitRoot.GetComponent<SteadyBeetCon>();
+            if (hitBeetle != null)
             {
-                if (!this.hitList.Contains(transform))
+                if (!this.hitList.Contains(hitRoot))
                 {
                     // Recorded before the attack is applied, so further colliders on the same root
                     // in this activation are ignored.
-                    this.hitList.Add(transform);
+                    this.hitList.Add(hitRoot);
                     // A throw-resistant fighter that still has health takes a fixed weak hit
                     // instead of the launch.
-                    if (component.throwResist && component.healthPercent > 0f)
+                    if (hitBeetle.throwResist && hitBeetle.healthPercent > 0f)
                     {
-                        component.ApplyAttack(1, 0, 0.5f, 0.5f, new Vector2((float)this.myOrient, 1f), this.bossScript, true);
+                        hitBeetle.ApplyAttack(1, 0, 0.5f, 0.5f, new Vector2((float)this.myOrient, 1f), this.bossScript, true);
                     }
                     else
                     {
                         // In stances 10, 11, 12 and 15, a grade-0 launch does nothing, and higher
                         // grades add 0.5 to the scale.
-                        if (component.currentStance == 12 || component.currentStance == 15 || component.currentStance == 11 || component.currentStance == 10)
+                        if (hitBeetle.currentStance == 12 || hitBeetle.currentStance == 15 || hitBeetle.currentStance == 11 || hitBeetle.currentStance == 10)
                         {
                             if (this.forceGrade == 0)
                             {
-                                num = 0f;
+                                knockbackScale = 0f;
                             }
                             else
                             {
-                                num += 0.5f;
+                                knockbackScale += 0.5f;
                             }
                         }
                         // A scale of zero means no hit and no flash.
-                        if (num > 0f)
+                        if (knockbackScale > 0f)
                         {
-                            transform.GetComponent<SteadyBeetCon>().ApplyAttack(3, this.forceGrade, num, 0f, new Vector2((float)this.myOrient, 1f), this.bossScript, true);
+                            hitRoot.GetComponent<SteadyBeetCon>().ApplyAttack(3, this.forceGrade, knockbackScale, 0f, new Vector2((float)this.myOrient, 1f), this.bossScript, true);
                             this.bossScript.SpawnHitFlash(this.forceGrade, (col.transform.position + base.transform.position) / 2f);
                         }
                     }
                 }
             }
-            else if (transform.GetComponent<ThrowableScript>() != null)
+            else if (hitRoot.GetComponent<ThrowableScript>() != null)
             {
-                if (!this.hitList.Contains(transform))
+                if (!this.hitList.Contains(hitRoot))
                 {
-                    ThrowableScript component2 = transform.GetComponent<ThrowableScript>();
-                    this.hitList.Add(transform);
+                    ThrowableScript throwable = hitRoot.GetComponent<ThrowableScript>();
+                    this.hitList.Add(hitRoot);
                     // Stores the attacker's layer on the thrown object before it is launched.
-                    component2.launcherLayer = base.transform.root.gameObject.layer;
-                    component2.GetThrown(3, this.forceGrade, num, 0f, new Vector2((float)this.myOrient, 1f), this.bossScript);
+                    throwable.launcherLayer = base.transform.root.gameObject.layer;
+                    throwable.GetThrown(3, this.forceGrade, knockbackScale, 0f, new Vector2((float)this.myOrient, 1f), this.bossScript);
                     this.bossScript.SpawnHitFlash(this.forceGrade, (col.transform.position + base.transform.position) / 2f);
                 }
             }
             else
             {
                 // Crystals are not added to hitList, so they can take a hit on every call.
-                if (transform.GetComponent<EnduranceCrystalScript>())
+                if (hitRoot.GetComponent<EnduranceCrystalScript>())
                 {
-                    transform.GetComponent<EnduranceCrystalScript>().HitCrystal(this.forceGrade);
+                    hitRoot.GetComponent<EnduranceCrystalScript>().HitCrystal(this.forceGrade);
                     return;
                 }
                 // Loose rigidbodies get a flat push, except those on layer 15.
-                if (transform.GetComponent<Rigidbody2D>() != null && transform.gameObject.layer != 15)
+                if (hitRoot.GetComponent<Rigidbody2D>() != null && hitRoot.gameObject.layer != 15)
                 {
-                    transform.GetComponent<Rigidbody2D>().AddForce(new Vector2((float)(this.myOrient * 1000), 1000f));
+                    hitRoot.GetComponent<Rigidbody2D>().AddForce(new Vector2((float)(this.myOrient * 1000), 1000f));
                 }
             }
         }
@@ -117,16 +117,16 @@ public class LaunchEnergyScript : EnergyFormBase
     /// </summary>
     public void HadoHit(HadoScript theHado)
     {
-        float num = 0.1f;
+        float bounceBoost = 0.1f;
         if (this.forceGrade >= 2)
         {
-            num = 0.3f;
+            bounceBoost = 0.3f;
         }
         else if (this.forceGrade > 0)
         {
-            num = 0.2f;
+            bounceBoost = 0.2f;
         }
-        theHado.HadoBounce(new Vector2((float)this.myOrient, 1f), num, this.bossScript);
+        theHado.HadoBounce(new Vector2((float)this.myOrient, 1f), bounceBoost, this.bossScript);
     }
 
     private IEnumerator BeginLife()

@@ -42,7 +42,7 @@ public class MovingBlockScript : MonoBehaviour
 
 	private float damagePoint = 25f;
 
-	private bool dammune;
+	private bool damageImmune;
 
 	private void Awake()
 	{
@@ -79,10 +79,10 @@ public class MovingBlockScript : MonoBehaviour
 		{
 			// Impact damage is relative speed divided by 25. At the default 0.5 minimum, it takes
 			// speed 12.5 to count.
-			float damount = col.relativeVelocity.magnitude / damagePoint;
+			float damageAmount = col.relativeVelocity.magnitude / damagePoint;
 			if (col.collider.gameObject.layer != 11)
 			{
-				GetDamaged(damount, false);
+				GetDamaged(damageAmount, false);
 			}
 		}
 	}
@@ -104,7 +104,7 @@ public class MovingBlockScript : MonoBehaviour
 		}
 	}
 
-	private void NewDrection()
+	private void NextDirection()
 	{
 		if (myDirection == Vector2.left)
 		{
@@ -152,17 +152,17 @@ public class MovingBlockScript : MonoBehaviour
 		}
 	}
 
-	public void GetDamaged(float damount, bool directAttack)
+	public void GetDamaged(float damageAmount, bool directAttack)
 	{
 		// Direct attacks bypass both the 0.5 s cooldown and the minimum damage; impacts are
 		// subject to both.
-		if ((dammune || !(damount >= minDamage)) && !directAttack)
+		if ((damageImmune || !(damageAmount >= minDamage)) && !directAttack)
 		{
 			return;
 		}
 		SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxTerrainDamage);
 		StartCoroutine("DamCooler");
-		integrity -= damount;
+		integrity -= damageAmount;
 		// Bands sit at 66% and 33% of max. With max 24, integrity of 15.84 or more is 3 HP, 7.92
 		// or more is 2 HP, and 0 or more is 1 HP.
 		if (integrity >= maxIntegrity * 0.66f)
@@ -205,9 +205,9 @@ public class MovingBlockScript : MonoBehaviour
 
 	private IEnumerator DamCooler()
 	{
-		dammune = true;
+		damageImmune = true;
 		yield return new WaitForSeconds(0.5f);
-		dammune = false;
+		damageImmune = false;
 	}
 
 	public void Smash()

@@ -561,15 +561,15 @@ public class MultiplayerOptionsSelectScript : MonoBehaviour
         slider[currSelection].SelectNew(sliderOption[currSelection][currentSliderOption[currSelection]]);
     }
 
-    void ChangeSelection(int drection)
+    void ChangeSelection(int step)
     {
         StartCoroutine(SeleCooler());
         int newSel = currSelection;
-        if (drection > 0)
+        if (step > 0)
         {
             newSel += 1;
         }
-        else if (drection < 0)
+        else if (step < 0)
         {
             newSel -= 1;
         }
@@ -618,11 +618,11 @@ public class MultiplayerOptionsSelectScript : MonoBehaviour
         }
     }
 
-    void UpdatePowerups(int drection)
+    void UpdatePowerups(int step)
     {
-        if (drection != 0)
+        if (step != 0)
         {
-            SkullptorScript.theSkullptor.mpPowerupFreq += drection;
+            SkullptorScript.theSkullptor.mpPowerupFreq += step;
             if (SkullptorScript.theSkullptor.mpPowerupFreq > PUP_COMMON)
             {
                 SkullptorScript.theSkullptor.mpPowerupFreq = PUP_NEVER;
@@ -635,11 +635,11 @@ public class MultiplayerOptionsSelectScript : MonoBehaviour
         currentSliderOption[SEL_POWERUPS] = SkullptorScript.theSkullptor.mpPowerupFreq;
     }
 
-    void UpdateMatchType(int drection)
+    void UpdateMatchType(int step)
     {
         // Unlike the other setters, this runs even when the step is 0, so that calling it with 0
         // still applies the match type and animator state.
-        currentSliderOption[SEL_MODE] += drection;
+        currentSliderOption[SEL_MODE] += step;
         if (currentSliderOption[SEL_MODE] > MODE_STOCK)
         {
             currentSliderOption[SEL_MODE] = MODE_KILLCOUNT;
@@ -661,11 +661,11 @@ public class MultiplayerOptionsSelectScript : MonoBehaviour
         SkullptorScript.theSkullptor.mpMatchtype = SkullptorScript.theSkullptor.matchType;
     }
 
-    void UpdateMatchCap(int drection)
+    void UpdateMatchCap(int step)
     {
         // The cap wraps between 1 and 10. TIME_999 is used here only because its value is 10.
         // Going up from 10 gives 1, and going down from 1 gives 10.
-        int newMatchCap = SkullptorScript.theSkullptor.matchCap + drection;
+        int newMatchCap = SkullptorScript.theSkullptor.matchCap + step;
         if (newMatchCap > TIME_999)
         {
             newMatchCap = 1;
@@ -680,9 +680,9 @@ public class MultiplayerOptionsSelectScript : MonoBehaviour
         currentSliderOption[SEL_MATCHCAP] = SkullptorScript.theSkullptor.mpMatchCap - 1;
     }
 
-    void UpdateTime(int drection)
+    void UpdateTime(int step)
     {
-        SkullptorScript.theSkullptor.mpTimeLimit += drection;
+        SkullptorScript.theSkullptor.mpTimeLimit += step;
         if (SkullptorScript.theSkullptor.mpTimeLimit > TIME_999)
         {
             SkullptorScript.theSkullptor.mpTimeLimit = TIME_INFINITE;
@@ -750,9 +750,9 @@ public class MultiplayerOptionsSelectScript : MonoBehaviour
         currentSliderOption[SEL_TIME] = SkullptorScript.theSkullptor.mpTimeLimit;
     }
 
-    void UpdateBotCount(int chamaount)
+    void UpdateBotCount(int changeAmount)
     {
-        SkullptorScript.theSkullptor.mpBotAmount += chamaount;
+        SkullptorScript.theSkullptor.mpBotAmount += changeAmount;
 
         int numberPlayers = 0;
 
@@ -766,7 +766,7 @@ public class MultiplayerOptionsSelectScript : MonoBehaviour
 
         // A step of 0 clamps the value to the allowed range, while a real step wraps around. With
         // one human the range is 1 to 3, so pressing right at 3 gives 1.
-        if (chamaount == 0)
+        if (changeAmount == 0)
         {
             if (SkullptorScript.theSkullptor.mpBotAmount > botMaximum)
             {
@@ -895,35 +895,35 @@ public class MultiplayerOptionsSelectScript : MonoBehaviour
             // Starts from the number of bots wanted and subtracts the bots already active. A
             // positive result means bots must be added, and a negative one means bots must be
             // removed.
-            int freeBetterbots = SkullptorScript.theSkullptor.mpBotAmount;
+            int botsToAdd = SkullptorScript.theSkullptor.mpBotAmount;
 
             for (int i = 0; i < 4; ++i)
             {
                 if (SkullptorScript.theSkullptor.pActive[i]&& !SkullptorScript.theSkullptor.pHuman[i])
                 {
-                    freeBetterbots -= 1;
+                    botsToAdd -= 1;
                 }
             }
 
-            if (freeBetterbots > 0)
+            if (botsToAdd > 0)
             {
                 // Bot colours come from unlocked characters that no active player is already
                 // using.
-                List<int> avaiableBetterbots = new List<int>();
+                List<int> availableBotColors = new List<int>();
 
                 for (int i = 0; i < SkullptorScript.theSkullptor.charUnlocks.Length; ++i)
                 {
                     if (SkullptorScript.theSkullptor.charUnlocks[i])
                     {
-                        avaiableBetterbots.Add(i);
+                        availableBotColors.Add(i);
                     }
                 }
 
                 for (int i = 0; i < 4; ++i)
                 {
-                    if (avaiableBetterbots.Contains(SkullptorScript.theSkullptor.pColor[i]) && SkullptorScript.theSkullptor.pActive[i])
+                    if (availableBotColors.Contains(SkullptorScript.theSkullptor.pColor[i]) && SkullptorScript.theSkullptor.pActive[i])
                     {
-                        avaiableBetterbots.Remove(SkullptorScript.theSkullptor.pColor[i]);
+                        availableBotColors.Remove(SkullptorScript.theSkullptor.pColor[i]);
                     }
                 }
 
@@ -932,14 +932,14 @@ public class MultiplayerOptionsSelectScript : MonoBehaviour
                     if (!SkullptorScript.theSkullptor.pActive[i])
                     {
                         SkullptorScript.theSkullptor.pActive[i] = true;
-                        freeBetterbots -= 1;
+                        botsToAdd -= 1;
 
                         // Assumes enough unlocked characters remain. An empty list would make this
                         // index fail.
-                        int c = Random.Range(0, avaiableBetterbots.Count);
-                        SkullptorScript.theSkullptor.pColor[i] = avaiableBetterbots[c];
-                        avaiableBetterbots.Remove(avaiableBetterbots[c]);
-                        if (freeBetterbots < 1)
+                        int c = Random.Range(0, availableBotColors.Count);
+                        SkullptorScript.theSkullptor.pColor[i] = availableBotColors[c];
+                        availableBotColors.Remove(availableBotColors[c]);
+                        if (botsToAdd < 1)
                         {
                             break;
                         }
@@ -948,18 +948,18 @@ public class MultiplayerOptionsSelectScript : MonoBehaviour
             }
             
             // Removes surplus bots starting from the last slot, and never removes a human player.
-            if (freeBetterbots < 0)
+            if (botsToAdd < 0)
             {
                 for (int i = 3; i > -1; i--)
                 {
-                    if (freeBetterbots >= 0)
+                    if (botsToAdd >= 0)
                     {
                         break;
                     }
                     if (SkullptorScript.theSkullptor.pActive[i] && !SkullptorScript.theSkullptor.pHuman[i])
                     {
                         SkullptorScript.theSkullptor.pActive[i] = false;
-                        freeBetterbots += 1;
+                        botsToAdd += 1;
                     }
                 }
             }
