@@ -12,7 +12,7 @@ public class FlipReflex : MonoBehaviour {
     int flipStrength = 1;
     // Use this for initialization
     void Awake () {
-        myBrain = transform.root.GetComponent<SteadyBeetCon>() as SteadyBeetCon;
+        myBrain = transform.root.GetComponent<SteadyBeetCon>();
         if (SkullptorScript.theSkullptor.ultraMode)
         {
             flipStrength = 2;

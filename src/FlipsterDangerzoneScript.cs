@@ -71,7 +71,7 @@ public class FlipsterDangerzoneScript : MonoBehaviour
 
 		{
 
-			SteadyBeetCon hitPlayer = col.transform.root.GetComponent<SteadyBeetCon>() as SteadyBeetCon;
+			SteadyBeetCon hitPlayer = col.transform.root.GetComponent<SteadyBeetCon>();
 
 			// Players trigger a flip only when it stands on the ground; projectiles trigger one in
 			// any state.

@@ -25,7 +25,7 @@ public class HealingCloudScript : MonoBehaviour
 		foreach (Collider2D hit in hits)
 		{
 			SteadyBeetCon beetle = hit.transform.root.GetComponent<SteadyBeetCon>();
-			if (!(beetle != null) || healed.Contains(beetle))
+			if (beetle == null || healed.Contains(beetle))
 			{
 				continue;
 			}

@@ -402,7 +402,7 @@ public class HunterControl : AIControlScript {
             {
                 foreach(RaycastHit2D checkPlayer in lookAhead)
                 {
-                    SteadyBeetCon targetComponent = (checkPlayer.transform.root.GetComponent<SteadyBeetCon>() as SteadyBeetCon);
+                    SteadyBeetCon targetComponent = checkPlayer.transform.root.GetComponent<SteadyBeetCon>();
                     // Any other computer fighter (playerNumber 0) on the line blocks the shot and
                     // cancels the charge, so the hado is fired only with a clear path.
                     if (targetComponent.playerNumber == 0 && targetComponent != transform.root.GetComponent<SteadyBeetCon>())

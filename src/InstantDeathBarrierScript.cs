@@ -35,12 +35,12 @@ public class InstantDeathBarrierScript : MonoBehaviour
 			beetle.DeathNow(true, false, 3);
 			// Sky deaths are counted only for the top barrier, and only for beetles driven by a
 			// player input or a bot script.
-			if (topBarrier && ((bool)beetle.GetComponent<PlayerInputScript>() || (bool)beetle.GetComponent<BeetBotScript>()))
+			if (topBarrier && (beetle.GetComponent<PlayerInputScript>() != null || beetle.GetComponent<BeetBotScript>() != null))
 			{
 				SkullptorScript.theSkullptor.statSkyDeaths++;
 			}
 		}
-		else if ((bool)col.collider.GetComponent<CorpseScript>())
+		else if (col.collider.GetComponent<CorpseScript>() != null)
 		{
 			Object.Destroy(col.collider.gameObject);
 		}
@@ -52,7 +52,7 @@ public class InstantDeathBarrierScript : MonoBehaviour
 
 	private void OnTriggerStay2D(Collider2D col)
 	{
-		if ((bool)col.gameObject.GetComponent<HadoScript>())
+		if (col.gameObject.GetComponent<HadoScript>() != null)
 		{
 			Object.Destroy(col.gameObject);
 		}

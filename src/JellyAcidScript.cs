@@ -70,7 +70,7 @@ public class JellyAcidScript : MonoBehaviour
 	private void OnCollisionEnter2D(Collision2D col)
 	{
 		SteadyBeetCon steadyBeetCon = null;
-		if ((bool)col.transform.root.GetComponent<SteadyBeetCon>())
+		if (col.transform.root.GetComponent<SteadyBeetCon>() != null)
 		{
 			steadyBeetCon = col.transform.root.GetComponent<SteadyBeetCon>();
 			if (steadyBeetCon.inControl)
@@ -97,7 +97,7 @@ public class JellyAcidScript : MonoBehaviour
 		Rigidbody2D body = GetComponent<Rigidbody2D>();
 		// Looks half a unit ahead in the heading direction and turns before hopping if something
 		// is there.
-		if ((bool)Physics2D.Linecast(base.transform.position, base.transform.position + new Vector3(heading / 2f, 0f, 0f), 548864))
+		if (Physics2D.Linecast(base.transform.position, base.transform.position + new Vector3(heading / 2f, 0f, 0f), 548864))
 		{
 			TurnAround();
 		}

@@ -77,7 +77,7 @@ public class LaunchEnergyScript : EnergyFormBase
                         // A scale of zero means no hit and no flash.
                         if (knockbackScale > 0f)
                         {
-                            hitRoot.GetComponent<SteadyBeetCon>().ApplyAttack(3, this.forceGrade, knockbackScale, 0f, new Vector2((float)this.myOrient, 1f), this.bossScript, true);
+                            hitBeetle.ApplyAttack(3, this.forceGrade, knockbackScale, 0f, new Vector2((float)this.myOrient, 1f), this.bossScript, true);
                             this.bossScript.SpawnHitFlash(this.forceGrade, (col.transform.position + base.transform.position) / 2f);
                         }
                     }

@@ -127,7 +127,7 @@ public class LeafClusterScript : MonoBehaviour
 	private void OnTriggerStay2D(Collider2D col)
 	{
 		// Bodies on layer 11 never disturb the leaves.
-		if (!(col.transform.root.GetComponent<Rigidbody2D>() != null) || col.gameObject.layer == 11)
+		if (col.transform.root.GetComponent<Rigidbody2D>() == null || col.gameObject.layer == 11)
 		{
 			return;
 		}
