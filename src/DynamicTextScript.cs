@@ -91,13 +91,9 @@ public class DynamicTextScript : MonoBehaviour {
         }
 
 		List<string> overflowChars = new List<string>();
-        int loopCount = 0;
-        int loopSubCount = 0;
 
 		for(int i = 0; i < message.Length; i++){
-			loopCount ++;
 			if(i < maxLength){
-				loopSubCount++;
                 GameObject aLetter = SkullptorScript.theSkullptor.GetComponent<WriterScript>().WriteOneLetter(message[i].ToString(), transform.position, i, myColor);
 				aLetter.transform.parent = gameObject.transform;
 				aLetter.GetComponent<SpriteRenderer>().sortingLayerName = mySortingLayer;

@@ -43,7 +43,7 @@ public class ForestFireflyGenerator : MonoBehaviour {
 
 		Vector2 spawnPos = new Vector2 (randX, randY);
 
-		GameObject firefly = (GameObject)Instantiate (fireLight, spawnPos, Quaternion.identity);
+		GameObject firefly = Instantiate (fireLight, spawnPos, Quaternion.identity);
 		firefly.transform.parent = transform;
 	}
 
@@ -70,7 +70,7 @@ public class ForestFireflyGenerator : MonoBehaviour {
 
 		Vector2 spawnPos = new Vector2 (randX, randY);
 
-		GameObject moonlightPatch = (GameObject)Instantiate (moonlight, spawnPos, Quaternion.identity);
+		GameObject moonlightPatch = Instantiate (moonlight, spawnPos, Quaternion.identity);
 		moonlightPatch.transform.parent = transform;
 	}
 
@@ -80,7 +80,7 @@ public class ForestFireflyGenerator : MonoBehaviour {
 		Vector2 centerCheck = (Vector2)theCamera.transform.position;
 		float randX = Random.Range (centerCheck.x - 20, centerCheck.x + 20);
 		// Beams keep y and z at 0, only x follows the camera, within 20 either side.
-		GameObject buddyer = (GameObject)Instantiate (moonBeam, new Vector3 (randX, 0, 0), Quaternion.identity);
+		Instantiate (moonBeam, new Vector3 (randX, 0, 0), Quaternion.identity);
 
 		StartCoroutine (Moonbeam ());
 	}

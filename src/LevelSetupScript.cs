@@ -590,7 +590,7 @@ public class LevelSetupScript : MonoBehaviour {
 		// Each ambient effect is placed once per level, however many times it is called.
 		if (! mawShadowPlaced) {
 			mawShadowPlaced = true;
-			GameObject newShadowMind = Instantiate(mawShadow, Vector3.zero, Quaternion.identity);
+			Instantiate(mawShadow, Vector3.zero, Quaternion.identity);
 			StartCoroutine(SpawnMaWorms());
 		}
 	}
@@ -607,7 +607,7 @@ public class LevelSetupScript : MonoBehaviour {
 	public void PlaceSmog() {
 		if (! smogPlaced) {
 			smogPlaced = true;
-			GameObject newCrasMind = Instantiate(crashSmog, Vector3.zero + new Vector3(0, -5, 0), Quaternion.identity);
+			Instantiate(crashSmog, Vector3.zero + new Vector3(0, -5, 0), Quaternion.identity);
 		}
 	}
 

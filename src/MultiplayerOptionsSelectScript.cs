@@ -154,7 +154,7 @@ public class MultiplayerOptionsSelectScript : MonoBehaviour
         currentSliderOption[SEL_BEETBOTS] = SkullptorScript.theSkullptor.mpBotAmount;
         currentSliderOption[SEL_GAMECAP] = SkullptorScript.theSkullptor.mpGameCap - 1;
 
-        currentSliderOption[SEL_SELECTSTYLE] = (int)SkullptorScript.theSkullptor.mpLevelSelectStyle;
+        currentSliderOption[SEL_SELECTSTYLE] = SkullptorScript.theSkullptor.mpLevelSelectStyle;
 
         currentSliderOption[SEL_POWERUPS] = SkullptorScript.theSkullptor.mpPowerupFreq;
         currentSliderOption[SEL_TOUGHNESS] = SkullptorScript.theSkullptor.mpToughness;
@@ -376,8 +376,6 @@ public class MultiplayerOptionsSelectScript : MonoBehaviour
         rearranging = true;
 
         float timer = 0;
-        float targY = 5;
-        float yDecrement = 5;
 
         while (timer < elementSpace)
         {
@@ -398,7 +396,6 @@ public class MultiplayerOptionsSelectScript : MonoBehaviour
         for (int i = 0; i < 3; ++i)
         {
             menuElements[i].CallSlideOut(true, destroy);
-            targY -= yDecrement;
 
             timer = 0;
             while (timer < elementSpace)
@@ -427,8 +424,6 @@ public class MultiplayerOptionsSelectScript : MonoBehaviour
         }
 
         float timer = 0;
-        float targY = 7;
-        float yDecrement = 3;
 
         while (timer < elementSpace)
         {
@@ -439,7 +434,6 @@ public class MultiplayerOptionsSelectScript : MonoBehaviour
         for (int i = 3; i < menuElements.Length; ++i)
         {
             menuElements[i].CallSlideOut(false, destroy);
-            targY -= yDecrement;
 
             timer = 0;
             while (timer < elementSpace)
@@ -835,7 +829,7 @@ public class MultiplayerOptionsSelectScript : MonoBehaviour
         {
             SkullptorScript.theSkullptor.mpLevelSelectStyle = SkullptorScript.MP_SELECT_PLAYLIST;
         }
-        currentSliderOption[SEL_SELECTSTYLE] = (int)SkullptorScript.theSkullptor.mpLevelSelectStyle;
+        currentSliderOption[SEL_SELECTSTYLE] = SkullptorScript.theSkullptor.mpLevelSelectStyle;
     }
 
     void UpdateKillHeal(int chAmount)
