@@ -25,8 +25,8 @@ public class EnemySpawner : MonoBehaviour
     private void FindWall()
     {
         // The two diagonals cover the square; mask 67108864 checks layer 26 only.
-        RaycastHit2D nwSeHit = Physics2D.Linecast(this.cornerNW, this.cornerSE, 67108864);
-        RaycastHit2D swNeHit = Physics2D.Linecast(this.cornerSW, this.cornerNE, 67108864);
+        RaycastHit2D nwSeHit = Physics2D.Linecast(this.cornerNW, this.cornerSE, (1 << SkullptorScript.LAYER_ARENABOUNDS));
+        RaycastHit2D swNeHit = Physics2D.Linecast(this.cornerSW, this.cornerNE, (1 << SkullptorScript.LAYER_ARENABOUNDS));
         if (nwSeHit.collider != null)
         {
             this.CheckCollision(nwSeHit.collider.transform);
@@ -49,8 +49,8 @@ public class EnemySpawner : MonoBehaviour
 
     private void LoseWall()
     {
-        RaycastHit2D nwSeHit = Physics2D.Linecast(this.cornerNW, this.cornerSE, 67108864);
-        RaycastHit2D swNeHit = Physics2D.Linecast(this.cornerSW, this.cornerNE, 67108864);
+        RaycastHit2D nwSeHit = Physics2D.Linecast(this.cornerNW, this.cornerSE, (1 << SkullptorScript.LAYER_ARENABOUNDS));
+        RaycastHit2D swNeHit = Physics2D.Linecast(this.cornerSW, this.cornerNE, (1 << SkullptorScript.LAYER_ARENABOUNDS));
         // Spawns only when neither diagonal hits, that is, once the barrier has fully passed.
         if (nwSeHit.collider == null && swNeHit.collider == null)
         {

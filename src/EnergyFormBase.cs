@@ -10,8 +10,8 @@ public class EnergyFormBase : MonoBehaviour {
 	/// 16384 is 1 &lt;&lt; 14, 524288 is 1 &lt;&lt; 19; these are also the layers CheckHit treats
 	/// as direct hits.
 	/// </summary>
-	private int groundLayerCheck = 16384; //Just the ground layer
-	private int wallLayerCheck = 524288; //Just the walls layer
+	private int groundLayerCheck = 1 << SkullptorScript.LAYER_GROUND; //Just the ground layer
+	private int wallLayerCheck = 1 << SkullptorScript.LAYER_WALL; //Just the walls layer
 
 	public int forceGrade;
 	public int forceShape;
@@ -36,7 +36,7 @@ public class EnergyFormBase : MonoBehaviour {
 	void OnTriggerStay2D(Collider2D col){
 		// Ground and wall colliders are hit only on entry; other layers are rechecked every frame
 		// while overlapping.
-		if(col.gameObject.layer != 14 && col.gameObject.layer != 19) {
+		if(col.gameObject.layer != SkullptorScript.LAYER_GROUND && col.gameObject.layer != SkullptorScript.LAYER_WALL) {
 			CheckHit(col);
 		}
 	}
@@ -53,11 +53,11 @@ public class EnergyFormBase : MonoBehaviour {
 		Vector2 end = col.transform.position;
 		Debug.DrawLine(start, end, Color.green);
 		if(Physics2D.Linecast(start, end, attackBlockLayermask).collider == null) {
-			if(col.gameObject.layer != 23) {
-				if(col.gameObject.layer == 14 || col.gameObject.layer == 19) {
+			if(col.gameObject.layer != SkullptorScript.LAYER_FEELER) {
+				if(col.gameObject.layer == SkullptorScript.LAYER_GROUND || col.gameObject.layer == SkullptorScript.LAYER_WALL) {
 					HitVictem(col);
 				}
-				else if(col.gameObject.layer == 15) {
+				else if(col.gameObject.layer == SkullptorScript.LAYER_BUGSPLOSION) {
 					// Ignores this fighter's own attacks and any attack rooted on a HadoScript.
 					if(col.transform.root != transform.root && !col.transform.root.GetComponent<HadoScript>()) {
 						EnergyFormBase enrgScript = col.GetComponent<EnergyFormBase>();

@@ -22,7 +22,7 @@ public class EnviroExplosionScript : MonoBehaviour {
 	}
 
 	void OnTriggerEnter2D(Collider2D col){
-		if(!hitList.Contains(col.transform.root) && col.gameObject.layer != 23) {
+		if(!hitList.Contains(col.transform.root) && col.gameObject.layer != SkullptorScript.LAYER_FEELER) {
 			Transform theRoot = col.transform.root;
 			Vector2 blastDirection = BlastDirection(theRoot);
 			if(theRoot.GetComponent<SteadyBeetCon>() != null) {

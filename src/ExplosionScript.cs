@@ -18,7 +18,7 @@ public class ExplosionScript : MonoBehaviour {
 	}
 
 	void OnTriggerEnter2D(Collider2D col){
-		if(!hitList.Contains(col.transform.root) && col.gameObject.layer != 23) {
+		if(!hitList.Contains(col.transform.root) && col.gameObject.layer != SkullptorScript.LAYER_FEELER) {
 			Transform theRoot = col.transform.root;
 			if(theRoot.GetComponent<SteadyBeetCon>() != null) {
 				SteadyBeetCon enemyBeet = theRoot.GetComponent<SteadyBeetCon>();

@@ -46,7 +46,7 @@ public class FlippaScrip : MonoBehaviour
 
 		// Objects on layer 23 are skipped even when their root is a beetle, and no beetle is hit
 		// while the cooldown is running.
-		if (col.transform.root.gameObject.GetComponent<SteadyBeetCon>() != null && col.gameObject.layer != 23 && flipHitting == false) // if it's a kickable beetle
+		if (col.transform.root.gameObject.GetComponent<SteadyBeetCon>() != null && col.gameObject.layer != SkullptorScript.LAYER_FEELER && flipHitting == false) // if it's a kickable beetle
 		{
 			StartCoroutine(Cooler());
 			SteadyBeetCon enemyScript = col.transform.root.gameObject.GetComponent<SteadyBeetCon>();
@@ -127,7 +127,7 @@ public class FlippaScrip : MonoBehaviour
 			StartCoroutine("FlipstuckTimer");
 		}
 
-		if (col.gameObject.layer == 14 || col.gameObject.layer == 17 || col.gameObject.layer == 13)
+		if (col.gameObject.layer == SkullptorScript.LAYER_GROUND || col.gameObject.layer == SkullptorScript.LAYER_HAZARD || col.gameObject.layer == SkullptorScript.LAYER_MISC_TERRAIN)
 		{
 			if (col.transform.root.GetComponent<FlipBounceScript>() == null) 
 			{

@@ -34,7 +34,7 @@ public class FlipsterFeeler : AISenseScript
 
 		{
 
-			if (col.transform.root.gameObject.GetComponent<HadoScript>() == null && col.gameObject.layer != 26 && col.gameObject.GetComponent<WindScript>() == null)
+			if (col.transform.root.gameObject.GetComponent<HadoScript>() == null && col.gameObject.layer != SkullptorScript.LAYER_ARENABOUNDS && col.gameObject.GetComponent<WindScript>() == null)
 
 			{
 

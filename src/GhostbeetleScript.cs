@@ -118,7 +118,7 @@ public class GhostbeetleScript : MonoBehaviour
                 if (col.transform.root.GetComponent<SteadyBeetCon>())
                 {
                     // Colliders on layers 22 and 23 are skipped even when they belong to a beetle.
-                    if (col.gameObject.layer != 22 && col.gameObject.layer != 23)
+                    if (col.gameObject.layer != SkullptorScript.LAYER_IMMUNITY && col.gameObject.layer != SkullptorScript.LAYER_FEELER)
                     {
                         StartCoroutine(UnlockHead());
 

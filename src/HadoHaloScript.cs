@@ -23,7 +23,7 @@ public class HadoHaloScript : MonoBehaviour {
 			col.transform.root.GetComponent<Rigidbody2D>().AddForce(bossScript.hadoDirecto * bossScript.hadoPowa * 1000);
 			Destroy(col.gameObject);
 		}
-		else if(col.gameObject.layer == 11) {
+		else if(col.gameObject.layer == SkullptorScript.LAYER_ATMOSPHERE) {
 			Destroy(col.gameObject);
 		}
 	}

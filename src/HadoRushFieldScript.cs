@@ -18,7 +18,7 @@ public class HadoRushFieldScript : MonoBehaviour {
 
 	void OnTriggerEnter2D(Collider2D col) {
 		SteadyBeetCon hitBeet = col.transform.root.GetComponent<SteadyBeetCon>();
-		if(hitBeet != null && hitBeet != myBeet && col.gameObject.layer != 23) {
+		if(hitBeet != null && hitBeet != myBeet && col.gameObject.layer != SkullptorScript.LAYER_FEELER) {
 			// Knockback follows the owner's current movement direction; a stationary owner gives a
 			// zero vector.
 			hitBeet.ApplyAttack(1, 1, 1, 1, myBeet.myBody.velocity.normalized, myBeet, true);
