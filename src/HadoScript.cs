@@ -36,9 +36,9 @@ public class HadoScript : MonoBehaviour
 	/// These are single-layer bitmasks: 16384 is bit 14, 524288 is bit 19, 131072 is bit 17; they
 	/// match the layer numbers 14 and 19 treated as bounce surfaces in HadoAction.
 	/// </summary>
-	private int groundLayerCheck = 16384;
-	private int wallLayerCheck = 524288;
-	private int enviroLayerCheck = 131072;
+	private int groundLayerCheck = 1 << SkullptorScript.LAYER_GROUND;
+	private int wallLayerCheck = 1 << SkullptorScript.LAYER_WALL;
+	private int enviroLayerCheck = 1 << SkullptorScript.LAYER_HAZARD;
 
 	private float hadoPowaMax = 2f;
 
@@ -274,7 +274,7 @@ public class HadoScript : MonoBehaviour
 		bool impervious = false;
 		SteadyBeetCon beetle = col.transform.root.GetComponent<SteadyBeetCon>();
 
-		if (col.gameObject.layer == 23 || col.GetComponent<IgnoreHado>())
+		if (col.gameObject.layer == SkullptorScript.LAYER_FEELER || col.GetComponent<IgnoreHado>())
 		{
 			impervious = true;
 		}
@@ -299,12 +299,12 @@ public class HadoScript : MonoBehaviour
             if (blasterGrade > BLASTER_GRADE_NONE)
             {
                 if (
-                    col.gameObject.layer != 11
+                    col.gameObject.layer != SkullptorScript.LAYER_ATMOSPHERE
                     && col.gameObject.GetComponent<PowerupScript>() == false
                     && col.gameObject.GetComponent<RunestoneRadiusScript>() == false
                 )
                 {
-                    if (col.gameObject.layer != 26)
+                    if (col.gameObject.layer != SkullptorScript.LAYER_ARENABOUNDS)
                     {
                         if (launcherRocket)
                         {
@@ -331,7 +331,7 @@ public class HadoScript : MonoBehaviour
                 // Starts the cooldown before any branch so repeated stay contacts are throttled.
                 StartCoroutine(ColCooler());
 
-                if (col.gameObject.layer == 11)
+                if (col.gameObject.layer == SkullptorScript.LAYER_ATMOSPHERE)
                 {
                     // Layer 11 objects with a body get pushed, and those without one are
                     // destroyed.
@@ -379,7 +379,7 @@ public class HadoScript : MonoBehaviour
                         col.transform.root.GetComponent<CarScript>().TakeDamage(dmg);
                         Poof();
                     }
-                    else if (col.gameObject.layer != 23 && col.gameObject.layer != 26)
+                    else if (col.gameObject.layer != SkullptorScript.LAYER_FEELER && col.gameObject.layer != SkullptorScript.LAYER_ARENABOUNDS)
                     {
                         bool kaboom = true;
 
@@ -498,7 +498,7 @@ public class HadoScript : MonoBehaviour
                         }
                         else
                         {
-                            if (col.gameObject.layer == 14 || col.gameObject.layer == 19)
+                            if (col.gameObject.layer == SkullptorScript.LAYER_GROUND || col.gameObject.layer == SkullptorScript.LAYER_WALL)
                             {
                                 HadoBounce(FindBounce(), -0.1f, lastHitter);
                             }
@@ -612,8 +612,8 @@ public class HadoScript : MonoBehaviour
                                 kaboom = false;
                             }
                             else if (
-                                col.gameObject.layer != 11
-                                && col.gameObject.layer != 15
+                                col.gameObject.layer != SkullptorScript.LAYER_ATMOSPHERE
+                                && col.gameObject.layer != SkullptorScript.LAYER_BUGSPLOSION
                                 && col.transform.root != lastHitter
                             )
                             {

@@ -18,7 +18,7 @@ public class HealingCloudScript : MonoBehaviour
 
 	private void HealthPulse()
 	{
-		Collider2D[] hits = Physics2D.OverlapCircleAll(transform.position, 1f, 4096);
+		Collider2D[] hits = Physics2D.OverlapCircleAll(transform.position, 1f, (1 << SkullptorScript.LAYER_BUG));
 		// Tracks beetles already healed this pulse, so one with several colliders in range heals
 		// only once.
 		List<SteadyBeetCon> healed = new List<SteadyBeetCon>();

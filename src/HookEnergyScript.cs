@@ -50,7 +50,7 @@ public class HookEnergyScript : EnergyFormBase
 
 	public override void HitVictem(Collider2D col)
 	{
-		if (col.GetComponent<BarrierReflex>() == null && col.gameObject.layer != 23)
+		if (col.GetComponent<BarrierReflex>() == null && col.gameObject.layer != SkullptorScript.LAYER_FEELER)
 		{
 			Transform hitRoot = col.transform.root;
 
@@ -120,7 +120,7 @@ public class HookEnergyScript : EnergyFormBase
 			{
 				if (hitRoot.GetComponent<Rigidbody2D>() != null)
 				{
-					if (hitRoot.gameObject.layer != 15)
+					if (hitRoot.gameObject.layer != SkullptorScript.LAYER_BUGSPLOSION)
 					{
 						hitRoot.GetComponent<Rigidbody2D>().AddForce(new Vector2(myOrient * 1000, 1000));
 					}

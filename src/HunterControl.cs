@@ -199,7 +199,7 @@ public class HunterControl : AIControlScript {
         }
         // Looks down and forward 8 units along the facing diagonal; a starting coroutine sets
         // preparingAttack, and both aim checks return early while it is set.
-        RaycastHit2D[] checkFire = Physics2D.LinecastAll(transform.position, transform.position + new Vector3(myScript.theOrienter * 8,-8,0), 4096);
+        RaycastHit2D[] checkFire = Physics2D.LinecastAll(transform.position, transform.position + new Vector3(myScript.theOrienter * 8,-8,0), (1 << SkullptorScript.LAYER_BUG));
         if (checkFire.Length > 0)
         {
             foreach (RaycastHit2D hitTester in checkFire)
@@ -219,7 +219,7 @@ public class HunterControl : AIControlScript {
         {
             return;
         }
-        RaycastHit2D[] checkFire = Physics2D.LinecastAll(transform.position, transform.position + new Vector3(myScript.theOrienter * 8, 8, 0), 4096);
+        RaycastHit2D[] checkFire = Physics2D.LinecastAll(transform.position, transform.position + new Vector3(myScript.theOrienter * 8, 8, 0), (1 << SkullptorScript.LAYER_BUG));
         if (checkFire.Length > 0)
         {
             foreach (RaycastHit2D hitTester in checkFire)
@@ -397,7 +397,7 @@ public class HunterControl : AIControlScript {
         freeShot = true;
         if (checkIndex < 6)
         {
-            RaycastHit2D[] lookAhead = Physics2D.LinecastAll(transform.position, SkullptorScript.theSkullptor.pBrain[checkIndex].transform.position, 4096);
+            RaycastHit2D[] lookAhead = Physics2D.LinecastAll(transform.position, SkullptorScript.theSkullptor.pBrain[checkIndex].transform.position, (1 << SkullptorScript.LAYER_BUG));
             if (lookAhead.Length > 0)
             {
                 foreach(RaycastHit2D checkPlayer in lookAhead)

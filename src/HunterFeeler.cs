@@ -89,7 +89,7 @@ public class HunterFeeler : AISenseScript {
             {
                 myScript.bodyVertInput = 1;
             }
-            else if(Physics2D.Linecast(transform.position, transform.position + new Vector3(0, -3f, 0), 67108864))
+            else if(Physics2D.Linecast(transform.position, transform.position + new Vector3(0, -3f, 0), (1 << SkullptorScript.LAYER_ARENABOUNDS)))
             {
                 myScript.bodyVertInput = 0.5f;
             }
