@@ -20,7 +20,7 @@ public class ImpactDeathChecker : MonoBehaviour
 	{
 		if (Mathf.Abs(col.relativeVelocity.magnitude) >= deathPoint) 
 		{
-			if (col.collider.gameObject.layer == 14 || col.collider.gameObject.layer == 19) 
+			if (col.collider.gameObject.layer == SkullptorScript.LAYER_GROUND || col.collider.gameObject.layer == SkullptorScript.LAYER_WALL) 
 			{
 				// A kill needs the beetle to be squishable, to have a last attacker, and to not be
 				// under pup 2.

@@ -16,7 +16,7 @@ public class InstantDeathBarrierScript : MonoBehaviour
 	private void OnCollisionEnter2D(Collision2D col)
 	{
 		// Layer 15 is ignored entirely and never triggers a death.
-		if (col.gameObject.layer == 15)
+		if (col.gameObject.layer == SkullptorScript.LAYER_BUGSPLOSION)
 		{
 			return;
 		}
@@ -44,7 +44,7 @@ public class InstantDeathBarrierScript : MonoBehaviour
 		{
 			Object.Destroy(col.collider.gameObject);
 		}
-		else if (col.gameObject.layer == 17 && (!bottomBarrier || !col.gameObject.GetComponent<BalloonScript>()))
+		else if (col.gameObject.layer == SkullptorScript.LAYER_HAZARD && (!bottomBarrier || !col.gameObject.GetComponent<BalloonScript>()))
 		{
 			Object.Destroy(col.gameObject);
 		}

@@ -83,7 +83,7 @@ public class JellyAcidScript : MonoBehaviour
 				Splat(steadyBeetCon.lastAttacker);
 			}
 		}
-		else if (col.collider.gameObject.layer == 19 || col.collider.gameObject.layer == 17 || col.collider.gameObject.layer == 13)
+		else if (col.collider.gameObject.layer == SkullptorScript.LAYER_WALL || col.collider.gameObject.layer == SkullptorScript.LAYER_HAZARD || col.collider.gameObject.layer == SkullptorScript.LAYER_MISC_TERRAIN)
 		{
 			TurnAround();
 		}

@@ -27,9 +27,9 @@ public class LeafClusterScript : MonoBehaviour
 
 	private int detectorLayermask;
 
-	private int groundLayerCheck = 16384;
+	private int groundLayerCheck = 1 << SkullptorScript.LAYER_GROUND;
 
-	private int wallLayerCheck = 524288;
+	private int wallLayerCheck = 1 << SkullptorScript.LAYER_WALL;
 
 	private bool trySpawnRupee;
 
@@ -127,7 +127,7 @@ public class LeafClusterScript : MonoBehaviour
 	private void OnTriggerStay2D(Collider2D col)
 	{
 		// Bodies on layer 11 never disturb the leaves.
-		if (col.transform.root.GetComponent<Rigidbody2D>() == null || col.gameObject.layer == 11)
+		if (col.transform.root.GetComponent<Rigidbody2D>() == null || col.gameObject.layer == SkullptorScript.LAYER_ATMOSPHERE)
 		{
 			return;
 		}
@@ -151,7 +151,7 @@ public class LeafClusterScript : MonoBehaviour
 		Object.Instantiate(scatteredSelf, base.transform.position, Quaternion.identity);
 		// Rupee odds are 1 in (100 + rupees collected), so each rupee found makes the next one
 		// rarer. None spawns if anything on mask 4096 is within 1 unit.
-		if (trySpawnRupee && Random.Range(0, 100 + SkullptorScript.theSkullptor.rupeesGot) == 0 && !Physics2D.OverlapCircle(base.transform.position, 1f, 4096))
+		if (trySpawnRupee && Random.Range(0, 100 + SkullptorScript.theSkullptor.rupeesGot) == 0 && !Physics2D.OverlapCircle(base.transform.position, 1f, (1 << SkullptorScript.LAYER_BUG)))
 		{
 			Object.Instantiate(rupee, base.transform.position, Quaternion.identity);
 		}

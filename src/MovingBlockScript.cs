@@ -75,12 +75,12 @@ public class MovingBlockScript : MonoBehaviour
 
 	public void OnCollisionEnter2D(Collision2D col)
 	{
-		if (col.gameObject.layer != 11)
+		if (col.gameObject.layer != SkullptorScript.LAYER_ATMOSPHERE)
 		{
 			// Impact damage is relative speed divided by 25. At the default 0.5 minimum, it takes
 			// speed 12.5 to count.
 			float damageAmount = col.relativeVelocity.magnitude / damagePoint;
-			if (col.collider.gameObject.layer != 11)
+			if (col.collider.gameObject.layer != SkullptorScript.LAYER_ATMOSPHERE)
 			{
 				GetDamaged(damageAmount, false);
 			}
