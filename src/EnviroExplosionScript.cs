@@ -29,7 +29,7 @@ public class EnviroExplosionScript : MonoBehaviour {
 				SteadyBeetCon victim = theRoot.GetComponent<SteadyBeetCon>();
 				// Blocked just as an attacker's explosion is: stance 2, sticking friction, pup 8
 				// or explosion immunity stop it, and a non-sticking blocker spends a barrier charge.
-				if(victim.currentStance != 2 && !victim.stickingFriction && victim.currentPup != 8 && !victim.explosionImmunity) {
+				if(victim.currentStance != SteadyBeetCon.STANCE_BRACING && !victim.stickingFriction && victim.currentPup != PowerupScript.PUP_BARRIER && !victim.explosionImmunity) {
 					hitList.Add(theRoot);
 					victim.ApplyAttack(3, forceGrade, 2f, 0f, blastDirection, causer, false);
 				}

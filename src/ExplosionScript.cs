@@ -24,7 +24,7 @@ public class ExplosionScript : MonoBehaviour {
 				SteadyBeetCon enemyBeet = theRoot.GetComponent<SteadyBeetCon>();
 				// Stance 2, sticking friction, pup 8 or explosion immunity block the blast and
 				// spend a barrier charge instead, unless sticking.
-				if(enemyBeet.currentStance != 2 && !enemyBeet.stickingFriction && enemyBeet.currentPup != 8 && !enemyBeet.explosionImmunity) {
+				if(enemyBeet.currentStance != SteadyBeetCon.STANCE_BRACING && !enemyBeet.stickingFriction && enemyBeet.currentPup != PowerupScript.PUP_BARRIER && !enemyBeet.explosionImmunity) {
 					// Blocked fighters are not added, so each trigger entry costs another charge.
 					hitList.Add(col.transform.root);
 					enemyBeet.ApplyAttack(3, forceGrade, 2f, 0f, new Vector2(blastDrection.x * myOrient, blastDrection.y), bossScript, false);

@@ -150,7 +150,7 @@ public class FlapperControl : AIControlScript
 
 
 
-		if (myScript.isFlying == false && tryingToFly == false && myScript.currentStance != 12)
+		if (myScript.isFlying == false && tryingToFly == false && myScript.currentStance != SteadyBeetCon.STANCE_COMET)
 
 		{
 
@@ -162,7 +162,7 @@ public class FlapperControl : AIControlScript
 		// forces a climb.
 		RaycastHit2D belowHit = Physics2D.Linecast (transform.position, new Vector2 (transform.position.x, transform.position.y - .05f), avoidLayermask);
 
-		if (belowHit.collider != null && belowHit.collider.transform.root != transform.root && myScript.currentStance == 6 && heightCorrectionCooling == false)
+		if (belowHit.collider != null && belowHit.collider.transform.root != transform.root && myScript.currentStance == SteadyBeetCon.STANCE_FLYING && heightCorrectionCooling == false)
 
 		{
 
@@ -182,7 +182,7 @@ public class FlapperControl : AIControlScript
 
 		float upperLimit = SkullptorScript.theSkullptor.theCamera.limitUp - 1;
 
-		if (transform.position.y < upperLimit && myScript.currentStance != 12 && flyingUp == false)
+		if (transform.position.y < upperLimit && myScript.currentStance != SteadyBeetCon.STANCE_COMET && flyingUp == false)
 
 		{
 
@@ -202,7 +202,7 @@ public class FlapperControl : AIControlScript
 
 		// Climbs until one unit under the camera top, stance 12, or a roof layer in the strip 0.75
 		// to 1 above.
-		while (transform.position.y < SkullptorScript.theSkullptor.theCamera.limitUp - 1 && myScript.currentStance != 12 && Physics2D.OverlapArea ((Vector2)transform.position + new Vector2 (-1, 1), (Vector2)transform.position + new Vector2 (1, 0.75f), roofLayermask) == null)
+		while (transform.position.y < SkullptorScript.theSkullptor.theCamera.limitUp - 1 && myScript.currentStance != SteadyBeetCon.STANCE_COMET && Physics2D.OverlapArea ((Vector2)transform.position + new Vector2 (-1, 1), (Vector2)transform.position + new Vector2 (1, 0.75f), roofLayermask) == null)
 
 		{
 

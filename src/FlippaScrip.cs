@@ -53,7 +53,7 @@ public class FlippaScrip : MonoBehaviour
 
 			// Stances 12 and 15 cannot be flipped, and a victim already in flipVicts is not
 			// flipped twice.
-			if (!bossScript.flipVicts.Contains (enemyScript) && bossScript.stickingFriction != true && enemyScript.currentStance != 12 && enemyScript.currentStance != 15) 
+			if (!bossScript.flipVicts.Contains (enemyScript) && bossScript.stickingFriction != true && enemyScript.currentStance != SteadyBeetCon.STANCE_COMET && enemyScript.currentStance != SteadyBeetCon.STANCE_HOOK) 
 				// make certain their isn't already a flip victim being flippen
 			{
 				bossScript.Fliptem (enemyScript); // kickback enemy
@@ -159,7 +159,7 @@ public class FlippaScrip : MonoBehaviour
 
 		while (trackDist == true && timer < 0.3f) // hold on for about 1/3 of a second
 		{
-			if (bossScript.currentStance == 11 || bossScript.currentStance == 10) // if still flipping
+			if (bossScript.currentStance == SteadyBeetCon.STANCE_FLIP_DOWN || bossScript.currentStance == SteadyBeetCon.STANCE_FLIP_UP) // if still flipping
 			{
 				if (Vector2.Distance(myPos, transform.position) < 0.2f) // and if NOT moving
 				{

@@ -288,7 +288,7 @@ public class FlipsterControl : AIControlScript
 
 	{
 
-		if (myScript.currentStance != 7)
+		if (myScript.currentStance != SteadyBeetCon.STANCE_AIRBORNE)
 
 		{
 

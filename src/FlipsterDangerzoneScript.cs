@@ -37,7 +37,7 @@ public class FlipsterDangerzoneScript : MonoBehaviour
 
 	{
 
-		if (myBrain.myScript.currentStance != 6)
+		if (myBrain.myScript.currentStance != SteadyBeetCon.STANCE_FLYING)
 
 		{
 

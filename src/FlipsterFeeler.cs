@@ -59,7 +59,7 @@ public class FlipsterFeeler : AISenseScript
 		{
 
 			// Attacks players only while airborne and not in stance 10 or 11.
-			if (col.transform.root.GetComponent<SteadyBeetCon>().cpuEnemy == false && myScript.currentStance != 11 && myScript.currentStance != 10 && myScript.feetOnGround == false)
+			if (col.transform.root.GetComponent<SteadyBeetCon>().cpuEnemy == false && myScript.currentStance != SteadyBeetCon.STANCE_FLIP_DOWN && myScript.currentStance != SteadyBeetCon.STANCE_FLIP_UP && myScript.feetOnGround == false)
 
 			{
 
@@ -88,11 +88,11 @@ public class FlipsterFeeler : AISenseScript
 	{
 
 		// MyAttack itself acts only in stance 0.
-		if (myBrain.myScript.currentStance == 0 && attackCooling == false)
+		if (myBrain.myScript.currentStance == SteadyBeetCon.STANCE_STANDING && attackCooling == false)
 
 		{
 
-			if (myBrain.myScript.currentStance == 0 && attackCooling == false)
+			if (myBrain.myScript.currentStance == SteadyBeetCon.STANCE_STANDING && attackCooling == false)
 
 			{
 

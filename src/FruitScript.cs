@@ -42,7 +42,7 @@ public class FruitScript : ThrowableScript
                         hitPart = 0;
                         throwForce = 2f;
                     }
-                    if (hitBeet.currentStance == 2)
+                    if (hitBeet.currentStance == SteadyBeetCon.STANCE_BRACING)
                     {
                         GetComponent<Rigidbody2D>().velocity *= -2f;
                     }
