@@ -46,7 +46,7 @@ public class EnduranceReviverSpawnerScript : MonoBehaviour {
 
     void SpawnReviver() {
         if (myReviver == null) {
-            myReviver = SkullptorScript.theSkullptor.SpawnPowerup(1, transform.position, Vector2.zero);
+            myReviver = SkullptorScript.theSkullptor.SpawnPowerup(PowerupScript.PUP_REVIVER, transform.position, Vector2.zero);
             // Kinematic keeps the spawned reviver fixed in place instead of falling.
             myReviver.GetComponent<Rigidbody2D>().isKinematic = true;
             reviverSpawning = false;

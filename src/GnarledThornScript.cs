@@ -195,7 +195,7 @@ public class GnarledThornScript : MonoBehaviour
     void StabBeetle(SteadyBeetCon beet, Collision2D col)
     {
         // Beetles whose currentPup is 2 are never stabbed.
-        if (beet.currentPup != 2)
+        if (beet.currentPup != PowerupScript.PUP_ROCK)
         {
             // Knockback averages the impact direction with the thorn's point.
             Vector2 useForce = (col.relativeVelocity.normalized + pointDirection) / 2;

@@ -390,7 +390,7 @@ public class HadoScript : MonoBehaviour
                             // The ball's current owner is ignored while the throw is fresh, unless
                             // they are in stance 5, 14 or 9, which allow move combos off their own
                             // ball.
-                            if (beetle != lastHitter || !freshThrow || beetle.currentStance == 5 || beetle.currentStance == 14 || beetle.currentStance == 9)
+                            if (beetle != lastHitter || !freshThrow || beetle.currentStance == SteadyBeetCon.STANCE_RUSH || beetle.currentStance == SteadyBeetCon.STANCE_ROCKET || beetle.currentStance == SteadyBeetCon.STANCE_PLUNGE)
                             {
                                 // Absorbing players keep kaboom true, so the ball pops on them.
                                 if (beetle.hadoAbsorb && beetle.healthPercent > 0f)
@@ -420,21 +420,21 @@ public class HadoScript : MonoBehaviour
                                     kaboom = false;
                                     col.GetComponent<LaunchEnergyScript>().HadoHit(this);
                                 }
-                                else if (beetle.currentStance != 2 && beetle.currentPup != 8)
+                                else if (beetle.currentStance != SteadyBeetCon.STANCE_BRACING && beetle.currentPup != PowerupScript.PUP_BARRIER)
                                 {
-                                    if (beetle.currentStance == 10)
+                                    if (beetle.currentStance == SteadyBeetCon.STANCE_FLIP_UP)
                                     {
                                         HadoBounce(FindFlipBounce(true, beetle), 0.25f, beetle);
                                         kaboom = false;
                                     }
-                                    else if (beetle.currentStance == 11)
+                                    else if (beetle.currentStance == SteadyBeetCon.STANCE_FLIP_DOWN)
                                     {
                                         HadoBounce(FindFlipBounce(false, beetle), 0.1f, beetle);
                                         kaboom = false;
                                     }
                                     else if (beetle != lastHitter)
                                     {
-                                        if (beetle.currentPup == 2)
+                                        if (beetle.currentPup == PowerupScript.PUP_ROCK)
                                         {
                                             HadoBounce(FindBounce(), 1.1f, beetle);
                                         }
@@ -456,7 +456,7 @@ public class HadoScript : MonoBehaviour
                                     else
                                     {
                                         if (
-                                            lastHitter.currentStance == 5
+                                            lastHitter.currentStance == SteadyBeetCon.STANCE_RUSH
                                             && (
                                                 (lastHitter.myBody.velocity.x > 0f && hadoDirecto.x > 0f)
                                                 || (lastHitter.myBody.velocity.x < 0f && hadoDirecto.x < 0f)
@@ -465,17 +465,17 @@ public class HadoScript : MonoBehaviour
                                         {
                                             lastHitter.HadoRush();
                                         }
-                                        else if (lastHitter.currentStance == 9 && hadoDirecto.y < -0.1f)
+                                        else if (lastHitter.currentStance == SteadyBeetCon.STANCE_PLUNGE && hadoDirecto.y < -0.1f)
                                         {
                                             lastHitter.FallingSword();
                                         }
-                                        else if (lastHitter.currentStance == 14 && hadoDirecto.y > 0.1f)
+                                        else if (lastHitter.currentStance == SteadyBeetCon.STANCE_ROCKET && hadoDirecto.y > 0.1f)
                                         {
                                             lastHitter.Blastoff();
                                         }
                                         else if (
-                                            lastHitter.currentStance == 10
-                                            || lastHitter.currentStance == 11
+                                            lastHitter.currentStance == SteadyBeetCon.STANCE_FLIP_UP
+                                            || lastHitter.currentStance == SteadyBeetCon.STANCE_FLIP_DOWN
                                             || freshThrow
                                         )
                                         {

@@ -64,27 +64,27 @@ public class HookEnergyScript : EnergyFormBase
 
 					// Against stance 12 the higher level wins. At equal levels facing opposite
 					// ways, or when the hook is weaker, the hook user goes to stance 7.
-					if (hitBeetle.currentStance == 12)
+					if (hitBeetle.currentStance == SteadyBeetCon.STANCE_COMET)
 					{
 						if (bossScript.hookLevel == hitBeetle.cometLevel && hitBeetle.theOrienter == -bossScript.theOrienter)
 						{
-							bossScript.currentStance = 7;
+							bossScript.currentStance = SteadyBeetCon.STANCE_AIRBORNE;
 						}
 						else if (bossScript.hookLevel > hitBeetle.cometLevel)
 						{
 							hitList.Add(hitRoot);
-							hitBeetle.currentStance = 7;
+							hitBeetle.currentStance = SteadyBeetCon.STANCE_AIRBORNE;
 							hitBeetle.ApplyAttack(3, attackGrade, forceModo * SkullptorScript.theSkullptor.airStrikeForceMod, 0f, new Vector2(myOrient, 1f), bossScript, true);
 							hitBeetle.DamageArea(hitBeetle.transform.position, attackGrade);
 						}
 						else
 						{
-							bossScript.currentStance = 7;
+							bossScript.currentStance = SteadyBeetCon.STANCE_AIRBORNE;
 						}
 					}
-					else if (hitBeetle.currentStance == 1)
+					else if (hitBeetle.currentStance == SteadyBeetCon.STANCE_CROUCHING)
 					{
-						bossScript.currentStance = 7;
+						bossScript.currentStance = SteadyBeetCon.STANCE_AIRBORNE;
 						SkullptorScript.theSkullptor.PlaySound(bossScript.sfxHornTwang);
 					}
 					else
@@ -153,6 +153,6 @@ public class HookEnergyScript : EnergyFormBase
 	{
 		yield return new WaitForSeconds(myLifespan);
 		Dissipate();
-		bossScript.currentStance = 7;
+		bossScript.currentStance = SteadyBeetCon.STANCE_AIRBORNE;
 	}
 }

@@ -25,7 +25,7 @@ public class ImpactDeathChecker : MonoBehaviour
 				// A kill needs the beetle to be squishable, to have a last attacker, and to not be
 				// under pup 2.
 				if (bossScript.squishable == true && bossScript.lastAttacker != null &&
-				    bossScript.currentPup != 2) 
+				    bossScript.currentPup != PowerupScript.PUP_ROCK) 
 				{
 					// Stats count only for beetles with player input or a bot script.
 					if (bossScript.GetComponent <PlayerInputScript> () != null ||

@@ -63,7 +63,7 @@ public class LaunchEnergyScript : EnergyFormBase
                     {
                         // In stances 10, 11, 12 and 15, a grade-0 launch does nothing, and higher
                         // grades add 0.5 to the scale.
-                        if (hitBeetle.currentStance == 12 || hitBeetle.currentStance == 15 || hitBeetle.currentStance == 11 || hitBeetle.currentStance == 10)
+                        if (hitBeetle.currentStance == SteadyBeetCon.STANCE_COMET || hitBeetle.currentStance == SteadyBeetCon.STANCE_HOOK || hitBeetle.currentStance == SteadyBeetCon.STANCE_FLIP_DOWN || hitBeetle.currentStance == SteadyBeetCon.STANCE_FLIP_UP)
                         {
                             if (this.forceGrade == 0)
                             {
