@@ -20,6 +20,6 @@ public class GameLoadingScript : MonoBehaviour {
     {
         // Waits 3.5 scaled seconds before loading scene 2.
         yield return new WaitForSeconds(3.5f);
-        SkullptorScript.theSkullptor.NewScene(2);
+        SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_MAIN);
     }
 }

@@ -36,6 +36,6 @@ public class IntroTextScript : MonoBehaviour {
 	        yield return null;
 		}
 		SkullptorScript.theSkullptor.DismissAPrompt();
-		SkullptorScript.theSkullptor.NewScene(2);
+		SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_MAIN);
 	}
 }

@@ -125,13 +125,13 @@ public class MPEndOptionsScript : MonoBehaviour
             SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxMenuBack);
             // matchType 1 is the value the lesson menu sets, so quitting after a lesson goes to
             // scene 95 instead of 2.
-            if (SkullptorScript.theSkullptor.matchType == 1)
+            if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_TUTORIAL)
             {
-                SkullptorScript.theSkullptor.NewScene(95);
+                SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_TUTORIAL_SELECT);
             }
             else
             {
-                SkullptorScript.theSkullptor.NewScene(2);
+                SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_MAIN);
             }
             return;
         }
@@ -153,7 +153,7 @@ public class MPEndOptionsScript : MonoBehaviour
         if (selectedButton == SEL_WORLD)
         {
             SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxMenuSelect);
-            SkullptorScript.theSkullptor.NewScene(104);
+            SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_CONFIG_MULTIPLAYER_3);
             return;
         }
 
@@ -161,7 +161,7 @@ public class MPEndOptionsScript : MonoBehaviour
         {
             SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxMenuSelect);
             SkullptorScript.theSkullptor.ResetBotsOnly();
-            SkullptorScript.theSkullptor.NewScene(35);
+            SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_CONFIG_MULTIPLAYER_2);
             return;
         }
 
@@ -169,7 +169,7 @@ public class MPEndOptionsScript : MonoBehaviour
         {
             SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxMenuSelect);
             SkullptorScript.theSkullptor.ResetActivePlayers();
-            SkullptorScript.theSkullptor.NewScene(7);
+            SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_CONFIG_MULTIPLAYER_1);
             return;
         }
     }

@@ -45,7 +45,7 @@ public class MainMenuScript : MonoBehaviour
         buttonAmount = 5;
         UpdateSelected();
 
-        SkullptorScript.theSkullptor.PlaySong(4, true);
+        SkullptorScript.theSkullptor.PlaySong(SkullptorScript.SONG_PEACOCKLORDS, true);
         SkullptorScript.theSkullptor.spawnCalls = 0;
         SkullptorScript.theSkullptor.ResetScores();
 
@@ -155,7 +155,7 @@ public class MainMenuScript : MonoBehaviour
 
             panelAnimator.SetBool("Selected", true);
 
-            if (selectedButton == 5)
+            if (selectedButton == MENU_EXIT)
                 SkullptorScript.theSkullptor.PlaySound(SkullptorScript.theSkullptor.sfxMenuBack);
             else
                 SkullptorScript.theSkullptor.PlaySound(SkullptorScript.theSkullptor.sfxMenuSelect);
@@ -163,36 +163,36 @@ public class MainMenuScript : MonoBehaviour
             // Short pause so the select sound and animation begin before the scene changes.
             yield return new WaitForSeconds(0.1f);
 
-            if (selectedButton == 3)
+            if (selectedButton == MENU_HOWTO)
             {
-                SkullptorScript.theSkullptor.matchType = 1;
+                SkullptorScript.theSkullptor.matchType = SkullptorScript.MATCHTYPE_TUTORIAL;
                 LoadTutorial(SkullptorScript.theSkullptor.selectingPlayer);
             }
-            else if (selectedButton == 1)
+            else if (selectedButton == MENU_SINGLE)
             {
                 PlayerPrefs.SetInt("MainMenuOption", 1);
                 PlayerPrefs.Save();
                 SkullptorScript.theSkullptor.matchCap = 0;
-                SkullptorScript.theSkullptor.matchType = 0;
-                SkullptorScript.theSkullptor.NewScene(13);
-                SkullptorScript.theSkullptor.PlaySong(4, true);
+                SkullptorScript.theSkullptor.matchType = SkullptorScript.MATCHTYPE_NULL;
+                SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_CONFIG_CHALLENGE_1);
+                SkullptorScript.theSkullptor.PlaySong(SkullptorScript.SONG_PEACOCKLORDS, true);
             }
-            else if (selectedButton == 2)
+            else if (selectedButton == MENU_MULTI)
             {
                 PlayerPrefs.SetInt("MainMenuOption", 2);
                 PlayerPrefs.Save();
                 SkullptorScript.theSkullptor.matchCap = 3;
-                SkullptorScript.theSkullptor.NewScene(7);
-                SkullptorScript.theSkullptor.PlaySong(4, true);
+                SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_CONFIG_MULTIPLAYER_1);
+                SkullptorScript.theSkullptor.PlaySong(SkullptorScript.SONG_PEACOCKLORDS, true);
             }
-            else if (selectedButton == 0)
+            else if (selectedButton == MENU_PARTY)
             {
                 SkullptorScript.theSkullptor.mpStaticLevelsActive = true;
                 SkullptorScript.theSkullptor.mpMovingLevelsActive = false;
                 PlayerPrefs.SetInt("MainMenuOption", 0);
                 PlayerPrefs.Save();
                 SkullptorScript.theSkullptor.matchCap = 3;
-                SkullptorScript.theSkullptor.matchType = 2;
+                SkullptorScript.theSkullptor.matchType = SkullptorScript.MATCHTYPE_PARTY;
                 // Party match fills all four slots; only the selecting player is set human here,
                 // others are human only if AddHuman marked them.
                 SkullptorScript.theSkullptor.pActive[0] = true;
@@ -210,11 +210,11 @@ public class MainMenuScript : MonoBehaviour
                 // nextMPScene is read after MPSetNextLevel, which must run first.
                 SkullptorScript.theSkullptor.NewScene(SkullptorScript.theSkullptor.nextMPScene);
             }
-            else if (selectedButton == 4)
+            else if (selectedButton == MENU_OPTIONS)
             {
-                SkullptorScript.theSkullptor.NewScene(5);
+                SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_OPTIONS);
             }
-            else if (selectedButton == 5)
+            else if (selectedButton == MENU_EXIT)
             {
                 Application.Quit();
             }
@@ -223,15 +223,15 @@ public class MainMenuScript : MonoBehaviour
 
     private void LoadTutorial(int selectingPlayer)
     {
-        SkullptorScript.theSkullptor.matchType = 1;
+        SkullptorScript.theSkullptor.matchType = SkullptorScript.MATCHTYPE_TUTORIAL;
         SkullptorScript.theSkullptor.matchCap = 0;
         PlayerPrefs.SetInt("MainMenuOption", 3);
         PlayerPrefs.Save();
         // The tutorial activates only the selecting player, whose slot was cleared in Start.
         SkullptorScript.theSkullptor.pActive[selectingPlayer] = true;
         SkullptorScript.theSkullptor.pHuman[selectingPlayer] = true;
-        SkullptorScript.theSkullptor.NewScene(95);
-        SkullptorScript.theSkullptor.PlaySong(4, true);
+        SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_TUTORIAL_SELECT);
+        SkullptorScript.theSkullptor.PlaySong(SkullptorScript.SONG_PEACOCKLORDS, true);
     }
 
     private IEnumerator SeleCooler()
