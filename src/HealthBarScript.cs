@@ -34,7 +34,7 @@ public class HealthBarScript : MonoBehaviour
 	void Awake()
 	{
 		// In match type 8 nothing is set up here, and myRend stays unset.
-		if (SkullptorScript.theSkullptor.matchType != 8) 
+		if (SkullptorScript.theSkullptor.matchType != SkullptorScript.MATCHTYPE_OPEN) 
 		{
 			myRend = GetComponent<SpriteRenderer>();
 
@@ -66,7 +66,7 @@ public class HealthBarScript : MonoBehaviour
 					} 
 					else // I was green all along 
 					{
-						if (SkullptorScript.theSkullptor.pActive[myPlayerNumber - 1] && SkullptorScript.theSkullptor.matchType == 1)
+						if (SkullptorScript.theSkullptor.pActive[myPlayerNumber - 1] && SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_TUTORIAL)
 						{
 							// Player 1 always qualifies, even with no joystick.
 							if (Rewired.ReInput.players.Players[myPlayerNumber - 1].controllers.joystickCount > 0 || myPlayerNumber == 1)
@@ -80,9 +80,9 @@ public class HealthBarScript : MonoBehaviour
                         // before deciding whether to show the bar.
                         StartCoroutine("WaitToEnable");
 
-                        if (SkullptorScript.theSkullptor.matchType == 2 || SkullptorScript.theSkullptor.matchType == 1)
+                        if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_PARTY || SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_TUTORIAL)
 						{
-							if (SceneManager.GetActiveScene ().buildIndex != 25) // unless in the player selector
+							if (SceneManager.GetActiveScene ().buildIndex != SkullptorScript.SCENE_MP_SCORE) // unless in the player selector
 							{
 								// Toggles the prompt every 1.25 s, starting 1.25 s after Awake.
 								InvokeRepeating("BlinkJoin", 1.25f, 1.25f); // for joining, if you were deactivated before the transition
@@ -102,11 +102,11 @@ public class HealthBarScript : MonoBehaviour
         }
 
         // The display is never turned on automatically in scenes 25, 1 or 5.
-        if (SceneManager.GetActiveScene().buildIndex != 25)
+        if (SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_MP_SCORE)
         {
-            if (SceneManager.GetActiveScene().buildIndex != 1)
+            if (SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_GAMELOADER)
             {
-                if (SceneManager.GetActiveScene().buildIndex != 5 && SkullptorScript.theSkullptor.pActive[myPlayerNumber - 1])
+                if (SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_OPTIONS && SkullptorScript.theSkullptor.pActive[myPlayerNumber - 1])
                 {
                     ActivateDisplay();
                 }
@@ -162,8 +162,8 @@ public class HealthBarScript : MonoBehaviour
 			{
 				// && binds tighter than ||, so this reads (active and match type 2) or (match type
 				// 1 and (a joystick or player 1)).
-				if (SkullptorScript.theSkullptor.pActive[myPlayerNumber - 1] && SkullptorScript.theSkullptor.matchType == 2 || 
-					SkullptorScript.theSkullptor.matchType == 1 && 
+				if (SkullptorScript.theSkullptor.pActive[myPlayerNumber - 1] && SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_PARTY || 
+					SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_TUTORIAL && 
 					(Rewired.ReInput.players.Players[myPlayerNumber - 1].controllers.joystickCount > 0 || 
 						myPlayerNumber == 1)) // if you are active and on team joiner
 				{
@@ -237,35 +237,35 @@ public class HealthBarScript : MonoBehaviour
 
 		// Types 3 and 4 use the match cap, type 2 uses 3 and type 1 uses 0, except scenes 92, 94,
 		// 100 (3) and 103 (1). Types 5 and 6 switch to the digit counter.
-		if (SkullptorScript.theSkullptor.matchType == 4 || SkullptorScript.theSkullptor.matchType == 3) // if matchpoint modes are selected
+		if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_KILLCOUNT || SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_SURVIVAL) // if matchpoint modes are selected
 		{
-			if (SkullptorScript.theSkullptor.matchType == 3) // 2 TEAM mode
+			if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_SURVIVAL) // 2 TEAM mode
 			{
 				oneColor = true; // available 10
 			}
 
 			pointCap = SkullptorScript.theSkullptor.mpMatchCap; // "First to "
 		} 
-		else if (SkullptorScript.theSkullptor.matchType == 2) // Joiner mode
+		else if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_PARTY) // Joiner mode
 		{
 			pointCap = 3; // "Last Dragon"
 		} 
-		else if (SkullptorScript.theSkullptor.matchType == 1) // single player modes (or 2 Player couch Co-Op )
+		else if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_TUTORIAL) // single player modes (or 2 Player couch Co-Op )
 		{
 			pointCap = 0; // no points!
 
-			if (SceneManager.GetActiveScene().buildIndex == 92 || SceneManager.GetActiveScene().buildIndex == 94 || SceneManager.GetActiveScene().buildIndex == 100) // For nests of score
+			if (SceneManager.GetActiveScene().buildIndex == SkullptorScript.SCENE_TUTORIAL_08 || SceneManager.GetActiveScene().buildIndex == SkullptorScript.SCENE_TUTORIAL_10 || SceneManager.GetActiveScene().buildIndex == SkullptorScript.SCENE_TUTORIAL_13) // For nests of score
 			{
 				pointCap = 3;
 			}
-            else if (SceneManager.GetActiveScene().buildIndex == 103) // For the Titan Battle
+            else if (SceneManager.GetActiveScene().buildIndex == SkullptorScript.SCENE_TUTORIAL_16) // For the Titan Battle
             {
 				redEnabled = true;
 				oneColor = true;
 				pointCap = 1;
             }
         }
-		else if (SkullptorScript.theSkullptor.matchType == 5 || SkullptorScript.theSkullptor.matchType == 6) // Dig/Dive Mode
+		else if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_ARENA || SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_FRENZY) // Dig/Dive Mode
 		{
 			redEnabled = true; // for numbers that are higher than the cap
 			oneColor = true;
@@ -275,7 +275,7 @@ public class HealthBarScript : MonoBehaviour
 		// whiteHead must be set before the loop, because ActivateScoreHead reads it.
 		whiteHead = !oneColor; // change the heads to reflect many players
 
-		if (SkullptorScript.theSkullptor.matchType == 5 || SkullptorScript.theSkullptor.matchType == 6) // if dig mode, totally different display for this class.
+		if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_ARENA || SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_FRENZY) // if dig mode, totally different display for this class.
 		{
 			for (int i = 0; i < 10; i++)
 			{
@@ -359,7 +359,7 @@ public class HealthBarScript : MonoBehaviour
 
 				// Seeing the beetle go inactive in party mode disables the bar only once, and does
 				// not respawn or touch the score.
-				if (SkullptorScript.theSkullptor.matchType == 2) // party mode
+				if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_PARTY) // party mode
 				{
 					if (bossScript.partyActive == true) // if our person is active
 					{
@@ -387,7 +387,7 @@ public class HealthBarScript : MonoBehaviour
 	{
 		partyDisabled = true;
 
-		if (SkullptorScript.theSkullptor.matchType == 2 && respawn == true)
+		if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_PARTY && respawn == true)
 		{
 			SkullptorScript.theSkullptor.ReSpawnBeetBot (myPlayerNumber, SkullptorScript.theSkullptor.matchScore[myPlayerNumber]);
 		}

@@ -84,50 +84,50 @@ public class LevelSetupScript : MonoBehaviour {
 			if (SkullptorScript.theSkullptor.musicEnabled) {
 				SkullptorScript.theSkullptor.StartPlaylist(SkullptorScript.theSkullptor.currWorld);
 			}
-			if (SkullptorScript.theSkullptor.matchType != 8) {
+			if (SkullptorScript.theSkullptor.matchType != SkullptorScript.MATCHTYPE_OPEN) {
 				StartCoroutine(LevelNameProcess());
 			}
 		} else {
 			SkullptorScript.theSkullptor.StartMenu();
 		}
-		if (SkullptorScript.theSkullptor.matchType == 2 ||
-		   SkullptorScript.theSkullptor.matchType == 1) {
+		if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_PARTY ||
+		   SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_TUTORIAL) {
 			// These scenes never allow party joining; the same list blocks pickups below.
-			if (SceneManager.GetActiveScene().buildIndex != 108 &&
-			    SceneManager.GetActiveScene().buildIndex != 109 &&
-			    SceneManager.GetActiveScene().buildIndex != 110 &&
-			    SceneManager.GetActiveScene().buildIndex != 111 &&
-			    SceneManager.GetActiveScene().buildIndex != 112 &&
-			    SceneManager.GetActiveScene().buildIndex != 218 &&
-			    SceneManager.GetActiveScene().buildIndex != 216 &&
-			    SceneManager.GetActiveScene().buildIndex != 217 &&
-			    SceneManager.GetActiveScene().buildIndex != 12 &&
-			    SceneManager.GetActiveScene().buildIndex != 113) {
+			if (SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_DEEPWOOD &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_DESERT &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_GHOSTLANDS &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_PAINFOREST &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_SLATE &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_SKY &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_FACTORY &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_MAW &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_RAND &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_URBAN) {
 				GetComponent<PartyJoinScript>().enabled = true;
 			}
 		} else {
 			GetComponent<PartyJoinScript>().enabled = false;
 		}
-		if (SkullptorScript.theSkullptor.matchType == 5) {
+		if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_ARENA) {
 			UpdateChallengeLevel();
 		}
-		if (SkullptorScript.theSkullptor.matchType == 4 ||
-		   SkullptorScript.theSkullptor.matchType == 2 ||
-		   SkullptorScript.theSkullptor.matchType == 3) {
-			if (SceneManager.GetActiveScene().buildIndex != 108 &&
-			    SceneManager.GetActiveScene().buildIndex != 109 &&
-			    SceneManager.GetActiveScene().buildIndex != 110 &&
-			    SceneManager.GetActiveScene().buildIndex != 111 &&
-			    SceneManager.GetActiveScene().buildIndex != 112 &&
-			    SceneManager.GetActiveScene().buildIndex != 218 &&
-			    SceneManager.GetActiveScene().buildIndex != 216 &&
-			    SceneManager.GetActiveScene().buildIndex != 217 &&
-			    SceneManager.GetActiveScene().buildIndex != 12 &&
-			    SceneManager.GetActiveScene().buildIndex != 113) {
+		if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_KILLCOUNT ||
+		   SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_PARTY ||
+		   SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_SURVIVAL) {
+			if (SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_DEEPWOOD &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_DESERT &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_GHOSTLANDS &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_PAINFOREST &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_SLATE &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_SKY &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_FACTORY &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_MAW &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_RAND &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_URBAN) {
 				SkullptorScript.theSkullptor.ActivatePups();
 			}
 		}
-		if (SkullptorScript.theSkullptor.matchType != 8) {
+		if (SkullptorScript.theSkullptor.matchType != SkullptorScript.MATCHTYPE_OPEN) {
 			StartCoroutine(FixPoints());
 		}
 		// Bats also run on Halloween night until 7 am on the next day, by local clock.
@@ -240,227 +240,227 @@ public class LevelSetupScript : MonoBehaviour {
 
 	void UpdateChallengeLevel() {
 		switch (SceneManager.GetActiveScene().buildIndex) {
-		case 3:
+		case SkullptorScript.SCENE_ARENA_JUNGLE_1:
 			SkullptorScript.theSkullptor.challengeLevel = 0;
 			break;
-		case 117:
+		case SkullptorScript.SCENE_ARENA_DEEPWOOD_1:
 			SkullptorScript.theSkullptor.challengeLevel = 0;
 			break;
-		case 141:
+		case SkullptorScript.SCENE_ARENA_GHOSTLANDS_1:
 			SkullptorScript.theSkullptor.challengeLevel = 0;
 			break;
-		case 173:
+		case SkullptorScript.SCENE_ARENA_URBAN_1:
 			SkullptorScript.theSkullptor.challengeLevel = 0;
 			break;
-		case 125:
+		case SkullptorScript.SCENE_ARENA_DESERT_1:
 			SkullptorScript.theSkullptor.challengeLevel = 0;
 			break;
-		case 165:
+		case SkullptorScript.SCENE_ARENA_SLATE_1:
 			SkullptorScript.theSkullptor.challengeLevel = 0;
 			break;
-		case 157:
+		case SkullptorScript.SCENE_ARENA_SKY_1:
 			SkullptorScript.theSkullptor.challengeLevel = 0;
 			break;
-		case 149:
+		case SkullptorScript.SCENE_ARENA_MAW_1:
 			SkullptorScript.theSkullptor.challengeLevel = 0;
 			break;
-		case 133:
+		case SkullptorScript.SCENE_ARENA_FACTORY_1:
 			SkullptorScript.theSkullptor.challengeLevel = 0;
 			break;
 
-		case 16:
+		case SkullptorScript.SCENE_ARENA_JUNGLE_2:
 			SkullptorScript.theSkullptor.challengeLevel = 1;
 			break;
-		case 118:
+		case SkullptorScript.SCENE_ARENA_DEEPWOOD_2:
 			SkullptorScript.theSkullptor.challengeLevel = 1;
 			break;
-		case 142:
+		case SkullptorScript.SCENE_ARENA_GHOSTLANDS_2:
 			SkullptorScript.theSkullptor.challengeLevel = 1;
 			break;
-		case 174:
+		case SkullptorScript.SCENE_ARENA_URBAN_2:
 			SkullptorScript.theSkullptor.challengeLevel = 1;
 			break;
-		case 126:
+		case SkullptorScript.SCENE_ARENA_DESERT_2:
 			SkullptorScript.theSkullptor.challengeLevel = 1;
 			break;
-		case 166:
+		case SkullptorScript.SCENE_ARENA_SLATE_2:
 			SkullptorScript.theSkullptor.challengeLevel = 1;
 			break;
-		case 158:
+		case SkullptorScript.SCENE_ARENA_SKY_2:
 			SkullptorScript.theSkullptor.challengeLevel = 1;
 			break;
-		case 150:
+		case SkullptorScript.SCENE_ARENA_MAW_2:
 			SkullptorScript.theSkullptor.challengeLevel = 1;
 			break;
-		case 134:
+		case SkullptorScript.SCENE_ARENA_FACTORY_2:
 			SkullptorScript.theSkullptor.challengeLevel = 1;
 			break;
 
-		case 17:
+		case SkullptorScript.SCENE_ARENA_JUNGLE_3:
 			SkullptorScript.theSkullptor.challengeLevel = 2;
 			break;
-		case 119:
+		case SkullptorScript.SCENE_ARENA_DEEPWOOD_3:
 			SkullptorScript.theSkullptor.challengeLevel = 2;
 			break;
-		case 143:
+		case SkullptorScript.SCENE_ARENA_GHOSTLANDS_3:
 			SkullptorScript.theSkullptor.challengeLevel = 2;
 			break;
-		case 175:
+		case SkullptorScript.SCENE_ARENA_URBAN_3:
 			SkullptorScript.theSkullptor.challengeLevel = 2;
 			break;
-		case 127:
+		case SkullptorScript.SCENE_ARENA_DESERT_3:
 			SkullptorScript.theSkullptor.challengeLevel = 2;
 			break;
-		case 167:
+		case SkullptorScript.SCENE_ARENA_SLATE_3:
 			SkullptorScript.theSkullptor.challengeLevel = 2;
 			break;
-		case 159:
+		case SkullptorScript.SCENE_ARENA_SKY_3:
 			SkullptorScript.theSkullptor.challengeLevel = 2;
 			break;
-		case 151:
+		case SkullptorScript.SCENE_ARENA_MAW_3:
 			SkullptorScript.theSkullptor.challengeLevel = 2;
 			break;
-		case 135:
+		case SkullptorScript.SCENE_ARENA_FACTORY_3:
 			SkullptorScript.theSkullptor.challengeLevel = 2;
 			break;
 
-		case 18:
+		case SkullptorScript.SCENE_ARENA_JUNGLE_4:
 			SkullptorScript.theSkullptor.challengeLevel = 3;
 			break;
-		case 120:
+		case SkullptorScript.SCENE_ARENA_DEEPWOOD_4:
 			SkullptorScript.theSkullptor.challengeLevel = 3;
 			break;
-		case 144:
+		case SkullptorScript.SCENE_ARENA_GHOSTLANDS_4:
 			SkullptorScript.theSkullptor.challengeLevel = 3;
 			break;
-		case 176:
+		case SkullptorScript.SCENE_ARENA_URBAN_4:
 			SkullptorScript.theSkullptor.challengeLevel = 3;
 			break;
-		case 128:
+		case SkullptorScript.SCENE_ARENA_DESERT_4:
 			SkullptorScript.theSkullptor.challengeLevel = 3;
 			break;
-		case 168:
+		case SkullptorScript.SCENE_ARENA_SLATE_4:
 			SkullptorScript.theSkullptor.challengeLevel = 3;
 			break;
-		case 160:
+		case SkullptorScript.SCENE_ARENA_SKY_4:
 			SkullptorScript.theSkullptor.challengeLevel = 3;
 			break;
-		case 152:
+		case SkullptorScript.SCENE_ARENA_MAW_4:
 			SkullptorScript.theSkullptor.challengeLevel = 3;
 			break;
-		case 136:
+		case SkullptorScript.SCENE_ARENA_FACTORY_4:
 			SkullptorScript.theSkullptor.challengeLevel = 3;
 			break;
 
-		case 19:
+		case SkullptorScript.SCENE_ARENA_JUNGLE_5:
 			SkullptorScript.theSkullptor.challengeLevel = 4;
 			break;
-		case 121:
+		case SkullptorScript.SCENE_ARENA_DEEPWOOD_5:
 			SkullptorScript.theSkullptor.challengeLevel = 4;
 			break;
-		case 145:
+		case SkullptorScript.SCENE_ARENA_GHOSTLANDS_5:
 			SkullptorScript.theSkullptor.challengeLevel = 4;
 			break;
-		case 177:
+		case SkullptorScript.SCENE_ARENA_URBAN_5:
 			SkullptorScript.theSkullptor.challengeLevel = 4;
 			break;
-		case 129:
+		case SkullptorScript.SCENE_ARENA_DESERT_5:
 			SkullptorScript.theSkullptor.challengeLevel = 4;
 			break;
-		case 169:
+		case SkullptorScript.SCENE_ARENA_SLATE_5:
 			SkullptorScript.theSkullptor.challengeLevel = 4;
 			break;
-		case 161:
+		case SkullptorScript.SCENE_ARENA_SKY_5:
 			SkullptorScript.theSkullptor.challengeLevel = 4;
 			break;
-		case 153:
+		case SkullptorScript.SCENE_ARENA_MAW_5:
 			SkullptorScript.theSkullptor.challengeLevel = 4;
 			break;
-		case 137:
+		case SkullptorScript.SCENE_ARENA_FACTORY_5:
 			SkullptorScript.theSkullptor.challengeLevel = 4;
 			break;
 
-		case 20:
+		case SkullptorScript.SCENE_ARENA_JUNGLE_6:
 			SkullptorScript.theSkullptor.challengeLevel = 5;
 			break;
-		case 122:
+		case SkullptorScript.SCENE_ARENA_DEEPWOOD_6:
 			SkullptorScript.theSkullptor.challengeLevel = 5;
 			break;
-		case 146:
+		case SkullptorScript.SCENE_ARENA_GHOSTLANDS_6:
 			SkullptorScript.theSkullptor.challengeLevel = 5;
 			break;
-		case 178:
+		case SkullptorScript.SCENE_ARENA_URBAN_6:
 			SkullptorScript.theSkullptor.challengeLevel = 5;
 			break;
-		case 130:
+		case SkullptorScript.SCENE_ARENA_DESERT_6:
 			SkullptorScript.theSkullptor.challengeLevel = 5;
 			break;
-		case 170:
+		case SkullptorScript.SCENE_ARENA_SLATE_6:
 			SkullptorScript.theSkullptor.challengeLevel = 5;
 			break;
-		case 162:
+		case SkullptorScript.SCENE_ARENA_SKY_6:
 			SkullptorScript.theSkullptor.challengeLevel = 5;
 			break;
-		case 154:
+		case SkullptorScript.SCENE_ARENA_MAW_6:
 			SkullptorScript.theSkullptor.challengeLevel = 5;
 			break;
-		case 138:
+		case SkullptorScript.SCENE_ARENA_FACTORY_6:
 			SkullptorScript.theSkullptor.challengeLevel = 5;
 			break;
 
-		case 114:
+		case SkullptorScript.SCENE_ARENA_JUNGLE_7:
 			SkullptorScript.theSkullptor.challengeLevel = 6;
 			break;
-		case 123:
+		case SkullptorScript.SCENE_ARENA_DEEPWOOD_7:
 			SkullptorScript.theSkullptor.challengeLevel = 6;
 			break;
-		case 147:
+		case SkullptorScript.SCENE_ARENA_GHOSTLANDS_7:
 			SkullptorScript.theSkullptor.challengeLevel = 6;
 			break;
-		case 179:
+		case SkullptorScript.SCENE_ARENA_URBAN_7:
 			SkullptorScript.theSkullptor.challengeLevel = 6;
 			break;
-		case 131:
+		case SkullptorScript.SCENE_ARENA_DESERT_7:
 			SkullptorScript.theSkullptor.challengeLevel = 6;
 			break;
-		case 171:
+		case SkullptorScript.SCENE_ARENA_SLATE_7:
 			SkullptorScript.theSkullptor.challengeLevel = 6;
 			break;
-		case 163:
+		case SkullptorScript.SCENE_ARENA_SKY_7:
 			SkullptorScript.theSkullptor.challengeLevel = 6;
 			break;
-		case 155:
+		case SkullptorScript.SCENE_ARENA_MAW_7:
 			SkullptorScript.theSkullptor.challengeLevel = 6;
 			break;
-		case 139:
+		case SkullptorScript.SCENE_ARENA_FACTORY_7:
 			SkullptorScript.theSkullptor.challengeLevel = 6;
 			break;
 
-		case 115:
+		case SkullptorScript.SCENE_ARENA_JUNGLE_8:
 			SkullptorScript.theSkullptor.challengeLevel = 7;
 			break;
-		case 124:
+		case SkullptorScript.SCENE_ARENA_DEEPWOOD_8:
 			SkullptorScript.theSkullptor.challengeLevel = 7;
 			break;
-		case 148:
+		case SkullptorScript.SCENE_ARENA_GHOSTLANDS_8:
 			SkullptorScript.theSkullptor.challengeLevel = 7;
 			break;
-		case 180:
+		case SkullptorScript.SCENE_ARENA_URBAN_8:
 			SkullptorScript.theSkullptor.challengeLevel = 7;
 			break;
-		case 132:
+		case SkullptorScript.SCENE_ARENA_DESERT_8:
 			SkullptorScript.theSkullptor.challengeLevel = 7;
 			break;
-		case 172:
+		case SkullptorScript.SCENE_ARENA_SLATE_8:
 			SkullptorScript.theSkullptor.challengeLevel = 7;
 			break;
-		case 164:
+		case SkullptorScript.SCENE_ARENA_SKY_8:
 			SkullptorScript.theSkullptor.challengeLevel = 7;
 			break;
-		case 156:
+		case SkullptorScript.SCENE_ARENA_MAW_8:
 			SkullptorScript.theSkullptor.challengeLevel = 7;
 			break;
-		case 140:
+		case SkullptorScript.SCENE_ARENA_FACTORY_8:
 			SkullptorScript.theSkullptor.challengeLevel = 7;
 			break;
 		default:
@@ -476,19 +476,19 @@ public class LevelSetupScript : MonoBehaviour {
 			yield return null;
 		}
 		bool timerActivated = false;
-		if (SkullptorScript.theSkullptor.timerActive || SkullptorScript.theSkullptor.matchType == 6) {
+		if (SkullptorScript.theSkullptor.timerActive || SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_FRENZY) {
 			// These scenes never show the match timer, even when the timer is on or in endurance
 			// (type 6).
-			if (SceneManager.GetActiveScene().buildIndex != 12 &&
-			    SceneManager.GetActiveScene().buildIndex != 113 &&
-			    SceneManager.GetActiveScene().buildIndex != 112 &&
-			    SceneManager.GetActiveScene().buildIndex != 111 &&
-			    SceneManager.GetActiveScene().buildIndex != 110 &&
-			    SceneManager.GetActiveScene().buildIndex != 109 &&
-			    SceneManager.GetActiveScene().buildIndex != 218 &&
-			    SceneManager.GetActiveScene().buildIndex != 216 &&
-			    SceneManager.GetActiveScene().buildIndex != 217 &&
-			    SceneManager.GetActiveScene().buildIndex != 108) {
+			if (SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_RAND &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_URBAN &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_SLATE &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_PAINFOREST &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_GHOSTLANDS &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_DESERT &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_SKY &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_FACTORY &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_MAW &&
+			    SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_DEEPWOOD) {
 				SkullptorScript.theSkullptor.theCamera.ActivateTimer();
 				timerActivated = true;
 			}
@@ -527,12 +527,12 @@ public class LevelSetupScript : MonoBehaviour {
 		if (movePoints.Length > 1) {
 			StartCoroutine(CameraMovementTimer());
 		}
-		if (!tutorialLevel && SkullptorScript.theSkullptor.matchType != 2) {
+		if (!tutorialLevel && SkullptorScript.theSkullptor.matchType != SkullptorScript.MATCHTYPE_PARTY) {
 			InvokeRepeating("PlayerLifeCheck", 0.5f, 0.5f);
 		}
-		if (SkullptorScript.theSkullptor.matchType == 5) {
+		if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_ARENA) {
 			InvokeRepeating("ArenaCheck", 0.5f, 0.5f);
-		} else if (SkullptorScript.theSkullptor.matchType == 6) {
+		} else if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_FRENZY) {
 			InvokeRepeating("EnduranceCheck", 0.5f, 0.5f);
 		} else if (multiplayerLevel) {
 			InvokeRepeating("MultiplayerCheck", 0.5f, 0.5f);
@@ -549,7 +549,7 @@ public class LevelSetupScript : MonoBehaviour {
 				     Time.timeScale < 1 ||
 				     ! SkullptorScript.theSkullptor.pHuman[c] ||
 				     ! SkullptorScript.theSkullptor.pActive[c]) && 
-				    ReInput.players.GetPlayer(c).GetButtonDown(9)) {
+				    ReInput.players.GetPlayer(c).GetButtonDown(SkullptorScript.ACTION_FIGHT_PAUSE)) {
 					if (! SkullptorScript.theSkullptor.champScreen){
 						Debug.Log("Dead Pause");
 						StartCoroutine(SkullptorScript.theSkullptor.PauseGame(ReInput.players.GetPlayer(c), c+1));
@@ -683,7 +683,7 @@ public class LevelSetupScript : MonoBehaviour {
 
 	void MultiplayerCheck() {
 		if (! matchDecided) {
-			if (SkullptorScript.theSkullptor.matchType == 3) {
+			if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_SURVIVAL) {
 				// In type 3 the last player alive gets the point. If everyone died in the same
 				// tick, nobody scores, but the level still ends.
 				if (SkullptorScript.theSkullptor.livingPlayers <= 1) {
@@ -699,8 +699,8 @@ public class LevelSetupScript : MonoBehaviour {
 					CancelInvoke("PlayerLifeCheck");
 					CancelInvoke("MultiplayerCheck");
 				}
-			} else if (SkullptorScript.theSkullptor.matchType == 2 ||
-			          SkullptorScript.theSkullptor.matchType == 4) {
+			} else if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_PARTY ||
+			          SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_KILLCOUNT) {
 				bool matchOver = false;
 				foreach (SteadyBeetCon bee in SkullptorScript.theSkullptor.pBrain) {
 					if (bee != null) {
@@ -724,7 +724,7 @@ public class LevelSetupScript : MonoBehaviour {
 	/// In endurance mode, running out of time starts the bomb rain instead of ending the match.
 	/// </summary>
 	public void EndTime() {
-		if (SkullptorScript.theSkullptor.matchType == 6) {
+		if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_FRENZY) {
 			CallApoc();
 		} else {
 			matchDecided = true;
@@ -777,7 +777,7 @@ public class LevelSetupScript : MonoBehaviour {
 		ScreenOn();
 		yield return new WaitForSeconds(fadeTime);
 		SkullptorScript.theSkullptor.MPSetNextLevel();
-		SkullptorScript.theSkullptor.Victory(25);
+		SkullptorScript.theSkullptor.Victory(SkullptorScript.SCENE_MP_SCORE);
 
 	}
 
@@ -889,7 +889,7 @@ public class LevelSetupScript : MonoBehaviour {
 	IEnumerator ArenaVictoryFollowthrough() {
 		Debug.Log("Arena victory called.");
 		// The achievement is given only if ReportMinionHarm was never called during this level.
-		if (SceneManager.GetActiveScene().buildIndex == 172 && !SkullptorScript.theSkullptor.achSenseiFirst && masterkillValid) {
+		if (SceneManager.GetActiveScene().buildIndex == SkullptorScript.SCENE_ARENA_SLATE_8 && !SkullptorScript.theSkullptor.achSenseiFirst && masterkillValid) {
 			SkullptorScript.theSkullptor.achSenseiFirst = true;
 			SkullptorScript.theSkullptor.SaveData();
 		}
