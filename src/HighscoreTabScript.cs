@@ -16,7 +16,7 @@ public class HighscoreTabScript : MonoBehaviour {
 	public void UpdateReadout (string[] values, int[] firstTeam, int[] secondTeam, int[] thirdTeam) {
 		for (int i = 0; i < 3; i++) {
 			// Match type 6 turns off the time style on the score readout; all other types use it.
-			if (SkullptorScript.theSkullptor.matchType == 6) {
+			if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_FRENZY) {
 				scoreTyper [i].SetBool ("Time", false);
 			} else {
 				scoreTyper [i].SetBool ("Time", true);

@@ -25,7 +25,7 @@ public class InstantDeathBarrierScript : MonoBehaviour
 			SteadyBeetCon beetle = col.collider.transform.root.GetComponent<SteadyBeetCon>();
 			// In match type 7, a CPU beetle still in control survives the barrier; only its
 			// footstep and wing-hum loops are stopped.
-			if (beetle.cpuEnemy && beetle.inControl && SkullptorScript.theSkullptor.matchType == 7)
+			if (beetle.cpuEnemy && beetle.inControl && SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_ADVENTURE)
 			{
 				beetle.CancelInvoke("Footsteps");
 				beetle.CancelInvoke("WingHum");

@@ -46,11 +46,11 @@ public class JellyPumpScript : MonoBehaviour
 		// Powerup odds are 1 in 11 by default, 1 in 21 when the frequency setting is 1, and 1 in 2
 		// when it is 3.
 		int odds = 11;
-		if (SkullptorScript.theSkullptor.mpPowerupFreq == 1)
+		if (SkullptorScript.theSkullptor.mpPowerupFreq == SkullptorScript.PUP_FREQ_RARE)
 		{
 			odds = 21;
 		}
-		else if (SkullptorScript.theSkullptor.mpPowerupFreq == 3)
+		else if (SkullptorScript.theSkullptor.mpPowerupFreq == SkullptorScript.PUP_FREQ_CONSTANT)
 		{
 			odds = 2;
 		}

@@ -89,7 +89,7 @@ public class MovingCameraScript : MonoBehaviour {
 
                 // Only match types 6, 4 and 3 flash. alertFlashing is never cleared, so the
                 // flashing starts at most once per camera.
-                if (SkullptorScript.theSkullptor.matchType == 6 || SkullptorScript.theSkullptor.matchType == 4 || SkullptorScript.theSkullptor.matchType == 3) {
+                if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_FRENZY || SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_KILLCOUNT || SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_SURVIVAL) {
                     if (!alertFlashing) {
                         alertFlashing = true;
                         StartCoroutine(TimeAlert());

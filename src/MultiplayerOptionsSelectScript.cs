@@ -163,15 +163,15 @@ public class MultiplayerOptionsSelectScript : MonoBehaviour
         // The stored heal value and the slider position run in opposite orders. Stored 0 shows
         // position 2 (FULL), stored 2 shows position 1, and stored 1 shows position 0.
         // UpdateKillHeal keeps the same mapping.
-        if (SkullptorScript.theSkullptor.mpScoreHeal == 0)
+        if (SkullptorScript.theSkullptor.mpScoreHeal == SkullptorScript.MPHEAL_FULL)
         {
             currentSliderOption[SEL_KILLHEALS] = KILLHEAL_FULL;
         }
-        else if (SkullptorScript.theSkullptor.mpScoreHeal == 2)
+        else if (SkullptorScript.theSkullptor.mpScoreHeal == SkullptorScript.MPHEAL_PART)
         {
             currentSliderOption[SEL_KILLHEALS] = KILLHEAL_HALF;
         }
-        else if (SkullptorScript.theSkullptor.mpScoreHeal == 1)
+        else if (SkullptorScript.theSkullptor.mpScoreHeal == SkullptorScript.MPHEAL_NONE)
         {
             currentSliderOption[SEL_KILLHEALS] = KILLHEAL_NONE;
         }
@@ -732,7 +732,7 @@ public class MultiplayerOptionsSelectScript : MonoBehaviour
         {
             SkullptorScript.theSkullptor.timeLimit = 999;
         }
-        if (SkullptorScript.theSkullptor.mpTimeLimit != 0)
+        if (SkullptorScript.theSkullptor.mpTimeLimit != TIME_INFINITE)
         {
             SkullptorScript.theSkullptor.timerActive = true;
         }
@@ -848,17 +848,17 @@ public class MultiplayerOptionsSelectScript : MonoBehaviour
 
         if (newKillHealStyle == KILLHEAL_NONE)
         {
-            SkullptorScript.theSkullptor.mpScoreHeal = KILLHEAL_NONE;
+            SkullptorScript.theSkullptor.mpScoreHeal = SkullptorScript.MPHEAL_FULL;
             currentSliderOption[SEL_KILLHEALS] = KILLHEAL_FULL;
         }
         else if (newKillHealStyle == KILLHEAL_FULL)
         {
-            SkullptorScript.theSkullptor.mpScoreHeal = KILLHEAL_FULL;
+            SkullptorScript.theSkullptor.mpScoreHeal = SkullptorScript.MPHEAL_PART;
             currentSliderOption[SEL_KILLHEALS] = KILLHEAL_HALF;
         }
         else if (newKillHealStyle == KILLHEAL_HALF)
         {
-            SkullptorScript.theSkullptor.mpScoreHeal = KILLHEAL_HALF;
+            SkullptorScript.theSkullptor.mpScoreHeal = SkullptorScript.MPHEAL_NONE;
             currentSliderOption[SEL_KILLHEALS] = KILLHEAL_NONE;
         }
     }

@@ -20,7 +20,7 @@ public class MultiplayerWinnerScreenScript : MonoBehaviour {
 	void Awake(){
 		SkullptorScript.theSkullptor.ClearDeaths ();
 		SkullptorScript.theSkullptor.champScreen = true;
-		if (SkullptorScript.theSkullptor.matchType != 1) {
+		if (SkullptorScript.theSkullptor.matchType != SkullptorScript.MATCHTYPE_TUTORIAL) {
 			SkullptorScript.theSkullptor.CleanUpWinBanner ();
 		}
 
@@ -28,7 +28,7 @@ public class MultiplayerWinnerScreenScript : MonoBehaviour {
 			Destroy (t.GetComponent<SpriteRenderer> ());
 		}
 		// In match types 5 and 7 every active player counts as a winner.
-		if (SkullptorScript.theSkullptor.matchType == 7 || SkullptorScript.theSkullptor.matchType == 5) { //Force multiple winners into browse screen
+		if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_ADVENTURE || SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_ARENA) { //Force multiple winners into browse screen
 			SkullptorScript.theSkullptor.ResetWinner ();
 			for (int i = 0; i < 4; i++) {
 				if (SkullptorScript.theSkullptor.pActive [i]) {
@@ -38,7 +38,7 @@ public class MultiplayerWinnerScreenScript : MonoBehaviour {
 		}
 		// Match type 1 sets up nothing here; removing this component also stops its input
 		// handling.
-		if (SkullptorScript.theSkullptor.matchType == 1) {
+		if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_TUTORIAL) {
 			Destroy (this);
 		} else {
 			int corpsesSummoned = 0;
@@ -71,7 +71,7 @@ public class MultiplayerWinnerScreenScript : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		SkullptorScript.theSkullptor.PlaySong (2, true);
+		SkullptorScript.theSkullptor.PlaySong (SkullptorScript.SONG_FANFARE, true);
 		SkullptorScript.theSkullptor.ResetScores ();
 
 		StartCoroutine (DelayExit());
