@@ -721,10 +721,10 @@ public class OptionMenuScript : MonoBehaviour
     /// Steps through the eight resolution options and wraps: 7 + 1 gives 0, 0 - 1 gives 7. Only
     /// newResolution changes; the game setting is applied in ResolutionSafetyBuffer.
     /// </summary>
-    void SetResolution(int drection)
+    void SetResolution(int direction)
     {
         StartCoroutine(TogCooler());
-        int goodRes = newResolution + drection;
+        int goodRes = newResolution + direction;
 
         if (goodRes > 7)
             goodRes = 0;

@@ -2994,18 +2994,18 @@ public class SkullptorScript : MonoBehaviour
                     {
                         float specX = 0;
                         float specY = 0;
-                        Vector2 drection = Vector2.zero;
+                        Vector2 direction = Vector2.zero;
                         if (Random.Range(0, 2) > 0)
                         {
                             specX = theCamera.limitRight;
                             if (Random.Range(0, 2) > 0)
                             {
                                 specX = -specX;
-                                drection = new Vector2(1, 0);
+                                direction = new Vector2(1, 0);
                             }
                             else
                             {
-                                drection = new Vector2(-1, 0);
+                                direction = new Vector2(-1, 0);
                             }
                             specY = Random.Range(theCamera.limitDown, theCamera.limitUp);
                         }
@@ -3015,16 +3015,16 @@ public class SkullptorScript : MonoBehaviour
                             if (Random.Range(0, 2) > 0)
                             {
                                 specY = -specY;
-                                drection = new Vector2(0, 1);
+                                direction = new Vector2(0, 1);
                             }
                             else
                             {
-                                drection = new Vector2(0, -1);
+                                direction = new Vector2(0, -1);
                             }
                             specX = Random.Range(theCamera.limitLeft, theCamera.limitRight);
                         }
                         Vector3 specPoint = theCamera.transform.position + new Vector3(specX, specY, -theCamera.transform.position.z);
-                        revivers[deadPlayerNum - 1] = SpawnReviver(deadPlayerNum, specPoint, drection * Random.Range(2, 8));
+                        revivers[deadPlayerNum - 1] = SpawnReviver(deadPlayerNum, specPoint, direction * Random.Range(2, 8));
                     }
                 }
                 StartCoroutine(ReviverCheckup(deadPlayerNum));
@@ -3101,38 +3101,38 @@ public class SkullptorScript : MonoBehaviour
             int rand = Random.Range(0, 4);
             float sdl = 0;
             float sdlB = 0;
-            Vector2 drection = Vector2.zero;
+            Vector2 direction = Vector2.zero;
 
             if (rand == 0)
             {
                 sdlB = theCamera.limitUp;
                 sdl = Random.Range(theCamera.limitLeft, theCamera.limitRight);
-                drection = Vector2.down;
+                direction = Vector2.down;
             }
             else if (rand == 1)
             {
                 sdlB = theCamera.limitDown;
                 sdl = Random.Range(theCamera.limitLeft, theCamera.limitRight);
-                drection = Vector2.up;
+                direction = Vector2.up;
             }
             else if (rand == 2)
             {
                 sdl = theCamera.limitLeft;
                 sdlB = Random.Range(theCamera.limitDown, theCamera.limitUp);
-                drection = Vector2.right;
+                direction = Vector2.right;
             }
             else if (rand == 3)
             {
                 sdl = theCamera.limitRight;
                 sdlB = Random.Range(theCamera.limitDown, theCamera.limitUp);
-                drection = Vector2.left;
+                direction = Vector2.left;
             }
             Vector3 spawnPoint = new Vector3(sdl, sdlB, 0);
-            SpawnPowerup(0, spawnPoint, drection);
+            SpawnPowerup(0, spawnPoint, direction);
         }
     }
 
-    public GameObject SpawnPowerup(int type, Vector3 spawnPoint, Vector2 drection)
+    public GameObject SpawnPowerup(int type, Vector3 spawnPoint, Vector2 direction)
     {
         GameObject pup = null;
         if (mpPowerupFreq > 0)
@@ -3160,21 +3160,21 @@ public class SkullptorScript : MonoBehaviour
             }
 
             pupScr.type = type;
-            if (drection == Vector2.zero)
+            if (direction == Vector2.zero)
             {
                 pupScr.stationary = true;
             }
             else
             {
                 pupScr.stationary = false;
-                pupScr.drection = drection;
+                pupScr.drection = direction;
             }
             pupScr.init = true;
         }
         return pup;
     }
 
-    PowerupScript SpawnReviver(int playerNum, Vector3 spawnPoint, Vector2 drection)
+    PowerupScript SpawnReviver(int playerNum, Vector3 spawnPoint, Vector2 direction)
     {
         Debug.Log("Spawn reviver.");
         PowerupScript revScr = null;
@@ -3182,7 +3182,7 @@ public class SkullptorScript : MonoBehaviour
         {
             GameObject pup = Instantiate(powerup, spawnPoint, Quaternion.identity) as GameObject;
             revScr = pup.GetComponent<PowerupScript>();
-            if (drection == Vector2.zero)
+            if (direction == Vector2.zero)
             {
                 revScr.stationary = true;
             }

@@ -1113,7 +1113,7 @@ public class SteadyBeetCon : MonoBehaviour
     /// Sends out one of the carried forms with this strike's grade. A form still out from the last
     /// strike is spent first, so it starts over (and may hit the same beetles again).
     /// </summary>
-    void ArmForm(GameObject form, int grade, int shape, Vector2 drection)
+    void ArmForm(GameObject form, int grade, int shape, Vector2 direction)
     {
         EnergyFormBase nrg = form.GetComponent<EnergyFormBase>();
         if (form.activeInHierarchy)
@@ -1122,7 +1122,7 @@ public class SteadyBeetCon : MonoBehaviour
         }
         nrg.forceGrade = grade;
         nrg.forceShape = shape;
-        nrg.finalDrection = drection;
+        nrg.finalDrection = direction;
         form.SetActive(true);
     }
 

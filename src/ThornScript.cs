@@ -147,12 +147,12 @@ public class ThornScript : MonoBehaviour
         Destroy(transform.parent.gameObject);
     }
 
-    private void LaunchShrap(Vector3 spawnPoint, Vector2 drection)
+    private void LaunchShrap(Vector3 spawnPoint, Vector2 direction)
     {
         Transform shrapClone = Instantiate(shrap, spawnPoint, Quaternion.identity) as Transform;
         // Shrapnel copies the thorn's layer; the clone is activated after the layer is set.
         shrapClone.gameObject.layer = gameObject.layer;
         shrapClone.gameObject.SetActive(true);
-        shrapClone.GetComponent<Rigidbody2D>().AddForce(drection * shrapForce);
+        shrapClone.GetComponent<Rigidbody2D>().AddForce(direction * shrapForce);
     }
 }

@@ -480,10 +480,10 @@ public class WorldGridScript : MonoBehaviour
 	/// Wraps around at the ends; playlist mode uses bar positions 1-9 and the random row only
 	/// column 1.
 	/// </summary>
-	public void MoveHorz (int drection)
+	public void MoveHorz (int direction)
 	{
 		int xSelect = xSelection;
-		xSelect += drection;
+		xSelect += direction;
 
 		int max = 2;
 		int min = 0;
@@ -515,10 +515,10 @@ public class WorldGridScript : MonoBehaviour
 	/// Playlist mode wraps over the 10 level rows; grid mode reaches row 3 only when hasRand is
 	/// set.
 	/// </summary>
-	public void MoveVert (int drection)
+	public void MoveVert (int direction)
 	{
 		int ySelect = ySelection;
-		ySelect += drection;
+		ySelect += direction;
 
 		int max = 2;
 		int min = 0;
