@@ -50,19 +50,19 @@ public class WispScript : MonoBehaviour {
 		// turns.
 		if (myDirection == Vector2.left) {
 			if (transform.position.x <= finalLeftBound) {
-				NewDrection();
+				TurnClockwise();
 			}
 		} else if (myDirection == Vector2.right) {
 			if (transform.position.x >= finalRightBound) {
-				NewDrection();
+				TurnClockwise();
 			}
 		} else if (myDirection == Vector2.up) {
 			if (transform.position.y >= finalUpBound) {
-				NewDrection();
+				TurnClockwise();
 			}
 		} else if (myDirection == Vector2.down) {
 			if (transform.position.y <= finalDownBound) {
-				NewDrection();
+				TurnClockwise();
 			}
 		}
 	}
@@ -89,10 +89,10 @@ public class WispScript : MonoBehaviour {
 			// Layer 23 colliders don't trigger it; beetles already wisped, moving faster than 100
 			// units per second, or boss-immune are skipped.
 			if (col.gameObject.layer != 23) {
-				SteadyBeetCon decently = col.transform.root.GetComponent<SteadyBeetCon>();
-				if (!decently.wispd) {
-					if (decently.GetComponent<Rigidbody2D>().velocity.sqrMagnitude < 10000f && !decently.arenaBossImmunity) {
-						decently.WispAttack(myDirection);
+				SteadyBeetCon beetle = col.transform.root.GetComponent<SteadyBeetCon>();
+				if (!beetle.wispd) {
+					if (beetle.GetComponent<Rigidbody2D>().velocity.sqrMagnitude < 10000f && !beetle.arenaBossImmunity) {
+						beetle.WispAttack(myDirection);
 						// After a hit the wisp waits a random 6 to 8 seconds before it can strike
 						// again.
 						StartCoroutine(Recharge());
@@ -122,7 +122,7 @@ public class WispScript : MonoBehaviour {
 	/// Turns clockwise in the order left, up, right, down; one lap traces a box from the start
 	/// point.
 	/// </summary>
-	void NewDrection() {
+	void TurnClockwise() {
 		if (myDirection == Vector2.left) {
 			myDirection = Vector2.up;
 		} else if (myDirection == Vector2.up) {
