@@ -92,7 +92,7 @@ public class SkullptorScript : MonoBehaviour
 
             matchType = 0;
 
-            betectLayermask = beetLayerCheck | boomLayerCheck; //Raycast check layer mask includes termites and explosions
+            detectLayermask = beetLayerCheck | boomLayerCheck; //Raycast check layer mask includes termites and explosions
             InitRandLevList();
             normalForce = 2000;
             strongForce = 6000;
@@ -172,7 +172,7 @@ public class SkullptorScript : MonoBehaviour
     public const int LAYER_MISC_TERRAIN = 13;
     int beetLayerCheck = 1 << LAYER_BUG;
     int boomLayerCheck = 1 << LAYER_BUGSPLOSION;
-    int betectLayermask;
+    int detectLayermask;
 
     //--------------------WORLD CONSTANTS -------------------//
     //These constants are for the level code. It will be converted to world constants for anything else.
@@ -1163,12 +1163,12 @@ public class SkullptorScript : MonoBehaviour
 
     public void SetKeyboardPlayer()
     {
-        bool findFirstCon = false;
+        bool keyboardAssigned = false;
         for (int i = 0; i < 4; i++)
         {
-            if (!findFirstCon && ReInput.players.Players[i].controllers.joystickCount < 1)
+            if (!keyboardAssigned && ReInput.players.Players[i].controllers.joystickCount < 1)
             {
-                findFirstCon = true;
+                keyboardAssigned = true;
                 foreach (ControllerMap controlMap in ReInput.players.GetPlayer(i).controllers.maps.GetAllMapsInCategory(0, ControllerType.Keyboard))
                 {
                     controlMap.enabled = true;
@@ -1190,7 +1190,7 @@ public class SkullptorScript : MonoBehaviour
                 }
             }
         }
-        if (!findFirstCon)
+        if (!keyboardAssigned)
         {
             foreach (ControllerMap controlMap in ReInput.players.GetPlayer(0).controllers.maps.GetAllMapsInCategory(0, ControllerType.Keyboard))
             {
@@ -1240,14 +1240,14 @@ public class SkullptorScript : MonoBehaviour
     IEnumerator DeathRumbleFollowthrough(int playerNum)
     {
         float timer = 0;
-        float tLimt = 1.25F;
-        while (timer < tLimt && !gameFroze && !gamePaused)
+        float rumbleDuration = 1.25F;
+        while (timer < rumbleDuration && !gameFroze && !gamePaused)
         {
             foreach (Joystick joystick in ReInput.players.GetPlayer(playerNum-1).controllers.Joysticks)
             {
                 if(joystick.supportsVibration)
                 {
-                    joystick.SetVibration(tLimt - timer, tLimt - timer);
+                    joystick.SetVibration(rumbleDuration - timer, rumbleDuration - timer);
                 }
             }
             timer += Time.deltaTime;
@@ -2004,19 +2004,19 @@ public class SkullptorScript : MonoBehaviour
                 {
                     pauseInProg = true;
                     bool held = true;
-                    float timePas = 0;
+                    float timeHeld = 0;
                     if(Time.timeScale >= 1 && !Input.GetKey(KeyCode.Escape))
                     {
                         if (pauseGuard)
                         {
-                            while (held && timePas < 0.25F)
+                            while (held && timeHeld < 0.25F)
                             {
                                 if (pauser.GetButton(ACTION_FIGHT_HORNDOWN) || pauser.GetButton(ACTION_FIGHT_HORNUP) || pauser.GetAxis(ACTION_FIGHT_BODYHORZ) > 0.1F || pauser.GetButton(ACTION_FIGHT_PAUSE) == false)
                                 {
                                     held = false;
                                     break;
                                 }
-                                timePas += Time.deltaTime;
+                                timeHeld += Time.deltaTime;
                                 yield return null;
                             }
                         }
@@ -2419,7 +2419,7 @@ public class SkullptorScript : MonoBehaviour
 
     public void RespawnPlayer(int playerNum, int pMatchScore)
     {
-        StartCoroutine(Ressurection(playerNum, pMatchScore));
+        StartCoroutine(Resurrection(playerNum, pMatchScore));
     }   //end RespawnPlayer()
 
     public void JoinParty(int playerNum)
@@ -2657,7 +2657,7 @@ public class SkullptorScript : MonoBehaviour
         }
     }
 
-    IEnumerator Ressurection(int playerNum, int pMatchScore)
+    IEnumerator Resurrection(int playerNum, int pMatchScore)
     {
         yield return new WaitForSeconds(resPrePulse);
         if (!levelEnded && levelStarted)
@@ -2797,18 +2797,18 @@ public class SkullptorScript : MonoBehaviour
 
     Transform FindFreeSpawnpoint()
     {
-        Transform transformBin = null;
-        int rezCount = 0;
-        while (transformBin == null)
+        Transform freeSpawnPoint = null;
+        int attempts = 0;
+        while (freeSpawnPoint == null)
         {
-            if (unusedSpawnPoints.Count == 1 && rezCount > playerSpawnPoints.Count * 2)
+            if (unusedSpawnPoints.Count == 1 && attempts > playerSpawnPoints.Count * 2)
             {
-                transformBin = unusedSpawnPoints[0];
+                freeSpawnPoint = unusedSpawnPoints[0];
                 CheckRefillSpawnPoints();
             }
             else
             {
-                rezCount++;
+                attempts++;
                 if(unusedSpawnPoints.Count < 1)
                 {
                     CheckRefillSpawnPoints();
@@ -2817,18 +2817,18 @@ public class SkullptorScript : MonoBehaviour
                 Transform tryTransform = unusedSpawnPoints[potential];
                 if (tryTransform.GetComponent<StationaryPlayerSpawnerScript>().myTile.hazardHere.Count < 1)
                 {
-                    Vector2 bottomLeft = new Vector2(tryTransform.position.x - 3, tryTransform.position.y + 3);
-                    Vector2 topRight = new Vector2(tryTransform.position.x + 3, tryTransform.position.y - 3);
-                    Collider2D[] spawnPointChecker = Physics2D.OverlapAreaAll(bottomLeft, topRight, betectLayermask);
+                    Vector2 topLeft = new Vector2(tryTransform.position.x - 3, tryTransform.position.y + 3);
+                    Vector2 bottomRight = new Vector2(tryTransform.position.x + 3, tryTransform.position.y - 3);
+                    Collider2D[] spawnPointChecker = Physics2D.OverlapAreaAll(topLeft, bottomRight, detectLayermask);
                     if (spawnPointChecker.Length < 1)
                     {
-                        transformBin = tryTransform;
+                        freeSpawnPoint = tryTransform;
                     }
                 }
                 unusedSpawnPoints.RemoveAt(potential);
             }
         }
-        return transformBin;
+        return freeSpawnPoint;
     }
 
     IEnumerator DestroyMidfightSpawndicator(GameObject spawndicator)
@@ -3099,35 +3099,35 @@ public class SkullptorScript : MonoBehaviour
         if (myPups < mpPowerupFreq && Random.Range(0, 4) == 0)
         {
             int rand = Random.Range(0, 4);
-            float sdl = 0;
-            float sdlB = 0;
+            float spawnX = 0;
+            float spawnY = 0;
             Vector2 direction = Vector2.zero;
 
             if (rand == 0)
             {
-                sdlB = theCamera.limitUp;
-                sdl = Random.Range(theCamera.limitLeft, theCamera.limitRight);
+                spawnY = theCamera.limitUp;
+                spawnX = Random.Range(theCamera.limitLeft, theCamera.limitRight);
                 direction = Vector2.down;
             }
             else if (rand == 1)
             {
-                sdlB = theCamera.limitDown;
-                sdl = Random.Range(theCamera.limitLeft, theCamera.limitRight);
+                spawnY = theCamera.limitDown;
+                spawnX = Random.Range(theCamera.limitLeft, theCamera.limitRight);
                 direction = Vector2.up;
             }
             else if (rand == 2)
             {
-                sdl = theCamera.limitLeft;
-                sdlB = Random.Range(theCamera.limitDown, theCamera.limitUp);
+                spawnX = theCamera.limitLeft;
+                spawnY = Random.Range(theCamera.limitDown, theCamera.limitUp);
                 direction = Vector2.right;
             }
             else if (rand == 3)
             {
-                sdl = theCamera.limitRight;
-                sdlB = Random.Range(theCamera.limitDown, theCamera.limitUp);
+                spawnX = theCamera.limitRight;
+                spawnY = Random.Range(theCamera.limitDown, theCamera.limitUp);
                 direction = Vector2.left;
             }
-            Vector3 spawnPoint = new Vector3(sdl, sdlB, 0);
+            Vector3 spawnPoint = new Vector3(spawnX, spawnY, 0);
             SpawnPowerup(0, spawnPoint, direction);
         }
     }
@@ -4286,27 +4286,27 @@ public class SkullptorScript : MonoBehaviour
 
     void CreateMenuClouds()
     {
-        GameObject tsc;
-        tsc = Instantiate(nearCloud, new Vector3(33.6F, -5.8F, 0), Quaternion.identity) as GameObject;
-        tsc.GetComponent<DriftScript>().perminant = true;
-        tsc.GetComponent<DriftScript>().driftRate = 0.1F;
-        menuClouds.Add(tsc);
-        tsc = Instantiate(nearCloud, new Vector3(34, -8.2F, 0), Quaternion.identity) as GameObject;
-        tsc.GetComponent<DriftScript>().perminant = true;
-        tsc.GetComponent<DriftScript>().driftRate = 0.11F;
-        menuClouds.Add(tsc);
-        tsc = Instantiate(nearCloud, new Vector3(18, -8.8F, 0), Quaternion.identity) as GameObject;
-        tsc.GetComponent<DriftScript>().perminant = true;
-        tsc.GetComponent<DriftScript>().driftRate = 0.12F;
-        menuClouds.Add(tsc);
-        tsc = Instantiate(farCloud, new Vector3(3, -2.6F, 0), Quaternion.identity) as GameObject;
-        tsc.GetComponent<DriftScript>().perminant = true;
-        tsc.GetComponent<DriftScript>().driftRate = 0.025F;
-        menuClouds.Add(tsc);
-        tsc = Instantiate(farCloud, new Vector3(8.6F, -4.1F, 0), Quaternion.identity) as GameObject;
-        tsc.GetComponent<DriftScript>().perminant = true;
-        tsc.GetComponent<DriftScript>().driftRate = 0.03F;
-        menuClouds.Add(tsc);
+        GameObject cloud;
+        cloud = Instantiate(nearCloud, new Vector3(33.6F, -5.8F, 0), Quaternion.identity) as GameObject;
+        cloud.GetComponent<DriftScript>().perminant = true;
+        cloud.GetComponent<DriftScript>().driftRate = 0.1F;
+        menuClouds.Add(cloud);
+        cloud = Instantiate(nearCloud, new Vector3(34, -8.2F, 0), Quaternion.identity) as GameObject;
+        cloud.GetComponent<DriftScript>().perminant = true;
+        cloud.GetComponent<DriftScript>().driftRate = 0.11F;
+        menuClouds.Add(cloud);
+        cloud = Instantiate(nearCloud, new Vector3(18, -8.8F, 0), Quaternion.identity) as GameObject;
+        cloud.GetComponent<DriftScript>().perminant = true;
+        cloud.GetComponent<DriftScript>().driftRate = 0.12F;
+        menuClouds.Add(cloud);
+        cloud = Instantiate(farCloud, new Vector3(3, -2.6F, 0), Quaternion.identity) as GameObject;
+        cloud.GetComponent<DriftScript>().perminant = true;
+        cloud.GetComponent<DriftScript>().driftRate = 0.025F;
+        menuClouds.Add(cloud);
+        cloud = Instantiate(farCloud, new Vector3(8.6F, -4.1F, 0), Quaternion.identity) as GameObject;
+        cloud.GetComponent<DriftScript>().perminant = true;
+        cloud.GetComponent<DriftScript>().driftRate = 0.03F;
+        menuClouds.Add(cloud);
     }
     public void ClearMenuClouds()
     {
