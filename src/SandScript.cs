@@ -103,7 +103,7 @@ public class SandScript : MonoBehaviour
 	void CheckSides()
 	{
 		//Check Top
-		bool doubleBreaker = false;
+		bool sideClosed = false;
 		// The 0.5 reach touches only the adjacent cell. A side counts as closed only when the hit
 		// is on layer 14 or 19 or holds a SandScript, and has a different root, so this block's
 		// own children never close a side.
@@ -116,19 +116,19 @@ public class SandScript : MonoBehaviour
 				if(hit.transform.root != transform.root)
 				{
 					openSides[SIDE_TOP] = false;
-					doubleBreaker = true;
+					sideClosed = true;
 					break;
 				}
 			}
 		}
 
-		if(doubleBreaker == false)
+		if(sideClosed == false)
 		{
 			openSides[SIDE_TOP] = true;
 		}
 
 		//Check Left
-		doubleBreaker = false;
+		sideClosed = false;
 		hits = Physics2D.RaycastAll(transform.position, Vector2.left, 0.5f);
 		
 		foreach(RaycastHit2D hit in hits)
@@ -139,19 +139,19 @@ public class SandScript : MonoBehaviour
 				if(hit.transform.root != transform.root)
 				{
 					openSides[SIDE_LEFT] = false;
-					doubleBreaker = true;
+					sideClosed = true;
 					break;
 				}
 			}
 		}
 		
-		if(doubleBreaker == false)
+		if(sideClosed == false)
 		{
 			openSides[SIDE_LEFT] = true;
 		}
 
 		//Check Right
-		doubleBreaker = false;
+		sideClosed = false;
 		hits = Physics2D.RaycastAll(transform.position, Vector2.right, 0.5f);
 		
 		foreach(RaycastHit2D hit in hits)
@@ -162,20 +162,20 @@ public class SandScript : MonoBehaviour
 				if(hit.transform.root != transform.root)
 				{
 					openSides[SIDE_RIGHT] = false;
-					doubleBreaker = true;
+					sideClosed = true;
 					break;
 				}
 			}
 		}
 		
-		if(doubleBreaker == false)
+		if(sideClosed == false)
 		{
 			openSides[SIDE_RIGHT] = true;
 		}
 
 		//Check Bottom
 		hits = Physics2D.RaycastAll(transform.position, Vector2.down, 0.5f);
-		doubleBreaker = false;
+		sideClosed = false;
 		
 		foreach(RaycastHit2D hit in hits)
 		{
@@ -185,13 +185,13 @@ public class SandScript : MonoBehaviour
 				if(hit.transform.root != transform.root)
 				{
 					openSides[SIDE_BOTTOM] = false;
-					doubleBreaker = true;
+					sideClosed = true;
 					break;
 				}
 			}
 		}
 		
-		if(doubleBreaker == false)
+		if(sideClosed == false)
 		{
 			openSides[SIDE_BOTTOM] = true;
 		}
@@ -214,7 +214,7 @@ public class SandScript : MonoBehaviour
 		// These hits are only read inside the left branch; the right side probes its own points
 		// again.
 		Collider2D[] hits = Physics2D.OverlapPointAll(transform.position + new Vector3(-1,-0.5f,0));
-		bool doubleBreaker = false;
+		bool cornerFilled = false;
 
 		if(openSides[SIDE_LEFT])
 		{
@@ -226,13 +226,13 @@ public class SandScript : MonoBehaviour
 					
 					if(hit.transform.root != transform.root)
 					{
-						doubleBreaker = true;
+						cornerFilled = true;
 						break;
 					}
 				}
 			}
 			
-			if(doubleBreaker == false)
+			if(cornerFilled == false)
 			{
 				sandNubBottomLeft.SetActive(false);
 			}
@@ -241,7 +241,7 @@ public class SandScript : MonoBehaviour
 				sandNubBottomLeft.SetActive(true);
 			}
 
-			doubleBreaker = false;
+			cornerFilled = false;
 			hits = Physics2D.OverlapPointAll(transform.position + new Vector3(-1,0.5f,0));
 				
 			foreach(Collider2D hit in hits)
@@ -251,13 +251,13 @@ public class SandScript : MonoBehaviour
 					
 					if(hit.transform.root != transform.root)
 					{
-						doubleBreaker = true;
+						cornerFilled = true;
 						break;
 					}
 				}
 			}
 			
-			if(doubleBreaker == false)
+			if(cornerFilled == false)
 			{
 				sandNubTopLeft.SetActive(false);
 			}
@@ -268,7 +268,7 @@ public class SandScript : MonoBehaviour
 		}
 
 		hits = Physics2D.OverlapPointAll(transform.position + new Vector3(1,-0.5f,0));
-		doubleBreaker = false;
+		cornerFilled = false;
 
 		if(openSides[SIDE_RIGHT])
 		{
@@ -280,13 +280,13 @@ public class SandScript : MonoBehaviour
 					
 					if(hit.transform.root != transform.root)
 					{
-						doubleBreaker = true;
+						cornerFilled = true;
 						break;
 					}
 				}
 			}
 			
-			if(doubleBreaker == false)
+			if(cornerFilled == false)
 			{
 				sandNubBottomRight.SetActive(false);
 			}
@@ -296,7 +296,7 @@ public class SandScript : MonoBehaviour
 			}
 
 
-			doubleBreaker = false;
+			cornerFilled = false;
 			hits = Physics2D.OverlapPointAll(transform.position + new Vector3(1,0.5f,0));
 				
 			foreach(Collider2D hit in hits)
@@ -307,13 +307,13 @@ public class SandScript : MonoBehaviour
 					
 					if(hit.transform.root != transform.root)
 					{
-						doubleBreaker = true;
+						cornerFilled = true;
 						break;
 					}
 				}
 			}
 			
-			if(doubleBreaker == false)
+			if(cornerFilled == false)
 			{
 				sandNubTopRight.SetActive(false);
 			}
@@ -348,9 +348,9 @@ public class SandScript : MonoBehaviour
 	/// A hit that reaches zero destroys the block at once and skips the flash and grain; above zero
 	/// the block flashes every time, but grains are rate limited.
 	/// </summary>
-	public void HitSand(float damae)
+	public void HitSand(float damage)
 	{
-		sandHP -= damae;
+		sandHP -= damage;
 
 		if(sandHP <= 0)
 		{
@@ -397,13 +397,13 @@ public class SandScript : MonoBehaviour
 	{
 		// Dividing by 20 means a 10 unit/s impact deals 0.5 damage; anything at or under 0.2
 		// unit/s is ignored. Layer 11 never deals impact damage.
-		float damae = col.relativeVelocity.magnitude/damagePoint;
+		float damage = col.relativeVelocity.magnitude/damagePoint;
 
-		if(damae > 0.01f)
+		if(damage > 0.01f)
 		{	
 			if(col.gameObject.layer != 11)
 			{
-				HitSand(damae);
+				HitSand(damage);
 			}
 		}
 	}
@@ -473,18 +473,18 @@ public class SandScript : MonoBehaviour
 				// shelters this block, so covered sand doesn't wear down.
 				RaycastHit2D[] hits2 = Physics2D.RaycastAll(transform.position, -windThing.windDirection, windDistance, terrainLayermask);
 				
-				bool halt = false;
+				bool sheltered = false;
 				
 				foreach(RaycastHit2D hit2 in hits2)
 				{
 					if(hit2.transform.root != transform.root)
 					{
-						halt = true;
+						sheltered = true;
 						break;
 					}
 				}
 				
-				if(hit.GetComponent<WindScript>().blowing == true && halt == false)
+				if(hit.GetComponent<WindScript>().blowing == true && sheltered == false)
 				{
 					// There is a floor of 0.01 per tick, so even zero-strength wind slowly wears
 					// the block away.

@@ -11,7 +11,7 @@ public class SpecialTerrainScript : MonoBehaviour
 {
 	private float integrity;
 	public bool indestructable;
-	private bool dammune = false;
+	private bool damageImmune = false;
 
 
 	public Transform splinter;
@@ -57,9 +57,9 @@ public class SpecialTerrainScript : MonoBehaviour
 
 	IEnumerator DamCooler()
 	{
-		dammune = true;
+		damageImmune = true;
 		yield return new WaitForSeconds(0.5f);
-		dammune = false;
+		damageImmune = false;
 	}
 	
 	void OnCollisionEnter2D(Collision2D col)
@@ -79,11 +79,11 @@ public class SpecialTerrainScript : MonoBehaviour
 	{
 		// Dividing by 25 means a 12.5 unit/s impact gives 0.5, the smallest damage that counts for
 		// impacts.
-		float damae = col.relativeVelocity.magnitude/damagePoint;
+		float damage = col.relativeVelocity.magnitude/damagePoint;
 		
 		if(col.collider.gameObject.layer != 11)
 		{
-			GetDamaged(damae, false);
+			GetDamaged(damage, false);
 		}
 	}
 
@@ -112,7 +112,7 @@ public class SpecialTerrainScript : MonoBehaviour
 	{
 		if(hitPoints > 0)
 		{
-			if((dammune == false && damount >= minDamage)  || directAttack == true)
+			if((damageImmune == false && damount >= minDamage)  || directAttack == true)
 			{
 				StartCoroutine("DamCooler");
 

@@ -29,7 +29,7 @@ public class TerrainScript : MonoBehaviour {
 	public int startingHP = 3;
 	public int hitPoints = 3;
 
-	bool dammune = false;
+	bool damageImmune = false;
 
 	public Transform splinter;
 
@@ -137,13 +137,13 @@ public class TerrainScript : MonoBehaviour {
 		bool hasFluf = false;
 
 		if(curTheme == TTHEME_RUNESTONE){
-			GameObject RR = Instantiate(runsestoneRadius, transform.position, Quaternion.identity) as GameObject;
-			RR.transform.parent = transform;
-			RR.GetComponent<RunestoneRadiusScript>().myRSS = GetComponent<RunestoneScript>();
+			GameObject runeRadius = Instantiate(runsestoneRadius, transform.position, Quaternion.identity) as GameObject;
+			runeRadius.transform.parent = transform;
+			runeRadius.GetComponent<RunestoneRadiusScript>().myRSS = GetComponent<RunestoneScript>();
 
-			GameObject RD = Instantiate(runeDamage, transform.position, Quaternion.identity) as GameObject;
-			RD.transform.parent = transform;
-            RD.SetActive(true);
+			GameObject runeDamageFx = Instantiate(runeDamage, transform.position, Quaternion.identity) as GameObject;
+			runeDamageFx.transform.parent = transform;
+            runeDamageFx.SetActive(true);
 		}else if(curTheme == TTHEME_PAINWOOD){
 			if(branchType == 1 || branchType == 8){
 				if(UnityEngine.Random.Range(0,4) == 0){
@@ -199,9 +199,9 @@ public class TerrainScript : MonoBehaviour {
 	/// For half a second after a hit, non-direct damage is ignored.
 	/// </summary>
 	IEnumerator DamCooler () {
-		dammune = true;
+		damageImmune = true;
 		yield return new WaitForSeconds (0.5f);
-		dammune = false;
+		damageImmune = false;
 	}
 
 	/// <summary>
@@ -209,10 +209,10 @@ public class TerrainScript : MonoBehaviour {
 	/// just meets minDamage. Collisions with layer 11 are ignored.
 	/// </summary>
 	public void GetHit (Collision2D col){
-		float hBevel = (col.relativeVelocity.magnitude) / damagePoint;
+		float impactDamage = (col.relativeVelocity.magnitude) / damagePoint;
 
 		if(!(col.collider.gameObject.layer == 11)){
-			GetDamaged(hBevel, false);
+			GetDamaged(impactDamage, false);
 		}
 	}
 
@@ -243,7 +243,7 @@ public class TerrainScript : MonoBehaviour {
 	public void GetDamaged (float damount, bool directAttack){
 
 		// Direct attacks ignore both the cooldown and minDamage.
-		if((!dammune && damount >= minDamage) | directAttack){
+		if((!damageImmune && damount >= minDamage) | directAttack){
 			StartCoroutine(DamageFlash ());
 			SkullptorScript.theSkullptor.PlaySound(SkullptorScript.theSkullptor.sfxTerrainDamage);
 			StartCoroutine ("DamCooler");
@@ -453,22 +453,22 @@ public class TerrainScript : MonoBehaviour {
 		/// still comes when this block is destroyed first.
 		/// </summary>
 		void HitNeighbors (float neighDam){
-			List<TerrainScript> thisOne = new List<TerrainScript>();
+			List<TerrainScript> neighbours = new List<TerrainScript>();
 			if(checkUp){
-				thisOne.Add(CheckTerra(0, 1));
+				neighbours.Add(CheckTerra(0, 1));
 			}
 			if(checkDown){
 
-				thisOne.Add(CheckTerra(0, -1));
+				neighbours.Add(CheckTerra(0, -1));
 			}
 			if(checkLeft){
-				thisOne.Add(CheckTerra(-1, 0));
+				neighbours.Add(CheckTerra(-1, 0));
 			}
 			if(checkRight){
 
-				thisOne.Add(CheckTerra(1, 0));
+				neighbours.Add(CheckTerra(1, 0));
 			}
-			foreach(TerrainScript ts in thisOne){
+			foreach(TerrainScript ts in neighbours){
 				if(ts != null){
 					ts.StartCoroutine(ts.DelayedDamage(neighDam));
 				}
