@@ -97,17 +97,17 @@ public class TutTargetScript : MonoBehaviour
     /// </summary>
     IEnumerator BounceProcess()
     {
-        bool lostIt = false;
+        bool bounceOver = false;
 
-        while (!lostIt)
+        while (!bounceOver)
         {
             if (SkullptorScript.theSkullptor.pBrain[playerNumber] == null)
             {
-                lostIt = true;
+                bounceOver = true;
             }
             else if (SkullptorScript.theSkullptor.pBrain[playerNumber].feetOnGround)
             {
-                lostIt = true;
+                bounceOver = true;
             }
 
             yield return null;

@@ -172,20 +172,20 @@ public class TutorialManagerScript : MonoBehaviour {
         {
             SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxRespawn);
 
-            Vector2 meekerSpawn = Vector2.zero;
+            Vector2 spawnPos = Vector2.zero;
 
             if (isDummy == true)
             {
-                meekerSpawn = tutDummySpawner.position;
+                spawnPos = tutDummySpawner.position;
             } else
             {
-                meekerSpawn = tutEnemySpawner.position;
+                spawnPos = tutEnemySpawner.position;
             }
 
-            Instantiate(spawnerFlash, meekerSpawn, Quaternion.identity);
+            Instantiate(spawnerFlash, spawnPos, Quaternion.identity);
 
             GameObject newbie;
-            newbie = Instantiate(beetleObject, meekerSpawn, Quaternion.identity) as GameObject;
+            newbie = Instantiate(beetleObject, spawnPos, Quaternion.identity) as GameObject;
             Destroy(newbie.GetComponent<PlayerInputScript>());
             newbie.AddComponent<TutorialEnemyScript>().tutMan = this;
             SteadyBeetCon newbieScript = newbie.GetComponent<SteadyBeetCon>();
@@ -287,7 +287,7 @@ public class TutorialManagerScript : MonoBehaviour {
         {
             yield return null;
         }
-        ConfirmLession();
+        ConfirmLesson();
         SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxTutorialChecklist);
         // GotIt is set once here and stays true until EndTut clears it.
         myAnimator.SetBool("GotIt", true);
@@ -303,7 +303,7 @@ public class TutorialManagerScript : MonoBehaviour {
         {
             yield return null;
         }
-        ConfirmLession();
+        ConfirmLesson();
         SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxTutorialChecklist);
         myAnimator.SetInteger("Action", 0);
         yield return new WaitForSeconds(lessonSpacer);
@@ -315,7 +315,7 @@ public class TutorialManagerScript : MonoBehaviour {
         {
             yield return null;
         }
-        ConfirmLession();
+        ConfirmLesson();
         SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxTutorialChecklist);
         myAnimator.SetInteger("Action", 0);
         yield return new WaitForSeconds(lessonSpacer);
@@ -327,7 +327,7 @@ public class TutorialManagerScript : MonoBehaviour {
         {
             yield return null;
         }
-        ConfirmLession();
+        ConfirmLesson();
         SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxTutorialChecklist);
         myAnimator.SetInteger("Action", 0);
         yield return new WaitForSeconds(lessonSpacer);
@@ -339,7 +339,7 @@ public class TutorialManagerScript : MonoBehaviour {
         {
             yield return null;
         }
-        ConfirmLession();
+        ConfirmLesson();
         SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxTutorialChecklist);
         myAnimator.SetInteger("Action", 0);
         yield return new WaitForSeconds(lessonSpacer);
@@ -351,7 +351,7 @@ public class TutorialManagerScript : MonoBehaviour {
         {
             yield return null;
         }
-        ConfirmLession();
+        ConfirmLesson();
         SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxTutorialChecklist);
         myAnimator.SetInteger("Action", 0);
         yield return new WaitForSeconds(lessonSpacer);
@@ -366,7 +366,7 @@ public class TutorialManagerScript : MonoBehaviour {
         {
             yield return null;
         }
-        ConfirmLession();
+        ConfirmLesson();
         SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxTutorialChecklist);
         myAnimator.SetInteger("Action", 0);
         yield return new WaitForSeconds(lessonSpacer);
@@ -378,7 +378,7 @@ public class TutorialManagerScript : MonoBehaviour {
         {
             yield return null;
         }
-        ConfirmLession();
+        ConfirmLesson();
         SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxTutorialChecklist);
         myAnimator.SetInteger("Action", 0);
         yield return new WaitForSeconds(lessonSpacer);
@@ -390,7 +390,7 @@ public class TutorialManagerScript : MonoBehaviour {
         {
             yield return null;
         }
-        ConfirmLession();
+        ConfirmLesson();
         SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxTutorialChecklist);
         myAnimator.SetInteger("Action", 0);
         yield return new WaitForSeconds(lessonSpacer);
@@ -402,7 +402,7 @@ public class TutorialManagerScript : MonoBehaviour {
         {
             yield return null;
         }
-        ConfirmLession();
+        ConfirmLesson();
         SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxTutorialChecklist);
         myAnimator.SetInteger("Action", 0);
         yield return new WaitForSeconds(lessonSpacer);
@@ -414,7 +414,7 @@ public class TutorialManagerScript : MonoBehaviour {
         {
             yield return null;
         }
-        ConfirmLession();
+        ConfirmLesson();
         SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxTutorialChecklist);
         myAnimator.SetInteger("Action", 0);
         yield return new WaitForSeconds(lessonSpacer);
@@ -427,7 +427,7 @@ public class TutorialManagerScript : MonoBehaviour {
         {
             yield return null;
         }
-        ConfirmLession();
+        ConfirmLesson();
         SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxTutorialChecklist);
         myAnimator.SetInteger("Action", 0);
         yield return new WaitForSeconds(lessonSpacer);
@@ -439,7 +439,7 @@ public class TutorialManagerScript : MonoBehaviour {
         {
             yield return null;
         }
-        ConfirmLession();
+        ConfirmLesson();
         SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxTutorialChecklist);
         myAnimator.SetInteger("Action", 0);
         yield return new WaitForSeconds(lessonSpacer);
@@ -454,7 +454,7 @@ public class TutorialManagerScript : MonoBehaviour {
         {
             yield return null;
         }
-        ConfirmLession();
+        ConfirmLesson();
         SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxTutorialChecklist);
         myAnimator.SetInteger("Action", 0);
         yield return new WaitForSeconds(lessonSpacer);
@@ -462,7 +462,7 @@ public class TutorialManagerScript : MonoBehaviour {
         StartCoroutine(EndTut());
     }
 
-    void ConfirmLession()
+    void ConfirmLesson()
     {
         // Range(0, 7) gives 0–6, one of seven phrases chosen evenly.
         int confirmLine = Random.Range(0, 7);

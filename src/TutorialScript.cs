@@ -639,10 +639,10 @@ public class TutorialScript : MonoBehaviour
         }
         SteadyBeetCon playerScri = SkullptorScript.theSkullptor.pBrain[playerNum];
         Vector3 pos = playerScri.transform.position;
-        GameObject newDanton = Instantiate(danceMec, pos, Quaternion.identity);
+        GameObject dancer = Instantiate(danceMec, pos, Quaternion.identity);
         Destroy(playerScri.gameObject);
         // WinningColor is 0-based, so the 1-based playerNumber is reduced by one.
-        newDanton.GetComponent<Animator>().SetInteger("WinningColor", playerScri.playerNumber-1);
+        dancer.GetComponent<Animator>().SetInteger("WinningColor", playerScri.playerNumber-1);
     }
 
     public void FinalVictory() {
