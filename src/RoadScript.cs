@@ -330,13 +330,13 @@ public class RoadScript : MonoBehaviour
     void BecomeLedge(bool rightFacing)
     {
         // Ledges are a separate prefab. This road is replaced, and the current HP is carried over.
-        GameObject thingy = Instantiate(roadLedgeObject, transform.position, Quaternion.identity);
+        GameObject ledgeObject = Instantiate(roadLedgeObject, transform.position, Quaternion.identity);
         if(!rightFacing)
         {
             // A negative x scale mirrors the ledge, and it also flips its backCheck direction.
-            thingy.transform.localScale = new Vector3(-1,1,1);
+            ledgeObject.transform.localScale = new Vector3(-1,1,1);
         }
-        RoadScript myLedge = thingy.GetComponent<RoadScript>();
+        RoadScript myLedge = ledgeObject.GetComponent<RoadScript>();
         myLedge.isLedge = true;
         myLedge.hp = hp;
         // Turning into a ledge costs 4 HP with no flash. From 30 HP that leaves 26, which is still
@@ -356,9 +356,9 @@ public class RoadScript : MonoBehaviour
     void Chunk()
     {
         // Chunks spawn at a random point inside the road's scaled bounds.
-        float xPose = Random.Range(transform.position.x - transform.localScale.x/2, transform.position.x + transform.localScale.x/2);
-        float yPose = Random.Range(transform.position.y - transform.localScale.y/2, transform.position.y + transform.localScale.y/2);
-        Component myChunk  = Instantiate(chunk,  new Vector3(xPose, yPose, transform.position.z), Quaternion.identity);
+        float xPos = Random.Range(transform.position.x - transform.localScale.x/2, transform.position.x + transform.localScale.x/2);
+        float yPos = Random.Range(transform.position.y - transform.localScale.y/2, transform.position.y + transform.localScale.y/2);
+        Component myChunk  = Instantiate(chunk,  new Vector3(xPos, yPos, transform.position.z), Quaternion.identity);
         SpriteRenderer ctSr = myChunk.gameObject.GetComponent<SpriteRenderer>();
         ctSr.sortingLayerName = "Splinters";
 

@@ -17,12 +17,12 @@ public class ScoreObjectManager : MonoBehaviour {
     float fadeTime = 0.3f;
 
     public SpriteRenderer scoreColumn;
-    float fromAplha;
+    float fromAlpha;
     float toAlpha;
 
     public SpriteRenderer scoreTitle;
 
-    bool sounder;
+    bool playTallySound;
 
     void Awake(){
         // Ten slots are handled. Inactive players get none, gauntlet shows three, and other modes
@@ -47,13 +47,13 @@ public class ScoreObjectManager : MonoBehaviour {
 
     public void CallFadeIn(){
         StopCoroutine("Fade");
-        fromAplha = 0.0f; toAlpha = 1.0f;
+        fromAlpha = 0.0f; toAlpha = 1.0f;
         StartCoroutine("Fade");
     }
 
     public void CallFadeOut(){
         StopCoroutine("Fade");
-        fromAplha = 1.0f; toAlpha = 0.0f;
+        fromAlpha = 1.0f; toAlpha = 0.0f;
         StartCoroutine("Fade");
     }
 
@@ -65,18 +65,18 @@ public class ScoreObjectManager : MonoBehaviour {
             foreach ( Transform embl in transform ){
                 SpriteRenderer fader = embl.GetComponent<SpriteRenderer>();
                 if ( fader != null ){
-                    fader.color = Vector4.Lerp(new Vector4(fader.color.r,fader.color.g,fader.color.b,fromAplha),new Vector4(fader.color.r,fader.color.g,fader.color.b,toAlpha),timer/fadeTime);
+                    fader.color = Vector4.Lerp(new Vector4(fader.color.r,fader.color.g,fader.color.b,fromAlpha),new Vector4(fader.color.r,fader.color.g,fader.color.b,toAlpha),timer/fadeTime);
                     if ( embl.GetComponent<EmblemScript>() ){
                         SpriteRenderer facialFader = embl.GetComponent<EmblemScript>().chilSpri;
-                        facialFader.color = Vector4.Lerp(new Vector4(facialFader.color.r,facialFader.color.g,facialFader.color.b,fromAplha),new Vector4(facialFader.color.r,facialFader.color.g,facialFader.color.b,toAlpha),timer/fadeTime);
+                        facialFader.color = Vector4.Lerp(new Vector4(facialFader.color.r,facialFader.color.g,facialFader.color.b,fromAlpha),new Vector4(facialFader.color.r,facialFader.color.g,facialFader.color.b,toAlpha),timer/fadeTime);
                     }
                 }
             }
             SpriteRenderer mainFade = GetComponent<SpriteRenderer>();
-            mainFade.color = Vector4.Lerp(new Vector4(mainFade.color.r,mainFade.color.g,mainFade.color.b,fromAplha),new Vector4(mainFade.color.r,mainFade.color.g,mainFade.color.b,toAlpha),timer/fadeTime);
+            mainFade.color = Vector4.Lerp(new Vector4(mainFade.color.r,mainFade.color.g,mainFade.color.b,fromAlpha),new Vector4(mainFade.color.r,mainFade.color.g,mainFade.color.b,toAlpha),timer/fadeTime);
             if ( scoreTitle != null ){
                 // The title takes its RGB from the main sprite, not from its own colour.
-                scoreTitle.color = Vector4.Lerp(new Vector4(mainFade.color.r,mainFade.color.g,mainFade.color.b,fromAplha),new Vector4(mainFade.color.r,mainFade.color.g,mainFade.color.b,toAlpha),timer/fadeTime);
+                scoreTitle.color = Vector4.Lerp(new Vector4(mainFade.color.r,mainFade.color.g,mainFade.color.b,fromAlpha),new Vector4(mainFade.color.r,mainFade.color.g,mainFade.color.b,toAlpha),timer/fadeTime);
             }
             // Unscaled time keeps the fade running during the loser slowdown.
             timer += Time.unscaledDeltaTime;
@@ -88,20 +88,20 @@ public class ScoreObjectManager : MonoBehaviour {
         }
         if ( toAlpha > 0.0f ){
             bool isLosing = true;
-            bool isWining = true;
+            bool isWinning = true;
             // playerScore is indexed from 1, so this player's entry is playerNum+1. A tie with
-            // anyone clears both isLosing and isWining.
+            // anyone clears both isLosing and isWinning.
             for ( int b = 1; b < SkullptorScript.theSkullptor.playerScore.Length; b ++ ){
                 if ( b != playerNum+1 ){
                     if ( SkullptorScript.theSkullptor.playerScore[b] <= SkullptorScript.theSkullptor.playerScore[playerNum+1] ){
                         isLosing = false;
                     } if ( SkullptorScript.theSkullptor.playerScore[b] >= SkullptorScript.theSkullptor.playerScore[playerNum+1] ){
-                        isWining = false;
+                        isWinning = false;
                     }
                 }
             }
-            if ( isWining ){
-                sounder = true;
+            if ( isWinning ){
+                playTallySound = true;
             } else {
                 bool allAreSame = true;
                 // When no one leads outright, the first player with the top positive score gets
@@ -123,7 +123,7 @@ public class ScoreObjectManager : MonoBehaviour {
                 }
                 if ( !allAreSame ){
                     if ( (higherScoreI-1) == playerNum ){
-                        sounder = true;
+                        playTallySound = true;
                     }
                 }
             }
@@ -141,7 +141,7 @@ public class ScoreObjectManager : MonoBehaviour {
             }
             if ( isLosing ){
                 charAnim.SetTrigger("Losing");
-            } else if ( isWining ){
+            } else if ( isWinning ){
                 charAnim.SetTrigger("Winning");
             }
         }
@@ -169,7 +169,7 @@ public class ScoreObjectManager : MonoBehaviour {
         } else {
             emblems[embNumb].GetComponent<Animator>().SetTrigger("HadPoint");
         }
-        if ( sounder ){
+        if ( playTallySound ){
             SkullptorScript.theSkullptor.PlaySound(SkullptorScript.theSkullptor.sfxPointTally);
         }
     }

@@ -138,34 +138,34 @@ public class SparkScript : MonoBehaviour
     /// </summary>
     Tile FindNext()
     {
-        Tile retrunTile = null;
+        Tile nextTile = null;
         if (drection == Vector2.right)
         {
             if (TileCheck(myLoc.theMap.tileMap[curTile.indexX + 1, curTile.indexY], false) == true)
             {
                 drection = Vector2.right;
-                retrunTile = myLoc.theMap.tileMap[curTile.indexX + 1, curTile.indexY];
+                nextTile = myLoc.theMap.tileMap[curTile.indexX + 1, curTile.indexY];
             }
             else
             {
                 if (TileCheck(myLoc.theMap.tileMap[curTile.indexX, curTile.indexY - 1], true) == true)
                 {
                     drection = Vector2.down;
-                    retrunTile = myLoc.theMap.tileMap[curTile.indexX, curTile.indexY - 1];
+                    nextTile = myLoc.theMap.tileMap[curTile.indexX, curTile.indexY - 1];
                 }
                 else
                 {
                     if (TileCheck(myLoc.theMap.tileMap[curTile.indexX, curTile.indexY + 1], true) == true)
                     {
                         drection = Vector2.up;
-                        retrunTile = myLoc.theMap.tileMap[curTile.indexX, curTile.indexY + 1];
+                        nextTile = myLoc.theMap.tileMap[curTile.indexX, curTile.indexY + 1];
                     }
                     else
                     {
                         if (TileCheck(myLoc.theMap.tileMap[curTile.indexX - 1, curTile.indexY], false) == true)
                         {
                             drection = Vector2.left;
-                            retrunTile = myLoc.theMap.tileMap[curTile.indexX - 1, curTile.indexY];
+                            nextTile = myLoc.theMap.tileMap[curTile.indexX - 1, curTile.indexY];
                         }
                     }
                 }
@@ -178,28 +178,28 @@ public class SparkScript : MonoBehaviour
                 if (TileCheck(myLoc.theMap.tileMap[curTile.indexX, curTile.indexY - 1], true) == true)
                 {
                     drection = Vector2.down;
-                    retrunTile = myLoc.theMap.tileMap[curTile.indexX, curTile.indexY - 1];
+                    nextTile = myLoc.theMap.tileMap[curTile.indexX, curTile.indexY - 1];
                 }
                 else
                 {
                     if (TileCheck(myLoc.theMap.tileMap[curTile.indexX - 1, curTile.indexY], false) == true)
                     {
                         drection = Vector2.left;
-                        retrunTile = myLoc.theMap.tileMap[curTile.indexX - 1, curTile.indexY];
+                        nextTile = myLoc.theMap.tileMap[curTile.indexX - 1, curTile.indexY];
                     }
                     else
                     {
                         if (TileCheck(myLoc.theMap.tileMap[curTile.indexX + 1, curTile.indexY], false) == true)
                         {
                             drection = Vector2.right;
-                            retrunTile = myLoc.theMap.tileMap[curTile.indexX + 1, curTile.indexY];
+                            nextTile = myLoc.theMap.tileMap[curTile.indexX + 1, curTile.indexY];
                         }
                         else
                         {
                             if (TileCheck(myLoc.theMap.tileMap[curTile.indexX, curTile.indexY + 1], true) == true)
                             {
                                 drection = Vector2.up;
-                                retrunTile = myLoc.theMap.tileMap[curTile.indexX, curTile.indexY + 1];
+                                nextTile = myLoc.theMap.tileMap[curTile.indexX, curTile.indexY + 1];
                             }
                         }
                     }
@@ -212,28 +212,28 @@ public class SparkScript : MonoBehaviour
                     if (TileCheck(myLoc.theMap.tileMap[curTile.indexX - 1, curTile.indexY], false) == true)
                     {
                         drection = Vector2.left;
-                        retrunTile = myLoc.theMap.tileMap[curTile.indexX - 1, curTile.indexY];
+                        nextTile = myLoc.theMap.tileMap[curTile.indexX - 1, curTile.indexY];
                     }
                     else
                     {
                         if (TileCheck(myLoc.theMap.tileMap[curTile.indexX, curTile.indexY + 1], true) == true)
                         {
                             drection = Vector2.up;
-                            retrunTile = myLoc.theMap.tileMap[curTile.indexX, curTile.indexY + 1];
+                            nextTile = myLoc.theMap.tileMap[curTile.indexX, curTile.indexY + 1];
                         }
                         else
                         {
                             if (TileCheck(myLoc.theMap.tileMap[curTile.indexX, curTile.indexY - 1], true) == true)
                             {
                                 drection = Vector2.down;
-                                retrunTile = myLoc.theMap.tileMap[curTile.indexX, curTile.indexY - 1];
+                                nextTile = myLoc.theMap.tileMap[curTile.indexX, curTile.indexY - 1];
                             }
                             else
                             {
                                 if (TileCheck(myLoc.theMap.tileMap[curTile.indexX + 1, curTile.indexY], false) == true)
                                 {
                                     drection = Vector2.right;
-                                    retrunTile = myLoc.theMap.tileMap[curTile.indexX + 1, curTile.indexY];
+                                    nextTile = myLoc.theMap.tileMap[curTile.indexX + 1, curTile.indexY];
                                 }
                             }
                         }
@@ -246,28 +246,28 @@ public class SparkScript : MonoBehaviour
                         if (TileCheck(myLoc.theMap.tileMap[curTile.indexX, curTile.indexY + 1], true) == true)
                         {
                             drection = Vector2.up;
-                            retrunTile = myLoc.theMap.tileMap[curTile.indexX, curTile.indexY + 1];
+                            nextTile = myLoc.theMap.tileMap[curTile.indexX, curTile.indexY + 1];
                         }
                         else
                         {
                             if (TileCheck(myLoc.theMap.tileMap[curTile.indexX + 1, curTile.indexY], false) == true)
                             {
                                 drection = Vector2.right;
-                                retrunTile = myLoc.theMap.tileMap[curTile.indexX + 1, curTile.indexY];
+                                nextTile = myLoc.theMap.tileMap[curTile.indexX + 1, curTile.indexY];
                             }
                             else
                             {
                                 if (TileCheck(myLoc.theMap.tileMap[curTile.indexX - 1, curTile.indexY], false) == true)
                                 {
                                     drection = Vector2.left;
-                                    retrunTile = myLoc.theMap.tileMap[curTile.indexX - 1, curTile.indexY];
+                                    nextTile = myLoc.theMap.tileMap[curTile.indexX - 1, curTile.indexY];
                                 }
                                 else
                                 {
                                     if (TileCheck(myLoc.theMap.tileMap[curTile.indexX, curTile.indexY - 1], true) == true)
                                     {
                                         drection = Vector2.down;
-                                        retrunTile = myLoc.theMap.tileMap[curTile.indexX, curTile.indexY - 1];
+                                        nextTile = myLoc.theMap.tileMap[curTile.indexX, curTile.indexY - 1];
                                     }
                                 }
                             }
@@ -277,7 +277,7 @@ public class SparkScript : MonoBehaviour
             }
         }
 
-        return retrunTile;
+        return nextTile;
     }
 
     /// <summary>
@@ -286,31 +286,31 @@ public class SparkScript : MonoBehaviour
     /// </summary>
     private bool TileCheck(Tile tCheck, bool vertCheck)
     {
-        bool returnVert = false;
+        bool qualifies = false;
 
         if (tCheck.hasSpark == false)
         {
             if (tCheck.chargeDevice == true)
             {
-                returnVert = true;
+                qualifies = true;
             }
             else
             {
                 if (vertCheck == true && tCheck.vertWire == true)
                 {
-                    returnVert = true;
+                    qualifies = true;
                 }
                 else
                 {
                     if (vertCheck == false && tCheck.horzWire == true)
                     {
-                        returnVert = true;
+                        qualifies = true;
                     }
                 }
             }
         }
 
-        return returnVert;
+        return qualifies;
     }
 
     IEnumerator MoveTo(Vector3 newPos)

@@ -143,9 +143,9 @@ public class Tile
 
 	public Vector2 cvSE { get; set; }
 
-	public Tile(GameObject obji, int nX, int nY, Vector2 position, int type, int hazard, bool aSpawnPoint, ColliderMapScript theCol)
+	public Tile(GameObject tileObject, int nX, int nY, Vector2 position, int type, int hazard, bool aSpawnPoint, ColliderMapScript theCol)
 	{
-		myObject = obji;
+		myObject = tileObject;
 		indexX = nX;
 		indexY = nY;
 		tilePosition = position;
@@ -564,10 +564,10 @@ public class TileCalc
 	}
 
 	/// <summary>
-	/// Uses the same neighbour order and bounds as Tile.SetAdjacents; theMind must be sized to the
+	/// Uses the same neighbour order and bounds as Tile.SetAdjacents; calcMap must be sized to the
 	/// map and fully filled first.
 	/// </summary>
-	public void AddCalcAdjacents(TileCalc[,] theMind)
+	public void AddCalcAdjacents(TileCalc[,] calcMap)
 	{
 		bool hasLeft = false;
 		bool hasRight = false;
@@ -576,38 +576,38 @@ public class TileCalc
 		if (realTile.indexX > 0)
 		{
 			hasLeft = true;
-			adjacentTileCalcs.Add(theMind[realTile.indexX - 1, realTile.indexY]);
+			adjacentTileCalcs.Add(calcMap[realTile.indexX - 1, realTile.indexY]);
 		}
 		if (realTile.indexX < realTile.myGod.mapWidth - 1)
 		{
 			hasRight = true;
-			adjacentTileCalcs.Add(theMind[realTile.indexX + 1, realTile.indexY]);
+			adjacentTileCalcs.Add(calcMap[realTile.indexX + 1, realTile.indexY]);
 		}
 		if (realTile.indexY > 0)
 		{
 			hasBelow = true;
-			adjacentTileCalcs.Add(theMind[realTile.indexX, realTile.indexY - 1]);
+			adjacentTileCalcs.Add(calcMap[realTile.indexX, realTile.indexY - 1]);
 		}
 		if (realTile.indexY < realTile.myGod.mapHeight - 1)
 		{
 			hasAbove = true;
-			adjacentTileCalcs.Add(theMind[realTile.indexX, realTile.indexY + 1]);
+			adjacentTileCalcs.Add(calcMap[realTile.indexX, realTile.indexY + 1]);
 		}
 		if (hasAbove && hasRight)
 		{
-			adjacentTileCalcs.Add(theMind[realTile.indexX + 1, realTile.indexY + 1]);
+			adjacentTileCalcs.Add(calcMap[realTile.indexX + 1, realTile.indexY + 1]);
 		}
 		if (hasAbove && hasLeft)
 		{
-			adjacentTileCalcs.Add(theMind[realTile.indexX - 1, realTile.indexY + 1]);
+			adjacentTileCalcs.Add(calcMap[realTile.indexX - 1, realTile.indexY + 1]);
 		}
 		if (hasBelow && hasRight)
 		{
-			adjacentTileCalcs.Add(theMind[realTile.indexX + 1, realTile.indexY - 1]);
+			adjacentTileCalcs.Add(calcMap[realTile.indexX + 1, realTile.indexY - 1]);
 		}
 		if (hasBelow && hasLeft)
 		{
-			adjacentTileCalcs.Add(theMind[realTile.indexX - 1, realTile.indexY - 1]);
+			adjacentTileCalcs.Add(calcMap[realTile.indexX - 1, realTile.indexY - 1]);
 		}
 	}
 }

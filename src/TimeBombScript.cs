@@ -71,12 +71,12 @@ public class TimeBombScript : MonoBehaviour {
 
 	IEnumerator Explode() {
 		yield return new WaitForSeconds(fuse);
-		GameObject safePlace = Instantiate(splosion, transform.position, Quaternion.identity);
+		GameObject blast = Instantiate(splosion, transform.position, Quaternion.identity);
 		// The explosion inherits the bomb's four colours through the _Reple shader slots.
-		safePlace.GetComponent<SpriteRenderer>().material.SetColor("_RepleOne", c1);
-		safePlace.GetComponent<SpriteRenderer>().material.SetColor("_RepleTwo", c2);
-		safePlace.GetComponent<SpriteRenderer>().material.SetColor("_RepleThree", c3);
-		safePlace.GetComponent<SpriteRenderer>().material.SetColor("_RepleFour", c4);
+		blast.GetComponent<SpriteRenderer>().material.SetColor("_RepleOne", c1);
+		blast.GetComponent<SpriteRenderer>().material.SetColor("_RepleTwo", c2);
+		blast.GetComponent<SpriteRenderer>().material.SetColor("_RepleThree", c3);
+		blast.GetComponent<SpriteRenderer>().material.SetColor("_RepleFour", c4);
 		Destroy(gameObject);
 	}
 
