@@ -286,55 +286,55 @@ public class PauseScreenScript : MonoBehaviour {
 			if (pauser != null) {
 				//control pause executed by player
 				bool aButton = false;
-				bool bButton = false;
-				bool startButton = false;
-				float xIn=0;
-				float yIn=0;
+				bool startPressed = false;
+				bool backPressed = false;
+				float vertIn=0;
+				float horzIn=0;
 
 				//4P MULTIPLAYER PAUSE:
 				//provides read for ALL player inputs to the pause AFTER the level is initialized
-				int hasPause = -1;
+				int pauserId = -1;
 				// Until the bars are in place all inputs stay false and the axes stay 0, so
 				// nothing can be selected.
 				if (elementsReady) {
 					if (SkullptorScript.theSkullptor.openControlPause){
 						// Axes are summed over all four players, so opposite pushes cancel out.
 						for (int a = 0; a < 4; a++) {
-							xIn += Rewired.ReInput.players.GetPlayer (a).GetAxis (2);
-							yIn += Rewired.ReInput.players.GetPlayer (a).GetAxis (1);
+							vertIn += Rewired.ReInput.players.GetPlayer (a).GetAxis (2);
+							horzIn += Rewired.ReInput.players.GetPlayer (a).GetAxis (1);
 
 							if (Rewired.ReInput.players.GetPlayer (a).GetButtonDown (0)) {
 								aButton = true;
 							} else if (Rewired.ReInput.players.GetPlayer (a).GetButtonDown (18)) {
-								bButton = true;
+								startPressed = true;
 								// A B or Start press stops the loop, so later players' axes are
 								// not added this frame.
 								break;
 							} else if (Rewired.ReInput.players.GetPlayer (a).GetButtonDown (3)) {
-								startButton = true;
+								backPressed = true;
 								break;
 							}
 						}
 					}else{
-						hasPause = pauser.id;
-						xIn += Rewired.ReInput.players.GetPlayer (hasPause).GetAxis (2);
-						yIn += Rewired.ReInput.players.GetPlayer (hasPause).GetAxis (1);
+						pauserId = pauser.id;
+						vertIn += Rewired.ReInput.players.GetPlayer (pauserId).GetAxis (2);
+						horzIn += Rewired.ReInput.players.GetPlayer (pauserId).GetAxis (1);
 
-						if (Rewired.ReInput.players.GetPlayer (hasPause).GetButtonDown (0)) {
+						if (Rewired.ReInput.players.GetPlayer (pauserId).GetButtonDown (0)) {
 							aButton = true;
-						} else if (Rewired.ReInput.players.GetPlayer (hasPause).GetButtonDown (18)) {
-							bButton = true;
-						} else if (Rewired.ReInput.players.GetPlayer (hasPause).GetButtonDown (3)) {
-							startButton = true;
+						} else if (Rewired.ReInput.players.GetPlayer (pauserId).GetButtonDown (18)) {
+							startPressed = true;
+						} else if (Rewired.ReInput.players.GetPlayer (pauserId).GetButtonDown (3)) {
+							backPressed = true;
 						}
 					}
 				}
 				if (!seleCooling) {
 					// Right on the x axis moves back through the list and left moves forward; the
 					// cooldown stops one held push from stepping every frame.
-					if (xIn > 0.3f) {
+					if (vertIn > 0.3f) {
 						ChangeSelection (-1);
-					} else if (xIn < -0.3f) {
+					} else if (vertIn < -0.3f) {
 						ChangeSelection (1);
 					}
 				}
@@ -344,14 +344,14 @@ public class PauseScreenScript : MonoBehaviour {
 					// control.
 					SkullptorScript.theSkullptor.selectingPlayer = pauser.id;
 					StartCoroutine (SelectSelection ());
-				} else if (bButton) {
+				} else if (startPressed) {
 					// B and Start do nothing on the championship screen; B otherwise acts like
 					// choosing the first bar.
 					if (!SkullptorScript.theSkullptor.champScreen) {
 						selectedButton = 0;
 						StartCoroutine (SelectSelection ());
 					}
-				} else if (startButton) {
+				} else if (backPressed) {
 					if (!SkullptorScript.theSkullptor.champScreen) {
 						// Start cannot close a progPause; the player has to pick an option.
 						if (!SkullptorScript.theSkullptor.progPause) {

@@ -156,20 +156,20 @@ public class PowerupScript : MonoBehaviour {
 					} else if (SkullptorScript.theSkullptor.matchType == 6 && bCon.playerNumber > 0) {
 						// Match type 6: the reviver is worth taking only if some active player is
 						// dead or a living one has damage to heal.
-						float totalScore = 0.0f;
-						int liveCounter = 0;
-						List<int> revivlist = new List<int> ();
+						float totalDamage = 0.0f;
+						int deadCount = 0;
+						List<int> deadPlayers = new List<int> ();
 						for (int i = 0; i < 4; i++) {
 							if (SkullptorScript.theSkullptor.pActive [i]) {
 								if (SkullptorScript.theSkullptor.pBrain [i] == null) {
-									liveCounter++;
-									revivlist.Add (i + 1);
+									deadCount++;
+									deadPlayers.Add (i + 1);
 								} else {
-									totalScore += SkullptorScript.theSkullptor.pBrain [i].currentDamage;
+									totalDamage += SkullptorScript.theSkullptor.pBrain [i].currentDamage;
 								}
 							}
 						}
-						if (totalScore > 0 || liveCounter > 0) {
+						if (totalDamage > 0 || deadCount > 0) {
 							SkullptorScript.theSkullptor.PlaySound (SkullptorScript.theSkullptor.sfxPupGot);
 							for (int i = 0; i < 4; i++) {
 								if (SkullptorScript.theSkullptor.pBrain [i] != null) {
@@ -177,9 +177,9 @@ public class PowerupScript : MonoBehaviour {
 									SkullptorScript.theSkullptor.pBrain [i].ScoreHealer ();
 								}
 							}
-							foreach (int i in revivlist) {
+							foreach (int i in deadPlayers) {
 								SkullptorScript.theSkullptor.livingPlayers += 1;
-								// revivlist holds 1-based numbers, so fixedSpawn[i] is one slot
+								// deadPlayers holds 1-based numbers, so fixedSpawn[i] is one slot
 								// past the dead player's index and matchScore uses i + 1.
 								SkullptorScript.theSkullptor.MidfightSpawn (i, SkullptorScript.theSkullptor.matchScore [i + 1], SkullptorScript.theSkullptor.fixedSpawn [i]);
 							}

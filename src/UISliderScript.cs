@@ -14,7 +14,7 @@ public class UISliderScript : MonoBehaviour {
 
     Vector3 activePosition;
 
-    bool deathMarch; //Tell it to delete itself when it's done with what it's doing.
+    bool destroyAfterSlide; //Tell it to delete itself when it's done with what it's doing.
 
     public bool sliding;
 
@@ -49,7 +49,7 @@ public class UISliderScript : MonoBehaviour {
         if ( gameObject.activeInHierarchy ){
             // This is remembered for SlideOut and ZapAway. A later CallSlideOut with false cancels
             // a pending destroy.
-            deathMarch = destroyWhenDone;
+            destroyAfterSlide = destroyWhenDone;
             StopCoroutine("Repos");
             StopCoroutine("SlideIn");
             StopCoroutine("SlideOut");
@@ -73,7 +73,7 @@ public class UISliderScript : MonoBehaviour {
         StopCoroutine("SlideIn");
         StopCoroutine("SlideOut");
         sliding = false;
-        if ( deathMarch ){
+        if ( destroyAfterSlide ){
             Destroy(gameObject);
             return;
         }
@@ -172,7 +172,7 @@ public class UISliderScript : MonoBehaviour {
         // Snaps to the exact end so the last lerp frame's shortfall is not left behind.
         this.transform.position = endPos;
         sliding = false;
-        if ( deathMarch ){
+        if ( destroyAfterSlide ){
             Destroy(this.gameObject);
         }
     }

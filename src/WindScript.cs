@@ -93,11 +93,11 @@ public class WindScript : MonoBehaviour {
 	#region Graphics
 	void WindBlowing() {
 		if (blowing) {
-			int woCount = Random.Range(1, 4);
-			while (woCount > 0) {
+			int gustCount = Random.Range(1, 4);
+			while (gustCount > 0) {
 				// Casting to int snaps gust positions to whole units inside the area box.
 				Windicator(new Vector2((int)Random.Range(transform.position.x - windArea.bounds.extents.x, transform.position.x + windArea.bounds.extents.x), (int)Random.Range(transform.position.y - windArea.bounds.extents.y, transform.position.y + windArea.bounds.extents.y)));
-				woCount--;
+				gustCount--;
 			}
 		}
 	}
