@@ -15,12 +15,12 @@ public class SkeleBody : MonoBehaviour {
     /// </summary>
     void FixedUpdate () {
         
-		Vector2 vectorEquation = Vector2.zero;
+		Vector2 displacement = Vector2.zero;
         if (!sbGrounded) {
             Debug.Log("Falling");
-            vectorEquation = new Vector2(vectorEquation.x, vectorEquation.y - SB_GRAVITY * sbGravityScale);
+            displacement = new Vector2(displacement.x, displacement.y - SB_GRAVITY * sbGravityScale);
         }
         
-		transform.position = new Vector2(this.transform.position.x + vectorEquation.x, this.transform.position.y + vectorEquation.y);
+		transform.position = new Vector2(this.transform.position.x + displacement.x, this.transform.position.y + displacement.y);
     }
 }

@@ -29,9 +29,9 @@ public class StationaryPlayerSpawnerScript : MonoBehaviour {
             yield return null;
         }
 
-        ColliderMapScript a = SkullptorScript.theSkullptor.levelManager.levelMap;
+        ColliderMapScript levelMap = SkullptorScript.theSkullptor.levelManager.levelMap;
 
         // Uses the centred grid index, once the level has started.
-        myTile = a.tileMap[(int)transform.position.x + a.mapWidth / 2, (int)transform.position.y + a.mapHeight / 2];
+        myTile = levelMap.tileMap[(int)transform.position.x + levelMap.mapWidth / 2, (int)transform.position.y + levelMap.mapHeight / 2];
     }
 }

@@ -37,8 +37,8 @@ public class UnboundScoreCounterScript : MonoBehaviour {
                 string scoreString = string.Format("{0:00}",SkullptorScript.theSkullptor.matchScore[myPlayerNum]);
                 for ( int i = 0; i < 2; i ++ ){
                     // Each digit is offset by charZeroValue before being given to the Animator.
-                    int iP = (int)char.GetNumericValue(scoreString[i])-SkullptorScript.theSkullptor.charZeroValue;
-                    digitAnims[i].SetFloat("Value",iP);
+                    int digitValue = (int)char.GetNumericValue(scoreString[i])-SkullptorScript.theSkullptor.charZeroValue;
+                    digitAnims[i].SetFloat("Value",digitValue);
                 }
             }
         }

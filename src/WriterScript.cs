@@ -370,9 +370,9 @@ public class WriterScript : MonoBehaviour
 
         // charObject must carry both an Animator and a SpriteRenderer, or the next two lines
         // throw.
-        GameObject tempSprchar = Instantiate(charObject, placement, Quaternion.identity);
-        tempSprchar.GetComponent<Animator>().SetInteger("letterNum", charNumber);
-        tempSprchar.GetComponent<SpriteRenderer>().color = txtColor;
-        charList.Add(tempSprchar);
+        GameObject letter = Instantiate(charObject, placement, Quaternion.identity);
+        letter.GetComponent<Animator>().SetInteger("letterNum", charNumber);
+        letter.GetComponent<SpriteRenderer>().color = txtColor;
+        charList.Add(letter);
     }
 }
