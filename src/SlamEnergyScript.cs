@@ -32,78 +32,78 @@ public class SlamEnergyScript : EnergyFormBase
         // Colliders carrying BarrierReflex and anything on layer 23 are never struck.
         if (col.GetComponent<BarrierReflex>() == null && col.gameObject.layer != 23)
         {
-            Transform transform = col.transform.root;
+            Transform hitRoot = col.transform.root;
             // Knockback scale: 0.5 when airborne, otherwise 1 plus half of currentDamage at or
             // below half health; for example, currentDamage 0.4 gives 1.2.
-            float num = 1f;
+            float knockScale = 1f;
             if (!this.bossScript.feetOnGround)
             {
-                num = 0.5f;
+                knockScale = 0.5f;
             }
             else if (this.bossScript.healthPercent <= 0.5f)
             {
-                num += this.bossScript.currentDamage / 2f;
+                knockScale += this.bossScript.currentDamage / 2f;
             }
-            SteadyBeetCon component = transform.GetComponent<SteadyBeetCon>();
-            if (component != null)
+            SteadyBeetCon victim = hitRoot.GetComponent<SteadyBeetCon>();
+            if (victim != null)
             {
-                if (!this.hitList.Contains(transform))
+                if (!this.hitList.Contains(hitRoot))
                 {
                     // Recorded before the attack is applied, so further colliders on the same root
                     // are ignored during this activation.
-                    this.hitList.Add(transform);
+                    this.hitList.Add(hitRoot);
                     // Unlike the launch, slam resistance applies whatever the victim's health.
-                    if (component.slamResist)
+                    if (victim.slamResist)
                     {
-                        component.ApplyAttack(1, 0, 0.5f, 0.5f, new Vector2((float)this.myOrient, -1f), this.bossScript, true);
+                        victim.ApplyAttack(1, 0, 0.5f, 0.5f, new Vector2((float)this.myOrient, -1f), this.bossScript, true);
                     }
                     else
                     {
                         // In stances 10, 11, 12 and 15, a grade-0 slam does nothing, and higher
                         // grades add 0.5 to the scale.
-                        if (component.currentStance == 12 || component.currentStance == 15 || component.currentStance == 11 || component.currentStance == 10)
+                        if (victim.currentStance == 12 || victim.currentStance == 15 || victim.currentStance == 11 || victim.currentStance == 10)
                         {
                             if (this.forceGrade == 0)
                             {
-                                num = 0f;
+                                knockScale = 0f;
                             }
                             else
                             {
-                                num += 0.5f;
+                                knockScale += 0.5f;
                             }
                         }
                         // A scale of zero means no hit and no flash.
-                        if (num > 0f)
+                        if (knockScale > 0f)
                         {
-                            transform.GetComponent<SteadyBeetCon>().ApplyAttack(0, this.forceGrade, num, 0f, new Vector2((float)this.myOrient, -1f), this.bossScript, true);
+                            hitRoot.GetComponent<SteadyBeetCon>().ApplyAttack(0, this.forceGrade, knockScale, 0f, new Vector2((float)this.myOrient, -1f), this.bossScript, true);
                             this.bossScript.SpawnHitFlash(this.forceGrade, (col.transform.position + base.transform.position) / 2f);
                         }
                     }
                 }
             }
-            else if (transform.GetComponent<ThrowableScript>() != null)
+            else if (hitRoot.GetComponent<ThrowableScript>() != null)
             {
-                if (!this.hitList.Contains(transform))
+                if (!this.hitList.Contains(hitRoot))
                 {
-                    ThrowableScript component2 = transform.GetComponent<ThrowableScript>();
-                    this.hitList.Add(transform);
-                    component2.launcherLayer = base.transform.root.gameObject.layer;
-                    component2.GetThrown(0, this.forceGrade, num, 0f, new Vector2((float)this.myOrient, -1f), this.bossScript);
+                    ThrowableScript throwable = hitRoot.GetComponent<ThrowableScript>();
+                    this.hitList.Add(hitRoot);
+                    throwable.launcherLayer = base.transform.root.gameObject.layer;
+                    throwable.GetThrown(0, this.forceGrade, knockScale, 0f, new Vector2((float)this.myOrient, -1f), this.bossScript);
                     this.bossScript.SpawnHitFlash(this.forceGrade, (col.transform.position + base.transform.position) / 2f);
                 }
             }
             else
             {
                 // Crystals are not added to hitList, so they can take a hit on every call.
-                if (transform.GetComponent<EnduranceCrystalScript>())
+                if (hitRoot.GetComponent<EnduranceCrystalScript>())
                 {
-                    transform.GetComponent<EnduranceCrystalScript>().HitCrystal(this.forceGrade);
+                    hitRoot.GetComponent<EnduranceCrystalScript>().HitCrystal(this.forceGrade);
                     return;
                 }
                 // Loose rigidbodies get a flat downward push, except those on layer 15.
-                if (transform.GetComponent<Rigidbody2D>() != null && transform.gameObject.layer != 15)
+                if (hitRoot.GetComponent<Rigidbody2D>() != null && hitRoot.gameObject.layer != 15)
                 {
-                    transform.GetComponent<Rigidbody2D>().AddForce(new Vector2((float)(this.myOrient * 1000), -1000f));
+                    hitRoot.GetComponent<Rigidbody2D>().AddForce(new Vector2((float)(this.myOrient * 1000), -1000f));
                 }
             }
         }
@@ -112,22 +112,22 @@ public class SlamEnergyScript : EnergyFormBase
     public void HitHado(HadoScript theHado)
     {
         // Bounce strength by grade: 0 gives 0.1, 1 gives 0.2, 2 and above give 0.3.
-        float num = 0.1f;
+        float bounceStrength = 0.1f;
         if (this.forceGrade >= 2)
         {
-            num = 0.3f;
+            bounceStrength = 0.3f;
         }
         else if (this.forceGrade > 0)
         {
-            num = 0.2f;
+            bounceStrength = 0.2f;
         }
-        Vector2 a = new Vector2((float)this.myOrient, -1f);
+        Vector2 bounceDir = new Vector2((float)this.myOrient, -1f);
         // In stance 1 the bounce goes flat along the ground instead of downward.
         if (this.bossScript.currentStance == 1)
         {
-            a = new Vector2((float)this.myOrient, 0f);
+            bounceDir = new Vector2((float)this.myOrient, 0f);
         }
-        theHado.HadoBounce(a, num, this.bossScript);
+        theHado.HadoBounce(bounceDir, bounceStrength, this.bossScript);
     }
 
     private IEnumerator BeginLife()

@@ -17,11 +17,11 @@ public class WhiplashScript : MonoBehaviour
     {
         if (col.transform.root.GetComponent<SteadyBeetCon>())
         {
-            SteadyBeetCon component = col.transform.root.GetComponent<SteadyBeetCon>();
+            SteadyBeetCon victim = col.transform.root.GetComponent<SteadyBeetCon>();
             // The creator and layer 23 are excluded, so the whip never strikes its source.
-            if (component != this.creator && col.gameObject.layer != 23)
+            if (victim != this.creator && col.gameObject.layer != 23)
             {
-                component.ApplyAttack(2, 0, 0.01f, 1f, base.GetComponent<Rigidbody2D>().velocity, this.creator, false);
+                victim.ApplyAttack(2, 0, 0.01f, 1f, base.GetComponent<Rigidbody2D>().velocity, this.creator, false);
             }
         }
     }
