@@ -77,12 +77,12 @@ public class RoamerControl:AIControlScript
 		Debug.Log("Skelepawn.");
 		// Caps total enemies at 8 plus active players (14 plus in ultra mode); with 2 players the
 		// spawn stops once 10 enemies exist.
-		int num = 8 + SkullptorScript.theSkullptor.playersActive;
+		int enemyCap = 8 + SkullptorScript.theSkullptor.playersActive;
 		if (SkullptorScript.theSkullptor.ultraMode)
 		{
-			num = 14 + SkullptorScript.theSkullptor.playersActive;
+			enemyCap = 14 + SkullptorScript.theSkullptor.playersActive;
 		}
-		if (SkullptorScript.theSkullptor.levelManager.allEnemies.Count < num)
+		if (SkullptorScript.theSkullptor.levelManager.allEnemies.Count < enemyCap)
 		{
 			// Spawns one unit to the side it faces, offset by theOrienter.
 			Object.Instantiate(skelSpawnject, base.transform.position + new Vector3(myScript.theOrienter, 0f, 0f), Quaternion.identity);
@@ -187,42 +187,42 @@ public class RoamerControl:AIControlScript
 
 	private void FinishHHado()
 	{
-		float num = 999999.9f;
+		float nearestDist = 999999.9f;
 		// 6 means no player was found; any valid index is 0 to 3.
-		int num2 = 6;
-		int theOrienter = -1;
-		bool flag = true;
+		int nearestPlayer = 6;
+		int wantedFacing = -1;
+		bool lineClear = true;
 		for (int i = 0; i < 4; i++)
 		{
-			if (SkullptorScript.theSkullptor.pBrain[i] != null && Vector2.Distance(base.transform.position, SkullptorScript.theSkullptor.pBrain[i].transform.position) < num)
+			if (SkullptorScript.theSkullptor.pBrain[i] != null && Vector2.Distance(base.transform.position, SkullptorScript.theSkullptor.pBrain[i].transform.position) < nearestDist)
 			{
-				num = Vector2.Distance(base.transform.position, SkullptorScript.theSkullptor.pBrain[i].transform.position);
-				num2 = i;
+				nearestDist = Vector2.Distance(base.transform.position, SkullptorScript.theSkullptor.pBrain[i].transform.position);
+				nearestPlayer = i;
 			}
 		}
-		if (num2 < 6 && SkullptorScript.theSkullptor.pBrain[num2].transform.position.x > base.transform.position.x)
+		if (nearestPlayer < 6 && SkullptorScript.theSkullptor.pBrain[nearestPlayer].transform.position.x > base.transform.position.x)
 		{
-			theOrienter = 1;
+			wantedFacing = 1;
 		}
-		if (myScript.theOrienter != theOrienter)
+		if (myScript.theOrienter != wantedFacing)
 		{
 			myScript.AboutFace();
 		}
-		if (num2 < 6)
+		if (nearestPlayer < 6)
 		{
-			RaycastHit2D[] array = Physics2D.LinecastAll(base.transform.position, SkullptorScript.theSkullptor.pBrain[num2].transform.position, 4096);
-			for (int j = 0; j < array.Length; j++)
+			RaycastHit2D[] lineHits = Physics2D.LinecastAll(base.transform.position, SkullptorScript.theSkullptor.pBrain[nearestPlayer].transform.position, 4096);
+			for (int j = 0; j < lineHits.Length; j++)
 			{
 				// Fires only if no other non-player body (playerNumber 0) lies on the line; its
 				// own body is skipped.
-				if (array[j].transform.root.GetComponent<SteadyBeetCon>().playerNumber == 0 && array[j].transform.root.GetComponent<SteadyBeetCon>() != base.transform.root.GetComponent<SteadyBeetCon>())
+				if (lineHits[j].transform.root.GetComponent<SteadyBeetCon>().playerNumber == 0 && lineHits[j].transform.root.GetComponent<SteadyBeetCon>() != base.transform.root.GetComponent<SteadyBeetCon>())
 				{
-					flag = false;
+					lineClear = false;
 					break;
 				}
 			}
 		}
-		if (flag)
+		if (lineClear)
 		{
 			if (myScript.headRot == 2)
 			{

@@ -11,33 +11,33 @@ public class RoamerDangerZoneScript : MonoBehaviour
 
 	private void OnTriggerStay2D(Collider2D col)
 	{
-		SteadyBeetCon component = col.transform.root.GetComponent<SteadyBeetCon>();
+		SteadyBeetCon intruder = col.transform.root.GetComponent<SteadyBeetCon>();
 		// Reacts only to non-CPU bodies with a clear line, and only while dashing is allowed and
 		// no attack is pending.
-		if (component != null && myBrain.myScript.dashOK && !myBrain.preparingAttack && !Physics2D.Linecast(base.transform.position, col.transform.root.position, 679936) && !component.cpuEnemy)
+		if (intruder != null && myBrain.myScript.dashOK && !myBrain.preparingAttack && !Physics2D.Linecast(base.transform.position, col.transform.root.position, 679936) && !intruder.cpuEnemy)
 		{
-			bool flag = false;
+			bool dashed = false;
 			// Dashes away along whichever axis the intruder is more than 1 unit off; if it is
 			// within that box or the dash fails, it attacks instead.
 			if (col.transform.position.x < base.transform.position.x - 1f)
 			{
-				flag = myBrain.Dash(new Vector2(1f, 0f));
+				dashed = myBrain.Dash(new Vector2(1f, 0f));
 			}
 			else if (col.transform.position.x > base.transform.position.x + 1f)
 			{
-				flag = myBrain.Dash(new Vector2(-1f, 0f));
+				dashed = myBrain.Dash(new Vector2(-1f, 0f));
 			}
 			else if (col.transform.position.y > base.transform.position.y + 1f)
 			{
-				flag = myBrain.Dash(new Vector2(0f, -1f));
+				dashed = myBrain.Dash(new Vector2(0f, -1f));
 			}
 			else if (col.transform.position.y < base.transform.position.y - 1f)
 			{
-				flag = myBrain.Dash(new Vector2(0f, 1f));
+				dashed = myBrain.Dash(new Vector2(0f, 1f));
 			}
-			if (!flag && !myBrain.preparingAttack)
+			if (!dashed && !myBrain.preparingAttack)
 			{
-				myBrain.PrepareToAttack(component);
+				myBrain.PrepareToAttack(intruder);
 			}
 		}
 	}

@@ -19,30 +19,30 @@ public class RoamerFeeler : AISenseScript
 		// lost.
 		if (myMark == null)
 		{
-			List<int> list = new List<int>();
+			List<int> livingHumans = new List<int>();
 			for (int i = 0; i < 4; i++)
 			{
 				if (SkullptorScript.theSkullptor.pHuman[i] && SkullptorScript.theSkullptor.pBrain[i] != null)
 				{
-					list.Add(i);
+					livingHumans.Add(i);
 				}
 			}
-			if (list.Count > 0)
+			if (livingHumans.Count > 0)
 			{
-				myMark = SkullptorScript.theSkullptor.pBrain[list[Random.Range(0, list.Count)]];
+				myMark = SkullptorScript.theSkullptor.pBrain[livingHumans[Random.Range(0, livingHumans.Count)]];
 			}
 		}
 		else if (!myBrain.tryingDash)
 		{
-			bool flag = false;
+			bool followMark = false;
 			// Copies the mark's horizontal input only when the 4-unit path that way is clear or
 			// the roamer is already past the camera edge on the other side, so it never pushes
 			// into walls.
 			if ((myMark.bodyHorzInput < 0f && (!Physics2D.Linecast(base.transform.position, base.transform.position + new Vector3(-4f, 0f, 0f), navigationLayermask) || base.transform.position.x >= SkullptorScript.theSkullptor.theCamera.limitRight)) || (myMark.bodyHorzInput > 0f && (!Physics2D.Linecast(base.transform.position, base.transform.position + new Vector3(4f, 0f, 0f), navigationLayermask) || base.transform.position.x <= SkullptorScript.theSkullptor.theCamera.limitLeft)))
 			{
-				flag = true;
+				followMark = true;
 			}
-			if (flag)
+			if (followMark)
 			{
 				myScript.bodyHorzInput = myMark.bodyHorzInput;
 			}
