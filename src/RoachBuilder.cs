@@ -15,8 +15,8 @@ public class RoachBuilder : BeetleBuilder
         beetleScript.acidStrikes = true;
         myBeetle.AddComponent<FlipsterControl>().roachMode = true;
         myBeetle.AddComponent<BlockCQC>();
-        GameObject gameObject = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
-        gameObject.transform.parent = myBeetle.transform;
+        GameObject feeler = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
+        feeler.transform.parent = myBeetle.transform;
         // The no-toxin test runs only while achNoTox is unearned.
         if (!SkullptorScript.theSkullptor.achNoTox)
         {

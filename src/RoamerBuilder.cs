@@ -20,11 +20,11 @@ public class RoamerBuilder : BeetleBuilder
         {
             myBeetle.AddComponent<BlockFlip>();
         }
-        GameObject gameObject = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
-        gameObject.transform.parent = myBeetle.transform;
+        GameObject feeler = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
+        feeler.transform.parent = myBeetle.transform;
         // The feeler prefab must carry RoamerFeeler, and the control is given that same feeler.
-        gameObject.GetComponent<RoamerFeeler>().standsStill = true;
-        myBeetle.GetComponent<RoamerControl>().myFeeler = gameObject.GetComponent<RoamerFeeler>();
+        feeler.GetComponent<RoamerFeeler>().standsStill = true;
+        myBeetle.GetComponent<RoamerControl>().myFeeler = feeler.GetComponent<RoamerFeeler>();
         Finish();
     }
 }

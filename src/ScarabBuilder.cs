@@ -19,15 +19,15 @@ public class ScarabBuilder : BeetleBuilder
         // FlipRush is added twice, so two components exist.
         myBeetle.AddComponent<FlipRush>();
         myBeetle.AddComponent<FlipRush>();
-        GameObject gameObject = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
-        gameObject.transform.parent = myBeetle.transform;
+        GameObject feeler = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
+        feeler.transform.parent = myBeetle.transform;
         // The no-flight test runs only while achNoFlight is unearned.
         if (!SkullptorScript.theSkullptor.achNoFlight)
         {
             beetleScript.NoFlightTest();
         }
-        gameObject.GetComponent<RoamerFeeler>().standsStill = true;
-        myBeetle.GetComponent<RoamerControl>().myFeeler = gameObject.GetComponent<RoamerFeeler>();
+        feeler.GetComponent<RoamerFeeler>().standsStill = true;
+        myBeetle.GetComponent<RoamerControl>().myFeeler = feeler.GetComponent<RoamerFeeler>();
         Finish();
     }
 }

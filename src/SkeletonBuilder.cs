@@ -28,15 +28,15 @@ public class SkeletonBuilder : BeetleBuilder
             beetleScript.acidStrikes = true;
             beetleScript.rushResist = true;
         }
-        GameObject gameObject = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
-        gameObject.transform.parent = myBeetle.transform;
-        gameObject.GetComponent<RoamerFeeler>().standsStill = true;
+        GameObject feeler = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
+        feeler.transform.parent = myBeetle.transform;
+        feeler.GetComponent<RoamerFeeler>().standsStill = true;
         // The test runs only while achVVVVVVSkel is unearned.
         if (!SkullptorScript.theSkullptor.achVVVVVVSkel)
         {
             beetleScript.StartVVVVVVTest();
         }
-        myBeetle.GetComponent<RoamerControl>().myFeeler = gameObject.GetComponent<RoamerFeeler>();
+        myBeetle.GetComponent<RoamerControl>().myFeeler = feeler.GetComponent<RoamerFeeler>();
         myBeetle.GetComponent<RoamerControl>().skelSpawnject = minionSpawner;
         Finish();
     }

@@ -18,10 +18,10 @@ public class SkeletonMinionBuilder : BeetleBuilder
         {
             beetleScript.universalDamMod = 100f;
         }
-        GameObject gameObject = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
-        gameObject.transform.parent = myBeetle.transform;
-        gameObject.GetComponent<HunterFeeler>().standsStill = true;
-        myBeetle.GetComponent<HunterControl>().myFeeler = gameObject.GetComponent<HunterFeeler>();
+        GameObject feeler = Object.Instantiate(feelerObject, beetleScript.transform.position, Quaternion.identity);
+        feeler.transform.parent = myBeetle.transform;
+        feeler.GetComponent<HunterFeeler>().standsStill = true;
+        myBeetle.GetComponent<HunterControl>().myFeeler = feeler.GetComponent<HunterFeeler>();
         myBeetle.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.8f);
         Finish();
     }
