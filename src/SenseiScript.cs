@@ -83,7 +83,7 @@ public class SenseiScript : AIControlScript
     /// Layer mask for layer 26, the same layer that triggers the teacher's removal, used by the
     /// upward raycast in RocketExpo.
     /// </summary>
-    int barrChk = 1 << 26;
+    int barrierMask = 1 << 26;
     
     /// <summary>
     /// A demo is started only when none is running; each demo sets demoActive and restarts itself
@@ -344,7 +344,7 @@ public class SenseiScript : AIControlScript
     {
         demoActive = true;
 
-        RaycastHit2D[] upRadar = Physics2D.RaycastAll(transform.root.position, Vector2.up, 5f, barrChk);
+        RaycastHit2D[] upRadar = Physics2D.RaycastAll(transform.root.position, Vector2.up, 5f, barrierMask);
         bool skySafe = true;
 
         foreach(RaycastHit2D hitRay in upRadar)
@@ -416,9 +416,9 @@ public class SenseiScript : AIControlScript
             myPos = transform.root.position;
             Collider2D[] upRadar = Physics2D.OverlapPointAll(new Vector2(myPos.x, myPos.y + 3));
 
-            foreach (Collider2D hitRay in upRadar)
+            foreach (Collider2D overhead in upRadar)
             {
-                if (hitRay.transform.GetComponent<InstantDeathBarrierScript>())
+                if (overhead.transform.GetComponent<InstantDeathBarrierScript>())
                 {
                     safeSky = false;
                     break;
@@ -488,9 +488,9 @@ public class SenseiScript : AIControlScript
             myPos = transform.root.position;
             Collider2D[] upRadar = Physics2D.OverlapPointAll(new Vector2(myPos.x, myPos.y + 3));
 
-            foreach (Collider2D hitRay in upRadar)
+            foreach (Collider2D overhead in upRadar)
             {
-                if (hitRay.transform.GetComponent<InstantDeathBarrierScript>())
+                if (overhead.transform.GetComponent<InstantDeathBarrierScript>())
                 {
                     safeSky = false;
                     break;
