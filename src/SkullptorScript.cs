@@ -41,7 +41,7 @@ public class SkullptorScript : MonoBehaviour
         {
             LaunchRewired();
             fileLocation = Application.persistentDataPath + "/bugInfo.dat";
-            theOneMenuSky = Instantiate(theOneMenuSky, new Vector3(0, -3, 0), Quaternion.identity) as GameObject;
+            theOneMenuSky = Instantiate(theOneMenuSky, new Vector3(0, -3, 0), Quaternion.identity);
             DontDestroyOnLoad(theOneMenuSky);
             LoadSavedData();
 
@@ -53,25 +53,25 @@ public class SkullptorScript : MonoBehaviour
 
             mousePos = ReInput.controllers.Mouse.screenPosition;
 
-            activeWinBanner = Instantiate(winBannerObject, new Vector3(0, 25, -10), Quaternion.identity) as GameObject;
-            whoPausedBar = Instantiate(whoPausedBar, new Vector3(0, 25, -10), Quaternion.identity) as GameObject;
-            unPauseBar = Instantiate(unPauseBar, new Vector3(0, 25, -10), Quaternion.identity) as GameObject;
-            reStartBar = Instantiate(reStartBar, new Vector3(0, 25, -10), Quaternion.identity) as GameObject;
-            setLevelBar = Instantiate(setLevelBar, new Vector3(0, 25, -10), Quaternion.identity) as GameObject;
-            setWorldBar = Instantiate(setWorldBar, new Vector3(0, 25, -10), Quaternion.identity) as GameObject;
-            setRulesBar = Instantiate(setRulesBar, new Vector3(0, 25, -10), Quaternion.identity) as GameObject;
-            setFightersBar = Instantiate(setFightersBar, new Vector3(0, 25, -10), Quaternion.identity) as GameObject;
-            quitBar = Instantiate(quitBar, new Vector3(0, 25, -10), Quaternion.identity) as GameObject;
-            rematchBar = Instantiate(rematchBar, new Vector3(0, 25, -10), Quaternion.identity) as GameObject;
-            nextBar = Instantiate(nextBar, new Vector3(0, 25, -10), Quaternion.identity) as GameObject;
-            pupupHighscore = Instantiate(pupupHighscore, new Vector3(0, 25, -10), Quaternion.identity) as GameObject;
-            timeUpBanner = Instantiate(timeUpBanner, new Vector3(0, 25, -10), Quaternion.identity) as GameObject;
-            unlockNotificator = Instantiate(unlockNotificator, new Vector3(0, 25, -10), Quaternion.identity) as GameObject;
+            activeWinBanner = Instantiate(winBannerObject, new Vector3(0, 25, -10), Quaternion.identity);
+            whoPausedBar = Instantiate(whoPausedBar, new Vector3(0, 25, -10), Quaternion.identity);
+            unPauseBar = Instantiate(unPauseBar, new Vector3(0, 25, -10), Quaternion.identity);
+            reStartBar = Instantiate(reStartBar, new Vector3(0, 25, -10), Quaternion.identity);
+            setLevelBar = Instantiate(setLevelBar, new Vector3(0, 25, -10), Quaternion.identity);
+            setWorldBar = Instantiate(setWorldBar, new Vector3(0, 25, -10), Quaternion.identity);
+            setRulesBar = Instantiate(setRulesBar, new Vector3(0, 25, -10), Quaternion.identity);
+            setFightersBar = Instantiate(setFightersBar, new Vector3(0, 25, -10), Quaternion.identity);
+            quitBar = Instantiate(quitBar, new Vector3(0, 25, -10), Quaternion.identity);
+            rematchBar = Instantiate(rematchBar, new Vector3(0, 25, -10), Quaternion.identity);
+            nextBar = Instantiate(nextBar, new Vector3(0, 25, -10), Quaternion.identity);
+            pupupHighscore = Instantiate(pupupHighscore, new Vector3(0, 25, -10), Quaternion.identity);
+            timeUpBanner = Instantiate(timeUpBanner, new Vector3(0, 25, -10), Quaternion.identity);
+            unlockNotificator = Instantiate(unlockNotificator, new Vector3(0, 25, -10), Quaternion.identity);
 
-            aPrompt = Instantiate(aPrompt, new Vector3(0, 25, -10), Quaternion.identity) as GameObject;
-            bPrompt = Instantiate(bPrompt, new Vector3(0, 25, -10), Quaternion.identity) as GameObject;
-            controlList = Instantiate(controlList, new Vector3(0, -50, 0), Quaternion.identity) as GameObject;
-            dropBar = Instantiate(dropBar, new Vector3(0, 25, 0), Quaternion.identity) as GameObject;
+            aPrompt = Instantiate(aPrompt, new Vector3(0, 25, -10), Quaternion.identity);
+            bPrompt = Instantiate(bPrompt, new Vector3(0, 25, -10), Quaternion.identity);
+            controlList = Instantiate(controlList, new Vector3(0, -50, 0), Quaternion.identity);
+            dropBar = Instantiate(dropBar, new Vector3(0, 25, 0), Quaternion.identity);
 
             pDead = new bool[4];
             pWinner = new bool[4];
@@ -2641,7 +2641,7 @@ public class SkullptorScript : MonoBehaviour
             yield return null;
         }
         Transform rezSpot = GetRezSpot(null, playerNum);
-        GameObject pulser = Instantiate(spawnPointPulse, rezSpot.position, Quaternion.identity) as GameObject;
+        GameObject pulser = Instantiate(spawnPointPulse, rezSpot.position, Quaternion.identity);
         yield return new WaitForSeconds(resAfterPulse);
         Destroy(pulser);
         if (!pHuman[playerNum - 1] && !levelEnded && levelStarted)
@@ -2677,7 +2677,7 @@ public class SkullptorScript : MonoBehaviour
     public IEnumerator MidfightSpawnDelay(int playerNum, int pMatchScore, Transform rezSpot)
     {
         rezSpot = GetRezSpot(rezSpot, playerNum);
-        GameObject pulser = Instantiate(spawnPointPulse, rezSpot.position, Quaternion.identity) as GameObject;
+        GameObject pulser = Instantiate(spawnPointPulse, rezSpot.position, Quaternion.identity);
         yield return new WaitForSeconds(resAfterPulse);
         float timer = 0;
         while (timer < resAfterPulse && pActive[playerNum - 1])
@@ -2733,7 +2733,7 @@ public class SkullptorScript : MonoBehaviour
                 PlaySound(sfxRespawn);
                 if (matchType != MATCHTYPE_TUTORIAL)
                 {
-                    GameObject spawnDicator = Instantiate(countdowner, pBrain[playerNum - 1].transform.position, Quaternion.identity) as GameObject;
+                    GameObject spawnDicator = Instantiate(countdowner, pBrain[playerNum - 1].transform.position, Quaternion.identity);
                     spawnDicator.GetComponent<SpriteRenderer>().color = pBrain[playerNum - 1].myColors[0];
                     spawnDicator.transform.parent = newBeet.transform;
                     SpawnIdentifier(playerNum);
@@ -2867,7 +2867,7 @@ public class SkullptorScript : MonoBehaviour
         {
             if (pActive[i] && !pDead[i])
             {
-                GameObject cDowner = Instantiate(countdowner, pBrain[i].transform.position, Quaternion.identity) as GameObject;
+                GameObject cDowner = Instantiate(countdowner, pBrain[i].transform.position, Quaternion.identity);
                 cDowner.GetComponent<SpriteRenderer>().color = pBrain[i].myColors[0];
                 SpawnIdentifier(i + 1);
                 cDownersList.Add(cDowner);
@@ -2931,7 +2931,7 @@ public class SkullptorScript : MonoBehaviour
 
     public void SpawnIdentifier(int playerNum)
     {
-        GameObject newIdentity = Instantiate(playerIdentifier, pBrain[playerNum - 1].transform.position, Quaternion.identity) as GameObject;
+        GameObject newIdentity = Instantiate(playerIdentifier, pBrain[playerNum - 1].transform.position, Quaternion.identity);
         newIdentity.GetComponent<SpriteRenderer>().color = pBrain[playerNum - 1].myColors[0];
         newIdentity.GetComponent<Animator>().SetInteger("Player", playerNum);
         newIdentity.transform.parent = pBrain[playerNum - 1].transform;
@@ -3137,7 +3137,7 @@ public class SkullptorScript : MonoBehaviour
         GameObject pup = null;
         if (mpPowerupFreq > 0)
         {
-            pup = Instantiate(powerup, spawnPoint, Quaternion.identity) as GameObject;
+            pup = Instantiate(powerup, spawnPoint, Quaternion.identity);
             PowerupScript pupScr = pup.GetComponent<PowerupScript>();
 
             if (type == 0)
@@ -3180,7 +3180,7 @@ public class SkullptorScript : MonoBehaviour
         PowerupScript revScr = null;
         if (playerNum < 1 || revivers[playerNum - 1] == null)
         {
-            GameObject pup = Instantiate(powerup, spawnPoint, Quaternion.identity) as GameObject;
+            GameObject pup = Instantiate(powerup, spawnPoint, Quaternion.identity);
             revScr = pup.GetComponent<PowerupScript>();
             if (direction == Vector2.zero)
             {
@@ -3206,7 +3206,7 @@ public class SkullptorScript : MonoBehaviour
     {
         if (spawnTile.hazardHere.Count < 1 && spawnTile.tileType == 0 && spawnTile.playerHere.Count < 1 && !Physics2D.OverlapCircle(spawnTile.tilePosition, 0.5F, 1 << LAYER_MISC_TERRAIN))
         {
-            Transform newClone = Instantiate(blankPlayer, spawnTile.tilePosition, Quaternion.identity) as Transform;
+            Transform newClone = Instantiate(blankPlayer, spawnTile.tilePosition, Quaternion.identity);
             SteadyBeetCon cloneCon = newClone.GetComponent<SteadyBeetCon>();
             cloneCon.character = pColor[originalBeet.playerNumber - 1];
             cloneCon.playerNumber = originalBeet.playerNumber;
@@ -3228,7 +3228,7 @@ public class SkullptorScript : MonoBehaviour
     {
         Vector3 altSpawn = new Vector3(spawnPoint.position.x, spawnPoint.position.y - 0.25f, spawnPoint.position.z);
         //If this is refactored to fixed spawns, make a separate function for things like spawn friction and beat configuration.
-        Transform newBeetle = Instantiate(blankPlayer, altSpawn, Quaternion.identity) as Transform;
+        Transform newBeetle = Instantiate(blankPlayer, altSpawn, Quaternion.identity);
         SteadyBeetCon newBeeCon = newBeetle.GetComponent<SteadyBeetCon>();
         newBeeCon.character = pColor[playerNum];
         newBeeCon.playerNumber = playerNum + 1;
@@ -3909,7 +3909,7 @@ public class SkullptorScript : MonoBehaviour
         SteadyBeetCon winPlayer = pBrain[playerNum - 1];
         if (winPlayer != null)
         {
-            GameObject spotlight = Instantiate(winnerSpotlight, winPlayer.transform.position, Quaternion.identity) as GameObject;
+            GameObject spotlight = Instantiate(winnerSpotlight, winPlayer.transform.position, Quaternion.identity);
             spotlight.transform.parent = winPlayer.transform;
         }
     }
@@ -4287,23 +4287,23 @@ public class SkullptorScript : MonoBehaviour
     void CreateMenuClouds()
     {
         GameObject cloud;
-        cloud = Instantiate(nearCloud, new Vector3(33.6F, -5.8F, 0), Quaternion.identity) as GameObject;
+        cloud = Instantiate(nearCloud, new Vector3(33.6F, -5.8F, 0), Quaternion.identity);
         cloud.GetComponent<DriftScript>().perminant = true;
         cloud.GetComponent<DriftScript>().driftRate = 0.1F;
         menuClouds.Add(cloud);
-        cloud = Instantiate(nearCloud, new Vector3(34, -8.2F, 0), Quaternion.identity) as GameObject;
+        cloud = Instantiate(nearCloud, new Vector3(34, -8.2F, 0), Quaternion.identity);
         cloud.GetComponent<DriftScript>().perminant = true;
         cloud.GetComponent<DriftScript>().driftRate = 0.11F;
         menuClouds.Add(cloud);
-        cloud = Instantiate(nearCloud, new Vector3(18, -8.8F, 0), Quaternion.identity) as GameObject;
+        cloud = Instantiate(nearCloud, new Vector3(18, -8.8F, 0), Quaternion.identity);
         cloud.GetComponent<DriftScript>().perminant = true;
         cloud.GetComponent<DriftScript>().driftRate = 0.12F;
         menuClouds.Add(cloud);
-        cloud = Instantiate(farCloud, new Vector3(3, -2.6F, 0), Quaternion.identity) as GameObject;
+        cloud = Instantiate(farCloud, new Vector3(3, -2.6F, 0), Quaternion.identity);
         cloud.GetComponent<DriftScript>().perminant = true;
         cloud.GetComponent<DriftScript>().driftRate = 0.025F;
         menuClouds.Add(cloud);
-        cloud = Instantiate(farCloud, new Vector3(8.6F, -4.1F, 0), Quaternion.identity) as GameObject;
+        cloud = Instantiate(farCloud, new Vector3(8.6F, -4.1F, 0), Quaternion.identity);
         cloud.GetComponent<DriftScript>().perminant = true;
         cloud.GetComponent<DriftScript>().driftRate = 0.03F;
         menuClouds.Add(cloud);
