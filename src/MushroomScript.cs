@@ -275,7 +275,7 @@ public class MushroomScript : MonoBehaviour
 
         if (blue == false)
         {
-            GameObject expClone = Instantiate(explosion, new Vector2(transform.position.x + spriteSizeAdjX, transform.position.y + spriteSizeAdjY), Quaternion.identity) as GameObject;
+            GameObject expClone = Instantiate(explosion, new Vector2(transform.position.x + spriteSizeAdjX, transform.position.y + spriteSizeAdjY), Quaternion.identity);
             expClone.GetComponent<EnviroExplosionScript>().causer = lastHitter;
         }
 
@@ -291,14 +291,14 @@ public class MushroomScript : MonoBehaviour
 
         // Spores reuse the shard prefab with spore colours and a 1.5 shiftTime, and receive no
         // launch force.
-        Transform spore = Instantiate(deathShard, new Vector2(xPos, transform.position.y + spriteSizeAdjY), Quaternion.identity) as Transform;
+        Transform spore = Instantiate(deathShard, new Vector2(xPos, transform.position.y + spriteSizeAdjY), Quaternion.identity);
         spore.GetComponent<BitsDancerScript>().bitColors = sporeColors;
         spore.GetComponent<BitsDancerScript>().shiftTime = 1.5f;
     }
 
     private void DeathShard()
     {
-        Transform spore = Instantiate(deathShard, new Vector2(transform.position.x + spriteSizeAdjX, transform.position.y + spriteSizeAdjY), Quaternion.identity) as Transform;
+        Transform spore = Instantiate(deathShard, new Vector2(transform.position.x + spriteSizeAdjX, transform.position.y + spriteSizeAdjY), Quaternion.identity);
         spore.GetComponent<BitsDancerScript>().bitColors = myColors;
         // Int overload of Random.Range, so each axis gets a whole-number force from -1000 to 999.
         spore.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-1000, 1000), Random.Range(-1000, 1000)));

@@ -387,7 +387,7 @@ public class SandScript : MonoBehaviour
 		float randomX = Random.Range((transform.position.x - (transform.localScale.x/2)),(transform.position.x + (transform.localScale.x/2)));
 		float randomY = Random.Range((transform.position.y - (transform.localScale.y/2)),(transform.position.y + (transform.localScale.y/2)));
 
-		GameObject grain = (GameObject)Instantiate(sandGrain, new Vector3(randomX, randomY, 0), Quaternion.identity);
+		GameObject grain = Instantiate(sandGrain, new Vector3(randomX, randomY, 0), Quaternion.identity);
 		grain.gameObject.GetComponent<SpriteRenderer>().sortingLayerName = "Splinters";
 		grain.GetComponent<BitsDancerScript>().bitColors = myColors;
 		grain.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-100, 100), Random.Range(-100, 100)));

@@ -2043,7 +2043,7 @@ public class SteadyBeetCon : MonoBehaviour
         UpdateHealthAmount(false, false);
         if (skull.scoreHealer != null)
         {
-            Transform healGlow = Instantiate(skull.scoreHealer, transform.position, Quaternion.identity) as Transform;
+            Transform healGlow = Instantiate(skull.scoreHealer, transform.position, Quaternion.identity);
             healGlow.parent = transform;
         }
     }
@@ -2316,7 +2316,7 @@ public class SteadyBeetCon : MonoBehaviour
         }
         if (skull.beetCorpse != null)
         {
-            GameObject corpse = Instantiate(skull.beetCorpse, transform.position, Quaternion.identity) as GameObject;
+            GameObject corpse = Instantiate(skull.beetCorpse, transform.position, Quaternion.identity);
             CorpseScript corpseScript = corpse.GetComponent<CorpseScript>();
             if (corpseScript != null)
             {
@@ -2645,7 +2645,7 @@ public class SteadyBeetCon : MonoBehaviour
         }
         if (skull.levelManager != null && skull.levelManager.timeBomb != null)
         {
-            GameObject bomb = Instantiate(skull.levelManager.timeBomb, transform.position, Quaternion.identity) as GameObject;
+            GameObject bomb = Instantiate(skull.levelManager.timeBomb, transform.position, Quaternion.identity);
             TimeBombScript bombScript = bomb.GetComponent<TimeBombScript>();
             if (bombScript != null)
             {

@@ -137,11 +137,11 @@ public class TerrainScript : MonoBehaviour {
 		bool hasFluf = false;
 
 		if(curTheme == TTHEME_RUNESTONE){
-			GameObject runeRadius = Instantiate(runsestoneRadius, transform.position, Quaternion.identity) as GameObject;
+			GameObject runeRadius = Instantiate(runsestoneRadius, transform.position, Quaternion.identity);
 			runeRadius.transform.parent = transform;
 			runeRadius.GetComponent<RunestoneRadiusScript>().myRSS = GetComponent<RunestoneScript>();
 
-			GameObject runeDamageFx = Instantiate(runeDamage, transform.position, Quaternion.identity) as GameObject;
+			GameObject runeDamageFx = Instantiate(runeDamage, transform.position, Quaternion.identity);
 			runeDamageFx.transform.parent = transform;
             runeDamageFx.SetActive(true);
 		}else if(curTheme == TTHEME_PAINWOOD){
@@ -182,7 +182,7 @@ public class TerrainScript : MonoBehaviour {
         if(!hasFluf){
             if(DateTime.Now.Month == 10 && DateTime.Now.Day == 31 || (DateTime.Now.Month == 11 && DateTime.Now.Day == 1 && (DateTime.Now.Hour < 7 && halloweenFluf != null))){
                 if(UnityEngine.Random.Range(0, 8) == 0){
-                    GameObject newFluf = Instantiate(halloweenFluf, transform.position + new Vector3(0, 0.5f, 0), Quaternion.identity) as GameObject;
+                    GameObject newFluf = Instantiate(halloweenFluf, transform.position + new Vector3(0, 0.5f, 0), Quaternion.identity);
                     if(UnityEngine.Random.Range(0, 2) == 0){
                         newFluf.transform.localScale = new Vector3(-1, 1, 1);
                     }
@@ -393,7 +393,7 @@ public class TerrainScript : MonoBehaviour {
                 if(fragmentCorpse != null){
                     // fragmentCorpse is replaced by the new instance. myColors needs at least
                     // three entries, and the fourth colour reuses the third.
-                    fragmentCorpse = Instantiate(fragmentCorpse, transform.position, Quaternion.identity) as GameObject;
+                    fragmentCorpse = Instantiate(fragmentCorpse, transform.position, Quaternion.identity);
                     fragmentCorpse.GetComponent<SpriteRenderer>().material.SetColor("_RepleOne", myColors[0]);
                     fragmentCorpse.GetComponent<SpriteRenderer>().material.SetColor("_RepleTwo", myColors[1]);
                     fragmentCorpse.GetComponent<SpriteRenderer>().material.SetColor("_RepleThree", myColors[2]);
@@ -406,7 +406,7 @@ public class TerrainScript : MonoBehaviour {
 		}
 
         void GhostwoodRelease(){
-			GameObject newEcto = Instantiate(ectoBranch, transform.position, Quaternion.identity) as GameObject;
+			GameObject newEcto = Instantiate(ectoBranch, transform.position, Quaternion.identity);
 			newEcto.GetComponent<TRanim>().myType = GetComponent<TRanim>().myType;
 			newEcto.SetActive(true);
 		}
@@ -505,13 +505,13 @@ public class TerrainScript : MonoBehaviour {
 		/// neighbour, so it stays after this block is destroyed.
 		/// </summary>
 		void MakeNub (int nubType, Vector3 position, Transform parent){
-			GameObject newNub = Instantiate(nub, transform.position, Quaternion.identity) as GameObject;
+			GameObject newNub = Instantiate(nub, transform.position, Quaternion.identity);
 			newNub.GetComponent<Animator>().SetFloat("Theme", curTheme / 100f);
 			newNub.GetComponent<Animator>().SetInteger("Type", nubType);
 			newNub.transform.parent = parent;
 			if(curTheme == 5){
 				newNub.GetComponent<SpriteRenderer>().material = runestoneMat;
-				GameObject newRune = Instantiate(runeNubDamage, position, Quaternion.identity) as GameObject;
+				GameObject newRune = Instantiate(runeNubDamage, position, Quaternion.identity);
 				newRune.GetComponent<Animator>().SetInteger("Type", nubType);
 				newRune.transform.parent = newNub.transform;
 			}

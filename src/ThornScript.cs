@@ -149,7 +149,7 @@ public class ThornScript : MonoBehaviour
 
     private void LaunchShrap(Vector3 spawnPoint, Vector2 direction)
     {
-        Transform shrapClone = Instantiate(shrap, spawnPoint, Quaternion.identity) as Transform;
+        Transform shrapClone = Instantiate(shrap, spawnPoint, Quaternion.identity);
         // Shrapnel copies the thorn's layer; the clone is activated after the layer is set.
         shrapClone.gameObject.layer = gameObject.layer;
         shrapClone.gameObject.SetActive(true);
