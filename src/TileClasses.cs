@@ -163,7 +163,7 @@ public class Tile
 		adjacentTiles = new List<Tile>();
 		// Only a tile with a TerrainScript links back to itself and takes its walkable and wire
 		// flags; otherwise they stay false.
-		if (myObject != null && (bool)myObject.GetComponent<TerrainScript>())
+		if (myObject != null && myObject.GetComponent<TerrainScript>() != null)
 		{
 			myObject.GetComponent<TerrainScript>().myTile = this;
 			walkable = myObject.GetComponent<TerrainScript>().walkAI;

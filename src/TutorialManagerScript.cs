@@ -100,7 +100,7 @@ public class TutorialManagerScript : MonoBehaviour {
             GameObject newbie;
             SteadyBeetCon newbieScript;
 
-            newbie = Instantiate(beetleObject, tutPlayerSpawner.position, Quaternion.identity) as GameObject;
+            newbie = Instantiate(beetleObject, tutPlayerSpawner.position, Quaternion.identity);
             newbie.AddComponent<TutorialPlayerScript>();
             newbie.GetComponent<TutorialPlayerScript>().tutMan = this;
 
@@ -137,13 +137,13 @@ public class TutorialManagerScript : MonoBehaviour {
 
                 Instantiate(spawnerFlash, tutSenseiSpawner.position, Quaternion.identity);
 
-                sensei = Instantiate(beetleObject, tutSenseiSpawner.position, Quaternion.identity) as GameObject;
+                sensei = Instantiate(beetleObject, tutSenseiSpawner.position, Quaternion.identity);
                 // Player input is removed so only SenseiScript drives this beetle.
                 Destroy(sensei.GetComponent<PlayerInputScript>());
                 sensei.AddComponent<SenseiScript>();
                 sensei.AddComponent<BlockComet>();
 
-                GameObject senseiRange = Instantiate(senseiFeeler, sensei.transform.position, Quaternion.identity) as GameObject;
+                GameObject senseiRange = Instantiate(senseiFeeler, sensei.transform.position, Quaternion.identity);
                 senseiRange.GetComponent<SenseiFeeler>().myScript = sensei.GetComponent<SteadyBeetCon>();
 
                 // The feeler is parented to the teacher so it follows it and is destroyed with it.
@@ -185,7 +185,7 @@ public class TutorialManagerScript : MonoBehaviour {
             Instantiate(spawnerFlash, spawnPos, Quaternion.identity);
 
             GameObject newbie;
-            newbie = Instantiate(beetleObject, spawnPos, Quaternion.identity) as GameObject;
+            newbie = Instantiate(beetleObject, spawnPos, Quaternion.identity);
             Destroy(newbie.GetComponent<PlayerInputScript>());
             newbie.AddComponent<TutorialEnemyScript>().tutMan = this;
             SteadyBeetCon newbieScript = newbie.GetComponent<SteadyBeetCon>();

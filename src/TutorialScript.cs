@@ -477,7 +477,7 @@ public class TutorialScript : MonoBehaviour
 
         Instantiate(spawnerFlash, senseiSpawnpoint.position + new Vector3(0, -0.5f), Quaternion.identity);
 
-        sensei = Instantiate(beetleObject, senseiSpawnpoint.position, Quaternion.identity) as GameObject;
+        sensei = Instantiate(beetleObject, senseiSpawnpoint.position, Quaternion.identity);
 
         // The input script is removed so that no human controller drives the spawned beetle. It is
         // flagged as a CPU enemy below.
@@ -563,7 +563,7 @@ public class TutorialScript : MonoBehaviour
 
         Instantiate(spawnerFlash, enemySpawnpoints[enemyNumber].position + new Vector3(0, -0.5f), Quaternion.identity);
         
-        tutEnemies[enemyNumber] = Instantiate(beetleObject, enemySpawnpoints[enemyNumber].position + new Vector3(0, -0.5f), Quaternion.identity) as GameObject;
+        tutEnemies[enemyNumber] = Instantiate(beetleObject, enemySpawnpoints[enemyNumber].position + new Vector3(0, -0.5f), Quaternion.identity);
         Destroy(tutEnemies[enemyNumber].GetComponent<PlayerInputScript>());
 
         // Practice enemies move at half the normal player speed.
@@ -582,7 +582,7 @@ public class TutorialScript : MonoBehaviour
         TutEnemyControl control = tutEnemies[enemyNumber].AddComponent<TutEnemyControl>();
         control.directorScript = this;
 
-        GameObject feeler = Instantiate(enemyFeeler, tutEnemies[enemyNumber].transform.position, Quaternion.identity) as GameObject;
+        GameObject feeler = Instantiate(enemyFeeler, tutEnemies[enemyNumber].transform.position, Quaternion.identity);
         feeler.transform.parent = tutEnemies[enemyNumber].transform;
 
         tutEnemies[enemyNumber].SetActive(true);
