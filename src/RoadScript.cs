@@ -359,8 +359,7 @@ public class RoadScript : MonoBehaviour
         float xPos = Random.Range(transform.position.x - transform.localScale.x/2, transform.position.x + transform.localScale.x/2);
         float yPos = Random.Range(transform.position.y - transform.localScale.y/2, transform.position.y + transform.localScale.y/2);
         Component myChunk  = Instantiate(chunk,  new Vector3(xPos, yPos, transform.position.z), Quaternion.identity);
-        SpriteRenderer ctSr = myChunk.gameObject.GetComponent<SpriteRenderer>();
-        ctSr.sortingLayerName = "Splinters";
+        myChunk.gameObject.GetComponent<SpriteRenderer>().sortingLayerName = "Splinters";
 
         myChunk.GetComponent<BitsDancerScript>().bitColors = myColors;
         myChunk.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-100, 100), Random.Range(-100, 100)));

@@ -413,11 +413,10 @@ public class SandScript : MonoBehaviour
 		if(col.gameObject.layer == 15)
 		{
 			int attStr = 0;
-			GameObject thatThing = col.gameObject;
 			
-			if(thatThing.GetComponent<EnergyFormBase>())
+			if(col.GetComponent<EnergyFormBase>())
 			{
-				attStr = thatThing.GetComponent<EnergyFormBase>().forceGrade;
+				attStr = col.GetComponent<EnergyFormBase>().forceGrade;
 				TriggerHit(attStr);
 			}
 		}
@@ -484,7 +483,7 @@ public class SandScript : MonoBehaviour
 					}
 				}
 				
-				if(hit.GetComponent<WindScript>().blowing == true && sheltered == false)
+				if(windThing.blowing == true && sheltered == false)
 				{
 					// There is a floor of 0.01 per tick, so even zero-strength wind slowly wears
 					// the block away.

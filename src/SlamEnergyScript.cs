@@ -75,7 +75,7 @@ public class SlamEnergyScript : EnergyFormBase
                         // A scale of zero means no hit and no flash.
                         if (knockScale > 0f)
                         {
-                            hitRoot.GetComponent<SteadyBeetCon>().ApplyAttack(0, this.forceGrade, knockScale, 0f, new Vector2((float)this.myOrient, -1f), this.bossScript, true);
+                            victim.ApplyAttack(0, this.forceGrade, knockScale, 0f, new Vector2((float)this.myOrient, -1f), this.bossScript, true);
                             this.bossScript.SpawnHitFlash(this.forceGrade, (col.transform.position + base.transform.position) / 2f);
                         }
                     }

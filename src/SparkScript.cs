@@ -332,8 +332,7 @@ public class SparkScript : MonoBehaviour
         // newPos.
         while (timer < moveTime)
         {
-            Vector3 tempVect = Vector3.Lerp(startPos, newPos, timer / moveTime);
-            transform.position = tempVect;
+            transform.position = Vector3.Lerp(startPos, newPos, timer / moveTime);
             timer += Time.deltaTime;
             yield return null;
         }

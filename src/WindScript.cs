@@ -190,7 +190,6 @@ public class WindScript : MonoBehaviour {
 			beingBlown.Add(wasBlown);
 			GameObject theBeetBlob = SpawnBeetleBlobject(wasBlown.gameObject);
 			bool beetInWind = true;
-			Collider2D[] playerHits = Physics2D.OverlapPointAll(wasBlown.position);
 			// Each frame re-checks that the body still overlaps this wind and is unshielded; the
 			// blob is removed as soon as either fails or the wind stops.
 			while (beetInWind && wasBlown != null) {
