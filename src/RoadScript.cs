@@ -74,7 +74,7 @@ public class RoadScript : MonoBehaviour
     {
         float fDamage = col.relativeVelocity.magnitude/damagePoint;
         // Roads ignore collisions from layers 11 and 26.
-        if(col.collider.gameObject.layer != 11 && col.collider.gameObject.layer != 26)
+        if(col.collider.gameObject.layer != SkullptorScript.LAYER_ATMOSPHERE && col.collider.gameObject.layer != SkullptorScript.LAYER_ARENABOUNDS)
         {    
             GetDamaged(fDamage, true);
         }
@@ -83,7 +83,7 @@ public class RoadScript : MonoBehaviour
     void OnTriggerEnter2D(Collider2D col)
     {
         // Layer 26 triggers never damage roads.
-        if(col.gameObject.layer != 26)
+        if(col.gameObject.layer != SkullptorScript.LAYER_ARENABOUNDS)
         {
             if(col.GetComponent<EnergyFormBase>())
             {

@@ -7,7 +7,7 @@ public class RunestoneRadiusScript : MonoBehaviour
     void OnTriggerStay2D(Collider2D col)
     {
         //Only check extremes: extremities and core
-        if(col.gameObject.layer == 12 || col.gameObject.layer == 15)
+        if(col.gameObject.layer == SkullptorScript.LAYER_BUG || col.gameObject.layer == SkullptorScript.LAYER_BUGSPLOSION)
         {
             // Only the first creature to enter claims the stone. Others are ignored until it is
             // lost.

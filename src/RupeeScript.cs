@@ -9,7 +9,7 @@ public class RupeeScript : MonoBehaviour {
     void OnTriggerEnter2D(Collider2D col) {
         SteadyBeetCon myBeet = col.transform.root.GetComponent<SteadyBeetCon>();
         if (myBeet != null) {
-            if (col.gameObject.layer == 12 && !myBeet.amDead && myBeet.playerNumber > 0) {
+            if (col.gameObject.layer == SkullptorScript.LAYER_BUG && !myBeet.amDead && myBeet.playerNumber > 0) {
                 SkullptorScript.theSkullptor.PlaySound(SkullptorScript.theSkullptor.sfxRupee);
                 if (myBeet.playerNumber > 0 && !myBeet.beetBot) {
                     SkullptorScript.theSkullptor.rupeesGot++;

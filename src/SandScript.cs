@@ -111,7 +111,7 @@ public class SandScript : MonoBehaviour
 
 		foreach(RaycastHit2D hit in hits)
 		{
-			if(hit.transform.gameObject.layer == 14 || hit.transform.gameObject.layer == 19 || hit.transform.gameObject.GetComponent<SandScript>())
+			if(hit.transform.gameObject.layer == SkullptorScript.LAYER_GROUND || hit.transform.gameObject.layer == SkullptorScript.LAYER_WALL || hit.transform.gameObject.GetComponent<SandScript>())
 			{
 				if(hit.transform.root != transform.root)
 				{
@@ -133,7 +133,7 @@ public class SandScript : MonoBehaviour
 		
 		foreach(RaycastHit2D hit in hits)
 		{
-			if(hit.transform.gameObject.layer == 14 || hit.transform.gameObject.layer == 19 || hit.transform.gameObject.GetComponent<SandScript>())
+			if(hit.transform.gameObject.layer == SkullptorScript.LAYER_GROUND || hit.transform.gameObject.layer == SkullptorScript.LAYER_WALL || hit.transform.gameObject.GetComponent<SandScript>())
 			{
 				
 				if(hit.transform.root != transform.root)
@@ -156,7 +156,7 @@ public class SandScript : MonoBehaviour
 		
 		foreach(RaycastHit2D hit in hits)
 		{
-			if(hit.transform.gameObject.layer == 14 || hit.transform.gameObject.layer == 19 || hit.transform.gameObject.GetComponent<SandScript>())
+			if(hit.transform.gameObject.layer == SkullptorScript.LAYER_GROUND || hit.transform.gameObject.layer == SkullptorScript.LAYER_WALL || hit.transform.gameObject.GetComponent<SandScript>())
 			{
 				
 				if(hit.transform.root != transform.root)
@@ -179,7 +179,7 @@ public class SandScript : MonoBehaviour
 		
 		foreach(RaycastHit2D hit in hits)
 		{
-			if(hit.transform.gameObject.layer == 14 || hit.transform.gameObject.layer == 19 || hit.transform.gameObject.GetComponent<SandScript>())
+			if(hit.transform.gameObject.layer == SkullptorScript.LAYER_GROUND || hit.transform.gameObject.layer == SkullptorScript.LAYER_WALL || hit.transform.gameObject.GetComponent<SandScript>())
 			{
 				
 				if(hit.transform.root != transform.root)
@@ -221,7 +221,7 @@ public class SandScript : MonoBehaviour
 			
 			foreach(Collider2D hit in hits)
 			{
-				if(hit.transform.gameObject.layer == 14 || hit.transform.gameObject.layer == 19 || hit.transform.gameObject.GetComponent<SandScript>())
+				if(hit.transform.gameObject.layer == SkullptorScript.LAYER_GROUND || hit.transform.gameObject.layer == SkullptorScript.LAYER_WALL || hit.transform.gameObject.GetComponent<SandScript>())
 				{
 					
 					if(hit.transform.root != transform.root)
@@ -246,7 +246,7 @@ public class SandScript : MonoBehaviour
 				
 			foreach(Collider2D hit in hits)
 			{
-				if(hit.transform.gameObject.layer == 14 || hit.transform.gameObject.layer == 19 || hit.transform.gameObject.GetComponent<SandScript>())
+				if(hit.transform.gameObject.layer == SkullptorScript.LAYER_GROUND || hit.transform.gameObject.layer == SkullptorScript.LAYER_WALL || hit.transform.gameObject.GetComponent<SandScript>())
 				{
 					
 					if(hit.transform.root != transform.root)
@@ -275,7 +275,7 @@ public class SandScript : MonoBehaviour
 			foreach(Collider2D hit in hits)
 			{
 				
-				if(hit.transform.gameObject.layer == 14 || hit.transform.gameObject.layer == 19 || hit.transform.gameObject.GetComponent<SandScript>())
+				if(hit.transform.gameObject.layer == SkullptorScript.LAYER_GROUND || hit.transform.gameObject.layer == SkullptorScript.LAYER_WALL || hit.transform.gameObject.GetComponent<SandScript>())
 				{
 					
 					if(hit.transform.root != transform.root)
@@ -302,7 +302,7 @@ public class SandScript : MonoBehaviour
 			foreach(Collider2D hit in hits)
 			{
 				
-				if(hit.transform.gameObject.layer == 14 || hit.transform.gameObject.layer == 19 || hit.transform.gameObject.GetComponent<SandScript>())
+				if(hit.transform.gameObject.layer == SkullptorScript.LAYER_GROUND || hit.transform.gameObject.layer == SkullptorScript.LAYER_WALL || hit.transform.gameObject.GetComponent<SandScript>())
 				{
 					
 					if(hit.transform.root != transform.root)
@@ -401,7 +401,7 @@ public class SandScript : MonoBehaviour
 
 		if(damage > 0.01f)
 		{	
-			if(col.gameObject.layer != 11)
+			if(col.gameObject.layer != SkullptorScript.LAYER_ATMOSPHERE)
 			{
 				HitSand(damage);
 			}
@@ -410,7 +410,7 @@ public class SandScript : MonoBehaviour
 	
 	void OnTriggerEnter2D(Collider2D col)
 	{
-		if(col.gameObject.layer == 15)
+		if(col.gameObject.layer == SkullptorScript.LAYER_BUGSPLOSION)
 		{
 			int attStr = 0;
 			

@@ -35,7 +35,7 @@ public class SenseiScript : AIControlScript
     /// </summary>
     void OnTriggerExit2D(Collider2D col)
     {
-        if(col.gameObject.layer == 26 && !tutMan.realFight) Destroy(gameObject);
+        if(col.gameObject.layer == SkullptorScript.LAYER_ARENABOUNDS && !tutMan.realFight) Destroy(gameObject);
     }
 
     /// <summary>

@@ -8,7 +8,7 @@ public class SenseiStatusScript : MonoBehaviour
     private void OnTriggerExit2D(Collider2D col)
     {
         // Colliders carrying DangerlineScript are excluded, so crossing them does not remove it.
-        if (col.gameObject.layer == 26 && !col.gameObject.GetComponent<DangerlineScript>())
+        if (col.gameObject.layer == SkullptorScript.LAYER_ARENABOUNDS && !col.gameObject.GetComponent<DangerlineScript>())
         {
             Destroy(gameObject);
         }

@@ -30,7 +30,7 @@ public class SlamEnergyScript : EnergyFormBase
     public override void HitVictem(Collider2D col)
     {
         // Colliders carrying BarrierReflex and anything on layer 23 are never struck.
-        if (col.GetComponent<BarrierReflex>() == null && col.gameObject.layer != 23)
+        if (col.GetComponent<BarrierReflex>() == null && col.gameObject.layer != SkullptorScript.LAYER_FEELER)
         {
             Transform hitRoot = col.transform.root;
             // Knockback scale: 0.5 when airborne, otherwise 1 plus half of currentDamage at or
@@ -101,7 +101,7 @@ public class SlamEnergyScript : EnergyFormBase
                     return;
                 }
                 // Loose rigidbodies get a flat downward push, except those on layer 15.
-                if (hitRoot.GetComponent<Rigidbody2D>() != null && hitRoot.gameObject.layer != 15)
+                if (hitRoot.GetComponent<Rigidbody2D>() != null && hitRoot.gameObject.layer != SkullptorScript.LAYER_BUGSPLOSION)
                 {
                     hitRoot.GetComponent<Rigidbody2D>().AddForce(new Vector2((float)(this.myOrient * 1000), -1000f));
                 }

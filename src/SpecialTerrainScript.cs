@@ -81,7 +81,7 @@ public class SpecialTerrainScript : MonoBehaviour
 		// impacts.
 		float damage = col.relativeVelocity.magnitude/damagePoint;
 		
-		if(col.collider.gameObject.layer != 11)
+		if(col.collider.gameObject.layer != SkullptorScript.LAYER_ATMOSPHERE)
 		{
 			GetDamaged(damage, false);
 		}
