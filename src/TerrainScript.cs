@@ -211,7 +211,7 @@ public class TerrainScript : MonoBehaviour {
 	public void GetHit (Collision2D col){
 		float impactDamage = (col.relativeVelocity.magnitude) / damagePoint;
 
-		if(!(col.collider.gameObject.layer == 11)){
+		if(!(col.collider.gameObject.layer == SkullptorScript.LAYER_ATMOSPHERE)){
 			GetDamaged(impactDamage, false);
 		}
 	}

@@ -61,7 +61,7 @@ public class ThornScript : MonoBehaviour
     private void OnTriggerStay2D(Collider2D col)
     {
         // Colliders on layer 15 are ignored, and fighters with pup 2 are immune.
-        if (col.gameObject.layer != 15)
+        if (col.gameObject.layer != SkullptorScript.LAYER_BUGSPLOSION)
         {
             if (col.transform.root.GetComponent<SteadyBeetCon>() != null)
             {
@@ -69,7 +69,7 @@ public class ThornScript : MonoBehaviour
                 {
                     if (red == true)
                     {
-                        if (col.gameObject.layer != 23)
+                        if (col.gameObject.layer != SkullptorScript.LAYER_FEELER)
                         {
                             SkullptorScript.theSkullptor.mawUnlockProg++;
                             col.transform.root.GetComponent<SteadyBeetCon>().DeathNow(true, true, 1);
@@ -79,7 +79,7 @@ public class ThornScript : MonoBehaviour
                     {
                         // Non-red thorns poke only colliders on layer 12, skip fighters with
                         // stickingFriction, and hit each fighter at most once per 0.5 s.
-                        if (col.gameObject.layer == 12 && col.transform.root.GetComponent<SteadyBeetCon>().stickingFriction == false && beetsIHit.Contains(col.transform.root.GetComponent<SteadyBeetCon>()) == false)
+                        if (col.gameObject.layer == SkullptorScript.LAYER_BUG && col.transform.root.GetComponent<SteadyBeetCon>().stickingFriction == false && beetsIHit.Contains(col.transform.root.GetComponent<SteadyBeetCon>()) == false)
                         {
                             StartCoroutine(ListHit(col.transform.root.GetComponent<SteadyBeetCon>()));
 

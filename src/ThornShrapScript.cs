@@ -25,7 +25,7 @@ public class ThornShrapScript : MonoBehaviour
 
     private void OnCollisionStay2D(Collision2D col)
     {
-        if (col.collider.gameObject.layer != 15)
+        if (col.collider.gameObject.layer != SkullptorScript.LAYER_BUGSPLOSION)
         {
             if (col.collider.transform.root.gameObject.GetComponent<SteadyBeetCon>() != null)
             {

@@ -24,7 +24,7 @@ public class ToothScript : ThrowableScript {
 		if (isStuck) {
 			// A stuck tooth is knocked loose by anything on layers 12, 15 or 17 except a powerup,
 			// which turns physics back on so it can fall.
-			if (col.gameObject.layer == 12 || col.gameObject.layer == 15 || col.gameObject.layer == 17) {
+			if (col.gameObject.layer == SkullptorScript.LAYER_BUG || col.gameObject.layer == SkullptorScript.LAYER_BUGSPLOSION || col.gameObject.layer == SkullptorScript.LAYER_HAZARD) {
 				if (!col.GetComponent<PowerupScript> ()) {
 					isStuck = false;
 					GetComponent<Rigidbody2D> ().isKinematic = false;

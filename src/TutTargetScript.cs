@@ -193,7 +193,7 @@ public class TutTargetScript : MonoBehaviour
                 // Steps 1 and 9 accept any part of the player except colliders on layer 15.
                 if (tutBoss.currentTut == 1 || tutBoss.currentTut == 9)
                 {
-                    if (col.gameObject.layer != 15)
+                    if (col.gameObject.layer != SkullptorScript.LAYER_BUGSPLOSION)
                     {
                         ClearTarg(col.transform.root.GetComponent<SteadyBeetCon>());
                     }

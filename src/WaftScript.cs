@@ -20,7 +20,7 @@ public class WaftScript : MonoBehaviour
         bool groundedCube = false;
         foreach (var c in col)
         {
-            if (c.gameObject.layer == 14)
+            if (c.gameObject.layer == SkullptorScript.LAYER_GROUND)
             {
                 groundedCube = true;
                 break;

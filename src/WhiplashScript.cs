@@ -19,7 +19,7 @@ public class WhiplashScript : MonoBehaviour
         {
             SteadyBeetCon victim = col.transform.root.GetComponent<SteadyBeetCon>();
             // The creator and layer 23 are excluded, so the whip never strikes its source.
-            if (victim != this.creator && col.gameObject.layer != 23)
+            if (victim != this.creator && col.gameObject.layer != SkullptorScript.LAYER_FEELER)
             {
                 victim.ApplyAttack(2, 0, 0.01f, 1f, base.GetComponent<Rigidbody2D>().velocity, this.creator, false);
             }

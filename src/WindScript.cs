@@ -186,7 +186,7 @@ public class WindScript : MonoBehaviour {
 
 	IEnumerator BeingBlown(Rigidbody2D wasBlown) {
 		// Only layer 12 bodies get the tracking blob, and only while blowing.
-		if (wasBlown.gameObject.layer == 12 && blowing) {
+		if (wasBlown.gameObject.layer == SkullptorScript.LAYER_BUG && blowing) {
 			beingBlown.Add(wasBlown);
 			GameObject theBeetBlob = SpawnBeetleBlobject(wasBlown.gameObject);
 			bool beetInWind = true;

@@ -88,7 +88,7 @@ public class WispScript : MonoBehaviour {
 		if (ready && (col.transform.root.GetComponent<SteadyBeetCon>())) {
 			// Layer 23 colliders don't trigger it; beetles already wisped, moving faster than 100
 			// units per second, or boss-immune are skipped.
-			if (col.gameObject.layer != 23) {
+			if (col.gameObject.layer != SkullptorScript.LAYER_FEELER) {
 				SteadyBeetCon beetle = col.transform.root.GetComponent<SteadyBeetCon>();
 				if (!beetle.wispd) {
 					if (beetle.GetComponent<Rigidbody2D>().velocity.sqrMagnitude < 10000f && !beetle.arenaBossImmunity) {
