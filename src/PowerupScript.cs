@@ -122,7 +122,7 @@ public class PowerupScript : MonoBehaviour {
 		// Only when almost still, the pickup is pushed away from the root of the first collider
 		// found in the 2-unit mask, so it does not rest on top of it.
 		if (myBody.velocity.sqrMagnitude < 0.1f) {
-			Collider2D[] theCol = Physics2D.OverlapCircleAll (transform.position, 2.0f, 393216);
+			Collider2D[] theCol = Physics2D.OverlapCircleAll (transform.position, 2.0f, (1 << SkullptorScript.LAYER_HAZARD) | (1 << SkullptorScript.LAYER_NONSOLID_HAZARD));
 			if (theCol.Length != 0) {
 				forcePush += ((Vector2)transform.position - (Vector2)theCol[0].transform.root.position);
 			}

@@ -18,7 +18,7 @@ public class RoadScript : MonoBehaviour
     /// <summary>
     /// Selects the same three layers as DirtBlockScript. Support checks only count blocks on them.
     /// </summary>
-    int neighborLayermask = 8192+16384+524288;
+    int neighborLayermask = (1 << SkullptorScript.LAYER_MISC_TERRAIN) | (1 << SkullptorScript.LAYER_GROUND) | (1 << SkullptorScript.LAYER_WALL);
 
     float flashSpeed = 0.05f;
     float flashAmount = 0.5f;

@@ -41,9 +41,9 @@ public class SandScript : MonoBehaviour
 	/// Bitmasks for layers 14, 19 and 17; the 8192 added in Awake is layer 13, which DestroySand
 	/// also uses when it looks for sand neighbours.
 	/// </summary>
-	private int groundLayerCheck = 16384;
-	private int wallLayerCheck = 524288;
-	private int hazardLayerCheck = 131072;
+	private int groundLayerCheck = 1 << SkullptorScript.LAYER_GROUND;
+	private int wallLayerCheck = 1 << SkullptorScript.LAYER_WALL;
+	private int hazardLayerCheck = 1 << SkullptorScript.LAYER_HAZARD;
 	private int terrainLayermask;
 
 	private Animator myAnim;
@@ -53,7 +53,7 @@ public class SandScript : MonoBehaviour
 		myAnim = GetComponent<Animator>();
 		openSides = new bool[4];
 
-		terrainLayermask = groundLayerCheck | wallLayerCheck | hazardLayerCheck | 8192;
+		terrainLayermask = groundLayerCheck | wallLayerCheck | hazardLayerCheck | (1 << SkullptorScript.LAYER_MISC_TERRAIN);
 		// Start HP varies per block so neighbours don't all break on the same hit; the result lies
 		// between 2.9 and 4.5.
 		sandHP += Random.Range(-0.1f, 1.5f);
@@ -497,7 +497,7 @@ public class SandScript : MonoBehaviour
 	{
 		// The 2x2 box covers the eight surrounding cells on layer 13; they recheck their sides and
 		// nubs once this block is gone.
-		Collider2D[] neighbors = Physics2D.OverlapAreaAll((Vector2)transform.position + new Vector2(-1, 1), (Vector2)transform.position + new Vector2(1, -1), 8192);
+		Collider2D[] neighbors = Physics2D.OverlapAreaAll((Vector2)transform.position + new Vector2(-1, 1), (Vector2)transform.position + new Vector2(1, -1), 1 << SkullptorScript.LAYER_MISC_TERRAIN);
 		
 		foreach(Collider2D neighbor in neighbors)
 		{

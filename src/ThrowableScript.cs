@@ -134,7 +134,7 @@ public class ThrowableScript : MonoBehaviour
         // prop that is still but not touching that layer goes back to waiting for motion.
         Vector2 spot1 = new Vector2(transform.position.x - halfSpriteX, transform.position.y - halfSpriteY - .05f);
         Vector2 spot2 = new Vector2(transform.position.x + halfSpriteX, transform.position.y - halfSpriteY - .05f);
-        RaycastHit2D botCheck = Physics2D.Linecast(spot1, spot2, 16384);
+        RaycastHit2D botCheck = Physics2D.Linecast(spot1, spot2, 1 << SkullptorScript.LAYER_GROUND);
 
         if (botCheck.collider != null)
         {

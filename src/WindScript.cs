@@ -34,9 +34,9 @@ public class WindScript : MonoBehaviour {
 	/// These masks are single layer bits: 16384 is layer 14, 524288 is layer 19, 131072 is layer
 	/// 17; line 173 adds layer 13.
 	/// </summary>
-	private int groundLayerCheck = 16384;
-	private int wallLayerCheck = 524288;
-	private int hazardLayerCheck = 131072;
+	private int groundLayerCheck = 1 << SkullptorScript.LAYER_GROUND;
+	private int wallLayerCheck = 1 << SkullptorScript.LAYER_WALL;
+	private int hazardLayerCheck = 1 << SkullptorScript.LAYER_HAZARD;
 	public float onDuration;
 	public float offDuration;
 	#endregion
@@ -48,7 +48,7 @@ public class WindScript : MonoBehaviour {
 	#region Core
 	void Awake() {
 		windArea = GetComponent<BoxCollider2D>();
-		terrainLayermask = groundLayerCheck | wallLayerCheck | hazardLayerCheck | (1 << 13);
+		terrainLayermask = groundLayerCheck | wallLayerCheck | hazardLayerCheck | (1 << SkullptorScript.LAYER_MISC_TERRAIN);
 		beingBlown = new List<Rigidbody2D>();
 		windspawnOffset = Vector2.zero;
 		// Any nonzero y makes the wind vertical, so a diagonal direction is treated as up or down
