@@ -23,7 +23,7 @@ public class QuickturnSenseiScript : MonoBehaviour
         startY = transform.position.y;
         // Collisions on layers 12, 13, 14, 17 and 19 block the turn; layers outside this mask are
         // ignored.
-        collisionLayermask = (1 << 12) | (1 << 13) | (1 << 14) | (1 << 17) | (1 << 19);
+        collisionLayermask = (1 << SkullptorScript.LAYER_BUG) | (1 << SkullptorScript.LAYER_MISC_TERRAIN) | (1 << SkullptorScript.LAYER_GROUND) | (1 << SkullptorScript.LAYER_HAZARD) | (1 << SkullptorScript.LAYER_WALL);
 
         StartCoroutine(FirstPause());
     }

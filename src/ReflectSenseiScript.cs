@@ -33,7 +33,7 @@ public class ReflectSenseiScript : MonoBehaviour {
                 beetScript.bodyVertInput = -1;
                 // Layer mask 1 << 15 selects layer 15 only. The box runs from 1 left to 2 right
                 // and 1.5 up and down, reaching further forward than back.
-                Collider2D[] atkContacts = Physics2D.OverlapAreaAll((Vector2)transform.position + new Vector2(-1, -1.5f), (Vector2)transform.position + new Vector2(2, 1.5f), 1 << 15);
+                Collider2D[] atkContacts = Physics2D.OverlapAreaAll((Vector2)transform.position + new Vector2(-1, -1.5f), (Vector2)transform.position + new Vector2(2, 1.5f), 1 << SkullptorScript.LAYER_BUGSPLOSION);
                 foreach (Collider2D hazCheck in atkContacts)
                 {
                     // Skips hitboxes that belong to this beetle's own hierarchy.
@@ -85,7 +85,7 @@ public class ReflectSenseiScript : MonoBehaviour {
             {
                 beetScript.bodyVertInput = -1;
                 // Same layer 15 mask, but the box is centred: 1.5 in every direction.
-                Collider2D[] atkContacts = Physics2D.OverlapAreaAll((Vector2)transform.position + new Vector2(-1.5f, -1.5f), (Vector2)transform.position + new Vector2(1.5f, 1.5f), 1 << 15);
+                Collider2D[] atkContacts = Physics2D.OverlapAreaAll((Vector2)transform.position + new Vector2(-1.5f, -1.5f), (Vector2)transform.position + new Vector2(1.5f, 1.5f), 1 << SkullptorScript.LAYER_BUGSPLOSION);
                 foreach (Collider2D hazCheck in atkContacts)
                 {
                     if (hazCheck.transform.root.gameObject != transform.root.gameObject)

@@ -210,7 +210,7 @@ public class RoamerControl:AIControlScript
 		}
 		if (nearestPlayer < 6)
 		{
-			RaycastHit2D[] lineHits = Physics2D.LinecastAll(base.transform.position, SkullptorScript.theSkullptor.pBrain[nearestPlayer].transform.position, 4096);
+			RaycastHit2D[] lineHits = Physics2D.LinecastAll(base.transform.position, SkullptorScript.theSkullptor.pBrain[nearestPlayer].transform.position, 1 << SkullptorScript.LAYER_BUG);
 			for (int j = 0; j < lineHits.Length; j++)
 			{
 				// Fires only if no other non-player body (playerNumber 0) lies on the line; its

@@ -14,7 +14,7 @@ public class RoamerDangerZoneScript : MonoBehaviour
 		SteadyBeetCon intruder = col.transform.root.GetComponent<SteadyBeetCon>();
 		// Reacts only to non-CPU bodies with a clear line, and only while dashing is allowed and
 		// no attack is pending.
-		if (intruder != null && myBrain.myScript.dashOK && !myBrain.preparingAttack && !Physics2D.Linecast(base.transform.position, col.transform.root.position, 679936) && !intruder.cpuEnemy)
+		if (intruder != null && myBrain.myScript.dashOK && !myBrain.preparingAttack && !Physics2D.Linecast(base.transform.position, col.transform.root.position, (1 << SkullptorScript.LAYER_MISC_TERRAIN) | (1 << SkullptorScript.LAYER_GROUND) | (1 << SkullptorScript.LAYER_HAZARD) | (1 << SkullptorScript.LAYER_WALL)) && !intruder.cpuEnemy)
 		{
 			bool dashed = false;
 			// Dashes away along whichever axis the intruder is more than 1 unit off; if it is

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class RoamerFeeler : AISenseScript
 {
-	private int navigationLayermask = 84566016;
+	private int navigationLayermask = (1 << SkullptorScript.LAYER_MISC_TERRAIN) | (1 << SkullptorScript.LAYER_GROUND) | (1 << SkullptorScript.LAYER_HAZARD) | (1 << SkullptorScript.LAYER_WALL) | (1 << SkullptorScript.LAYER_FEELER_TROUBLE) | (1 << SkullptorScript.LAYER_ARENABOUNDS);
 
 	public SteadyBeetCon myMark;
 
@@ -59,7 +59,7 @@ public class RoamerFeeler : AISenseScript
 			{
 				myScript.bodyVertInput = 1f;
 			}
-			else if (Physics2D.Linecast(base.transform.position, base.transform.position + new Vector3(0f, -3f, 0f), 67108864) || base.transform.position.y <= SkullptorScript.theSkullptor.theCamera.limitDown)
+			else if (Physics2D.Linecast(base.transform.position, base.transform.position + new Vector3(0f, -3f, 0f), 1 << SkullptorScript.LAYER_ARENABOUNDS) || base.transform.position.y <= SkullptorScript.theSkullptor.theCamera.limitDown)
 			{
 				myScript.bodyVertInput = 0.5f;
 			}

@@ -24,7 +24,7 @@ public class RushSenseiScript : MonoBehaviour
         startX = transform.position.x;
         // Fixed bitmask of the layers the clearance boxes test against; its layers are not named
         // here.
-        collisionLayermask = 684032;
+        collisionLayermask = (1 << SkullptorScript.LAYER_BUG) | (1 << SkullptorScript.LAYER_MISC_TERRAIN) | (1 << SkullptorScript.LAYER_GROUND) | (1 << SkullptorScript.LAYER_HAZARD) | (1 << SkullptorScript.LAYER_WALL);
         StartCoroutine(FirstPause());
     }
 

@@ -83,7 +83,7 @@ public class SenseiScript : AIControlScript
     /// Layer mask for layer 26, the same layer that triggers the teacher's removal, used by the
     /// upward raycast in RocketExpo.
     /// </summary>
-    int barrierMask = 1 << 26;
+    int barrierMask = 1 << SkullptorScript.LAYER_ARENABOUNDS;
     
     /// <summary>
     /// A demo is started only when none is running; each demo sets demoActive and restarts itself
