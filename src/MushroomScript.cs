@@ -239,8 +239,8 @@ public class MushroomScript : MonoBehaviour
                 {
                     // Fighters in stances 10 or 11 still trigger the animation and spores but
                     // receive no bounce force.
-                    if (hitTransform.GetComponent<SteadyBeetCon>().currentStance == 11 ||
-                        hitTransform.GetComponent<SteadyBeetCon>().currentStance == 10)
+                    if (hitTransform.GetComponent<SteadyBeetCon>().currentStance == SteadyBeetCon.STANCE_FLIP_DOWN ||
+                        hitTransform.GetComponent<SteadyBeetCon>().currentStance == SteadyBeetCon.STANCE_FLIP_UP)
                     {
                         allowForce = false;
                     }

@@ -28,7 +28,7 @@ public class ReflectSenseiScript : MonoBehaviour {
         // forced down mid-flight.
         if (beetScript.feetOnGround)
         {
-            if (beetScript.currentStance != 2 && decisionCooling == false)
+            if (beetScript.currentStance != SteadyBeetCon.STANCE_BRACING && decisionCooling == false)
             {
                 beetScript.bodyVertInput = -1;
                 // Layer mask 1 << 15 selects layer 15 only. The box runs from 1 left to 2 right
@@ -81,7 +81,7 @@ public class ReflectSenseiScript : MonoBehaviour {
     {
         if (beetScript.feetOnGround)
         {
-            if (beetScript.currentStance != 2 && decisionCooling == false)
+            if (beetScript.currentStance != SteadyBeetCon.STANCE_BRACING && decisionCooling == false)
             {
                 beetScript.bodyVertInput = -1;
                 // Same layer 15 mask, but the box is centred: 1.5 in every direction.

@@ -47,7 +47,7 @@ public class RoamerControl:AIControlScript
 
 	private void ScarabRegin()
 	{
-		if (myScript.currentPup != 5)
+		if (myScript.currentPup != PowerupScript.PUP_FIRESTORM)
 		{
 			myScript.PupFirestorm();
 		}
@@ -161,7 +161,7 @@ public class RoamerControl:AIControlScript
 	private void HadoHarras()
 	{
 		// Ranged charge only starts when no melee attack is pending and stance is 0.
-		if (!preparingAttack && !chargingHado && myScript.currentStance == 0)
+		if (!preparingAttack && !chargingHado && myScript.currentStance == SteadyBeetCon.STANCE_STANDING)
 		{
 			chargingHado = true;
 			StartCoroutine("HHadoFolowthrough");

@@ -76,7 +76,7 @@ public class RoamerFeeler : AISenseScript
 
 	public override void MyAttack(Collider2D col)
 	{
-		if (myBrain.myScript.currentStance == 0 && !attackCooling && myBrain.myScript.currentStance == 0 && !attackCooling)
+		if (myBrain.myScript.currentStance == SteadyBeetCon.STANCE_STANDING && !attackCooling && myBrain.myScript.currentStance == SteadyBeetCon.STANCE_STANDING && !attackCooling)
 		{
 			int num = Random.Range(0, 2);
 			if (num == 1)

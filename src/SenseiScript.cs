@@ -177,7 +177,7 @@ public class SenseiScript : AIControlScript
 
         // Stance 7 is treated like flight here, so the teacher is brought down in that stance as
         // well.
-        if (myScript.isFlying || myScript.currentStance == 7) StartCoroutine(myScript.Plunge());
+        if (myScript.isFlying || myScript.currentStance == SteadyBeetCon.STANCE_AIRBORNE) StartCoroutine(myScript.Plunge());
 
         myScript.hornEngaged = false;
         myScript.lockoutHeadUp = false;
@@ -836,7 +836,7 @@ public class SenseiScript : AIControlScript
             float timer = 0f;
 
             // Stance 15 is also one of the stances BugFeetCollider lands from.
-            while(myScript.currentStance != 15 && timer < 6f)
+            while(myScript.currentStance != SteadyBeetCon.STANCE_HOOK && timer < 6f)
             {
                 if (curPhase == tutMan.tutPhase)
                 {
@@ -857,7 +857,7 @@ public class SenseiScript : AIControlScript
                 yield return null;
             }
 
-            while(myScript.currentStance == 15)
+            while(myScript.currentStance == SteadyBeetCon.STANCE_HOOK)
             {
                 yield return null;
             }

@@ -61,7 +61,7 @@ public class SlamEnergyScript : EnergyFormBase
                     {
                         // In stances 10, 11, 12 and 15, a grade-0 slam does nothing, and higher
                         // grades add 0.5 to the scale.
-                        if (victim.currentStance == 12 || victim.currentStance == 15 || victim.currentStance == 11 || victim.currentStance == 10)
+                        if (victim.currentStance == SteadyBeetCon.STANCE_COMET || victim.currentStance == SteadyBeetCon.STANCE_HOOK || victim.currentStance == SteadyBeetCon.STANCE_FLIP_DOWN || victim.currentStance == SteadyBeetCon.STANCE_FLIP_UP)
                         {
                             if (this.forceGrade == 0)
                             {
@@ -123,7 +123,7 @@ public class SlamEnergyScript : EnergyFormBase
         }
         Vector2 bounceDir = new Vector2((float)this.myOrient, -1f);
         // In stance 1 the bounce goes flat along the ground instead of downward.
-        if (this.bossScript.currentStance == 1)
+        if (this.bossScript.currentStance == SteadyBeetCon.STANCE_CROUCHING)
         {
             bounceDir = new Vector2((float)this.myOrient, 0f);
         }

@@ -15,7 +15,7 @@ public class SweatScript : MonoBehaviour
     {
         // Shown only while wing cooling, with stance 6 or at most 4. Stance 5 and stances above 6
         // hide it.
-        if (myBeet.wingCooling && (myBeet.currentStance == 6 || myBeet.currentStance <= 4))
+        if (myBeet.wingCooling && (myBeet.currentStance == SteadyBeetCon.STANCE_FLYING || myBeet.currentStance <= 4))
         {
             myRend.enabled = true;
         }

@@ -65,7 +65,7 @@ public class ThornScript : MonoBehaviour
         {
             if (col.transform.root.GetComponent<SteadyBeetCon>() != null)
             {
-                if (col.transform.root.GetComponent<SteadyBeetCon>().currentPup != 2)
+                if (col.transform.root.GetComponent<SteadyBeetCon>().currentPup != PowerupScript.PUP_ROCK)
                 {
                     if (red == true)
                     {

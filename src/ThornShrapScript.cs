@@ -33,7 +33,7 @@ public class ThornShrapScript : MonoBehaviour
 
                 if (isRed == true)
                 {
-                    if (sb.currentStance == 2 || sb.currentPup == 2)
+                    if (sb.currentStance == SteadyBeetCon.STANCE_BRACING || sb.currentPup == PowerupScript.PUP_ROCK)
                     {
                         GetComponent<Rigidbody2D>().velocity *= -2;
                     }
@@ -46,7 +46,7 @@ public class ThornShrapScript : MonoBehaviour
                 {
                     if (sb != null)
                     {
-                        if (sb.currentStance == 2 || sb.currentPup == 2)
+                        if (sb.currentStance == SteadyBeetCon.STANCE_BRACING || sb.currentPup == PowerupScript.PUP_ROCK)
                         {
                             GetComponent<Rigidbody2D>().velocity *= -2;
                         }

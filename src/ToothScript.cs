@@ -53,7 +53,7 @@ public class ToothScript : ThrowableScript {
 							}
 							// Against stance 2 the tooth rebounds at twice its speed instead of
 							// dealing the thrown hit.
-							if (hitBeet.currentStance == 2) {
+							if (hitBeet.currentStance == SteadyBeetCon.STANCE_BRACING) {
 								GetComponent<Rigidbody2D>().velocity *= -2;
 							} else {
 								hitBeet.ApplyAttack(hitPart, 3, throwForce, col.relativeVelocity.magnitude, GetComponent<Rigidbody2D>().velocity, thrower, false);
@@ -82,7 +82,7 @@ public class ToothScript : ThrowableScript {
 		if (!chompedBeets.Contains(hitBeet)) {
 			StartCoroutine(ChompCooler(hitBeet));
 			// Powerup 2 blocks the contact chomp.
-			if (hitBeet.currentPup != 2) {
+			if (hitBeet.currentPup != PowerupScript.PUP_ROCK) {
 				Vector2 attackAngle = col.relativeVelocity.normalized;
 				hitBeet.ApplyAttack(1, 1, 1f, 1f, attackAngle, hitBeet.lastAttacker, false);
 			}
