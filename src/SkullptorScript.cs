@@ -3140,7 +3140,7 @@ public class SkullptorScript : MonoBehaviour
             pup = Instantiate(powerup, spawnPoint, Quaternion.identity);
             PowerupScript pupScr = pup.GetComponent<PowerupScript>();
 
-            if (type == 0)
+            if (type == PowerupScript.PUP_NULL)
             {
                 List<int> randDist = new List<int>();
                 randDist.Add(2);
@@ -3193,7 +3193,7 @@ public class SkullptorScript : MonoBehaviour
             Color mainBit = colorList[pColor[playerNum - 1]][0];
             float darkMod = 0.75F;
             pup.GetComponent<BitsDancerScript>().bitColors = new Color[] { mainBit, new Color(mainBit.r * darkMod, mainBit.g * darkMod, mainBit.b * darkMod, 1) };
-            revScr.type = 1;
+            revScr.type = PowerupScript.PUP_REVIVER;
             revScr.revivlPlayer = playerNum;
             revScr.init = true;
         }

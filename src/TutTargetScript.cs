@@ -81,8 +81,8 @@ public class TutTargetScript : MonoBehaviour
         {
             if (SkullptorScript.theSkullptor.pBrain[playerNumber] != null)
             {
-                if (SkullptorScript.theSkullptor.pBrain[playerNumber].currentStance == 11 ||
-                    SkullptorScript.theSkullptor.pBrain[playerNumber].currentStance == 10)
+                if (SkullptorScript.theSkullptor.pBrain[playerNumber].currentStance == SteadyBeetCon.STANCE_FLIP_DOWN ||
+                    SkullptorScript.theSkullptor.pBrain[playerNumber].currentStance == SteadyBeetCon.STANCE_FLIP_UP)
                 {
                     checkingBounce = true;
                     StartCoroutine("BounceProcess");
@@ -245,7 +245,7 @@ public class TutTargetScript : MonoBehaviour
 
                 else if (tutBoss.currentTut == 6 || tutBoss.currentTut == 11)
                 {
-                    if (colBeetScript.currentStance == 11 || colBeetScript.currentStance == 10)
+                    if (colBeetScript.currentStance == SteadyBeetCon.STANCE_FLIP_DOWN || colBeetScript.currentStance == SteadyBeetCon.STANCE_FLIP_UP)
                     {
                         ClearTarg(col.transform.root.GetComponent<SteadyBeetCon>());
                     }
@@ -386,7 +386,7 @@ public class TutTargetScript : MonoBehaviour
                 {
                     // A horizontal target also needs the player facing the target's x direction.
                     // The vertical cases ignore facing and never admonish.
-                    if (requiredDirection.y == 0 && colBeetScript.currentStance == 5)
+                    if (requiredDirection.y == 0 && colBeetScript.currentStance == SteadyBeetCon.STANCE_RUSH)
                     {
                         if (colBeetScript.theOrienter > 0 && requiredDirection.x > 0 ||
                             colBeetScript.theOrienter < 0 && requiredDirection.x < 0)
@@ -398,11 +398,11 @@ public class TutTargetScript : MonoBehaviour
                             StartCoroutine("WrongMove");
                         }
                     }
-                    else if (requiredDirection.y > 0 && colBeetScript.currentStance == 14)
+                    else if (requiredDirection.y > 0 && colBeetScript.currentStance == SteadyBeetCon.STANCE_ROCKET)
                     {
                         ClearTarg(col.transform.root.GetComponent<SteadyBeetCon>());
                     }
-                    else if (requiredDirection.y < 0 && colBeetScript.currentStance == 9)
+                    else if (requiredDirection.y < 0 && colBeetScript.currentStance == SteadyBeetCon.STANCE_PLUNGE)
                     {
                         ClearTarg(col.transform.root.GetComponent<SteadyBeetCon>());
                     }
@@ -413,7 +413,7 @@ public class TutTargetScript : MonoBehaviour
                     // wing hold with requireTurbo set admonishes.
                     if (requiredDirection.x > 0 && requiredDirection.y > 0)
                     {
-                        if (colBeetScript.theOrienter > 0 && colBeetScript.currentStance == 15)
+                        if (colBeetScript.theOrienter > 0 && colBeetScript.currentStance == SteadyBeetCon.STANCE_HOOK)
                         {
                             if (colBeetScript.wingHeld || !requireTurbo)
                             {
@@ -427,7 +427,7 @@ public class TutTargetScript : MonoBehaviour
                     }
                     else if (requiredDirection.x > 0 && requiredDirection.y < 0)
                     {
-                        if (colBeetScript.theOrienter > 0 && colBeetScript.currentStance == 12)
+                        if (colBeetScript.theOrienter > 0 && colBeetScript.currentStance == SteadyBeetCon.STANCE_COMET)
                         {
                             if (colBeetScript.wingHeld || !requireTurbo)
                             {
@@ -441,7 +441,7 @@ public class TutTargetScript : MonoBehaviour
                     }
                     else if (requiredDirection.x < 0 && requiredDirection.y > 0)
                     {
-                        if (colBeetScript.theOrienter < 0 && colBeetScript.currentStance == 15)
+                        if (colBeetScript.theOrienter < 0 && colBeetScript.currentStance == SteadyBeetCon.STANCE_HOOK)
                         {
                             if (colBeetScript.wingHeld || !requireTurbo)
                             {
@@ -455,7 +455,7 @@ public class TutTargetScript : MonoBehaviour
                     }
                     else if (requiredDirection.x < 0 && requiredDirection.y < 0)
                     {
-                        if (colBeetScript.theOrienter < 0 && colBeetScript.currentStance == 12)
+                        if (colBeetScript.theOrienter < 0 && colBeetScript.currentStance == SteadyBeetCon.STANCE_COMET)
                         {
                             if (colBeetScript.wingHeld || !requireTurbo)
                             {
@@ -473,9 +473,9 @@ public class TutTargetScript : MonoBehaviour
                     // A wing hold alone is not enough. Any of these attack stances, or stance 2,
                     // is treated as the wrong move.
                     if (colBeetScript.wingHeld &&
-                        colBeetScript.currentStance != 14 && colBeetScript.currentStance != 5 &&
-                        colBeetScript.currentStance != 9 && colBeetScript.currentStance != 12 &&
-                        colBeetScript.currentStance != 15 && colBeetScript.currentStance != 2)
+                        colBeetScript.currentStance != SteadyBeetCon.STANCE_ROCKET && colBeetScript.currentStance != SteadyBeetCon.STANCE_RUSH &&
+                        colBeetScript.currentStance != SteadyBeetCon.STANCE_PLUNGE && colBeetScript.currentStance != SteadyBeetCon.STANCE_COMET &&
+                        colBeetScript.currentStance != SteadyBeetCon.STANCE_HOOK && colBeetScript.currentStance != SteadyBeetCon.STANCE_BRACING)
                     {
                         ClearTarg(col.transform.root.GetComponent<SteadyBeetCon>());
                     }

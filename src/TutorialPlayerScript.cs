@@ -51,21 +51,21 @@ public class TutorialPlayerScript : MonoBehaviour
         }
         else if (tutMan.tutPhase == 3)
         {
-            if (myBrain.currentStance == 5) //Rush
+            if (myBrain.currentStance == SteadyBeetCon.STANCE_RUSH) //Rush
             {
                 tutMan.usedRush = true;
             }
         }
         else if (tutMan.tutPhase == 4)
         {
-            if (myBrain.currentStance == 14) //Rocket
+            if (myBrain.currentStance == SteadyBeetCon.STANCE_ROCKET) //Rocket
             {
                 tutMan.usedRocket = true;
             }
         }
         else if (tutMan.tutPhase == 5)
         {
-            if (myBrain.currentStance == 9) //Plunge
+            if (myBrain.currentStance == SteadyBeetCon.STANCE_PLUNGE) //Plunge
             {
                 tutMan.usedPlunge = true;
             }
@@ -95,28 +95,28 @@ public class TutorialPlayerScript : MonoBehaviour
         }
         else if (tutMan.tutPhase == 10) //Front Flip
         {
-            if (myBrain.currentStance == 10)
+            if (myBrain.currentStance == SteadyBeetCon.STANCE_FLIP_UP)
             {
                 tutMan.usedFrontflip = true;
             }
         }
         else if (tutMan.tutPhase == 11) //Back Flip
         {
-            if (myBrain.currentStance == 11)
+            if (myBrain.currentStance == SteadyBeetCon.STANCE_FLIP_DOWN)
             {
                 tutMan.usedBackflip = true;
             }
         }
         else if (tutMan.tutPhase == 12) //Boost
         {
-            if (myBrain.currentStance == 12)
+            if (myBrain.currentStance == SteadyBeetCon.STANCE_COMET)
             {
                 tutMan.usedComet = true;
             }
         }
         else if (tutMan.tutPhase == 13) //Hook
         {
-            if (myBrain.currentStance == 15)
+            if (myBrain.currentStance == SteadyBeetCon.STANCE_HOOK)
             {
                 tutMan.usedHook = true;
             }
