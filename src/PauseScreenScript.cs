@@ -514,9 +514,9 @@ public class PauseScreenScript : MonoBehaviour {
 						yield return null;
 					}
 					// Any matchType other than 5 or 1 closes the menu without loading a scene.
-					if (skull.matchType == 5) {
+					if (skull.matchType == SkullptorScript.MATCHTYPE_ARENA) {
 						SkullptorScript.theSkullptor.NewScene (106);
-					} else if (skull.matchType == 1) {
+					} else if (skull.matchType == SkullptorScript.MATCHTYPE_TUTORIAL) {
 						SkullptorScript.theSkullptor.NewScene (95);
 					}
 				} else if (selection == SEL_RESTART) {
@@ -533,7 +533,7 @@ public class PauseScreenScript : MonoBehaviour {
 					// In ultraMode with matchType 5 the timers are zeroed and the scene is chosen
 					// by world; a currWorld outside the listed values leaves the menu closed with
 					// no load.
-					if (skull.ultraMode && skull.matchType == 5) {
+					if (skull.ultraMode && skull.matchType == SkullptorScript.MATCHTYPE_ARENA) {
 						SkullptorScript.theSkullptor.theCamera.timeValue = 0;
 						SkullptorScript.theSkullptor.totalTime = 0;
 						if (SkullptorScript.theSkullptor.currWorld == 1) {
@@ -558,7 +558,7 @@ public class PauseScreenScript : MonoBehaviour {
 					} else {
 						SkullptorScript.theSkullptor.NewScene (SceneManager.GetActiveScene ().buildIndex);
 					} 
-				} else if (SkullptorScript.theSkullptor.matchType == 4 || SkullptorScript.theSkullptor.matchType == 3 || SkullptorScript.theSkullptor.matchType == 2) {
+				} else if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_KILLCOUNT || SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_SURVIVAL || SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_PARTY) {
 					if (selection == SEL_CHAR) {
 						//NORMAL PAUSE
 						SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot (SkullptorScript.theSkullptor.sfxMenuSelect);
@@ -591,7 +591,7 @@ public class PauseScreenScript : MonoBehaviour {
 						}
 						SkullptorScript.theSkullptor.NewScene (104);
 					}
-				} else if (SkullptorScript.theSkullptor.matchType == 5 || SkullptorScript.theSkullptor.matchType == 6) {
+				} else if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_ARENA || SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_FRENZY) {
 					SkullptorScript.theSkullptor.ClearDeaths ();
 					//DUAL
 					if (selection == SEL_CHAR) {
@@ -627,7 +627,7 @@ public class PauseScreenScript : MonoBehaviour {
 						}
 						SkullptorScript.theSkullptor.NewScene (33);
 					}
-				} else if (SkullptorScript.theSkullptor.matchType == 1) {
+				} else if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_TUTORIAL) {
 					SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot (SkullptorScript.theSkullptor.sfxMenuSelect);
 					DeactivatePauseInterface ();
 					SkullptorScript.theSkullptor.ResetScores ();

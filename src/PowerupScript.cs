@@ -67,7 +67,7 @@ public class PowerupScript : MonoBehaviour {
 			GetComponent<BitsDancerScript> ().bitColors = new Color[] {Color.magenta, Color.red, Color.yellow };
 		} else if (type == PUP_BARRIER) {
 			GetComponent<BitsDancerScript> ().bitColors = new Color[] {Color.cyan, Color.gray, Color.magenta };
-		} else if (type == PUP_REVIVER && SkullptorScript.theSkullptor.matchType == 6) {
+		} else if (type == PUP_REVIVER && SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_FRENZY) {
 			GetComponent<BitsDancerScript> ().bitColors = new Color[] {Color.blue, Color.red, Color.yellow, Color.magenta };
 		}
 
@@ -82,7 +82,7 @@ public class PowerupScript : MonoBehaviour {
 		InvokeRepeating ("PosCheck", 0.0f, 0.1f);
 
 		// Match types 5 and 6 never expire pickups, so revivers stay until collected.
-		if (SkullptorScript.theSkullptor.matchType != 6 && SkullptorScript.theSkullptor.matchType != 5) {
+		if (SkullptorScript.theSkullptor.matchType != SkullptorScript.MATCHTYPE_FRENZY && SkullptorScript.theSkullptor.matchType != SkullptorScript.MATCHTYPE_ARENA) {
 			StartCoroutine (Expire ());
 		}
 	}
@@ -95,7 +95,7 @@ public class PowerupScript : MonoBehaviour {
 
 		// In match type 5 a reviver can be steered by its dead owner's axes 13 and 14; vertical
 		// input is doubled.
-		if (SkullptorScript.theSkullptor.matchType == 5 && type == PUP_REVIVER && revivlPlayer > 0) {
+		if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_ARENA && type == PUP_REVIVER && revivlPlayer > 0) {
 			// Indexes are revivlPlayer - 1 because revivlPlayer is 1-based; a living owner means
 			// the reviver has no purpose, so it is removed.
 			if (SkullptorScript.theSkullptor.pBrain [revivlPlayer - 1] != null) {
@@ -143,7 +143,7 @@ public class PowerupScript : MonoBehaviour {
 			if (bCon != null) {
 				triggered = true;
 				if (type == PUP_REVIVER) {
-					if (SkullptorScript.theSkullptor.matchType == 5 && !SkullptorScript.theSkullptor.ultraMode && SkullptorScript.theSkullptor.pBrain [revivlPlayer - 1] == null) {
+					if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_ARENA && !SkullptorScript.theSkullptor.ultraMode && SkullptorScript.theSkullptor.pBrain [revivlPlayer - 1] == null) {
 						// Only players with playerNumber above 0 can collect; others reset
 						// triggered so the pickup stays.
 						if (bCon.playerNumber > 0) {
@@ -153,7 +153,7 @@ public class PowerupScript : MonoBehaviour {
 						} else {
 							triggered = false;
 						}
-					} else if (SkullptorScript.theSkullptor.matchType == 6 && bCon.playerNumber > 0) {
+					} else if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_FRENZY && bCon.playerNumber > 0) {
 						// Match type 6: the reviver is worth taking only if some active player is
 						// dead or a living one has damage to heal.
 						float totalDamage = 0.0f;

@@ -28,10 +28,10 @@ public class PowerupSpawnerScript : MonoBehaviour {
 
 		// Rare doubles the interval and halves the chance (30 s, 25%); setting 3 gives 15 s and
 		// 100%.
-		if (SkullptorScript.theSkullptor.mpPowerupFreq == 1) { //Pups - Rare
+		if (SkullptorScript.theSkullptor.mpPowerupFreq == SkullptorScript.PUP_FREQ_RARE) { //Pups - Rare
 			powerupRate *= 2.0f;
 			powerupChance /= 2.0f;
-		} else if (SkullptorScript.theSkullptor.mpPowerupFreq == 3) {
+		} else if (SkullptorScript.theSkullptor.mpPowerupFreq == SkullptorScript.PUP_FREQ_CONSTANT) {
 			powerupRate /= 2.0f;
 			powerupChance *= 2.0f;
 		}

@@ -90,7 +90,7 @@ public class SkullptorScript : MonoBehaviour
 
             charZeroValue = (int)char.GetNumericValue('0');
 
-            matchType = 0;
+            matchType = MATCHTYPE_NULL;
 
             detectLayermask = beetLayerCheck | boomLayerCheck; //Raycast check layer mask includes termites and explosions
             InitRandLevList();
@@ -792,7 +792,7 @@ public class SkullptorScript : MonoBehaviour
     float reviverCheckRate = 16; //intrval for a another revive chance when one hasn't already been spawned. Also used for toughness health add.
 
     //--------------------- POWERUP CLOCK ---------------------//
-    public int mpToughness = 2;
+    public int mpToughness = TOUGH_NORMAL;
     public const int PUP_FREQ_OFF = 0;
     public const int PUP_FREQ_RARE = 1;
     public const int PUP_FREQ_DEFAULT = 2;
@@ -2433,7 +2433,7 @@ public class SkullptorScript : MonoBehaviour
             else
             {
                 pHuman[playerNum - 1] = true;
-                if (matchType == 1)
+                if (matchType == MATCHTYPE_TUTORIAL)
                 {
                     pStatus[playerNum - 1].ActivateDisplay();
                     SpawnBeetle(playerNum - 1, fixedSpawn[playerNum - 1]);
@@ -2547,7 +2547,7 @@ public class SkullptorScript : MonoBehaviour
 
     public void BeginIdleCount(int playerNum)
     {
-        if (partyMode || matchType == 1)
+        if (partyMode || matchType == MATCHTYPE_TUTORIAL)
         {
             if (!countingStarted[playerNum])
             {
@@ -3069,11 +3069,11 @@ public class SkullptorScript : MonoBehaviour
             float pupPause = 10;//Constant-ly
             if (matchType != MATCHTYPE_PARTY)
             {
-                if (mpPowerupFreq == 1)
+                if (mpPowerupFreq == PUP_FREQ_RARE)
                 {
                     pupPause = 30;       //Rare
                 }
-                else if (mpPowerupFreq == 3)
+                else if (mpPowerupFreq == PUP_FREQ_CONSTANT)
                 {
                     pupPause = 5;          //Often
                 }
@@ -3892,7 +3892,7 @@ public class SkullptorScript : MonoBehaviour
     public void WinnerSpotlight(int playerNum)
     {
         WeHaveAWinner();
-        if (matchType == 4 || matchType == 3 || matchType == MATCHTYPE_PARTY)
+        if (matchType == MATCHTYPE_KILLCOUNT || matchType == MATCHTYPE_SURVIVAL || matchType == MATCHTYPE_PARTY)
         {
             activeWinBanner.GetComponent<Animator>().SetInteger("Winner", playerNum);
             lastWinner = playerNum;
