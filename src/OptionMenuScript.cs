@@ -534,7 +534,7 @@ public class OptionMenuScript : MonoBehaviour
             // colour matching their index.
             if (exitToCredits)
             {
-                SkullptorScript.theSkullptor.matchType = 8;
+                SkullptorScript.theSkullptor.matchType = SkullptorScript.MATCHTYPE_OPEN;
                 SkullptorScript.theSkullptor.pColor[0] = 0;
                 SkullptorScript.theSkullptor.pColor[1] = 1;
                 SkullptorScript.theSkullptor.pColor[2] = 2;

@@ -26,7 +26,7 @@ public class PlayerInputScript : MonoBehaviour
 
 	void Start()
 	{
-		if (SkullptorScript.theSkullptor.matchType != 1 && SkullptorScript.theSkullptor.matchType != 8 && mainScript.playerNumber > 0) 
+		if (SkullptorScript.theSkullptor.matchType != SkullptorScript.MATCHTYPE_TUTORIAL && SkullptorScript.theSkullptor.matchType != SkullptorScript.MATCHTYPE_OPEN && mainScript.playerNumber > 0) 
 		{
 			if (SkullptorScript.theSkullptor.pHuman[mainScript.playerNumber - 1] == true) 
 			{

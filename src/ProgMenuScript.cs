@@ -113,7 +113,7 @@ public class ProgMenuScript : MonoBehaviour
             yield return null;
         }
 
-        if (SkullptorScript.theSkullptor.matchType == 5)
+        if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_ARENA)
             SkullptorScript.theSkullptor.NewScene(SkullptorScript.theSkullptor.levelManager.nextLevel);
     }
 
@@ -129,7 +129,7 @@ public class ProgMenuScript : MonoBehaviour
             yield return null;
         }
 
-        if (SkullptorScript.theSkullptor.matchType == 5)
+        if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_ARENA)
             SkullptorScript.theSkullptor.NewScene(SceneManager.GetActiveScene().buildIndex);
     }
 
@@ -145,7 +145,7 @@ public class ProgMenuScript : MonoBehaviour
             yield return null;
         }
 
-        if (SkullptorScript.theSkullptor.matchType == 5)
+        if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_ARENA)
             SkullptorScript.theSkullptor.NewScene(33);
     }
 

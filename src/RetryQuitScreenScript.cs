@@ -39,7 +39,7 @@ public class RetryQuitScreenScript : MonoBehaviour {
         UpdateSelection();
         // Match type 6 is compared by raw number here. Only that type gets the endurance score
         // tab.
-        if ( SkullptorScript.theSkullptor.matchType == 6 ){
+        if ( SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_FRENZY ){
             DisplayEnduranceScore();
         }
         StartCoroutine(LoserSlowdown());
@@ -146,7 +146,7 @@ public class RetryQuitScreenScript : MonoBehaviour {
         selectionMade = true;
         if ( selectedButton == SEL_QUIT ){
 			SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxMenuBack);
-            if ( SkullptorScript.theSkullptor.matchType == 1 ){
+            if ( SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_TUTORIAL ){
                 SkullptorScript.theSkullptor.NewScene(95);
             } else {
                 SkullptorScript.theSkullptor.NewScene(2);
@@ -155,7 +155,7 @@ public class RetryQuitScreenScript : MonoBehaviour {
 			SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxMenuSelect);
             // In ultra mode with match type 5, Retry clears deaths and timers. It only loads a
             // scene when currWorld is 1, and otherwise no scene change happens here.
-            if ( SkullptorScript.theSkullptor.ultraMode && SkullptorScript.theSkullptor.matchType == 5 ){
+            if ( SkullptorScript.theSkullptor.ultraMode && SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_ARENA ){
                 SkullptorScript.theSkullptor.ClearDeaths(); //DO NOT let your advantage get in the way of a future hopeful's win.
                 SkullptorScript.theSkullptor.theCamera.timeValue = 0.0f;
                 SkullptorScript.theSkullptor.totalTime = 0.0f;

@@ -321,7 +321,7 @@ public class TutorialMenuScript : MonoBehaviour
         SkullptorScript.theSkullptor.PlaySound(SkullptorScript.theSkullptor.sfxMenuSelect);
         DismissElements();
         yield return new WaitForSeconds(0.1f);
-        SkullptorScript.theSkullptor.matchType = 1;
+        SkullptorScript.theSkullptor.matchType = SkullptorScript.MATCHTYPE_TUTORIAL;
         SkullptorScript.theSkullptor.matchCap = 0;
         int humanAmount = 0;
 
