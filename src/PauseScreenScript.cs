@@ -463,7 +463,7 @@ public class PauseScreenScript : MonoBehaviour {
 					while (skull.pauseScreenActive) {
 						yield return null;
 					}
-					SkullptorScript.theSkullptor.NewScene (2);
+					SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_MAIN);
 				} else if (selection == SEL_UNPAUSE) {
 					//FOR BACK
 					SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot (SkullptorScript.theSkullptor.sfxMenuBack);
@@ -515,9 +515,9 @@ public class PauseScreenScript : MonoBehaviour {
 					}
 					// Any matchType other than 5 or 1 closes the menu without loading a scene.
 					if (skull.matchType == SkullptorScript.MATCHTYPE_ARENA) {
-						SkullptorScript.theSkullptor.NewScene (106);
+						SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ARENA_LEVEL_SELECT);
 					} else if (skull.matchType == SkullptorScript.MATCHTYPE_TUTORIAL) {
-						SkullptorScript.theSkullptor.NewScene (95);
+						SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_TUTORIAL_SELECT);
 					}
 				} else if (selection == SEL_RESTART) {
 					skull.RecalcActivePlayers ();
@@ -536,24 +536,24 @@ public class PauseScreenScript : MonoBehaviour {
 					if (skull.ultraMode && skull.matchType == SkullptorScript.MATCHTYPE_ARENA) {
 						SkullptorScript.theSkullptor.theCamera.timeValue = 0;
 						SkullptorScript.theSkullptor.totalTime = 0;
-						if (SkullptorScript.theSkullptor.currWorld == 1) {
-							SkullptorScript.theSkullptor.NewScene (3);
-						} else if (SkullptorScript.theSkullptor.currWorld == 2) {
-							SkullptorScript.theSkullptor.NewScene (117);
-						} else if (SkullptorScript.theSkullptor.currWorld == 5) {
-							SkullptorScript.theSkullptor.NewScene (125);
-						} else if (SkullptorScript.theSkullptor.currWorld == 6) {
-							SkullptorScript.theSkullptor.NewScene (133);
-						} else if (SkullptorScript.theSkullptor.currWorld == 4) {
-							SkullptorScript.theSkullptor.NewScene (141);
-						} else if (SkullptorScript.theSkullptor.currWorld == 7) {
-							SkullptorScript.theSkullptor.NewScene (149);
-						} else if (SkullptorScript.theSkullptor.currWorld == 8) {
-							SkullptorScript.theSkullptor.NewScene (157);
-						} else if (SkullptorScript.theSkullptor.currWorld == 9) {
-							SkullptorScript.theSkullptor.NewScene (165);
-						} else if (SkullptorScript.theSkullptor.currWorld == 3) {
-							SkullptorScript.theSkullptor.NewScene (173);
+						if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_JUNGLE) {
+							SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ARENA_JUNGLE_1);
+						} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_DEEPFOREST) {
+							SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ARENA_DEEPWOOD_1);
+						} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_DESERT) {
+							SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ARENA_DESERT_1);
+						} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_FACTORY) {
+							SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ARENA_FACTORY_1);
+						} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_GHOSTLANDS) {
+							SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ARENA_GHOSTLANDS_1);
+						} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_MAW) {
+							SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ARENA_MAW_1);
+						} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_SKY) {
+							SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ARENA_SKY_1);
+						} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_SLATE) {
+							SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ARENA_SLATE_1);
+						} else if (SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_URBAN) {
+							SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_ARENA_URBAN_1);
 						}
 					} else {
 						SkullptorScript.theSkullptor.NewScene (SceneManager.GetActiveScene ().buildIndex);
@@ -567,7 +567,7 @@ public class PauseScreenScript : MonoBehaviour {
 						while (skull.pauseScreenActive) {//delay for transition
 							yield return null;
 						}
-						SkullptorScript.theSkullptor.NewScene (7);
+						SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_CONFIG_MULTIPLAYER_1);
 					} else if (selection == SEL_SETUP) {
 						//NORMAL PAUSE
 						skull.RecalcActivePlayers ();
@@ -578,7 +578,7 @@ public class PauseScreenScript : MonoBehaviour {
 						while (skull.pauseScreenActive) {//delay for transition
 							yield return null;
 						}
-						SkullptorScript.theSkullptor.NewScene (35);
+						SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_CONFIG_MULTIPLAYER_2);
 					} else if (selection == SEL_WORLD) {
 						//NORMAL PAUSE
 						skull.RecalcActivePlayers ();
@@ -589,7 +589,7 @@ public class PauseScreenScript : MonoBehaviour {
 						while (skull.pauseScreenActive) {//delay for transition
 							yield return null;
 						}
-						SkullptorScript.theSkullptor.NewScene (104);
+						SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_CONFIG_MULTIPLAYER_3);
 					}
 				} else if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_ARENA || SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_FRENZY) {
 					SkullptorScript.theSkullptor.ClearDeaths ();
@@ -603,7 +603,7 @@ public class PauseScreenScript : MonoBehaviour {
 						while (skull.pauseScreenActive) {//delay for transition
 							yield return null;
 						}
-						SkullptorScript.theSkullptor.NewScene (13);
+						SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_CONFIG_CHALLENGE_1);
 					} else if (selection == SEL_SETUP) {
 						//NORMAL PAUSE
 						skull.RecalcActivePlayers ();
@@ -614,7 +614,7 @@ public class PauseScreenScript : MonoBehaviour {
 						while (skull.pauseScreenActive) {//delay for transition
 							yield return null;
 						}
-						SkullptorScript.theSkullptor.NewScene (105);
+						SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_CONFIG_CHALLENGE_2);
 					} else if (selection == SEL_WORLD) {
 						//NORMAL PAUSE
 						skull.RecalcActivePlayers ();
@@ -625,7 +625,7 @@ public class PauseScreenScript : MonoBehaviour {
 						while (skull.pauseScreenActive) {//delay for transition
 							yield return null;
 						}
-						SkullptorScript.theSkullptor.NewScene (33);
+						SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_CONFIG_CHALLENGE_3);
 					}
 				} else if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_TUTORIAL) {
 					SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot (SkullptorScript.theSkullptor.sfxMenuSelect);
@@ -635,7 +635,7 @@ public class PauseScreenScript : MonoBehaviour {
 					while (skull.pauseScreenActive) {//delay for transition
 						yield return null;
 					}
-					SkullptorScript.theSkullptor.NewScene (95);
+					SkullptorScript.theSkullptor.NewScene (SkullptorScript.SCENE_TUTORIAL_SELECT);
 				}
 			}
 		}

@@ -161,22 +161,22 @@ public class PlayerInputScript : MonoBehaviour
 			if (myPlayer.GetButtonDown(9)) // pause button
 			{
 				// Pausing is blocked in the scenes listed here.
-				if (SceneManager.GetActiveScene ().buildIndex != 2 
-					&& SceneManager.GetActiveScene ().buildIndex != 7 
-					&& SceneManager.GetActiveScene ().buildIndex != 35 
-                    && SceneManager.GetActiveScene().buildIndex != 12
-                    && SceneManager.GetActiveScene().buildIndex != 113
-                    && SceneManager.GetActiveScene().buildIndex != 112
-                    && SceneManager.GetActiveScene().buildIndex != 111
-                    && SceneManager.GetActiveScene().buildIndex != 110
-                    && SceneManager.GetActiveScene().buildIndex != 109
-                    && SceneManager.GetActiveScene().buildIndex != 108
-                    && SceneManager.GetActiveScene().buildIndex != 218
-                    && SceneManager.GetActiveScene().buildIndex != 216
-                    && SceneManager.GetActiveScene().buildIndex != 217
-                    && SceneManager.GetActiveScene().buildIndex != 5
-                    && SceneManager.GetActiveScene().buildIndex != 13
-                    && SceneManager.GetActiveScene().buildIndex != 33) // no pausing when flipping back or just selecting players or at the credits-ville
+				if (SceneManager.GetActiveScene ().buildIndex != SkullptorScript.SCENE_MAIN 
+					&& SceneManager.GetActiveScene ().buildIndex != SkullptorScript.SCENE_CONFIG_MULTIPLAYER_1 
+					&& SceneManager.GetActiveScene ().buildIndex != SkullptorScript.SCENE_CONFIG_MULTIPLAYER_2 
+                    && SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_RAND
+                    && SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_URBAN
+                    && SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_SLATE
+                    && SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_PAINFOREST
+                    && SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_GHOSTLANDS
+                    && SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_DESERT
+                    && SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_DEEPWOOD
+                    && SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_SKY
+                    && SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_FACTORY
+                    && SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CHAMP_MAW
+                    && SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_OPTIONS
+                    && SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CONFIG_CHALLENGE_1
+                    && SceneManager.GetActiveScene().buildIndex != SkullptorScript.SCENE_CONFIG_CHALLENGE_3) // no pausing when flipping back or just selecting players or at the credits-ville
 				{
 					StartCoroutine(SkullptorScript.theSkullptor.PauseGame(myPlayer, mainScript.playerNumber));
 				}
