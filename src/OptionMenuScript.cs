@@ -497,7 +497,7 @@ public class OptionMenuScript : MonoBehaviour
         SkullptorScript.theSkullptor.ClearMenuClouds();
 
         SkullptorScript.theSkullptor.escapeOverride = false;
-        SkullptorScript.theSkullptor.NewScene(96);
+        SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_CLEARALL);
     }
 
     bool leaving = false;
@@ -529,7 +529,7 @@ public class OptionMenuScript : MonoBehaviour
             DismissMainElements(true);
             yield return new WaitForSeconds(1f);
 
-            int newSceneIndex = 2;
+            int newSceneIndex = SkullptorScript.SCENE_MAIN;
             // Credits run as match type 8 with all four players active and human, each with the
             // colour matching their index.
             if (exitToCredits)
@@ -545,7 +545,7 @@ public class OptionMenuScript : MonoBehaviour
                     SkullptorScript.theSkullptor.pActive[A] = true;
                     SkullptorScript.theSkullptor.pHuman[A] = true;
                 }
-                newSceneIndex = 107;
+                newSceneIndex = SkullptorScript.SCENE_CREDITS;
             }
             SkullptorScript.theSkullptor.NewScene(newSceneIndex);
         }

@@ -117,7 +117,7 @@ public class PartOnScript : MonoBehaviour
         if (selectedButton == SEL_NO)
         {
             SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxMenuBack);
-            SkullptorScript.theSkullptor.NewScene(2);
+            SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_MAIN);
             return;
         }
 

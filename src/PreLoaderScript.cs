@@ -27,7 +27,7 @@ public class PreLoaderScript : MonoBehaviour
     {
         yield return new WaitForSeconds(0.25f);
 
-        futureScene = SceneManager.LoadSceneAsync(1);
+        futureScene = SceneManager.LoadSceneAsync(SkullptorScript.SCENE_GAMELOADER);
 
         // Unity async loading reports at most 0.9 until the scene activates, so progress is
         // divided by 0.9 to fill the bar to 1.

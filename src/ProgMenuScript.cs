@@ -146,7 +146,7 @@ public class ProgMenuScript : MonoBehaviour
         }
 
         if (SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_ARENA)
-            SkullptorScript.theSkullptor.NewScene(33);
+            SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_CONFIG_CHALLENGE_3);
     }
 
     void ChangeSelection(float inputValue)

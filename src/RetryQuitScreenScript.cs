@@ -147,9 +147,9 @@ public class RetryQuitScreenScript : MonoBehaviour {
         if ( selectedButton == SEL_QUIT ){
 			SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxMenuBack);
             if ( SkullptorScript.theSkullptor.matchType == SkullptorScript.MATCHTYPE_TUTORIAL ){
-                SkullptorScript.theSkullptor.NewScene(95);
+                SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_TUTORIAL_SELECT);
             } else {
-                SkullptorScript.theSkullptor.NewScene(2);
+                SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_MAIN);
             }
 		} else if ( selectedButton == SEL_RETRY ){
 			SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxMenuSelect);
@@ -160,8 +160,8 @@ public class RetryQuitScreenScript : MonoBehaviour {
                 SkullptorScript.theSkullptor.theCamera.timeValue = 0.0f;
                 SkullptorScript.theSkullptor.totalTime = 0.0f;
                 //Send someone else to the last arena. No getting time bonuses off of this sucker.
-                if ( SkullptorScript.theSkullptor.currWorld == 1 ){
-                    SkullptorScript.theSkullptor.NewScene(3);
+                if ( SkullptorScript.theSkullptor.currWorld == SkullptorScript.WORLD_JUNGLE ){
+                    SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_ARENA_JUNGLE_1);
                 }
             } else {
                 SkullptorScript.theSkullptor.sfxAudioChannel.PlayOneShot(SkullptorScript.theSkullptor.sfxMenuSelect);

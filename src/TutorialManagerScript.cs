@@ -501,6 +501,6 @@ public class TutorialManagerScript : MonoBehaviour {
 
         yield return new WaitForSeconds(lessonSpacer * 2f);
 
-        SkullptorScript.theSkullptor.NewScene(2);
+        SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_MAIN);
     }
 }

@@ -412,7 +412,7 @@ public class TutorialMenuScript : MonoBehaviour
         DismissElements();
         SkullptorScript.theSkullptor.PlaySound(SkullptorScript.theSkullptor.sfxMenuBack);
         yield return new WaitForSeconds(1f);
-        SkullptorScript.theSkullptor.NewScene(2);
+        SkullptorScript.theSkullptor.NewScene(SkullptorScript.SCENE_MAIN);
     }
 
     private IEnumerator SeleCooler()

@@ -64,7 +64,7 @@ public class WorldGridScript : MonoBehaviour
 		SkullptorScript.theSkullptor.enduranceKills = 0;
 
 
-		if (SceneManager.GetActiveScene ().buildIndex == 104) {
+		if (SceneManager.GetActiveScene ().buildIndex == SkullptorScript.SCENE_CONFIG_MULTIPLAYER_3) {
 			if (SkullptorScript.theSkullptor.mpLevelSelectStyle == 1) {
 				playlistMode = true;
 				xSelection = 1;
