@@ -90,7 +90,7 @@ public class TutorialScript : MonoBehaviour
                 SkullptorScript.theSkullptor.matchCap = 0;
 
                 defaultPoints = 1;
-                nextTut = 86;
+                nextTut = SkullptorScript.SCENE_TUTORIAL_02;
                 tutText = new string[5]
                 {
                     "Walk with WASD,  Left Stick, or   D-Pad.                                        [1/5]",
@@ -104,7 +104,7 @@ public class TutorialScript : MonoBehaviour
                 SkullptorScript.theSkullptor.matchCap = 0;
 
                 defaultPoints = 4;
-                nextTut = 87;
+                nextTut = SkullptorScript.SCENE_TUTORIAL_03;
                 tutText = new string[5]
                 {
                     "Dash by pressing a Direction +    Left Shoulder/   Space.                       [1/5]",
@@ -118,7 +118,7 @@ public class TutorialScript : MonoBehaviour
                 SkullptorScript.theSkullptor.matchCap = 0;
 
                 defaultPoints = 4;
-                nextTut = 88;
+                nextTut = SkullptorScript.SCENE_TUTORIAL_04;
                 tutText = new string[6]
                 {
                     "Your primary     attacks apply    diagonal forces.                              [1/6]",
@@ -135,7 +135,7 @@ public class TutorialScript : MonoBehaviour
                 // TUT_COUNTER is 13, so each player in the Turbo stage starts with 13 targets to
                 // clear.
                 defaultPoints = TUT_COUNTER;
-                nextTut = 89;
+                nextTut = SkullptorScript.SCENE_TUTORIAL_05;
                 tutText = new string[4] {
                     "Zoom around in   Turbo mode by    holding Left     Shoulder/        Spacebar.   [1/4]",
                     "You are much morevulnerable to    attacks while in Turbo.                       [2/4]",
@@ -147,7 +147,7 @@ public class TutorialScript : MonoBehaviour
                 SkullptorScript.theSkullptor.matchCap = 0;
 
                 defaultPoints = 8;
-                nextTut = 90;
+                nextTut = SkullptorScript.SCENE_TUTORIAL_06;
                 tutText = new string[4] {
                     "Charged attacks  from the air     result in        diagonal strikes.            [1/4]",
                     "Strike up or     down, using the  same buttons as  you would on the ground.     [2/4]",
@@ -159,7 +159,7 @@ public class TutorialScript : MonoBehaviour
                 SkullptorScript.theSkullptor.matchCap = 0;
 
                 defaultPoints = 5;
-                nextTut = 91;
+                nextTut = SkullptorScript.SCENE_TUTORIAL_07;
                 tutText = new string[6] {
                     "Backflip!        Frontflip! Hold  Up on the Left   Stick/WASD, and  attack!     [1/6]",
                     "Use the downward attack to        frontflip,       upward attack to backflip.   [2/6]",
@@ -173,7 +173,7 @@ public class TutorialScript : MonoBehaviour
                 SkullptorScript.theSkullptor.matchCap = 0;
 
                 defaultPoints = 8;
-                nextTut = 92;
+                nextTut = SkullptorScript.SCENE_TUTORIAL_08;
                 tutText = new string[5] {
                     "Throw a fireball by charging an   attack while     crouching.                   [1/5]",
                     "Once you've beguncharging, you canwalk and even flybefore releasing.            [2/5]",
@@ -186,7 +186,7 @@ public class TutorialScript : MonoBehaviour
                 SkullptorScript.theSkullptor.matchCap = 3;
 
                 defaultPoints = 3;
-                nextTut = 93;
+                nextTut = SkullptorScript.SCENE_TUTORIAL_09;
                 tutText = new string[5] {
                     "Win fights by    knocking enemies off the screen orsmashing them to bits.       [1/5]",
                     "As enemies take  damage, attacks  will knock them  farther.                     [2/5]",
@@ -199,7 +199,7 @@ public class TutorialScript : MonoBehaviour
                 SkullptorScript.theSkullptor.matchCap = 0;
 
                 defaultPoints = 1;
-                nextTut = 94;
+                nextTut = SkullptorScript.SCENE_TUTORIAL_10;
                 tutText = new string[4] {
                     "Almost everythingcan be destroyed.                                              [1/4]",
                     "If it flashes    white when you   hit it: it's     going to break   eventually. [2/4]",
@@ -211,7 +211,7 @@ public class TutorialScript : MonoBehaviour
                 SkullptorScript.theSkullptor.matchCap = 3;
 
                 defaultPoints = 3;
-                nextTut = 98;
+                nextTut = SkullptorScript.SCENE_TUTORIAL_11;
                 tutText = new string[4] {
                     "While charging anattack, press theother attack     button to cancel charge.     [1/4]",
                     "If charging with the Right Stick, rotate the stick to the side.                 [2/4]",
@@ -226,7 +226,7 @@ public class TutorialScript : MonoBehaviour
                 SkullptorScript.theSkullptor.matchCap = 0;
 
                 defaultPoints = 6;
-                nextTut = 99;
+                nextTut = SkullptorScript.SCENE_TUTORIAL_12;
                 tutText = new string[6] {
                     "When you flip    onto an enemy,   you will bounce  off.                         [1/6]",
                     "Each successive  bounce will be   more powerful    than the last.               [2/6]",
@@ -240,7 +240,7 @@ public class TutorialScript : MonoBehaviour
                 SkullptorScript.theSkullptor.matchCap = 0;
 
                 defaultPoints = 6;
-                nextTut = 100;
+                nextTut = SkullptorScript.SCENE_TUTORIAL_13;
                 tutText = new string[5] {
                     "Quickturn at any time by pressing Right Shoulder,  Q, or E.                     [1/5]",
                     "This is useful   for turning whilecharging an      attack.                      [2/5]",
@@ -253,7 +253,7 @@ public class TutorialScript : MonoBehaviour
                 SkullptorScript.theSkullptor.matchCap = 3;
 
                 defaultPoints = 3;
-                nextTut = 101;
+                nextTut = SkullptorScript.SCENE_TUTORIAL_14;
                 tutText = new string[5] {
                     "Counter attacks  from the ground  by pressing Down + Left Shoulder/ Space Bar.  [1/5]",
                     "This briefly     reflects damage  back onto your   attacker.                    [2/5]",
@@ -268,7 +268,7 @@ public class TutorialScript : MonoBehaviour
                 SkullptorScript.theSkullptor.matchCap = 0;
 
                 defaultPoints = 4;
-                nextTut = 102;
+                nextTut = SkullptorScript.SCENE_TUTORIAL_15;
                 tutText = new string[5] {
                     "Deflect incoming fireballs with   your basic       attacks.                     [1/5]",
                     "Upward and       Downward Attacks will do what you expect.                      [2/5]",
@@ -281,7 +281,7 @@ public class TutorialScript : MonoBehaviour
                 SkullptorScript.theSkullptor.matchCap = 0;
 
                 defaultPoints = 6;
-                nextTut = 103;
+                nextTut = SkullptorScript.SCENE_TUTORIAL_16;
                 tutText = new string[5] {
                     "Unleash an Ultra Attack with      perfect timing.                               [1/5]",
                     "Observe the      stages of        charging for a   brief moment of  peak power. [2/5]",
@@ -294,7 +294,7 @@ public class TutorialScript : MonoBehaviour
                 SkullptorScript.theSkullptor.matchCap = 0;
 
                 defaultPoints = 1;
-                nextTut = 95;
+                nextTut = SkullptorScript.SCENE_TUTORIAL_SELECT;
 
                 StartCoroutine(StartTutTaunts());
                 break;
@@ -770,7 +770,7 @@ public class TutorialScript : MonoBehaviour
     void CheckFinal() {
         // Only the Ultra stage sets nextTut to 103, so only it decides whether the final stage
         // opens.
-        if (nextTut == 103) {
+        if (nextTut == SkullptorScript.SCENE_TUTORIAL_16) {
             int clearCount = 0;
             // This counts clears in slots 0 to 15, which covers all sixteen tutorials including
             // the final one.
