@@ -22,7 +22,7 @@ public class TutEnemyControl : AIControlScript
         while (myScript == null || directorScript == null) yield return null;
        
         myScript.playerSpeed = 40;
-        if (directorScript.currentTut == 14)
+        if (directorScript.currentTut == TutorialScript.TUT_REFLECT)
         {
             patrol = false;
             StartCoroutine(HadoLauncher());

@@ -60,13 +60,13 @@ public class TutTargetScript : MonoBehaviour
 
         // In step 11 a hit only counts while the player stays airborne. BounceCheck watches for
         // the bounce stances, and a landing with points left restores the target.
-        if (tutBoss.currentTut == 11)
+        if (tutBoss.currentTut == TutorialScript.TUT_BOUNCE)
         {
             gameObject.AddComponent<FlipBounceScript>().flipBonus = 0f;
             InvokeRepeating("BounceCheck", 0.01f, 0.01f);
         }
 
-        else if (tutBoss.currentTut == 15)
+        else if (tutBoss.currentTut == TutorialScript.TUT_ULTRA)
         {
             InvokeRepeating("NeedUltra", 0.01f, 0.01f);
         }
@@ -191,7 +191,7 @@ public class TutTargetScript : MonoBehaviour
                 SteadyBeetCon colBeetScript = col.transform.root.GetComponent<SteadyBeetCon>();
 
                 // Steps 1 and 9 accept any part of the player except colliders on layer 15.
-                if (tutBoss.currentTut == 1 || tutBoss.currentTut == 9)
+                if (tutBoss.currentTut == TutorialScript.TUT_MOVEMENT || tutBoss.currentTut == TutorialScript.TUT_DESTRUCTION)
                 {
                     if (col.gameObject.layer != SkullptorScript.LAYER_BUGSPLOSION)
                     {
@@ -199,7 +199,7 @@ public class TutTargetScript : MonoBehaviour
                     }
                     
                 }
-                else if (tutBoss.currentTut == 3) 
+                else if (tutBoss.currentTut == TutorialScript.TUT_THROWSLAM) 
                 {
                     // A slam must match a downward required direction and a launch an upward one.
                     // With requireStrong set, a forceGrade of 0 is rejected.
@@ -243,7 +243,7 @@ public class TutTargetScript : MonoBehaviour
                     }
                 }
 
-                else if (tutBoss.currentTut == 6 || tutBoss.currentTut == 11)
+                else if (tutBoss.currentTut == TutorialScript.TUT_FLIP || tutBoss.currentTut == TutorialScript.TUT_BOUNCE)
                 {
                     if (colBeetScript.currentStance == SteadyBeetCon.STANCE_FLIP_DOWN || colBeetScript.currentStance == SteadyBeetCon.STANCE_FLIP_UP)
                     {
@@ -254,7 +254,7 @@ public class TutTargetScript : MonoBehaviour
                         StartCoroutine("WrongMove");
                     }
                 }
-                else if (tutBoss.currentTut == 15)
+                else if (tutBoss.currentTut == TutorialScript.TUT_ULTRA)
                 {
                     // Step 15 takes only fully charged (forceGrade 2) moves in the matching
                     // direction. A wrong-direction hit is ignored with no admonishment.
@@ -318,7 +318,7 @@ public class TutTargetScript : MonoBehaviour
                 }
             }
         }
-        else if (tutBoss.currentTut == 12)
+        else if (tutBoss.currentTut == TutorialScript.TUT_QUICKTURN)
         {
             // A whiplash from another player is ignored, but any non-whiplash non-player object
             // admonishes.
@@ -334,7 +334,7 @@ public class TutTargetScript : MonoBehaviour
                 StartCoroutine("WrongMove");
             }
         }
-        else if (tutBoss.currentTut == 14)
+        else if (tutBoss.currentTut == TutorialScript.TUT_REFLECT)
         {
             if (col.transform.root.GetComponent<HadoScript>())
             {
@@ -351,7 +351,7 @@ public class TutTargetScript : MonoBehaviour
                 }
             }
         }
-        else if (tutBoss.currentTut == 7)
+        else if (tutBoss.currentTut == TutorialScript.TUT_HADO)
         {
             if (col.gameObject.GetComponent<HadoScript>())
             {
@@ -382,7 +382,7 @@ public class TutTargetScript : MonoBehaviour
             {
                 SteadyBeetCon colBeetScript = col.transform.root.GetComponent<SteadyBeetCon>();
                 
-                if (tutBoss.currentTut == 2)
+                if (tutBoss.currentTut == TutorialScript.TUT_DASH)
                 {
                     // A horizontal target also needs the player facing the target's x direction.
                     // The vertical cases ignore facing and never admonish.
@@ -407,7 +407,7 @@ public class TutTargetScript : MonoBehaviour
                         ClearTarg(col.transform.root.GetComponent<SteadyBeetCon>());
                     }
                 }
-                else if (tutBoss.currentTut == 5)
+                else if (tutBoss.currentTut == TutorialScript.TUT_COMETHOOK)
                 {
                     // In step 5, a hit with the wrong facing or stance is ignored. Only a missing
                     // wing hold with requireTurbo set admonishes.
@@ -468,7 +468,7 @@ public class TutTargetScript : MonoBehaviour
                         }
                     }
                 }
-                else if (tutBoss.currentTut == 4)
+                else if (tutBoss.currentTut == TutorialScript.TUT_TURBO)
                 {
                     // A wing hold alone is not enough. Any of these attack stances, or stance 2,
                     // is treated as the wrong move.
@@ -535,7 +535,7 @@ public class TutTargetScript : MonoBehaviour
             {
                 ClearPlayer(clearingBeet);
             }
-            else if (tutBoss.currentTut == 11)
+            else if (tutBoss.currentTut == TutorialScript.TUT_BOUNCE)
             {
                 TempClear();
             }
@@ -591,17 +591,17 @@ public class TutTargetScript : MonoBehaviour
     {
         Vector3 spawnPos = transform.position;
 
-        if (tutBoss.currentTut == 7 || tutBoss.currentTut == 12 || tutBoss.currentTut == 14)
+        if (tutBoss.currentTut == TutorialScript.TUT_HADO || tutBoss.currentTut == TutorialScript.TUT_QUICKTURN || tutBoss.currentTut == TutorialScript.TUT_REFLECT)
         {
             spawnPos = clearingBeet.transform.position;
         }
 
-        if (tutBoss.currentTut == 1 || tutBoss.currentTut == 2)
+        if (tutBoss.currentTut == TutorialScript.TUT_MOVEMENT || tutBoss.currentTut == TutorialScript.TUT_DASH)
         {
             spawnPos = transform.position + new Vector3(0, -0.25f, 0);
         }
 
-        else if (tutBoss.currentTut == 3)
+        else if (tutBoss.currentTut == TutorialScript.TUT_THROWSLAM)
         {
             spawnPos = clearingBeet.transform.position;
         }
