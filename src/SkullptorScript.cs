@@ -3204,7 +3204,7 @@ public class SkullptorScript : MonoBehaviour
     #region CLONES
     public bool SpawnClone(SteadyBeetCon originalBeet, Tile spawnTile)
     {
-        if (spawnTile.hazardHere.Count < 1 && spawnTile.tileType == 0 && spawnTile.playerHere.Count < 1 && !Physics2D.OverlapCircle(spawnTile.tilePosition, 0.5F, 1 << LAYER_MISC_TERRAIN))
+        if (spawnTile.hazardHere.Count < 1 && spawnTile.tileType == Tile.TTYPE_VOID && spawnTile.playerHere.Count < 1 && !Physics2D.OverlapCircle(spawnTile.tilePosition, 0.5F, 1 << LAYER_MISC_TERRAIN))
         {
             Transform newClone = Instantiate(blankPlayer, spawnTile.tilePosition, Quaternion.identity);
             SteadyBeetCon cloneCon = newClone.GetComponent<SteadyBeetCon>();

@@ -195,7 +195,7 @@ public class Tile
 		// Each branch trims these quads so segments stop at the tile centre or a little past it.
 		// Ends use 0.2 for ground but 0.25 for ceiling, so the ground strip falls 0.05 short of
 		// the ceiling's edge.
-		if (tileType == 1)
+		if (tileType == TTYPE_HORZ)
 		{
 			needsHorzCollider = true;
 			buildHorz = true;
@@ -208,12 +208,12 @@ public class Tile
 			cvSW = new Vector2(tilePosition.x - 0.5f, tilePosition.y - 0.25f);
 			cvSE = new Vector2(tilePosition.x + 0.5f, tilePosition.y - 0.25f);
 		}
-		else if (tileType == 2)
+		else if (tileType == TTYPE_VERT)
 		{
 			needsVertCollider = true;
 			buildVert = true;
 		}
-		else if (tileType == 8)
+		else if (tileType == TTYPE_T_DOWN)
 		{
 			needsHorzCollider = true;
 			needsVertCollider = true;
@@ -227,7 +227,7 @@ public class Tile
 			wvSW = new Vector2(tilePosition.x - 0.25f, tilePosition.y - 0.5f);
 			wvSE = new Vector2(tilePosition.x + 0.25f, tilePosition.y - 0.5f);
 		}
-		else if (tileType == 9)
+		else if (tileType == TTYPE_T_UP)
 		{
 			needsHorzCollider = true;
 			needsVertCollider = true;
@@ -271,14 +271,14 @@ public class Tile
 			cvSW = new Vector2(tilePosition.x - 0f, tilePosition.y - 0.25f);
 			cvSE = new Vector2(tilePosition.x + 0.5f, tilePosition.y - 0.25f);
 		}
-		else if (tileType == 3)
+		else if (tileType == TTYPE_FOURWAY)
 		{
 			needsHorzCollider = true;
 			needsVertCollider = true;
 			buildHorz = true;
 			buildVert = true;
 		}
-		else if (tileType == 5)
+		else if (tileType == TTYPE_ELBOW_NE)
 		{
 			needsHorzCollider = true;
 			needsVertCollider = true;
@@ -297,7 +297,7 @@ public class Tile
 			wvSW = new Vector2(tilePosition.x - 0.25f, tilePosition.y - 0.25f);
 			wvSE = new Vector2(tilePosition.x + 0.25f, tilePosition.y - 0.25f);
 		}
-		else if (tileType == 4)
+		else if (tileType == TTYPE_ELBOW_NW)
 		{
 			needsHorzCollider = true;
 			needsVertCollider = true;
@@ -317,7 +317,7 @@ public class Tile
 			wvSW = new Vector2(tilePosition.x - 0.25f, tilePosition.y - 0.25f);
 			wvSE = new Vector2(tilePosition.x + 0.25f, tilePosition.y - 0.25f);
 		}
-		else if (tileType == 6)
+		else if (tileType == TTYPE_ELBOW_SE)
 		{
 			needsHorzCollider = true;
 			needsVertCollider = true;
@@ -339,7 +339,7 @@ public class Tile
 			wvSW = new Vector2(tilePosition.x - 0.25f, tilePosition.y - 0.5f);
 			wvSE = new Vector2(tilePosition.x + 0.25f, tilePosition.y - 0.5f);
 		}
-		else if (tileType == 7)
+		else if (tileType == TTYPE_ELBOW_SW)
 		{
 			needsHorzCollider = true;
 			needsVertCollider = true;
@@ -507,7 +507,7 @@ public class Tile
 	/// </summary>
 	public void NullifyTile()
 	{
-		tileType = 0;
+		tileType = TTYPE_VOID;
 		buildHorz = false;
 		buildVert = false;
 		needsHorzCollider = false;
@@ -516,7 +516,7 @@ public class Tile
 		walkable = false;
 		vertWire = false;
 		horzWire = false;
-		hazardType = 0;
+		hazardType = HAZARD_NONE;
 	}
 }
 
