@@ -52,23 +52,23 @@ public class TRanim : MonoBehaviour {
         bool mainTerrain = true;
         // A theme with no branch here leaves mySprites as assigned in the inspector.
         if (ovrideTheme == OVRIDE_NONE) {
-            if (myTheme == 1) {
+            if (myTheme == TerrainScript.TTHEME_PAINWOOD) {
                 mySprites = Resources.LoadAll<Sprite>("Sprites/Environment/Jungle/JungleEnviroReady");
-            }else if (myTheme == 2) {
+            }else if (myTheme == TerrainScript.TTHEME_DEEPWOOD) {
                 mySprites = Resources.LoadAll<Sprite>("Sprites/Environment/DeepForest/DeepForestBranchesReady"); 
-            }else if (myTheme == 3) {
+            }else if (myTheme == TerrainScript.TTHEME_GIRDER) {
                 mySprites = Resources.LoadAll<Sprite>("Sprites/Environment/Urban/UrbanBranchReady"); 
-            }else if (myTheme == 4) {
+            }else if (myTheme == TerrainScript.TTHEME_GHOSTWOOD) {
                 mySprites = Resources.LoadAll<Sprite>("Sprites/Environment/Ghostlands/GhostwoodBranchReady");
-            }else if (myTheme == 5) {
+            }else if (myTheme == TerrainScript.TTHEME_RUNESTONE) {
                 mySprites = Resources.LoadAll<Sprite>("Sprites/Environment/Desert/DesertRunestoneREADY");
-            }else if (myTheme == 9) {
+            }else if (myTheme == TerrainScript.TTHEME_GREY) {
                 mySprites = Resources.LoadAll<Sprite>("Sprites/Environment/Menuland/MenuBranchReady");
-            }else if (myTheme == 7) {
+            }else if (myTheme == TerrainScript.TTHEME_MACHINE) {
                 mySprites = Resources.LoadAll<Sprite>("Sprites/Environment/Factory/MachineTerrain");
-            }else if (myTheme == 8) {
+            }else if (myTheme == TerrainScript.TTHEME_CHEMWIRE) {
                 mySprites = Resources.LoadAll<Sprite>("Sprites/Environment/Factory/ChemWireTerrain");
-            }else if (myTheme == 6) {
+            }else if (myTheme == TerrainScript.TTHEME_BONE) {
                 mySprites = Resources.LoadAll<Sprite>("Sprites/Environment/Maw/BoneTerrain");
             }
         }else if (ovrideTheme == OVRIDE_RUNEDAMAGE) {
@@ -143,7 +143,7 @@ public class TRanim : MonoBehaviour {
                     GetComponent<AlphaPulseScript>().pausePulse = false;
                 }
             }
-        }else if (myTheme == 5) {
+        }else if (myTheme == TerrainScript.TTHEME_RUNESTONE) {
             if (childTerAnim) {
                 childTerAnim.UpdateAnim(incHealth);
             }

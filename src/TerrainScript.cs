@@ -509,7 +509,7 @@ public class TerrainScript : MonoBehaviour {
 			newNub.GetComponent<Animator>().SetFloat("Theme", curTheme / 100f);
 			newNub.GetComponent<Animator>().SetInteger("Type", nubType);
 			newNub.transform.parent = parent;
-			if(curTheme == 5){
+			if(curTheme == TTHEME_RUNESTONE){
 				newNub.GetComponent<SpriteRenderer>().material = runestoneMat;
 				GameObject newRune = Instantiate(runeNubDamage, position, Quaternion.identity);
 				newRune.GetComponent<Animator>().SetInteger("Type", nubType);
