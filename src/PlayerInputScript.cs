@@ -48,14 +48,14 @@ public class PlayerInputScript : MonoBehaviour
 
 		if (!SkullptorScript.theSkullptor.gamePaused && !SkullptorScript.theSkullptor.gameFroze) 
 		{
-			mainScript.bodyHorzInput = myPlayer.GetAxis (13);
-			mainScript.bodyVertInput = myPlayer.GetAxis (14);
-			mainScript.hornAxisInput = myPlayer.GetAxis (7);
+			mainScript.bodyHorzInput = myPlayer.GetAxis (SkullptorScript.ACTION_FIGHT_BODYHORZ);
+			mainScript.bodyVertInput = myPlayer.GetAxis (SkullptorScript.ACTION_FIGHT_BODYVERT);
+			mainScript.hornAxisInput = myPlayer.GetAxis (SkullptorScript.ACTION_FIGHT_HORNAXIS);
 
 
 			// The horn axis works as a button past ±0.5, so the stick and the buttons act the same
 			// way.
-			if (myPlayer.GetButton (5) || myPlayer.GetAxis (7) >= 0.5f) 
+			if (myPlayer.GetButton (SkullptorScript.ACTION_FIGHT_HORNUP) || myPlayer.GetAxis (SkullptorScript.ACTION_FIGHT_HORNAXIS) >= 0.5f) 
 			{
 				mainScript.hornUpButtonHeld = true;
 			} 
@@ -65,7 +65,7 @@ public class PlayerInputScript : MonoBehaviour
 			}
 
 
-			if (myPlayer.GetButton (6) || myPlayer.GetAxis (7) <= -0.5f) 
+			if (myPlayer.GetButton (SkullptorScript.ACTION_FIGHT_HORNDOWN) || myPlayer.GetAxis (SkullptorScript.ACTION_FIGHT_HORNAXIS) <= -0.5f) 
 			{
 				mainScript.hornDownButtonHeld = true;
 			} 
@@ -76,34 +76,34 @@ public class PlayerInputScript : MonoBehaviour
 
 
 
-			if (myPlayer.GetAxis (7) >= 0.5f) 
+			if (myPlayer.GetAxis (SkullptorScript.ACTION_FIGHT_HORNAXIS) >= 0.5f) 
 			{
 				// A new coroutine starts every frame the stick is held past the threshold.
 				StartCoroutine (mainScript.HornStickUp ()); // this is for button mashing detection
 			} 
-			else if (myPlayer.GetAxis (7) <= -0.5f) 
+			else if (myPlayer.GetAxis (SkullptorScript.ACTION_FIGHT_HORNAXIS) <= -0.5f) 
 			{
 				StartCoroutine (mainScript.HornStickDown ());
 			}
 
-			if (myPlayer.GetButton (5)) 
+			if (myPlayer.GetButton (SkullptorScript.ACTION_FIGHT_HORNUP)) 
 			{
 				mainScript.HornUpPress ();
 			}
 
 
-			if (myPlayer.GetButton(6)) 
+			if (myPlayer.GetButton(SkullptorScript.ACTION_FIGHT_HORNDOWN)) 
 			{
 				mainScript.HornDownPress ();
 			}
 
 
-			if (myPlayer.GetButtonDown (8)) 
+			if (myPlayer.GetButtonDown (SkullptorScript.ACTION_FIGHT_WING)) 
 			{
 				mainScript.WingTrigger ();
 			}
 
-			if (myPlayer.GetButton (8))
+			if (myPlayer.GetButton (SkullptorScript.ACTION_FIGHT_WING))
 			{
 				mainScript.wingHeld = true;
 			} 
@@ -113,12 +113,12 @@ public class PlayerInputScript : MonoBehaviour
 			}
 
 
-			if (myPlayer.GetButtonDown (11)) 
+			if (myPlayer.GetButtonDown (SkullptorScript.ACTION_FIGHT_CANCELFLIGHT)) 
 			{
 				mainScript.StopFlight ();
 			}
 
-			if (Mathf.Abs (myPlayer.GetAxis (15)) > 0.5f) 
+			if (Mathf.Abs (myPlayer.GetAxis (SkullptorScript.ACTION_FIGHT_STICKCANCEL)) > 0.5f) 
 			{
 				mainScript.CancelAttack (); // Recently Canceled or Currently holding
 				mainScript.cancelStickActive = true;
@@ -128,37 +128,37 @@ public class PlayerInputScript : MonoBehaviour
 				mainScript.cancelStickActive = false; // you're not actively holding the cancelstick anymore.
 			}
 
-			if (myPlayer.GetButtonDown (10)) 
+			if (myPlayer.GetButtonDown (SkullptorScript.ACTION_FIGHT_CANCELATTACK)) 
 			{
 				mainScript.CancelAttack ();
 			}
 
 
 			// The 0.05 s cooldown drops repeated quickturn presses made within that window.
-			if (myPlayer.GetButtonDown (12) && quickturnCooling == false) 
+			if (myPlayer.GetButtonDown (SkullptorScript.ACTION_FIGHT_QUICKTURN) && quickturnCooling == false) 
 			{
 				StartCoroutine (QuickturnCooler ()); // make you unable to spam uturns
 				mainScript.AboutFace ();
 			}
 
-			if (myPlayer.GetButtonUp (12)) 
+			if (myPlayer.GetButtonUp (SkullptorScript.ACTION_FIGHT_QUICKTURN)) 
 			{
 				mainScript.facingLockedByButton = false; // unlock direction if either method is called.
 			}
 
 
-			if (myPlayer.GetButtonUp (5)) // Horn A-Button Release
+			if (myPlayer.GetButtonUp (SkullptorScript.ACTION_FIGHT_HORNUP)) // Horn A-Button Release
 			{
 				mainScript.ReleaseHornUp ();
 			}
 
 
-			if (myPlayer.GetButtonUp (6)) // Horn B-Button Release
+			if (myPlayer.GetButtonUp (SkullptorScript.ACTION_FIGHT_HORNDOWN)) // Horn B-Button Release
 			{
 				mainScript.ReleaseHornDown ();
 			}
 
-			if (myPlayer.GetButtonDown(9)) // pause button
+			if (myPlayer.GetButtonDown(SkullptorScript.ACTION_FIGHT_PAUSE)) // pause button
 			{
 				// Pausing is blocked in the scenes listed here.
 				if (SceneManager.GetActiveScene ().buildIndex != SkullptorScript.SCENE_MAIN 

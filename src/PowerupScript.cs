@@ -102,7 +102,7 @@ public class PowerupScript : MonoBehaviour {
 				Debug.Log ("Live bug");
 				Destroy (gameObject);
 			} else {
-				forcePush = new Vector2 (Rewired.ReInput.players.GetPlayer (revivlPlayer - 1).GetAxis (13), Rewired.ReInput.players.GetPlayer (revivlPlayer - 1).GetAxis (14) * 2.0f);
+				forcePush = new Vector2 (Rewired.ReInput.players.GetPlayer (revivlPlayer - 1).GetAxis (SkullptorScript.ACTION_FIGHT_BODYHORZ), Rewired.ReInput.players.GetPlayer (revivlPlayer - 1).GetAxis (SkullptorScript.ACTION_FIGHT_BODYVERT) * 2.0f);
 			}
 		}
 

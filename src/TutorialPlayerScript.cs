@@ -88,7 +88,7 @@ public class TutorialPlayerScript : MonoBehaviour
         {
             // Player numbers are 1-based while Rewired players are 0-based, so player 1 reads
             // Rewired player 0. Counts either button 10, or buttons 5 and 6 held together.
-            if (myBrain.headRot == 1 && (ReInput.players.GetPlayer(myBrain.playerNumber - 1).GetButton(10) || (ReInput.players.GetPlayer(myBrain.playerNumber - 1).GetButton(5) && ReInput.players.GetPlayer(myBrain.playerNumber - 1).GetButton(6))))
+            if (myBrain.headRot == 1 && (ReInput.players.GetPlayer(myBrain.playerNumber - 1).GetButton(SkullptorScript.ACTION_FIGHT_CANCELATTACK) || (ReInput.players.GetPlayer(myBrain.playerNumber - 1).GetButton(SkullptorScript.ACTION_FIGHT_HORNUP) && ReInput.players.GetPlayer(myBrain.playerNumber - 1).GetButton(SkullptorScript.ACTION_FIGHT_HORNDOWN))))
             {
                 tutMan.canceledAttack = true;
             }
