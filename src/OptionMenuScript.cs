@@ -258,10 +258,10 @@ public class OptionMenuScript : MonoBehaviour
             // pushed opposite ways can cancel out.
             for (int P = 0; P < 4; P += 1)
             {
-                vertAxis += ReInput.players.GetPlayer(P).GetAxis(2);
-                horiAxis += ReInput.players.GetPlayer(P).GetAxis(1);
+                vertAxis += ReInput.players.GetPlayer(P).GetAxis(SkullptorScript.ACTION_MENU_VERT);
+                horiAxis += ReInput.players.GetPlayer(P).GetAxis(SkullptorScript.ACTION_MENU_HORZ);
 
-                if ((ReInput.players.GetPlayer(P).GetButtonDown(0)) || (ReInput.players.GetPlayer(P).GetButtonDown(18)))
+                if ((ReInput.players.GetPlayer(P).GetButtonDown(SkullptorScript.ACTION_MENU_CONFIRM)) || (ReInput.players.GetPlayer(P).GetButtonDown(SkullptorScript.ACTION_MENU_START)))
                 {
                     selectInput = true;
                     // The break stops summing axes for later players on the frame a button is
@@ -269,7 +269,7 @@ public class OptionMenuScript : MonoBehaviour
                     break;
                 }
 
-                if (ReInput.players.GetPlayer(P).GetButtonDown(3))
+                if (ReInput.players.GetPlayer(P).GetButtonDown(SkullptorScript.ACTION_MENU_BACK))
                 {
                     cancelInput = true;
                     break;
@@ -423,14 +423,14 @@ public class OptionMenuScript : MonoBehaviour
                 {
                     // Any sideways push from any player flips between Yes and No; SeleCooler paces
                     // it so a held stick toggles at most once per selectionCooler.
-                    if (Mathf.Abs(ReInput.players.GetPlayer(P).GetAxis(1)) > 0.5f)
+                    if (Mathf.Abs(ReInput.players.GetPlayer(P).GetAxis(SkullptorScript.ACTION_MENU_HORZ)) > 0.5f)
                     {
                         StartCoroutine(SeleCooler());
                         SkullptorScript.theSkullptor.PlaySound(SkullptorScript.theSkullptor.sfxMenuMove);
                         hoverYes = !hoverYes;
                     }
-                    else if ((ReInput.players.GetPlayer(P).GetButtonDown(0)) ||
-                    (ReInput.players.GetPlayer(P).GetButtonDown(18)))
+                    else if ((ReInput.players.GetPlayer(P).GetButtonDown(SkullptorScript.ACTION_MENU_CONFIRM)) ||
+                    (ReInput.players.GetPlayer(P).GetButtonDown(SkullptorScript.ACTION_MENU_START)))
                     {
                         if (hoverYes)
                             inputSelected = true;
@@ -439,7 +439,7 @@ public class OptionMenuScript : MonoBehaviour
 
                         break;
                     }
-                    else if (ReInput.players.GetPlayer(P).GetButtonDown(3))
+                    else if (ReInput.players.GetPlayer(P).GetButtonDown(SkullptorScript.ACTION_MENU_BACK))
                     {
                         inputCanceled = true;
 
@@ -788,14 +788,14 @@ public class OptionMenuScript : MonoBehaviour
             {
                 for (int P = 0; P < 4; P += 1)
                 {
-                    if (Mathf.Abs(ReInput.players.GetPlayer(P).GetAxis(1)) > 0.5f)
+                    if (Mathf.Abs(ReInput.players.GetPlayer(P).GetAxis(SkullptorScript.ACTION_MENU_HORZ)) > 0.5f)
                     {
                         StartCoroutine(SeleCooler());
                         SkullptorScript.theSkullptor.PlaySound(SkullptorScript.theSkullptor.sfxMenuMove);
                         hoverYes = !hoverYes;
                     }
-                    else if ((ReInput.players.GetPlayer(P).GetButtonDown(0)) ||
-                    (ReInput.players.GetPlayer(P).GetButtonDown(18)))
+                    else if ((ReInput.players.GetPlayer(P).GetButtonDown(SkullptorScript.ACTION_MENU_CONFIRM)) ||
+                    (ReInput.players.GetPlayer(P).GetButtonDown(SkullptorScript.ACTION_MENU_START)))
                     {
                         if (hoverYes)
                             inputSelected = true;
@@ -804,7 +804,7 @@ public class OptionMenuScript : MonoBehaviour
 
                         break;
                     }
-                    else if (ReInput.players.GetPlayer(P).GetButtonDown(3))
+                    else if (ReInput.players.GetPlayer(P).GetButtonDown(SkullptorScript.ACTION_MENU_BACK))
                     {
                         inputCanceled = true;
 

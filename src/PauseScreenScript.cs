@@ -300,31 +300,31 @@ public class PauseScreenScript : MonoBehaviour {
 					if (SkullptorScript.theSkullptor.openControlPause){
 						// Axes are summed over all four players, so opposite pushes cancel out.
 						for (int a = 0; a < 4; a++) {
-							vertIn += Rewired.ReInput.players.GetPlayer (a).GetAxis (2);
-							horzIn += Rewired.ReInput.players.GetPlayer (a).GetAxis (1);
+							vertIn += Rewired.ReInput.players.GetPlayer (a).GetAxis (SkullptorScript.ACTION_MENU_VERT);
+							horzIn += Rewired.ReInput.players.GetPlayer (a).GetAxis (SkullptorScript.ACTION_MENU_HORZ);
 
-							if (Rewired.ReInput.players.GetPlayer (a).GetButtonDown (0)) {
+							if (Rewired.ReInput.players.GetPlayer (a).GetButtonDown (SkullptorScript.ACTION_MENU_CONFIRM)) {
 								aButton = true;
-							} else if (Rewired.ReInput.players.GetPlayer (a).GetButtonDown (18)) {
+							} else if (Rewired.ReInput.players.GetPlayer (a).GetButtonDown (SkullptorScript.ACTION_MENU_START)) {
 								startPressed = true;
 								// A B or Start press stops the loop, so later players' axes are
 								// not added this frame.
 								break;
-							} else if (Rewired.ReInput.players.GetPlayer (a).GetButtonDown (3)) {
+							} else if (Rewired.ReInput.players.GetPlayer (a).GetButtonDown (SkullptorScript.ACTION_MENU_BACK)) {
 								backPressed = true;
 								break;
 							}
 						}
 					}else{
 						pauserId = pauser.id;
-						vertIn += Rewired.ReInput.players.GetPlayer (pauserId).GetAxis (2);
-						horzIn += Rewired.ReInput.players.GetPlayer (pauserId).GetAxis (1);
+						vertIn += Rewired.ReInput.players.GetPlayer (pauserId).GetAxis (SkullptorScript.ACTION_MENU_VERT);
+						horzIn += Rewired.ReInput.players.GetPlayer (pauserId).GetAxis (SkullptorScript.ACTION_MENU_HORZ);
 
-						if (Rewired.ReInput.players.GetPlayer (pauserId).GetButtonDown (0)) {
+						if (Rewired.ReInput.players.GetPlayer (pauserId).GetButtonDown (SkullptorScript.ACTION_MENU_CONFIRM)) {
 							aButton = true;
-						} else if (Rewired.ReInput.players.GetPlayer (pauserId).GetButtonDown (18)) {
+						} else if (Rewired.ReInput.players.GetPlayer (pauserId).GetButtonDown (SkullptorScript.ACTION_MENU_START)) {
 							startPressed = true;
-						} else if (Rewired.ReInput.players.GetPlayer (pauserId).GetButtonDown (3)) {
+						} else if (Rewired.ReInput.players.GetPlayer (pauserId).GetButtonDown (SkullptorScript.ACTION_MENU_BACK)) {
 							backPressed = true;
 						}
 					}

@@ -49,10 +49,10 @@ public class ProgMenuScript : MonoBehaviour
             float horiAxis = 0;
             for (int P = 0; P < 4; P += 1)
             {
-                vertAxis += ReInput.players.GetPlayer(P).GetAxis(2);
-                horiAxis += ReInput.players.GetPlayer(P).GetAxis(1);
+                vertAxis += ReInput.players.GetPlayer(P).GetAxis(SkullptorScript.ACTION_MENU_VERT);
+                horiAxis += ReInput.players.GetPlayer(P).GetAxis(SkullptorScript.ACTION_MENU_HORZ);
 
-                if ((ReInput.players.GetPlayer(P).GetButtonDown(0)) || (ReInput.players.GetPlayer(P).GetButtonDown(18)))
+                if ((ReInput.players.GetPlayer(P).GetButtonDown(SkullptorScript.ACTION_MENU_CONFIRM)) || (ReInput.players.GetPlayer(P).GetButtonDown(SkullptorScript.ACTION_MENU_START)))
                 {
                     selectInput = true;
                     break;

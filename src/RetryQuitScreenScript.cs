@@ -85,9 +85,9 @@ public class RetryQuitScreenScript : MonoBehaviour {
 		// out. A press stops the loop early, and later players' sticks are not read that frame.
 		for ( int i = 0; i < 4; i ++ ){
 			
-            stickReadout += ReInput.players.GetPlayer(i).GetAxis(2);
+            stickReadout += ReInput.players.GetPlayer(i).GetAxis(SkullptorScript.ACTION_MENU_VERT);
 
-			if( ReInput.players.GetPlayer(i).GetButtonDown(0) || ReInput.players.GetPlayer(i).GetButtonDown(18) ){
+			if( ReInput.players.GetPlayer(i).GetButtonDown(SkullptorScript.ACTION_MENU_CONFIRM) || ReInput.players.GetPlayer(i).GetButtonDown(SkullptorScript.ACTION_MENU_START) ){
 				wasAction = true;
 				break;
 			}
