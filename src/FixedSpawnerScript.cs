@@ -26,7 +26,7 @@ public class FixedSpawnerScript : MonoBehaviour {
 
         ColliderMapScript levelMap = SkullptorScript.theSkullptor.levelManager.levelMap;
 
-        // Uses the same centred, truncating index as the tile tracker, once the level has started.
+        // Uses a centred, truncating index (the tile tracker rounds x and floors y), once the level has started.
         myTile = levelMap.tileMap[(int)transform.position.x + levelMap.mapWidth / 2, (int)transform.position.y + levelMap.mapHeight / 2];
     }
 }
