@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Braces against fighters that come in running, swimming or rolling.
+/// Braces against fighters that come in rushing, in a rocket or in a plunge.
 /// </summary>
 public class BlockRush : BarrierReflex {
 

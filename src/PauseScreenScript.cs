@@ -330,8 +330,8 @@ public class PauseScreenScript : MonoBehaviour {
 					}
 				}
 				if (!seleCooling) {
-					// Right on the x axis moves back through the list and left moves forward; the
-					// cooldown stops one held push from stepping every frame.
+					// Up on the vertical axis moves back through the list and down moves forward;
+					// the cooldown stops one held push from stepping every frame.
 					if (vertIn > 0.3f) {
 						ChangeSelection (-1);
 					} else if (vertIn < -0.3f) {
