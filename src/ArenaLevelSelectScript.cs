@@ -174,7 +174,7 @@ public class ArenaLevelSelectScript : MonoBehaviour
         {
             if (!leaving)
             {
-                // Left and right switch between the rows. From either row, adding or subtracting 4
+                // Up and down switch between the rows. From either row, adding or subtracting 4
                 // lands on the panel in the same column of the other row.
                 if (vertInput >= 0.3F)
                 {
