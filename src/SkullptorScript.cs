@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Rewired;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using UnityEngine.SceneManagement;
@@ -4594,10 +4595,20 @@ public class SkullptorScript : MonoBehaviour
         if (File.Exists(fileLocation))
         {
             BinaryFormatter formatter = new BinaryFormatter();
-            FileStream file = File.Open(fileLocation, FileMode.Open);
-            BeetleData data = (BeetleData)formatter.Deserialize(file);
-            file.Close();
-            if (data.beeDatVersion == VERSION_CURRENT)
+            BeetleData data = null;
+            // A file that is not a save of this build (cut short, corrupt or of other types) is
+            // read as no save, like a save of another version.
+            using (FileStream file = File.Open(fileLocation, FileMode.Open))
+            {
+                try
+                {
+                    data = formatter.Deserialize(file) as BeetleData;
+                }
+                catch (SerializationException)
+                {
+                }
+            }
+            if (data != null && data.beeDatVersion == VERSION_CURRENT)
             {
                 charUnlocks = data.beeDatCharUnlocks;
                 worldUnlocks = data.beeDatWorldUnlocks;

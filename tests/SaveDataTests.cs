@@ -56,6 +56,24 @@ public class SaveDataTests
     }
 
     [Fact]
+    public void ACutShortSaveFileIsReadAsNoSaveAndTheGameStillStarts()
+    {
+        string data = NewFolder("save-test");
+        BootToMain(data);
+        SkullptorScript.theSkullptor.worldUnlocks[8] = true;
+        SkullptorScript.theSkullptor.SaveData();
+        string file = Path.Combine(data, "bugInfo.dat");
+        File.WriteAllBytes(file, File.ReadAllBytes(file).AsSpan(0, 500).ToArray());
+
+        var log = BootToMain(data);
+        Assert.Contains("Initializing data.", log);
+        Assert.False(SkullptorScript.theSkullptor.worldUnlocks[8]);
+        Assert.DoesNotContain(log, l => l.Contains("Exception"));
+        // The fresh data is saved over the cut one.
+        Assert.True(new FileInfo(file).Length > 500);
+    }
+
+    [Fact]
     public void SteamClientGetsTheSaveFileAndItsOverlayPausesTheGame()
     {
         string data = NewFolder("steam-test"), cloud = Path.Combine(data, "cloud");
