@@ -4595,6 +4595,7 @@ public class SkullptorScript : MonoBehaviour
         if (File.Exists(fileLocation))
         {
             BinaryFormatter formatter = new BinaryFormatter();
+            formatter.Binder = new BeetleDataBinder();
             BeetleData data = null;
             // A file that is not a save of this build (cut short, corrupt or of other types) is
             // read as no save, like a save of another version.
