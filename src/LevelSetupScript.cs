@@ -232,10 +232,10 @@ public class LevelSetupScript : MonoBehaviour {
 					bee.DeathNow(false, true, 1);
 				}
 			}
+			// The hunters still hidden are not in allEnemies: they come off the count once, with
+			// the wipe.
+			SkullptorScript.theSkullptor.enemyAmount -= hiddenHunters;
 		}
-		// This runs on every call, even before the last boss falls, so each call takes
-		// hiddenHunters off the count again.
-		SkullptorScript.theSkullptor.enemyAmount -= hiddenHunters;
 	}
 
 	void UpdateChallengeLevel() {

@@ -1,6 +1,7 @@
 // Enemies and bosses from the start: the ghostlands' last arena stage, reached through the challenge menus, where the
 // roach's builder makes the beetle prefab into the world's boss and starts its no-toxin test: the roach fights, and
-// beaten with no player poisoned it earns the achievement. (A flapper, a banger and the ladybug boss are fought and
+// beaten with no player poisoned it earns the achievement; beaten while a second boss stands, it leaves that boss and
+// the hunters still hidden counted. (A flapper, a banger and the ladybug boss are fought and
 // knocked out in ChallengeTests.)
 using System.Collections.Generic;
 using StandIn;
@@ -37,6 +38,23 @@ public class EnemyTests
         Assert.True(Engine.RunUntil(() => skull.levelEnded, 120));
         SetupDrive.NoException(log);
         Assert.True(ChallengeDrive.Reload().achNoTox);
+    }
+
+    [Fact]
+    public void ABossDownWhileAnotherStandsLeavesTheHiddenHuntersCounted()
+    {
+        SteadyBeetCon roach = ToRoach(out List<string> log);
+        SkullptorScript skull = SkullptorScript.theSkullptor;
+        // A second boss and a hunter lying hidden, counted as their builders count them.
+        skull.levelManager.bossCount++;
+        skull.levelManager.hiddenHunters++;
+        skull.enemyAmount += 2;
+
+        roach.DeathNow(false, true, 1);
+        Engine.Run(60);
+        Assert.Equal(2, skull.enemyAmount);
+        Assert.False(skull.levelEnded);
+        SetupDrive.NoException(log);
     }
 
     [Fact]
