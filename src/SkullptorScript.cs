@@ -4128,10 +4128,10 @@ public class SkullptorScript : MonoBehaviour
                 break;
             }
         }
+        arenaClearsUltra[currWorld] = true;
         if (!arenaClears[currWorld])
         {
             arenaClears[currWorld] = true;
-            arenaClearsUltra[currWorld] = true;
             //Award populator
             if (currWorld == WORLD_JUNGLE)
             {

@@ -1,8 +1,9 @@
 // Challenge modes from the main menu: player select (scene 13), mode and difficulty (105), world select (33) with a
 // locked world refused, the arena's stage select (106), a stage cleared of its enemy (its time kept, the next stage
 // loaded, its flyer come in over the ground), a flapper and the sky's gem striking an idle player from the air, the
-// world's boss stage won (the world's fighter unlocked), and the frenzy level (a walker sent in on the ground and a
-// flyer in the air, its bomb rain once the crystal runs out, its kills kept as the record when the team falls).
+// world's boss stage won (the world's fighter unlocked; at the end of an ultra run, the world's ultra clear), and the
+// frenzy level (a walker sent in on the ground and a flyer in the air, its bomb rain once the crystal runs out, its
+// kills kept as the record when the team falls).
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -13,9 +14,9 @@ using Xunit;
 static class ChallengeDrive
 {
     // Boots to the main menu, takes single player (one down from party), player 1 picks the fighter under the cursor
-    // and the arena (or, one push of the stick across, the frenzy) at normal difficulty: the world select, on the
-    // jungle.
-    public static List<string> ToWorldSelect(bool frenzy)
+    // and the arena (or, one push of the stick across, the frenzy) at normal difficulty (or, a row down and a push
+    // across, ultra): the world select, on the jungle.
+    public static List<string> ToWorldSelect(bool frenzy, bool ultra = false)
     {
         List<string> log = SetupDrive.BootToMenu();
         Engine.Seed(1); // the enemies' choices (Random) the same whatever ran before
@@ -25,6 +26,8 @@ static class ChallengeDrive
         Assert.Equal(SkullptorScript.SCENE_CONFIG_CHALLENGE_2, SetupDrive.Scene());
         if (frenzy)
             SetupDrive.Feed("60 0 1 1", "3 0 1 0");
+        if (ultra)
+            SetupDrive.Feed("60 0 2 -1", "3 0 2 0", "20 0 1 1", "3 0 1 0");
         SetupDrive.Feed("60 0 Jump press", "2 0 Jump release");
         Assert.Equal(SkullptorScript.SCENE_CONFIG_CHALLENGE_3, SetupDrive.Scene());
         RewiredHost.ConnectJoystick("pad 1");
@@ -194,6 +197,29 @@ public class ChallengeTests
         Assert.Equal(UnlockPopupScript.UL_LADYBUG, skull.unlockNotificator.GetComponent<UnlockPopupScript>().unlockKey);
         SetupDrive.NoException(log);
         Assert.True(ChallengeDrive.Reload().charUnlocks[5]);
+    }
+
+    [Fact]
+    public void AnUltraRunWonInAWorldClearedBeforeMarksItsUltraClear()
+    {
+        List<string> log = ChallengeDrive.ToWorldSelect(false, true);
+        SkullptorScript skull = SkullptorScript.theSkullptor;
+        skull.arenaClears[SkullptorScript.WORLD_JUNGLE] = true;
+        // An ultra run starts on the world's first stage; its first seven are taken as won, on to the last.
+        ChallengeDrive.EnterWorld(SkullptorScript.WORLD_JUNGLE);
+        Assert.True(skull.ultraMode);
+        Assert.Equal(SkullptorScript.SCENE_ARENA_JUNGLE_1, SetupDrive.Scene());
+        ChallengeDrive.StartLevel();
+        skull.NewScene(SkullptorScript.SCENE_ARENA_JUNGLE_8);
+        Assert.True(Engine.RunUntil(() => SetupDrive.Scene() == SkullptorScript.SCENE_ARENA_JUNGLE_8 && skull.levelStarted, 600));
+
+        SteadyBeetCon ladybug = Assert.Single(skull.levelManager.allEnemies);
+        ladybug.currentDamage = 1f;
+        ladybug.UpdateHealthAmount(false, false);
+        ChallengeDrive.UltraAt(skull.pBrain[0], ladybug, false);
+        Assert.True(Engine.RunUntil(() => skull.levelEnded, 120));
+        Assert.True(skull.arenaClearsUltra[SkullptorScript.WORLD_JUNGLE]);
+        SetupDrive.NoException(log);
     }
 
     // The kinds of enemy that come in flying: their controls.
