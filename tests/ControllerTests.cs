@@ -20,6 +20,8 @@ public class ControllerTests
         Joystick pad = RewiredHost.ConnectJoystick("Pad");
         Assert.False(RewiredHost.KeyboardMapsEnabled(0));
         Assert.True(RewiredHost.KeyboardMapsEnabled(1));
+        // The pad's player is found while the other three have none.
+        Assert.Same(ReInput.players.GetPlayer(0), skull.GetPlayerFromCon(pad));
 
         // Player 1 (the pad) opens the player select; player 2 (the keyboard) joins with confirm, drops with back.
         SetupDrive.MenuToPlayerSelect();
