@@ -444,34 +444,28 @@ public class BSanim : MonoBehaviour {
 
     public void AnimHead(int incHead)
     {
-        // The prev values are also compared in DetectAnimChange. Copying the old value here means
-        // a second call with the same value in one frame leaves prev equal to the current value,
-        // and that change is missed.
-        prevHeadPos = headPos;
+        // The prev values hold the last routed state and are set only in DetectAnimChange, so
+        // setting the same new value twice before the next Update still shows the change.
         headPos = incHead;
     }
 
     public void AnimStance(int incStance)
     {
-        prevStance = stance;
         stance = incStance;
     }
 
     public void AnimWalking(bool incWalking)
     {
-        prevWalking = walking;
         walking = incWalking;
     }
 
     public void AnimFlinch(bool incFlinch)
     {
-        prevFlinching = flinching;
         flinching = incFlinch;
     }
 
     public void AnimFlight(bool incFlight)
     {
-        prevFlying = flying;
         flying = incFlight;
     }
 

@@ -475,7 +475,7 @@ public class SteadyBeetCon : MonoBehaviour
         {
             return;
         }
-        // Each value is sent once when it changes: BSanim compares the last two values it got.
+        // Each value is sent once when it changes: BSanim compares it with the last state it routed.
         if (currentStance != sentStance)
         {
             sentStance = currentStance;

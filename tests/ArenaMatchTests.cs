@@ -158,6 +158,22 @@ public class ArenaMatchTests
     }
 
     [Fact]
+    public void TwoHitsInOneFrameShowTheFlinch()
+    {
+        List<string> log = ArenaDrive.StartMatch();
+        SteadyBeetCon p1 = SkullptorScript.theSkullptor.pBrain[0], p2 = SkullptorScript.theSkullptor.pBrain[1];
+        Engine.Run(10);
+        SpriteRenderer look = p2.GetComponent<SpriteRenderer>();
+        Sprite standing = look.sprite;
+        // Two quick strikes land in the same physics step.
+        p2.ApplyAttack(1, 0, 1f, 0f, Vector2.right, p1, true);
+        p2.ApplyAttack(1, 0, 1f, 0f, Vector2.right, p1, true);
+        Engine.Run(1);
+        Assert.NotSame(standing, look.sprite);
+        SetupDrive.NoException(log);
+    }
+
+    [Fact]
     public void AStrikeHitsTheBeetleAheadAndNotTheOneBehind()
     {
         List<string> log = ArenaDrive.StartMatch(3, 3);
