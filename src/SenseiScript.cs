@@ -423,11 +423,8 @@ public class SenseiScript : AIControlScript
                     safeSky = false;
                     break;
                 }
-
-                // The timer grows only once per collider found at the probe point, so with nothing
-                // overhead it does not advance. The climb then ends only on a phase change.
-                timer += Time.deltaTime;
             }
+            timer += Time.deltaTime;
             yield return null;
         }
 
@@ -495,9 +492,8 @@ public class SenseiScript : AIControlScript
                     safeSky = false;
                     break;
                 }
-
-                timer += Time.deltaTime;
             }
+            timer += Time.deltaTime;
             yield return null;
         }
 
