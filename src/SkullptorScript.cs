@@ -4002,7 +4002,7 @@ public class SkullptorScript : MonoBehaviour
                 arenaTimesNormal[currWorld][playersActive - 1][challengeLevel][i] = curTime;
                 for (int r = 0; r < 4; r++)
                 {
-                    arenaPlayersNormal[currWorld][playersActive - 1][challengeLevel][i] = challengeTeam;
+                    arenaPlayersNormal[currWorld][playersActive - 1][challengeLevel][i][r] = challengeTeam[r];
                 }
                 break;
             }
@@ -4123,7 +4123,7 @@ public class SkullptorScript : MonoBehaviour
                 arenaTimesUltra[currWorld][playersActive - 1][i] = totalTime;
                 for (int r = 0; r < 4; r++)
                 {
-                    arenaPlayersUltra[currWorld][playersActive - 1][i] = challengeTeam;
+                    arenaPlayersUltra[currWorld][playersActive - 1][i][r] = challengeTeam[r];
                 }
                 break;
             }
@@ -4234,7 +4234,7 @@ public class SkullptorScript : MonoBehaviour
                 enduranceKillsNormal[currWorld][playersActive - 1][i] = enduranceKills;
                 for (int r = 0; r < 4; r++)
                 {
-                    endurancePlayersNormal[currWorld][playersActive - 1][i] = challengeTeam;
+                    endurancePlayersNormal[currWorld][playersActive - 1][i][r] = challengeTeam[r];
                 }
                 break;
             }
@@ -4274,7 +4274,7 @@ public class SkullptorScript : MonoBehaviour
                 enduranceKillsUltra[currWorld][playersActive - 1][i] = enduranceKills;
                 for (int r = 0; r < 4; r++)
                 {
-                    endurancePlayersUltra[currWorld][playersActive - 1][i] = challengeTeam;
+                    endurancePlayersUltra[currWorld][playersActive - 1][i][r] = challengeTeam[r];
                 }
                 break;
             }

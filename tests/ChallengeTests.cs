@@ -259,6 +259,11 @@ public class ChallengeTests
         Assert.True(Engine.RunUntil(() => skull.gamePaused, 60 * 40));
         Assert.True(skull.levelManager.apocTriggered);
         Assert.Equal(1, skull.enduranceKillsNormal[SkullptorScript.WORLD_JUNGLE][0][0]);
+        // The team goes into the record's own row: a row that was the team itself would be written over when a later
+        // record shifts through it, and every record holding it with it.
+        int[] row = skull.endurancePlayersNormal[SkullptorScript.WORLD_JUNGLE][0][0];
+        Assert.Equal(skull.challengeTeam, row);
+        Assert.NotSame(skull.challengeTeam, row);
         SetupDrive.NoException(log);
         Assert.Equal(1, ChallengeDrive.Reload().enduranceKillsNormal[SkullptorScript.WORLD_JUNGLE][0][0]);
     }
