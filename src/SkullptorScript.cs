@@ -883,7 +883,7 @@ public class SkullptorScript : MonoBehaviour
 
         for (int i = 0; i < 4; i++)
         {
-            if (ReInput.players.GetPlayer(i).controllers.joystickCount > 0 && ReInput.players.GetPlayer(i).controllers.Joysticks[0] == con)
+            if (ReInput.players.GetPlayer(i).controllers.Joysticks.Count > 0 && ReInput.players.GetPlayer(i).controllers.Joysticks[0] == con)
             {
                 player = ReInput.players.GetPlayer(i);                
             }
